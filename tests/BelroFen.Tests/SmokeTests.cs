@@ -1,2 +1,14 @@
+using System;
 using Xunit;
-namespace BelroFen.Tests { public class SmokeTests { [Fact] public void Runs() { Assert.True(true); } } }
+
+namespace BelroFen.Tests
+{
+    public class SmokeTests
+    {
+        [Fact]
+        public void RunsWithScratchDataFolder()
+        {
+            Assert.Equal("/tmp/belrofen-tests/config", Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"));
+        }
+    }
+}
