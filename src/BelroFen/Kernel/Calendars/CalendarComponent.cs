@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using Jalveren.BigCalendar.Controls;
 
-using BelroFen.Kernel.Agents;
 namespace BelroFen.Kernel.Calendars
 {
     /// <summary>

@@ -3,7 +3,6 @@ using System.Web;
 using System.Collections.Generic;
 using System.Net;
 using System.IO;
-using BelroFen.Kernel.Events;
 using DDay.iCal;
 using Google.Apis.Calendar.v3;
 

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using DDay.iCal;
 using DDay.iCal.DataTypes;
 using DDay.iCal.Serialization.iCalendar;
-using BelroFen.Kernel.UI;
 using Google.Apis.Calendar.v3.Data;
 using Google.Apis.Tasks.v1;
 using Google.Apis.Tasks.v1.Data;
@@ -235,7 +234,7 @@ namespace BelroFen.Kernel.Calendars
 
                 // LoadFromIcs
                 iCalendar ical = null;
-                this.LoadFromIcs(out ical);
+                this.LoadFromIcs(ref ical);
 
                 // Get Local Modified Task
                 iCalendar icalBackup = BaseCalendar.LoadCalendar(calendarInfo.LocalPath + "_bak");

@@ -8,7 +8,6 @@ using DDay.iCal.DataTypes;
 using DDay.iCal.Components;
 using Jalveren.BigCalendar.Core;
 using BelroFen.Kernel.Calendars;
-using BelroFen.Kernel.Data;
 
 namespace Jalveren.BigCalendar.Controls
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using DDay.iCal.Components;
 using DDay.iCal;
-using BelroFen.Kernel.Contracts;
-using BelroFen.Core;
 using BelroFen.Kernel.Calendars;
 
 namespace Jalveren.BigCalendar.Print

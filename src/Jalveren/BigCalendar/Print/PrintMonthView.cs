@@ -7,7 +7,6 @@ using System.Drawing.Text;
 using System.Resources;
 
 using BelroFen.Kernel.Calendars;
-using BelroFen.Kernel.BLL;
 
 using DDay.iCal;
 using DDay.iCal.Components;
