@@ -294,7 +294,8 @@ namespace BelroFen.Kernel
 
         /// <summary>
         /// Copies every file under AppPath\Data into the data folder where it is not there yet,
-        /// keeping sub-folders.
+        /// keeping sub-folders. The shipped calendar list (which asks for the default calendars)
+        /// is not copied over an old version's CalList.xml, which CalendarManager upgrades instead.
         /// </summary>
         private void CopyShippedData()
         {
@@ -306,6 +307,8 @@ namespace BelroFen.Kernel
                 string relative = file.Substring(dataDir.Length + 1);
                 string target = AppDataPath + relative;
                 if (File.Exists(target))
+                    continue;
+                if (target == AppCalendarFile && File.Exists(AppDataPath + "CalList.xml"))
                     continue;
                 Directory.CreateDirectory(AppDataPath + Path.GetDirectoryName(relative));
                 File.Copy(file, target);
