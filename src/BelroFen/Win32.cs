@@ -152,24 +152,45 @@ namespace BelroFen
         [DllImport("user32.dll")]
         public static extern int SetClipboardViewer(int hWndNewViewer);
 
+        /// <summary>
+        /// Sends a message to a window and waits for it to be handled.
+        /// </summary>
         [DllImport("user32.dll", CharSet = CharSet.Unicode)]
         public static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
 
+        /// <summary>
+        /// Finds a top-level window by class name and title.
+        /// </summary>
         [DllImport("user32.dll", CharSet = CharSet.Unicode)]
         public static extern IntPtr FindWindow(string className, string windowName);
 
+        /// <summary>
+        /// Finds a child window by class name and title, after hwndChildAfter.
+        /// </summary>
         [DllImport("user32.dll", CharSet = CharSet.Unicode)]
         public static extern IntPtr FindWindowEx(IntPtr hwndParent, IntPtr hwndChildAfter, string className, string windowTitle);
 
+        /// <summary>
+        /// Changes a window attribute; index -8 (GWL_HWNDPARENT) sets the owner window.
+        /// </summary>
         [DllImport("user32.dll", CharSet = CharSet.Unicode)]
         public static extern int SetWindowLong(IntPtr hWnd, int nIndex, IntPtr dwNewLong);
 
+        /// <summary>
+        /// Changes the parent window; IntPtr.Zero makes the window top-level.
+        /// </summary>
         [DllImport("user32.dll")]
         public static extern IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
 
+        /// <summary>
+        /// Gets a device context; IntPtr.Zero gives the screen's.
+        /// </summary>
         [DllImport("user32.dll")]
         public static extern IntPtr GetDC(IntPtr hWnd);
 
+        /// <summary>
+        /// Releases a device context got with GetDC.
+        /// </summary>
         [DllImport("user32.dll")]
         public static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
 
@@ -183,15 +204,27 @@ namespace BelroFen
 
         #region gdi32
 
+        /// <summary>
+        /// Creates a memory device context compatible with the given one.
+        /// </summary>
         [DllImport("gdi32.dll")]
         public static extern IntPtr CreateCompatibleDC(IntPtr hDC);
 
+        /// <summary>
+        /// Selects a GDI object into a device context; returns the object it replaces.
+        /// </summary>
         [DllImport("gdi32.dll")]
         public static extern IntPtr SelectObject(IntPtr hDC, IntPtr hObject);
 
+        /// <summary>
+        /// Deletes a GDI object such as a bitmap.
+        /// </summary>
         [DllImport("gdi32.dll")]
         public static extern bool DeleteObject(IntPtr hObject);
 
+        /// <summary>
+        /// Deletes a device context made with CreateCompatibleDC.
+        /// </summary>
         [DllImport("gdi32.dll")]
         public static extern bool DeleteDC(IntPtr hdc);
 
