@@ -220,6 +220,7 @@ namespace BelroFen.Kernel.Calendars {
             evt.DTEnd         = calendarEvent.ObjOccurrence.Period.EndTime;
             evt.RRule         = null;
             evt.ExDate        = null;
+            icalObject.AddChild(evt);
             SaveCalendar(calendarInfo.LocalPath, icalObject);
             return false;
         }
