@@ -43,7 +43,8 @@ namespace DDay.iCal.Internal
             }
             bool allDay = c.AllDay;
             DateTime seed = DateTime.SpecifyKind(start.Value, DateTimeKind.Unspecified);
-            DateTime windowEnd = DateTime.SpecifyKind(toUtc, DateTimeKind.Unspecified).AddDays(1);
+            DateTime windowEnd = toUtc < DateTime.MaxValue.AddDays(-1)
+                ? DateTime.SpecifyKind(toUtc, DateTimeKind.Unspecified).AddDays(1) : DateTime.MaxValue;
             List<DateTime> walls = new List<DateTime>();
             walls.Add(seed);
             if (c.RRule != null)
@@ -78,6 +79,10 @@ namespace DDay.iCal.Internal
                 }
             }
 
+            TimeSpan length = c.InstanceLength;
+            DateTime earliestWall = fromUtc.Ticks > TimeSpan.FromDays(2).Ticks + Math.Abs(length.Ticks)
+                ? DateTime.SpecifyKind(fromUtc, DateTimeKind.Unspecified).AddDays(-2) - (length > TimeSpan.Zero ? length : TimeSpan.Zero)
+                : DateTime.MinValue;
             DateTime previous = DateTime.MinValue;
             bool first = true;
             foreach (DateTime wall in walls)
@@ -88,6 +93,10 @@ namespace DDay.iCal.Internal
                 }
                 first = false;
                 previous = wall;
+                if (wall < earliestWall)
+                {
+                    continue;
+                }
                 iCalDateTime instanceStart = start.WithValue(DateTime.SpecifyKind(wall, start.Value.Kind));
                 if (IsExcluded(instanceStart, allDay, excluded))
                 {
