@@ -198,14 +198,6 @@ namespace DDay.iCal.DataTypes
             return sb.ToString();
         }
 
-        /// <summary>A deep copy.</summary>
-        internal RecurrencePattern Clone()
-        {
-            RecurrencePattern rp = Parse(ToText(false));
-            rp.Until = Until == null ? null : Until.WithValue(Until.Value);
-            return rp;
-        }
-
         private static void AppendList(StringBuilder sb, string name, List<int> list)
         {
             if (list == null || list.Count == 0)

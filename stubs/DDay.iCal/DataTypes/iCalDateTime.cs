@@ -1,6 +1,5 @@
 // Stands in for the DDay.iCal library: the iCalendar DATE / DATE-TIME value.
 using System;
-using System.Globalization;
 using DDay.iCal.Components;
 using DDay.iCal.Internal;
 

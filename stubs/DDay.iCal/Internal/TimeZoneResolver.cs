@@ -1,7 +1,6 @@
 // Stands in for the DDay.iCal library: converting zoned and floating times to UTC.
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using DDay.iCal.Components;
 using DDay.iCal.DataTypes;
 
