@@ -62,7 +62,7 @@ namespace BelroFen.Kernel.Calendars
         public static DateTime DownloadCalendarFile(string filename, string id)
         {
             WebClient MyWebClient = new WebClient();
-            string url = @"https://www.google.com/calendar/ical/" + id + "/public/basic.ics";
+            string url = Properties.Settings.Default.GooglePublicCalendarUrl + id + "/public/basic.ics";
             try
             {
                 Byte[] pageData = MyWebClient.DownloadData(url);
