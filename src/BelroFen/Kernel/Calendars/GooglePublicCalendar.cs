@@ -32,7 +32,7 @@ namespace BelroFen.Kernel.Calendars
                     {
                         // The status is checked with EndsWith. Statuses other than cancelled,
                         // confirmed or tentative are skipped.
-                        if (entry.Status.EndsWith("canceled"))
+                        if (entry.Status.EndsWith("cancelled"))
                         {
                             DelIcalEvent(ical, null, entry);
                         }
@@ -43,6 +43,7 @@ namespace BelroFen.Kernel.Calendars
                     }
                     // The error state is cleared only after every entry was processed without an
                     // exception.
+                    SaveToIcs();
                     calendarInfo.UpdateTimeOnServer = DateTime.Now;
                     calendarInfo.ErrorOccured = false;
                     calendarInfo.ErrorMsg = "";
@@ -91,7 +92,7 @@ namespace BelroFen.Kernel.Calendars
             // a single instance of a series.
             if (gevent.ICalUID == vevent.UID.Value && vevent.Recurrence_ID == null && gevent.RecurringEventId == null)
                 return true;
-            else if (gevent.Id == vevent.Properties["UrlWellenor"].Value && vevent.Recurrence_ID == null && gevent.Id != null)
+            else if (vevent.Properties["UrlWellenor"] != null && gevent.Id == vevent.Properties["UrlWellenor"].Value && vevent.Recurrence_ID == null && gevent.Id != null)
                 return true;
             else if (gevent.ICalUID == vevent.UID.Value && vevent.Recurrence_ID != null && gevent.RecurringEventId != null && gevent.OriginalStartTime != null)
             {
