@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Xml.Serialization;
 using BelroFen;
 using BelroFen.Kernel;
 using BelroFen.Kernel.Calendars;
