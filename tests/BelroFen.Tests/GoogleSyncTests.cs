@@ -178,6 +178,59 @@ namespace BelroFen.Tests
             Assert.Equal(TodoStatus.Completed, BaseCalendar.LoadCalendar(taskList.LocalPath).Todos.First(t => t.Summary.Value == "Pack").Status);
         }
 
+        [Fact]
+        public void EventEditedOnBothSidesKeepsTheLaterEdit()
+        {
+            CalendarService web = Web("user");
+            string calendarId = NewCalendar(web);
+            GEvent dentist = AddEvent(web, calendarId, "Dentist", false);
+            GEvent gym = AddEvent(web, calendarId, "Gym", false);
+            CalendarInfo calendar = AddPersonalCalendar(calendarId);
+            BaseCalendar local = calendar.CalObject;
+            Thread.Sleep(1100);
+
+            // Dentist: edited there, then here. Gym: edited here, then there.
+            dentist.Summary = "Dentist (there)";
+            web.Events.Update(dentist, calendarId, dentist.Id).Execute();
+            Event gymHere = local.Events.First(e => e.UID.Value == gym.ICalUID);
+            gymHere.Summary = "Gym (here)";
+            Touch(gymHere);
+            local.SaveEvent(gymHere);
+            Thread.Sleep(1100);
+            Event dentistHere = local.Events.First(e => e.UID.Value == dentist.ICalUID);
+            dentistHere.Summary = "Dentist (here)";
+            Touch(dentistHere);
+            local.SaveEvent(dentistHere);
+            gym.Summary = "Gym (there)";
+            web.Events.Update(gym, calendarId, gym.Id).Execute();
+
+            SyncNow(calendar);
+
+            Assert.Equal(new[] { "Dentist (here)", "Gym (there)" }, AssertCalendarAgrees(calendar, web, 2, 0));
+        }
+
+        [Fact]
+        public void EventEditedHereButDeletedThereIsDropped()
+        {
+            CalendarService web = Web("user");
+            string calendarId = NewCalendar(web);
+            GEvent dentist = AddEvent(web, calendarId, "Dentist", false);
+            AddEvent(web, calendarId, "Gym", false);
+            CalendarInfo calendar = AddPersonalCalendar(calendarId);
+            BaseCalendar local = calendar.CalObject;
+            Thread.Sleep(1100);
+
+            Event dentistHere = local.Events.First(e => e.UID.Value == dentist.ICalUID);
+            dentistHere.Summary = "Dentist (moved)";
+            Touch(dentistHere);
+            local.SaveEvent(dentistHere);
+            web.Events.Delete(calendarId, dentist.Id).Execute();
+
+            SyncNow(calendar);
+
+            Assert.Equal(new[] { "Gym" }, AssertCalendarAgrees(calendar, web, 1, 0));
+        }
+
         #region The program's steps (as FormCalendarAdd and the sync menu take them)
 
         /// <summary>
