@@ -28,13 +28,14 @@ namespace BelroFen.Tests
     /// thread at the end.
     /// </summary>
     [Collection("Kernel")]
-    public class GoogleSyncTests
+    public class GoogleSyncTests : IDisposable
     {
         /// <summary>The stand-in servers' store, one per test run.</summary>
         private static readonly string Store = Path.Combine(Path.GetTempPath(), "belrofen-google-" + Guid.NewGuid().ToString("N"));
 
         private readonly Setting setting;
         private readonly CalendarManager manager;
+        private readonly List<CalendarInfo> added = new List<CalendarInfo>();
 
         public GoogleSyncTests()
         {
@@ -42,6 +43,17 @@ namespace BelroFen.Tests
             setting = Setting.Instance();
             SignIn("user");
             manager = CalendarManager.Instance();
+        }
+
+        /// <summary>
+        /// Takes the test's calendars out of the calendar list again.
+        /// </summary>
+        public void Dispose()
+        {
+            foreach (CalendarInfo info in added)
+            {
+                manager.RemoveCalendarInfo(info);
+            }
         }
 
         [Fact]
@@ -257,6 +269,7 @@ namespace BelroFen.Tests
             calInfo.CalObject = new GooglePersonalCalendar(calInfo);
             calInfo.LastSyncTime = calInfo.LastModifyTime;
             manager.AddCalendarInfo(calInfo, "");
+            added.Add(calInfo);
             return calInfo;
         }
 
@@ -284,6 +297,7 @@ namespace BelroFen.Tests
             calInfo.CalObject = new GoogleTasks(calInfo);
             calInfo.LastSyncTime = calInfo.LastModifyTime;
             manager.AddCalendarInfo(calInfo, "");
+            added.Add(calInfo);
             return calInfo;
         }
 
@@ -321,6 +335,7 @@ namespace BelroFen.Tests
                 calInfo.CalObject = new GooglePublicCalendar(calInfo);
                 calInfo.LastSyncTime = calInfo.LastModifyTime;
                 manager.AddCalendarInfo(calInfo, "");
+            added.Add(calInfo);
                 return calInfo;
             }
             finally
