@@ -1,6 +1,7 @@
 // Stands in for the web servers the program reaches over HTTP: Google's public calendar feeds
-// (https://www.google.com/calendar/ical/<id>/public/basic.ics) and, later, the update file, the
-// weather service and the licence server. It serves the files of one folder on 127.0.0.1.
+// (https://www.google.com/calendar/ical/<id>/public/basic.ics), the update file and, later, the
+// weather service. It serves the files of one folder on 127.0.0.1, and the licence server's
+// route (LicenceRoute.cs).
 using System;
 using System.IO;
 using System.Net;
@@ -75,6 +76,10 @@ namespace HttpStandIn
 
         private void Answer(HttpListenerContext context)
         {
+            if (LicenceRoute.TryAnswer(context))
+            {
+                return;
+            }
             HttpListenerResponse response = context.Response;
             // The path of the raw URL is unescaped, so an id written with %40 or %23 names the
             // same folder as one written with '@' or '#'.

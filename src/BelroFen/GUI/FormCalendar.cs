@@ -1035,7 +1035,7 @@ namespace BelroFen.GUI
 
         private void StartCheckUpdate()
         {
-            CheckUpdate cu = new CheckUpdate("http://updates.example/version2.xml", false);
+            CheckUpdate cu = new CheckUpdate(Properties.Settings.Default.UpdateUrl, false);
             cu.OnResult += new EventHandler(SetCheckUpdateSetting);
         }
 

@@ -60,5 +60,17 @@ namespace BelroFen.Properties {
                 return ((string)(this["GooglePublicCalendarUrl"]));
             }
         }
+        
+        /// <summary>
+        /// The licence server that registrations are sent to.
+        /// </summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://licence.example/register")]
+        public string LicenceServerUrl {
+            get {
+                return ((string)(this["LicenceServerUrl"]));
+            }
+        }
     }
 }
