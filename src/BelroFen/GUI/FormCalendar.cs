@@ -12,7 +12,6 @@ using System.Security.Cryptography;
 using System.Threading;
 using System.Windows.Forms;
 using Jalveren.BigCalendar.Forms;
-using Jalveren.BigCalendar.Resources;
 using Google.Apis.Calendar.v3;
 using Google.Apis.Auth.OAuth2;
 using Google.Apis.Services;
@@ -511,6 +510,7 @@ namespace BelroFen.GUI
                 objCalInfo.Icon = objSetting.AppCalendarIcons + "DefaultCalendar.png";
 
                 // The .ics file must exist before its last write time is read below.
+                Directory.CreateDirectory(objSetting.AppDataPath + "CalendarData");
                 if (!File.Exists(objCalInfo.LocalPath))
                     BaseCalendar.CreateNewCalendarFile(objCalInfo.LocalPath);
                 objCalInfo.LastModifyTime = File.GetLastWriteTime(objCalInfo.LocalPath);
