@@ -1297,7 +1297,7 @@ namespace BelroFen.GUI
             DrawCalendar(graphics, num);
 
 
-            SetLayerForm(bmp, objSkin.ObjCalendarForm.ObjBackground.Width, height, this);
+            SetLayerForm(bmp, objSkin.ObjCalendarForm.ObjBackground.Width, height, this, true);
 
             // The bitmap is released only after SetLayerForm has used it.
             graphics.Dispose();

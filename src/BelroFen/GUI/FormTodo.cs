@@ -433,17 +433,17 @@ namespace BelroFen.GUI
 
             Color todoColor = ImageProcessing.TransformStringToColor(objSkin.ObjTodoForm.ObjEventList.Font.Color);
 
-            Font titleFont = new Font(this.objSkin.ObjEventForm.ObjEventDay.Font.FontName,
-                this.objSkin.ObjEventForm.ObjEventDay.Font.Size / (float)1.2,
-                (FontStyle)this.objSkin.ObjEventForm.ObjEventDay.Font.Style);
+            Font titleFont = new Font(objSkin.ObjEventForm.ObjEventDay.Font.FontName,
+                objSkin.ObjEventForm.ObjEventDay.Font.Size / (float)1.2,
+                (FontStyle)objSkin.ObjEventForm.ObjEventDay.Font.Style);
 
-            Font taskFont = new Font(this.objSkin.ObjTodoForm.ObjEventList.Font.FontName,
-                this.objSkin.ObjTodoForm.ObjEventList.Font.Size / (float)1.2,
-                (FontStyle)this.objSkin.ObjTodoForm.ObjEventList.Font.Style);
+            Font taskFont = new Font(objSkin.ObjTodoForm.ObjEventList.Font.FontName,
+                objSkin.ObjTodoForm.ObjEventList.Font.Size / (float)1.2,
+                (FontStyle)objSkin.ObjTodoForm.ObjEventList.Font.Style);
 
-            Font taskFontBold = new Font(this.objSkin.ObjTodoForm.ObjEventList.Font.FontName,
-                this.objSkin.ObjTodoForm.ObjEventList.Font.Size / (float)1.2,
-                (FontStyle)this.objSkin.ObjTodoForm.ObjEventList.Font.Style | FontStyle.Strikeout);
+            Font taskFontBold = new Font(objSkin.ObjTodoForm.ObjEventList.Font.FontName,
+                objSkin.ObjTodoForm.ObjEventList.Font.Size / (float)1.2,
+                (FontStyle)objSkin.ObjTodoForm.ObjEventList.Font.Style | FontStyle.Strikeout);
 
             Image googletaskImage = ImageProcessing.LoadImage(objSetting.AppCalendarIcons + "googletask.png");
             nodeCal.Image = googletaskImage;
@@ -586,17 +586,17 @@ namespace BelroFen.GUI
 
             Color todoColor = ImageProcessing.TransformStringToColor(objSkin.ObjTodoForm.ObjEventList.Font.Color);
 
-            Font titleFont = new Font(this.objSkin.ObjEventForm.ObjEventDay.Font.FontName,
-                this.objSkin.ObjEventForm.ObjEventDay.Font.Size / (float)1.2,
-                (FontStyle)this.objSkin.ObjEventForm.ObjEventDay.Font.Style);
+            Font titleFont = new Font(objSkin.ObjEventForm.ObjEventDay.Font.FontName,
+                objSkin.ObjEventForm.ObjEventDay.Font.Size / (float)1.2,
+                (FontStyle)objSkin.ObjEventForm.ObjEventDay.Font.Style);
 
-            Font taskFont = new Font(this.objSkin.ObjTodoForm.ObjEventList.Font.FontName,
-                this.objSkin.ObjTodoForm.ObjEventList.Font.Size / (float)1.2,
-                (FontStyle)this.objSkin.ObjTodoForm.ObjEventList.Font.Style);
+            Font taskFont = new Font(objSkin.ObjTodoForm.ObjEventList.Font.FontName,
+                objSkin.ObjTodoForm.ObjEventList.Font.Size / (float)1.2,
+                (FontStyle)objSkin.ObjTodoForm.ObjEventList.Font.Style);
 
-            Font taskFontBold = new Font(this.objSkin.ObjTodoForm.ObjEventList.Font.FontName,
-                this.objSkin.ObjTodoForm.ObjEventList.Font.Size / (float)1.2,
-                (FontStyle)this.objSkin.ObjTodoForm.ObjEventList.Font.Style | FontStyle.Strikeout);
+            Font taskFontBold = new Font(objSkin.ObjTodoForm.ObjEventList.Font.FontName,
+                objSkin.ObjTodoForm.ObjEventList.Font.Size / (float)1.2,
+                (FontStyle)objSkin.ObjTodoForm.ObjEventList.Font.Style | FontStyle.Strikeout);
 
 
             // If an icon fails to load, the calendar keeps whichever image was set last, or none.
