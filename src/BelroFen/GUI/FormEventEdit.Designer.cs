@@ -20,10 +20,10 @@ namespace BelroFen.GUI
             this.tabPageEvent = new System.Windows.Forms.TabPage();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.linkLabel1 = new System.Windows.Forms.LinkLabel();
-            this.dtPickerToTime = new BelroFen.Control.NullableDateTimePicker();
+            this.dtPickerToTime = new Jalveren.BigCalendar.Controls.NullableDateTimePicker();
             this.lblCalendar = new System.Windows.Forms.Label();
             this.cboBoxAlarm = new System.Windows.Forms.ComboBox();
-            this.dtPickerFromTime = new BelroFen.Control.NullableDateTimePicker();
+            this.dtPickerFromTime = new Jalveren.BigCalendar.Controls.NullableDateTimePicker();
             this.lblAlarm = new System.Windows.Forms.Label();
             this.cboBoxCategory = new System.Windows.Forms.ComboBox();
             this.cboBoxCalendar = new System.Windows.Forms.ComboBox();
@@ -765,8 +765,8 @@ namespace BelroFen.GUI
         private System.Windows.Forms.Label lblRule;
         private System.Windows.Forms.DateTimePicker dtPickerEnd;
         private System.Windows.Forms.GroupBox groupBox1;
-        private BelroFen.Control.NullableDateTimePicker dtPickerFromTime;
-        private BelroFen.Control.NullableDateTimePicker dtPickerToTime;
+        private Jalveren.BigCalendar.Controls.NullableDateTimePicker dtPickerFromTime;
+        private Jalveren.BigCalendar.Controls.NullableDateTimePicker dtPickerToTime;
         private PageNone objPageNone;
         private PageYearly objPageYearly;
         private PageMonthly objPageMonthly;
