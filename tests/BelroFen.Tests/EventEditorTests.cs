@@ -1,0 +1,316 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BelroFen.GUI;
+using BelroFen.Kernel;
+using BelroFen.Kernel.Calendars;
+using DDay.iCal;
+using DDay.iCal.Components;
+using DDay.iCal.DataTypes;
+using Xunit;
+
+namespace BelroFen.Tests
+{
+    /// <summary>
+    /// The event editor, its dialogs, the event panel's menu jobs and the pop-up reminders, driven
+    /// the way a user's clicks drive them: set the controls, call the handlers.
+    /// </summary>
+    public class EventEditorTests
+    {
+        #region Helpers
+
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+        private static T Get<T>(object owner, string field)
+        {
+            return (T)owner.GetType().GetField(field, Any).GetValue(owner);
+        }
+
+        private static object Call(object owner, string method, params object[] args)
+        {
+            return owner.GetType().GetMethod(method, Any).Invoke(owner, args);
+        }
+
+        private static void Click(object owner, string handler)
+        {
+            Call(owner, handler, null, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// A new local calendar with its own .ics in the scratch data folder, listed in the
+        /// calendar manager as the program lists one.
+        /// </summary>
+        private static CalendarInfo NewLocalCalendar()
+        {
+            CalendarManager manager = CalendarManager.Instance();
+            CalendarInfo info = new CalendarInfo();
+            info.Name = "Dialogs" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            info.LocalPath = Setting.Instance().AppDataPath + @"CalendarData\" + info.Name + ".ics";
+            info.IsReadOnly = false;
+            info.IsActive = true;
+            info.CalendarType = "Local";
+            info.Color = CalendarManager.GetDefaultColor();
+            info.Icon = Setting.Instance().AppCalendarIcons + "DefaultCalendar.png";
+            BaseCalendar.CreateNewCalendarFile(info.LocalPath);
+            info.CalObject = new LocalCalendar(info);
+            manager.AddCalendarInfo(info);
+            return info;
+        }
+
+        /// <summary>The events as the calendar's .ics file holds them now.</summary>
+        private static List<Event> EventsOnDisk(CalendarInfo info)
+        {
+            return BaseCalendar.LoadCalendar(info.LocalPath).Events.ToList();
+        }
+
+        private static CalendarEvent FirstOccurrence(CalendarInfo info, DateTime from)
+        {
+            Occurrence occ = info.CalObject.GetOccurrences(from.Date, from.Date.AddDays(400))[0];
+            return new CalendarEvent(info, occ);
+        }
+
+        /// <summary>
+        /// Runs the user's part in a modal window: each tick looks for an open form of type T and
+        /// hands it to the steps, one step per tick. A message box met meanwhile is noted and
+        /// closed, so that a failing save cannot hang the run.
+        /// </summary>
+        private sealed class ModalDriver : IDisposable
+        {
+            private readonly Timer timer = new Timer();
+            public readonly List<string> MessageBoxes = new List<string>();
+
+            public ModalDriver(Func<Form, bool> isTarget, params Action<Form>[] steps)
+            {
+                int step = 0;
+                timer.Interval = 200;
+                timer.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        if (f.GetType().Name == "MessageBoxForm")
+                        {
+                            MessageBoxes.Add(f.Text);
+                            f.Close();
+                            return;
+                        }
+                        if (isTarget != null && isTarget(f) && step < steps.Length && f.Visible)
+                        {
+                            steps[step++](f);
+                            return;
+                        }
+                    }
+                };
+                timer.Start();
+            }
+
+            public void Dispose()
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+        }
+
+        /// <summary>A new event editor, shown and loaded, with the summary typed.</summary>
+        private static FormEventEdit OpenNewEditor(CalendarInfo info, DateTime day, string summary)
+        {
+            FormEventEdit form = new FormEventEdit(day);
+            form.Show();
+            Application.DoEvents();
+            ComboBox calendars = Get<ComboBox>(form, "cboBoxCalendar");
+            calendars.SelectedIndex = calendars.Items.IndexOf(info.Name);
+            Get<TextBox>(form, "txtBoxSummary").Text = summary;
+            return form;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Job 41: a new event with every field and a recurrence with an end is written to the
+        /// calendar's .ics; opened again it shows the same values, and an edit rewrites the same
+        /// event.
+        /// </summary>
+        [Theory]
+        [InlineData(0, null)]
+        [InlineData(1, FrequencyType.Daily)]
+        [InlineData(2, FrequencyType.Weekly)]
+        [InlineData(3, FrequencyType.Monthly)]
+        [InlineData(4, FrequencyType.Yearly)]
+        public void CreateAndEditEvent(int period, FrequencyType? frequency)
+        {
+            CalendarInfo info = NewLocalCalendar();
+            string category = "Meeting" + period;
+            string picture = Path.Combine(Path.GetTempPath(), category + ".png");
+            new Bitmap(16, 16).Save(picture);
+            Directory.CreateDirectory(Setting.Instance().AppDataPath + "CategoryPic");
+            File.Copy(picture, Setting.Instance().AppDataPath + @"CategoryPic\" + category + ".png", true);
+            Setting.Instance().LoadCategoryPic();
+            DateTime day = new DateTime(2027, 3, 1); // a Monday
+            DateTime until = day.AddMonths(3);
+
+            using (ModalDriver driver = new ModalDriver(null))
+            {
+                FormEventEdit form = OpenNewEditor(info, day, "Review");
+                Get<TextBox>(form, "txtBoxLocation").Text = "Room 4";
+                Get<RichTextBox>(form, "txtBoxDescription").Text = "Agenda\nNotes";
+                ComboBox categories = Get<ComboBox>(form, "cboBoxCategory");
+                categories.SelectedIndex = categories.Items.IndexOf(category);
+                Get<CheckBox>(form, "ckBoxAllDay").Checked = false;
+                Get<Jalveren.BigCalendar.Controls.NullableDateTimePicker>(form, "dtPickerFromTime").Value = day.AddHours(9);
+                Get<Jalveren.BigCalendar.Controls.NullableDateTimePicker>(form, "dtPickerToTime").Value = day.AddHours(10.5);
+                Get<ComboBox>(form, "cboBoxAlarm").SelectedIndex = 1;
+                Get<ComboBox>(form, "cboTimeToAlarm").SelectedIndex = 3;
+                Get<TabControl>(form, "tabControl1").SelectedIndex = 1;
+                Get<ComboBox>(form, "cboBoxPeriod").SelectedIndex = period;
+                if (period == 2)
+                {
+                    Get<CheckBox>(Get<PageWeekly>(form, "objPageWeekly"), "ckBoxFriday").Checked = true;
+                }
+                if (period > 0)
+                {
+                    Get<RadioButton>(form, "rdoBtnUntil").Checked = true;
+                    Get<DateTimePicker>(form, "dtPickerEnd").Value = until;
+                }
+                Click(form, "btnOk_Click");
+                Assert.Empty(driver.MessageBoxes);
+                Assert.True(form.IsDisposed);
+            }
+
+            Event saved = EventsOnDisk(info).Single();
+            Assert.Equal("Review", saved.Summary.Value);
+            Assert.Equal("Room 4", saved.Location.Value);
+            Assert.Equal("Agenda\nNotes", saved.Description.Value);
+            Assert.Equal(category, saved.Categories.Last().Values[0].Value);
+            Assert.Equal(day.AddHours(9), saved.Start.UTC.ToLocalTime());
+            Assert.Equal(day.AddHours(10.5), saved.End.UTC.ToLocalTime());
+            Assert.Equal(TimeSpan.FromMinutes(-15), saved.Alarms.Single().Trigger.Duration.Value);
+            Assert.Equal("alert", saved.Alarms.Single().Properties["AlarmWellenor"].Value);
+            if (frequency == null)
+            {
+                Assert.True(saved.RRule == null || saved.RRule.Length == 0);
+            }
+            else
+            {
+                RecurrencePattern rp = saved.RRule.Single();
+                Assert.Equal(frequency.Value, rp.Frequency);
+                Assert.Equal(until.Date, rp.Until.UTC.ToLocalTime().Date);
+                if (period == 2)
+                {
+                    Assert.Equal(new[] { DayOfWeek.Monday, DayOfWeek.Friday }, rp.ByDay.Select(d => d.DayOfWeek).ToArray());
+                }
+            }
+
+            // Open it again, as a double-click in a panel does, and change it.
+            using (ModalDriver driver = new ModalDriver(null))
+            {
+                FormEventEdit form = new FormEventEdit(FirstOccurrence(info, day));
+                form.Show();
+                Application.DoEvents();
+                Assert.Equal("Review", Get<TextBox>(form, "txtBoxSummary").Text);
+                Assert.Equal(new[] { "Agenda", "Notes" }, Get<RichTextBox>(form, "txtBoxDescription").Lines);
+                Assert.Equal(category, Get<ComboBox>(form, "cboBoxCategory").SelectedItem);
+                Assert.Equal(1, Get<ComboBox>(form, "cboBoxAlarm").SelectedIndex);
+                Assert.Equal(3, Get<ComboBox>(form, "cboTimeToAlarm").SelectedIndex);
+                Assert.Equal(period, Get<ComboBox>(form, "cboBoxPeriod").SelectedIndex);
+                Get<TextBox>(form, "txtBoxSummary").Text = "Review moved";
+                Get<Jalveren.BigCalendar.Controls.NullableDateTimePicker>(form, "dtPickerToTime").Value = day.AddHours(11);
+                Click(form, "btnOk_Click");
+                Assert.Empty(driver.MessageBoxes);
+            }
+
+            Event edited = EventsOnDisk(info).Single();
+            Assert.Equal(saved.UID.Value, edited.UID.Value);
+            Assert.Equal("Review moved", edited.Summary.Value);
+            Assert.Equal(day.AddHours(11), edited.End.UTC.ToLocalTime());
+            Assert.Equal(saved.RRule == null ? 0 : saved.RRule.Length, edited.RRule == null ? 0 : edited.RRule.Length);
+        }
+
+        /// <summary>
+        /// Job 41, all-day: an all-day event over two days ends at the exclusive midnight after
+        /// its last day.
+        /// </summary>
+        [Fact]
+        public void CreateAllDayEvent()
+        {
+            CalendarInfo info = NewLocalCalendar();
+            DateTime day = new DateTime(2027, 4, 12);
+            using (ModalDriver driver = new ModalDriver(null))
+            {
+                FormEventEdit form = OpenNewEditor(info, day, "Trip");
+                Get<CheckBox>(form, "ckBoxAllDay").Checked = true;
+                Get<DateTimePicker>(form, "dtPickerToDate").Value = day.AddDays(1);
+                Click(form, "btnOk_Click");
+                Assert.Empty(driver.MessageBoxes);
+            }
+            Event saved = EventsOnDisk(info).Single();
+            Assert.True(saved.IsAllDay);
+            Assert.Equal(day, saved.Start.Value.Date);
+            Assert.Equal(day.AddDays(2), saved.End.Value.Date);
+        }
+
+        /// <summary>
+        /// Job 42: the reminder-sound button opens the picker; the file and "play" flag chosen
+        /// there are saved on the event with its alarm.
+        /// </summary>
+        [Fact]
+        public void ChooseReminderSound()
+        {
+            CalendarInfo info = NewLocalCalendar();
+            string wav = Path.Combine(Path.GetTempPath(), "dialogs-chime.wav");
+            File.WriteAllBytes(wav, new byte[44]);
+            using (ModalDriver driver = new ModalDriver(f => f is ReminderSoundPicker,
+                picker =>
+                {
+                    Get<TextBox>(picker, "txtBoxPath").Text = wav;
+                    Get<CheckBox>(picker, "ckBoxSound").Checked = true;
+                },
+                picker => Click(picker, "btnOk_Click")))
+            {
+                FormEventEdit form = OpenNewEditor(info, new DateTime(2027, 5, 3), "Call");
+                Get<ComboBox>(form, "cboBoxAlarm").SelectedIndex = 1;
+                Assert.True(Get<Button>(form, "buttonRS").Enabled);
+                Click(form, "buttonRS_Click");
+                Click(form, "btnOk_Click");
+                Assert.Empty(driver.MessageBoxes);
+            }
+            Event saved = EventsOnDisk(info).Single();
+            Assert.Equal("True", saved.Properties["IsSoundReminder"].Value);
+            Assert.Equal(wav, saved.Properties["SoundPath"].Value);
+        }
+
+        /// <summary>
+        /// Job 43: "Add Category..." copies the picture into the category folder, lists it and
+        /// selects it; the event saved then carries that category.
+        /// </summary>
+        [Fact]
+        public void AddCategoryWithPicture()
+        {
+            CalendarInfo info = NewLocalCalendar();
+            string name = "Sport" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            string picture = Path.Combine(Path.GetTempPath(), name + ".png");
+            new Bitmap(16, 16).Save(picture);
+            ComboBox fileName = null;
+            using (ModalDriver driver = new ModalDriver(f => f.GetType().Name == "DialogForm",
+                dialog =>
+                {
+                    // Mono's file dialog: type the path into the file-name box, then press Open.
+                    fileName = dialog.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.Text != "Icon files");
+                    fileName.Text = picture;
+                },
+                dialog => dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick()))
+            {
+                FormEventEdit form = OpenNewEditor(info, new DateTime(2027, 6, 7), "Match");
+                Click(form, "button1_Click");
+                Assert.Equal(name, Get<ComboBox>(form, "cboBoxCategory").SelectedItem);
+                Click(form, "btnOk_Click");
+                Assert.Empty(driver.MessageBoxes);
+            }
+            Assert.True(File.Exists(Setting.Instance().AppDataPath + @"CategoryPic\" + name + ".png"));
+            Assert.True(Setting.Instance().CategoryPictures.ContainsKey(name));
+            Assert.Equal(name, EventsOnDisk(info).Single().Categories.Last().Values[0].Value);
+        }
+    }
+}
