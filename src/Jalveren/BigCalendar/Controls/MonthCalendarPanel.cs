@@ -572,6 +572,7 @@ namespace Jalveren.BigCalendar.Controls
             evClone.UID = Guid.NewGuid().ToString();
             evClone.Start.Value = currentDate.Date + eventData.DTStart.TimeOfDay;
             evClone.End.Value = evClone.Start.Value + (TimeSpan)eventData.Duration;
+            destCalendar.CalObject.AddChild(evClone);
             destCalendar.CalObject.SaveToIcs();
             CalendarManager.Instance().BuildCalendarCollection();
             RefreshiCalendar();
