@@ -33,7 +33,7 @@ namespace Jalveren.BigCalendar.Forms
         partial void ShowHeader(ViewType view)
         {
             CalendarView layout = headerPanel.InternalCalendarView;
-            layout.View = view == ViewType.Day || view == ViewType.Week ? view : ViewType.Month;
+            layout.View = view;
             layout.GotoADay(currentDate);
             headerPanel.View = view;
             headerPanel.UpdateSelf();
