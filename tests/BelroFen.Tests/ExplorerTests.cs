@@ -223,8 +223,12 @@ namespace BelroFen.Tests
             {
                 DateTime day = DateTime.Today.AddDays(1);
                 AddEvent(cal, "Inside", day.AddHours(9), day.AddHours(10));
-                AddEvent(cal, "Outside", day.AddDays(10).AddHours(9), day.AddDays(10).AddHours(10));
-                Call(form, "ListRange", day, day.AddDays(2));
+                AddEvent(cal, "Outside", day.AddDays(4).AddHours(9), day.AddDays(4).AddHours(10));
+                Click(form, "toolStripButtonList");
+                Control header = Get<Control>(form, "headerPanel");
+                PickDate(header, "fromDateRect", day);
+                PickDate(header, "toDateRect", day.AddDays(2));
+                Call(header, "OnMouseClick", Mouse(Center(Get<Rectangle>(header, "btnOkRect")), 1));
                 ListPannel list = Get<ListPannel>(form, "listPanel");
                 List<CalendarEvent> rows = Get<List<CalendarEvent>>(list, "ListOccurrence");
                 Assert.Contains(rows, e => e.Summary == "Inside");
@@ -492,6 +496,20 @@ namespace BelroFen.Tests
             Call(panel, "OnDragEnter", new DragEventArgs(data, 0, screen.X, screen.Y, DragDropEffects.Move, DragDropEffects.None));
             Call(panel, "OnDragOver", new DragEventArgs(data, 0, screen.X, screen.Y, DragDropEffects.Move, DragDropEffects.None));
             Call(panel, "OnDragDrop", new DragEventArgs(data, 0, screen.X, screen.Y, DragDropEffects.Move, DragDropEffects.Move));
+        }
+
+        /// <summary>
+        /// Opens the header's date picker of that box and picks the day in it.
+        /// </summary>
+        private static void PickDate(Control header, string box, DateTime day)
+        {
+            Call(header, "OnMouseClick", Mouse(Center(Get<Rectangle>(header, box)), 1));
+            DatePicker picker = null;
+            foreach (Form open in Application.OpenForms)
+            {
+                picker = open as DatePicker ?? picker;
+            }
+            Call(picker, "monthCalendar_DateSelected", picker, new DateRangeEventArgs(day, day));
         }
 
         private static void TypeTitle(MainForm form, string title)
