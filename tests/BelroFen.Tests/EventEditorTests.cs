@@ -248,7 +248,18 @@ namespace BelroFen.Tests
             Assert.Equal(saved.UID.Value, edited.UID.Value);
             Assert.Equal("Review moved", edited.Summary.Value);
             Assert.Equal(day.AddHours(11), edited.End.UTC.ToLocalTime());
-            Assert.Equal(saved.RRule == null ? 0 : saved.RRule.Length, edited.RRule == null ? 0 : edited.RRule.Length);
+            if (frequency == null)
+            {
+                Assert.True(edited.RRule == null || edited.RRule.Length == 0);
+            }
+            else
+            {
+                // The rule is saved again from the page that showed it: same period, days and end.
+                RecurrencePattern rp = edited.RRule.Single();
+                Assert.Equal(frequency.Value, rp.Frequency);
+                Assert.Equal(until.Date, rp.Until.UTC.ToLocalTime().Date);
+                Assert.Equal(saved.RRule[0].ByDay.Select(d => d.DayOfWeek).ToArray(), rp.ByDay.Select(d => d.DayOfWeek).ToArray());
+            }
         }
 
         /// <summary>
