@@ -1263,9 +1263,12 @@ namespace BelroFen
                 // Any file left from an earlier send is removed first.
                 if (File.Exists(fileName)) File.Delete(fileName);
                 iCalendar convert = new iCalendar();
+                // AddChild reparents the event; it goes back to its own calendar afterwards.
+                iCalObject owner = attachEvent.objEvent.ObjOccurrence.Component.Parent;
                 convert.AddChild(attachEvent.objEvent.ObjOccurrence.Component);
                 iCalendarSerializer serializer = new iCalendarSerializer(convert);
                 serializer.Serialize(fileName);
+                attachEvent.objEvent.ObjOccurrence.Component.Parent = owner;
             }
             catch { }
             // An empty string comes back only when the failure happens before the path is built.

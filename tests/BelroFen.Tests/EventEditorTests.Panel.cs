@@ -181,6 +181,9 @@ namespace BelroFen.Tests
             Click(form, "forwardToolStripMenuItem_Click");
             Event sent = BaseCalendar.LoadCalendar(attachment).Events.Single();
             Assert.Equal(summary, sent.Summary.Value);
+            // The event stays in its own calendar (whose colour the views read).
+            CalendarEvent forwarded = Get<CalendarEvent>(Get<object>(form, "selectedEvent"), "objEvent");
+            Assert.NotNull(forwarded.ObjOccurrence.Component.iCalendar.Properties["COLOR"]);
             // The same hand-over the panel made, with its answer: the mail client took the mail.
             MAPI mapi = new MAPI();
             mapi.AddAttachment(attachment);
