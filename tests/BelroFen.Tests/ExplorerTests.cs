@@ -193,6 +193,24 @@ namespace BelroFen.Tests
         }
 
         [Fact]
+        public void ReadOnlyCalendarKeepsItsEventOnDelete()
+        {
+            Run((cal, form) =>
+            {
+                DateTime day = WeekStart();
+                AddEvent(cal, "Fixed", day.AddHours(10), day.AddHours(11));
+                cal.IsReadOnly = true;
+                WeekCalendarPanel week = ShowWeek(form, ViewType.Week);
+                CalendarEvent ev = Events(week).Find(e => e.Summary == "Fixed");
+                Press(week, Center(ev.Rects[0].Rect));
+                Release(week, Center(ev.Rects[0].Rect));
+                Call(week, "OnKeyDown", new KeyEventArgs(Keys.Delete));
+                Assert.Contains("SUMMARY:Fixed", Ics(cal));
+                Assert.Contains(Events(week), e => e.Summary == "Fixed");
+            });
+        }
+
+        [Fact]
         public void TimedToAllDayAndBack()
         {
             Run((cal, form) =>
