@@ -60,5 +60,18 @@ namespace BelroFen.Properties {
                 return ((string)(this["GooglePublicCalendarUrl"]));
             }
         }
+        
+        /// <summary>
+        /// The weather service: asked with "?station=&lt;station id&gt;", it answers one line per day
+        /// (today and the next five days).
+        /// </summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8770/weather/forecast")]
+        public string WeatherServiceUrl {
+            get {
+                return ((string)(this["WeatherServiceUrl"]));
+            }
+        }
     }
 }
