@@ -115,8 +115,8 @@ namespace BelroFen.Kernel
         /// Asks the weather service for the station's forecast and replaces ObjWeathers with it.
         /// The service answers one line per day: date (yyyy-MM-dd), condition, high and low in
         /// degrees Celsius, and a description, separated by tabs. When the service cannot be
-        /// reached or its answer cannot be read, ObjWeathers becomes empty and the failure is
-        /// logged.
+        /// reached or its answer cannot be read, ObjWeathers becomes empty, which the weather
+        /// panel draws as its error report.
         /// </summary>
         /// <param name="station">station id</param>
         /// <param name="cityName">city name, kept as Location</param>
@@ -154,9 +154,8 @@ namespace BelroFen.Kernel
                     }
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                SysLog.AddLog("Get weather of station " + station + ": " + e.Message);
                 weathers = new Dictionary<DateTime, WeatherIndication>();
             }
             Location = cityName;
