@@ -10,7 +10,8 @@ namespace HttpStandIn
 {
     /// <summary>
     /// A small HTTP server on a local prefix that answers GET with the file of its root folder at
-    /// the request's path, or 404 when there is none.
+    /// the request's path, or 404 when there is none. The weather route (WeatherRoute.cs) answers
+    /// its own path first.
     /// </summary>
     public class StandInServer
     {
@@ -75,6 +76,10 @@ namespace HttpStandIn
 
         private void Answer(HttpListenerContext context)
         {
+            if (WeatherRoute.TryAnswer(context, rootFolder))
+            {
+                return;
+            }
             HttpListenerResponse response = context.Response;
             // The path of the raw URL is unescaped, so an id written with %40 or %23 names the
             // same folder as one written with '@' or '#'.
