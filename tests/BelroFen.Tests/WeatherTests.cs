@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
+using BelroFen.GUI;
 using BelroFen.Kernel;
 using HttpStandIn;
 using Xunit;
@@ -16,6 +18,7 @@ namespace BelroFen.Tests
         /// <summary>The default of Properties.Settings.WeatherServiceUrl without its path.</summary>
         private const string ServicePrefix = "http://127.0.0.1:8770/";
 
+        private readonly Setting setting = Setting.Instance();
         private readonly WeatherAnalyzer analyzer;
         private readonly string folder;
         private readonly StandInServer server;
@@ -27,9 +30,7 @@ namespace BelroFen.Tests
             Directory.CreateDirectory(Path.Combine(folder, "weather"));
             File.WriteAllText(Path.Combine(folder, "weather", "conditions.txt"),
                 "Sunny\t24\t12\tSunny and warm\nSnow\t-3\t-7\tLight snow\n");
-            // The shipped data beside the program (the data folder's copy until Setting lands).
-            string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data") + Path.DirectorySeparatorChar;
-            analyzer = WeatherAnalyzer.InitWeatherAnalyzerObj(data + "weather\\weatherimg.xml", data);
+            analyzer = WeatherAnalyzer.InitWeatherAnalyzerObj(setting.WeatherImgFilename, setting.AppDataPath);
             server = new StandInServer(ServicePrefix, folder).Start();
         }
 
@@ -65,6 +66,42 @@ namespace BelroFen.Tests
                 Assert.True(File.Exists(day.ImgFilename), day.ImgFilename);
             }
             Assert.NotEqual(analyzer.ObjWeathers[DateTime.Today].WeatherName, analyzer.ObjWeathers[DateTime.Today.AddDays(1)].WeatherName);
+        }
+
+        // Job 55: a city picked in FormLocationSelection is stored and then fetched.
+        [Fact]
+        public void PickedLocationIsStoredAndFetched()
+        {
+            Setting.WeatherSettings old = setting.ObjWeather;
+            string[] before = { old.cityname, old.station, old.contry, old.citytype };
+            try
+            {
+                using (FormLocationSelection form = new FormLocationSelection(setting.AppCityFilename1, setting.AppCityFilename2))
+                {
+                    ListBox cities = (ListBox)form.Controls["lstCities"];
+                    Assert.Null(form.SelectedLocation);
+                    ((ComboBox)form.Controls["cmbCityType"]).SelectedIndex = (int)FormLocationSelection.CityTypeIndex.US;
+                    cities.SelectedIndex = cities.FindStringExact("Chicago, IL");
+
+                    FormLocationSelection.CityLocation city = form.SelectedLocation;
+                    Assert.Equal("KORD", city.Station);
+                    Assert.Equal(FormLocationSelection.CityTypeIndex.US, city.CityType);
+                    // As FormWeather stores the choice.
+                    string citytype = city.CityType == FormLocationSelection.CityTypeIndex.PUBLIC ? "public" : "us";
+                    Assert.True(setting.StoreLocation(city.City, city.Station, city.Contry, citytype));
+                }
+                Assert.Equal(new[] { "Chicago, IL", "KORD", "United States", "us" },
+                    new[] { setting.ObjWeather.cityname, setting.ObjWeather.station, setting.ObjWeather.contry, setting.ObjWeather.citytype });
+
+                analyzer.GetWeather(setting.ObjWeather.station, setting.ObjWeather.cityname, setting.ObjWeather.contry, setting.ObjWeather.citytype, false);
+
+                Assert.Equal("Chicago, IL", analyzer.Location);
+                Assert.Equal(6, analyzer.ObjWeathers.Count);
+            }
+            finally
+            {
+                setting.StoreLocation(before[0], before[1], before[2], before[3]);
+            }
         }
 
         // Jobs 16 and 56: a fetch for another station replaces the whole forecast.

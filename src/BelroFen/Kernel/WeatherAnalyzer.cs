@@ -116,7 +116,7 @@ namespace BelroFen.Kernel
         /// The service answers one line per day: date (yyyy-MM-dd), condition, high and low in
         /// degrees Celsius, and a description, separated by tabs. When the service cannot be
         /// reached or its answer cannot be read, ObjWeathers becomes empty, which the weather
-        /// panel draws as its error report.
+        /// panel draws as its error report, and the failure is logged.
         /// </summary>
         /// <param name="station">station id</param>
         /// <param name="cityName">city name, kept as Location</param>
@@ -154,8 +154,9 @@ namespace BelroFen.Kernel
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                SysLog.AddLog("Get weather of station " + station + ": " + e.Message);
                 weathers = new Dictionary<DateTime, WeatherIndication>();
             }
             Location = cityName;
