@@ -136,10 +136,6 @@ namespace BelroFen.Kernel
                     string line;
                     while ((line = reader.ReadLine()) != null)
                     {
-                        if (line.Trim() == "")
-                        {
-                            continue;
-                        }
                         string[] fields = line.Split('\t');
                         WeatherIndication day = new WeatherIndication();
                         string[] condition = conditions[fields[1]];
@@ -168,7 +164,7 @@ namespace BelroFen.Kernel
         /// </summary>
         private static int ToFahrenheit(int celsius)
         {
-            return (int)Math.Round(celsius * 9 / 5.0 + 32, MidpointRounding.AwayFromZero);
+            return (int)Math.Round(celsius * 9 / 5.0 + 32);
         }
 
         #endregion
