@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using BelroFen.GUI;
 using BelroFen.Kernel;
 using HttpStandIn;
+using Jalveren.BigCalendar.Controls;
+using Jalveren.BigCalendar.Core;
 using Xunit;
 
 namespace BelroFen.Tests
@@ -101,6 +105,49 @@ namespace BelroFen.Tests
             finally
             {
                 setting.StoreLocation(before[0], before[1], before[2], before[3]);
+            }
+        }
+
+        /// <summary>
+        /// The explorer's view header, moved over by the test.
+        /// </summary>
+        private class Header : HeaderPanel
+        {
+            public void MoveTo(Point point)
+            {
+                OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, point.X, point.Y, 0));
+            }
+
+            public WeatherTip Tip
+            {
+                get { return (WeatherTip)typeof(HeaderPanel).GetField("weatherTip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this); }
+            }
+        }
+
+        // Job 67: the week header shows each day's weather; over today its tip tells the weather
+        // and the location.
+        [Fact]
+        public void WeekHeaderTipShowsTheDaysWeather()
+        {
+            analyzer.GetWeather("EHAM", "Amsterdam", "Netherlands", "public", false);
+            using (Header header = new Header())
+            {
+                header.Size = new Size(760, 40);
+                // As MainForm shows the week view's header.
+                header.InternalCalendarView.View = ViewType.Week;
+                header.InternalCalendarView.GotoADay(DateTime.Today);
+                header.View = ViewType.Week;
+                header.UpdateSelf();
+
+                int day = (DateTime.Today - header.InternalCalendarView.FirstDate).Days;
+                int width = (header.Width - 60 - SystemInformation.VerticalScrollBarWidth) / 7;
+                header.MoveTo(new Point(60 + day * width + width / 2, header.Height - 10));
+
+                WeatherTip tip = header.Tip;
+                Assert.True(tip.Visible);
+                Assert.Equal(analyzer.ObjWeathers[DateTime.Today].Description, tip.Controls.Find("labelWeather", true)[0].Text);
+                Assert.Equal("Amsterdam", tip.Controls.Find("labelLocation", true)[0].Text);
+                tip.Hide();
             }
         }
 
