@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using BelroFen.GUI;
+using BelroFen.Kernel;
+using HttpStandIn;
+using Jalveren.BigCalendar.Controls;
+using Jalveren.BigCalendar.Core;
+using Xunit;
+
+namespace BelroFen.Tests
+{
+    /// <summary>
+    /// Weather panel jobs: the analyzer asks the stand-in weather service, started in-process on
+    /// the address that the WeatherServiceUrl setting holds by default.
+    /// </summary>
+    public class WeatherTests : IDisposable
+    {
+        /// <summary>The default of Properties.Settings.WeatherServiceUrl without its path.</summary>
+        private const string ServicePrefix = "http://127.0.0.1:8770/";
+
+        private readonly Setting setting = Setting.Instance();
+        private readonly WeatherAnalyzer analyzer;
+        private readonly string folder;
+        private readonly StandInServer server;
+
+        public WeatherTests()
+        {
+            // The service's table: today and the following days alternate between its two rows.
+            folder = Path.Combine(Path.GetTempPath(), "belrofen-weather-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(folder, "weather"));
+            File.WriteAllText(Path.Combine(folder, "weather", "conditions.txt"),
+                "Sunny\t24\t12\tSunny and warm\nSnow\t-3\t-7\tLight snow\n");
+            analyzer = WeatherAnalyzer.InitWeatherAnalyzerObj(setting.WeatherImgFilename, setting.AppDataPath);
+            server = new StandInServer(ServicePrefix, folder).Start();
+        }
+
+        public void Dispose()
+        {
+            server.Stop();
+            Directory.Delete(folder, true);
+        }
+
+        // Job 54: today's weather and five days ahead, in degrees C and F.
+        [Fact]
+        public void ForecastHoldsTodayAndFiveDaysInCelsiusAndFahrenheit()
+        {
+            analyzer.GetWeather("EHAM", "Amsterdam", "Netherlands", "public", false);
+
+            Assert.Same(analyzer, WeatherAnalyzer.GetWeatherAnalyzer());
+            Assert.Equal("Amsterdam", analyzer.Location);
+            Assert.Equal(6, analyzer.ObjWeathers.Count);
+            for (int i = 0; i < 6; i++)
+            {
+                WeatherAnalyzer.WeatherIndication day = analyzer.ObjWeathers[DateTime.Today.AddDays(i)];
+                if (day.WeatherName == "Sunny")
+                {
+                    Assert.Equal(new[] { 24, 12, 75, 54 }, new[] { day.HighTemperatureC, day.LowTemperatureC, day.HighTemperatureF, day.LowTemperatureF });
+                    Assert.Equal("Sunny and warm", day.Description);
+                }
+                else
+                {
+                    Assert.Equal("Snow", day.WeatherName);
+                    Assert.Equal(new[] { -3, -7, 27, 19 }, new[] { day.HighTemperatureC, day.LowTemperatureC, day.HighTemperatureF, day.LowTemperatureF });
+                }
+                Assert.EndsWith(day.WeatherName + ".png", day.ImgFilename);
+                Assert.True(File.Exists(day.ImgFilename), day.ImgFilename);
+            }
+            Assert.NotEqual(analyzer.ObjWeathers[DateTime.Today].WeatherName, analyzer.ObjWeathers[DateTime.Today.AddDays(1)].WeatherName);
+        }
+
+        // Job 55: a city picked in FormLocationSelection is stored and then fetched.
+        [Fact]
+        public void PickedLocationIsStoredAndFetched()
+        {
+            Setting.WeatherSettings old = setting.ObjWeather;
+            string[] before = { old.cityname, old.station, old.contry, old.citytype };
+            try
+            {
+                using (FormLocationSelection form = new FormLocationSelection(setting.AppCityFilename1, setting.AppCityFilename2))
+                {
+                    ListBox cities = (ListBox)form.Controls["lstCities"];
+                    Assert.Null(form.SelectedLocation);
+                    ((ComboBox)form.Controls["cmbCityType"]).SelectedIndex = (int)FormLocationSelection.CityTypeIndex.US;
+                    cities.SelectedIndex = cities.FindStringExact("Chicago, IL");
+
+                    FormLocationSelection.CityLocation city = form.SelectedLocation;
+                    Assert.Equal("KORD", city.Station);
+                    Assert.Equal(FormLocationSelection.CityTypeIndex.US, city.CityType);
+                    // As FormWeather stores the choice.
+                    string citytype = city.CityType == FormLocationSelection.CityTypeIndex.PUBLIC ? "public" : "us";
+                    Assert.True(setting.StoreLocation(city.City, city.Station, city.Contry, citytype));
+                }
+                Assert.Equal(new[] { "Chicago, IL", "KORD", "United States", "us" },
+                    new[] { setting.ObjWeather.cityname, setting.ObjWeather.station, setting.ObjWeather.contry, setting.ObjWeather.citytype });
+
+                analyzer.GetWeather(setting.ObjWeather.station, setting.ObjWeather.cityname, setting.ObjWeather.contry, setting.ObjWeather.citytype, false);
+
+                Assert.Equal("Chicago, IL", analyzer.Location);
+                Assert.Equal(6, analyzer.ObjWeathers.Count);
+            }
+            finally
+            {
+                setting.StoreLocation(before[0], before[1], before[2], before[3]);
+            }
+        }
+
+        /// <summary>
+        /// The explorer's view header, moved over by the test.
+        /// </summary>
+        private class Header : HeaderPanel
+        {
+            public void MoveTo(Point point)
+            {
+                OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, point.X, point.Y, 0));
+            }
+
+            public WeatherTip Tip
+            {
+                get { return (WeatherTip)typeof(HeaderPanel).GetField("weatherTip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this); }
+            }
+        }
+
+        // Job 67: the week header shows each day's weather; over today its tip tells the weather
+        // and the location.
+        [Fact]
+        public void WeekHeaderTipShowsTheDaysWeather()
+        {
+            analyzer.GetWeather("EHAM", "Amsterdam", "Netherlands", "public", false);
+            using (Header header = new Header())
+            {
+                header.Size = new Size(760, 40);
+                // As MainForm shows the week view's header.
+                header.InternalCalendarView.View = ViewType.Week;
+                header.InternalCalendarView.GotoADay(DateTime.Today);
+                header.View = ViewType.Week;
+                header.UpdateSelf();
+
+                int day = (DateTime.Today - header.InternalCalendarView.FirstDate).Days;
+                int width = (header.Width - 60 - SystemInformation.VerticalScrollBarWidth) / 7;
+                header.MoveTo(new Point(60 + day * width + width / 2, header.Height - 10));
+
+                WeatherTip tip = header.Tip;
+                Assert.True(tip.Visible);
+                Assert.Equal(analyzer.ObjWeathers[DateTime.Today].Description, tip.Controls.Find("labelWeather", true)[0].Text);
+                Assert.Equal("Amsterdam", tip.Controls.Find("labelLocation", true)[0].Text);
+                tip.Hide();
+            }
+        }
+
+        // Jobs 16 and 56: a fetch for another station replaces the whole forecast.
+        [Fact]
+        public void RefreshForAnotherStationReplacesTheForecast()
+        {
+            analyzer.GetWeather("EHAM", "Amsterdam", "Netherlands", "public", false);
+            Dictionary<DateTime, WeatherAnalyzer.WeatherIndication> first = analyzer.ObjWeathers;
+
+            analyzer.GetWeather("KORD", "Chicago, IL", "United States", "us", true);
+
+            Assert.NotSame(first, analyzer.ObjWeathers);
+            Assert.Equal("Chicago, IL", analyzer.Location);
+            Assert.Equal(6, analyzer.ObjWeathers.Count);
+            Assert.NotEqual(first[DateTime.Today].WeatherName, analyzer.ObjWeathers[DateTime.Today].WeatherName);
+        }
+
+        // An unreachable service leaves an empty forecast, which the panel draws as its error.
+        [Fact]
+        public void UnreachableServiceLeavesAnEmptyForecast()
+        {
+            analyzer.GetWeather("EHAM", "Amsterdam", "Netherlands", "public", false);
+            Assert.Equal(6, analyzer.ObjWeathers.Count);
+            server.Stop();
+
+            analyzer.GetWeather("EHAM", "Amsterdam", "Netherlands", "public", true);
+
+            Assert.NotNull(analyzer.ObjWeathers);
+            Assert.Empty(analyzer.ObjWeathers);
+        }
+    }
+}
