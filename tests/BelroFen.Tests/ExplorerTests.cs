@@ -243,19 +243,10 @@ namespace BelroFen.Tests
                 AddEvent(cal, "Inside", day.AddHours(9), day.AddHours(10));
                 AddEvent(cal, "Outside", day.AddDays(4).AddHours(9), day.AddDays(4).AddHours(10));
                 Click(form, "toolStripButtonList");
-                FieldInfo headerField = typeof(MainForm).GetField("headerPanel", BindingFlags.Instance | BindingFlags.NonPublic);
-                if (headerField != null)
-                {
-                    Control header = (Control)headerField.GetValue(form);
-                    PickDate(header, "fromDateRect", day);
-                    PickDate(header, "toDateRect", day.AddDays(2));
-                    Call(header, "OnMouseClick", Mouse(Center(Get<Rectangle>(header, "btnOkRect")), 1));
-                }
-                else
-                {
-                    // Without the header (MainForm.Header.cs waits for WeatherAnalyzer), what its OK does.
-                    Call(form, "ListRange", day, day.AddDays(2));
-                }
+                Control header = Get<Control>(form, "headerPanel");
+                PickDate(header, "fromDateRect", day);
+                PickDate(header, "toDateRect", day.AddDays(2));
+                Call(header, "OnMouseClick", Mouse(Center(Get<Rectangle>(header, "btnOkRect")), 1));
                 ListPannel list = Get<ListPannel>(form, "listPanel");
                 List<CalendarEvent> rows = Get<List<CalendarEvent>>(list, "ListOccurrence");
                 Assert.Contains(rows, e => e.Summary == "Inside");
