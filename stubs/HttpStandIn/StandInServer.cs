@@ -1,7 +1,7 @@
 // Stands in for the web servers the program reaches over HTTP: Google's public calendar feeds
-// (https://www.google.com/calendar/ical/<id>/public/basic.ics), the update file and, later, the
-// weather service. It serves the files of one folder on 127.0.0.1, and the licence server's
-// route (LicenceRoute.cs).
+// (https://www.google.com/calendar/ical/<id>/public/basic.ics), the update file, the weather
+// service and the licence server. It serves the files of one folder on 127.0.0.1, and the
+// routes of WeatherRoute.cs and LicenceRoute.cs.
 using System;
 using System.IO;
 using System.Net;
@@ -11,7 +11,8 @@ namespace HttpStandIn
 {
     /// <summary>
     /// A small HTTP server on a local prefix that answers GET with the file of its root folder at
-    /// the request's path, or 404 when there is none.
+    /// the request's path, or 404 when there is none. The licence and weather routes
+    /// (LicenceRoute.cs, WeatherRoute.cs) answer their own paths first.
     /// </summary>
     public class StandInServer
     {
@@ -76,7 +77,7 @@ namespace HttpStandIn
 
         private void Answer(HttpListenerContext context)
         {
-            if (LicenceRoute.TryAnswer(context))
+            if (LicenceRoute.TryAnswer(context) || WeatherRoute.TryAnswer(context, rootFolder))
             {
                 return;
             }
