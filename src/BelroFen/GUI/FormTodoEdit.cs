@@ -373,6 +373,8 @@ namespace BelroFen.GUI
         private Todo CreateTodo(CalendarInfo cldInfo)
         {
             Todo todo = cldInfo.CalObject.CreateTodo();
+            DateTime now = DateTime.UtcNow;
+            todo.Created = new iCalDateTime(new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second, DateTimeKind.Utc));
 
             if ((calendarInfo == null || calendarInfo == cldInfo) && insertIndex >= 0 && insertIndex < cldInfo.CalObject.Children.Count - 1)
             {
