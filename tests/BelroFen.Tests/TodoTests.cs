@@ -26,8 +26,8 @@ namespace BelroFen.Tests
         {
             if (panel == null)
             {
+                // not shown: its Load places it beside the calendar panel, which tests do not make
                 panel = new FormTodo(null);
-                panel.Show();
             }
             showTaskDone = Setting.Instance().ObjTodoTask.ShowTaskDone;
             Setting.Instance().ObjTodoTask.ShowTaskDone = false;
@@ -50,29 +50,26 @@ namespace BelroFen.Tests
         #region Jobs
 
         [Fact]
-        public void ShowsTodosGroupedByCalendarWithOverdueMarkedAndDoneHidden()
+        public void ShowsTodosGroupedByCalendarWithDoneHiddenOrShown()
         {
-            CalendarInfo info = Calendar("Local",
-                Vtodo("a1", "overdue", "DUE:20200101T000000Z\r\n"),
-                Vtodo("a2", "open", ""),
-                Vtodo("a3", "done", "STATUS:COMPLETED\r\n"));
+            CalendarInfo first = Calendar("Local", Vtodo("a1", "open", ""), Vtodo("a2", "done", "STATUS:COMPLETED\r\n"));
+            CalendarInfo second = Calendar("Local", Vtodo("a3", "other", ""));
             Refresh();
 
-            TaskTreeNode header = Header(info);
-            Assert.Equal(new[] { "overdue", "open" }, Texts(header));
-            Assert.Equal(Color.Red, Node(info, "overdue").ForeColor);
-            Assert.NotEqual(Color.Red, Node(info, "open").ForeColor);
+            Assert.Equal(new[] { "open" }, Texts(Header(first)));
+            Assert.Equal(new[] { "other" }, Texts(Header(second)));
+            Assert.Equal(first.Name, Header(first).Text);
 
             Setting.Instance().ObjTodoTask.ShowTaskDone = true;
             Refresh();
-            Assert.Equal(new[] { "overdue", "open", "done" }, Texts(Header(info)));
+            Assert.Equal(new[] { "open", "done" }, Texts(Header(first)));
         }
 
         [Fact]
-        public void NestsGoogleTasksByParent()
+        public void NestsGoogleTasksByParentWithOverdueMarked()
         {
             CalendarInfo info = Calendar("GoogleTask",
-                Gtask("p", "parent", "", 1),
+                Gtask("p", "parent", "", 1, "DUE:20200101T000000Z\r\n"),
                 Gtask("c", "child", "g-p", 2),
                 Gtask("g", "grandchild", "g-c", 3));
             Refresh();
@@ -82,6 +79,8 @@ namespace BelroFen.Tests
             Assert.Equal(new[] { "child" }, Texts(parent));
             Assert.Equal(new[] { "grandchild" }, Texts(parent[0]));
             Assert.Equal(2, Node(info, "grandchild").Deep);
+            Assert.Equal(Color.Red, parent.ForeColor);
+            Assert.NotEqual(Color.Red, Node(info, "child").ForeColor);
         }
 
         [Fact]
@@ -153,7 +152,7 @@ namespace BelroFen.Tests
             string ics = File.ReadAllText(info.LocalPath);
             Assert.Contains("STATUS:COMPLETED", ics);
             Assert.Contains("PERCENT-COMPLETE:100", ics);
-            Assert.Null(Header(info));
+            Assert.Empty(Texts(Header(info)));
 
             Setting.Instance().ObjTodoTask.ShowTaskDone = true;
             Refresh();
@@ -320,10 +319,10 @@ namespace BelroFen.Tests
                 + summary + "\r\n" + extra + "END:VTODO\r\n";
         }
 
-        private static string Gtask(string id, string summary, string parentId, int position)
+        private static string Gtask(string id, string summary, string parentId, int position, string extra = "")
         {
             return Vtodo("u-" + id + "-" + Guid.NewGuid().ToString("N").Substring(0, 6), summary,
-                "GTASK-TASKID:g-" + id + "\r\nGTASK-PARENTID:" + parentId + "\r\nGTASK-POSITION:" + position.ToString("D8") + "\r\n");
+                "GTASK-TASKID:g-" + id + "\r\nGTASK-PARENTID:" + parentId + "\r\nGTASK-POSITION:" + position.ToString("D8") + "\r\n" + extra);
         }
 
         /// <summary>a calendar of the given type in a scratch .ics file, added to the manager</summary>

@@ -610,6 +610,10 @@ namespace BelroFen.GUI
 
             TaskTreeNode node = downNode;
             bool dragging = isDragging;
+            if (dragging)
+            {
+                FindDropPlace(e.Location);
+            }
             downNode = null;
             isDragging = false;
 
@@ -620,7 +624,6 @@ namespace BelroFen.GUI
             if (dragging)
             {
                 suppressClick = true;
-                FindDropPlace(e.Location);
                 TaskTreeNode newParent = dropParent;
                 int index = dropIndex;
                 dropParent = null;
