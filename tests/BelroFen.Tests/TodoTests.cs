@@ -309,6 +309,82 @@ namespace BelroFen.Tests
             }
         }
 
+        [Fact]
+        public void CollapsesAndExpandsTaskWithChildren()
+        {
+            CalendarInfo info = Calendar("GoogleTask", Gtask("p", "parent", "", 1), Gtask("c", "child", "g-p", 2));
+            Refresh();
+
+            TaskTreeNode parent = Node(info, "parent");
+            Point box = ToForm(parent, parent.ExpandRect.X + parent.ExpandRect.Width / 2);
+            Click(MouseButtons.Left, box);
+            Assert.DoesNotContain(Node(info, "child"), Tree().GetVisibleNodes());
+            Click(MouseButtons.Left, box);
+            Assert.Contains(Node(info, "child"), Tree().GetVisibleNodes());
+        }
+
+        [Fact]
+        public void WheelScrollsWithinTheList()
+        {
+            string[] todos = Enumerable.Range(0, 40).Select(i => Vtodo("w" + i, "task " + i, "")).ToArray();
+            Calendar("Local", todos);
+            Refresh();
+
+            TaskTreeView tree = Tree();
+            int max = tree.GetVisibleNodes().Count * tree.ItemHeight - tree.Height;
+            Assert.True(max > 0);
+            for (int i = 0; i < 40; i++)
+            {
+                Wheel(-120);
+            }
+            Assert.Equal(max, tree.ScrollPosition);
+            for (int i = 0; i < 40; i++)
+            {
+                Wheel(120);
+            }
+            Assert.Equal(0, tree.ScrollPosition);
+        }
+
+        [Fact]
+        public void DrawsCheckBoxesIntoPanelBitmap()
+        {
+            CalendarInfo info = Calendar("Local", Vtodo("k1", "open", ""), Vtodo("k2", "done", "STATUS:COMPLETED\r\n"));
+            Setting.Instance().ObjTodoTask.ShowTaskDone = true;
+            Refresh();
+
+            TaskTreeView tree = Tree();
+            TaskTreeNode open = Node(info, "open");
+            TaskTreeNode done = Node(info, "done");
+            Point openBox = ToForm(open, open.ImageRect.X + 8, open.ImageRect.Y - open.Bounds.Y + 10);
+            Point doneBox = ToForm(done, done.ImageRect.X + 8, done.ImageRect.Y - done.Bounds.Y + 10);
+            using (Bitmap bitmap = new Bitmap(tree.Location.X + tree.Width, tree.Location.Y + tree.Height))
+            {
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                {
+                    tree.Display(graphics, Point.Empty);
+                }
+                AssertNear(((Bitmap)tree.ImgCkBoxUnchecked).GetPixel(8, 10), bitmap.GetPixel(openBox.X, openBox.Y));
+                AssertNear(((Bitmap)tree.ImgCkBoxChecked).GetPixel(8, 10), bitmap.GetPixel(doneBox.X, doneBox.Y));
+            }
+        }
+
+        [Fact]
+        public void OffersIndentAndUnindentOnlyForGoogleTasksThatCanMove()
+        {
+            CalendarInfo google = Calendar("GoogleTask", Gtask("1", "top", "", 1), Gtask("2", "nested", "g-1", 2));
+            CalendarInfo local = Calendar("Local", Vtodo("l1", "local one", ""), Vtodo("l2", "local two", ""));
+            Refresh();
+
+            RightClick(Node(google, "top"));
+            Assert.False(Item("toolStripMenuItemIndent").Enabled);
+            Assert.False(Item("toolStripMenuItemUnindent").Enabled);
+            RightClick(Node(google, "nested"));
+            Assert.False(Item("toolStripMenuItemIndent").Enabled);
+            Assert.True(Item("toolStripMenuItemUnindent").Enabled);
+            RightClick(Node(local, "local two"));
+            Assert.False(Item("toolStripMenuItemIndent").Enabled);
+        }
+
         #endregion
 
         #region Helpers
@@ -452,6 +528,18 @@ namespace BelroFen.Tests
             Mouse("OnMouseMove", MouseButtons.Left, to);
             Mouse("OnMouseUp", MouseButtons.Left, to);
             Mouse("OnMouseClick", MouseButtons.Left, to);
+        }
+
+        private static void Wheel(int delta)
+        {
+            MethodInfo method = typeof(Control).GetMethod("OnMouseWheel", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(MouseEventArgs) }, null);
+            method.Invoke(panel, new object[] { new MouseEventArgs(MouseButtons.None, 0, 0, 0, delta) });
+        }
+
+        private static void AssertNear(Color expected, Color actual)
+        {
+            Assert.True(Math.Abs(expected.R - actual.R) < 24 && Math.Abs(expected.G - actual.G) < 24 && Math.Abs(expected.B - actual.B) < 24,
+                "expected " + expected + ", drawn " + actual);
         }
 
         private static ToolStripMenuItem Item(string name)
