@@ -162,7 +162,7 @@ namespace BelroFen.GUI
 
         private void InitUIString()
         {
-            this.Text = Languages.FmtResString("formTodoToolStripMenuItemNewTodoText");
+            this.Text = Languages.FmtResString(cldTodo == null ? "formTodoToolStripMenuItemNewTodoText" : "formTodoToolStripMenuItemOpenText");
             lblCalendar.Text = Languages.FmtResString("formEventEditlblCalendarText");
             lblSummary.Text = Languages.FmtResString("formEventEditlblSummaryText");
             lblDue.Text = Languages.FmtResString("StringDuedate");

@@ -743,17 +743,12 @@ namespace BelroFen.GUI
             }
 
             // a task of a flat list is never nested
-            if (dropParent != downNode.Root && !CanNest(downNode))
+            if (dropParent != downNode.Root && !downNode.CanHaveChildren)
             {
                 dropParent = null;
                 dropIndex = -1;
                 dropLineY = -1;
             }
-        }
-
-        private static bool CanNest(TaskTreeNode node)
-        {
-            return node.CanHaveChildren;
         }
 
         /// <summary>
