@@ -32,7 +32,7 @@ namespace BelroFen.Kernel.Calendars
                     {
                         // The status is checked with EndsWith. Statuses other than cancelled,
                         // confirmed or tentative are skipped.
-                        if (entry.Status.EndsWith("canceled"))
+                        if (entry.Status.EndsWith("cancelled"))
                         {
                             DelIcalEvent(ical, null, entry);
                         }
@@ -43,6 +43,7 @@ namespace BelroFen.Kernel.Calendars
                     }
                     // The error state is cleared only after every entry was processed without an
                     // exception.
+                    SaveToIcs();
                     calendarInfo.UpdateTimeOnServer = DateTime.Now;
                     calendarInfo.ErrorOccured = false;
                     calendarInfo.ErrorMsg = "";
@@ -62,7 +63,7 @@ namespace BelroFen.Kernel.Calendars
         public static DateTime DownloadCalendarFile(string filename, string id)
         {
             WebClient MyWebClient = new WebClient();
-            string url = @"https://www.google.com/calendar/ical/" + id + "/public/basic.ics";
+            string url = Properties.Settings.Default.GooglePublicCalendarUrl + id + "/public/basic.ics";
             try
             {
                 Byte[] pageData = MyWebClient.DownloadData(url);
@@ -91,7 +92,7 @@ namespace BelroFen.Kernel.Calendars
             // a single instance of a series.
             if (gevent.ICalUID == vevent.UID.Value && vevent.Recurrence_ID == null && gevent.RecurringEventId == null)
                 return true;
-            else if (gevent.Id == vevent.Properties["UrlWellenor"].Value && vevent.Recurrence_ID == null && gevent.Id != null)
+            else if (vevent.Properties["UrlWellenor"] != null && gevent.Id == vevent.Properties["UrlWellenor"].Value && vevent.Recurrence_ID == null && gevent.Id != null)
                 return true;
             else if (gevent.ICalUID == vevent.UID.Value && vevent.Recurrence_ID != null && gevent.RecurringEventId != null && gevent.OriginalStartTime != null)
             {
