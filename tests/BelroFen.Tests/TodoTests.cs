@@ -316,10 +316,9 @@ namespace BelroFen.Tests
             Refresh();
 
             TaskTreeNode parent = Node(info, "parent");
-            Point box = ToForm(parent, parent.ExpandRect.X + parent.ExpandRect.Width / 2);
-            Click(MouseButtons.Left, box);
+            Click(MouseButtons.Left, ToForm(parent, parent.ExpandRect.X + parent.ExpandRect.Width / 2));
             Assert.DoesNotContain(Node(info, "child"), Tree().GetVisibleNodes());
-            Click(MouseButtons.Left, box);
+            Click(MouseButtons.Left, ToForm(parent, parent.ExpandRect.X + parent.ExpandRect.Width / 2));
             Assert.Contains(Node(info, "child"), Tree().GetVisibleNodes());
         }
 
