@@ -283,6 +283,56 @@ namespace BelroFen.Kernel
             }
         }
 
+        /// <summary>
+        /// Stores the skin file, a file in the skin folder (AppSkinPath), and makes it
+        /// AppSkinFilename.
+        /// </summary>
+        public void StoreSkin(string fileName)
+        {
+            AppSkinFilename = AppSkinPath + fileName;
+            Ini().WriteString(SecAppearance, "Skin", fileName);
+        }
+
+        /// <summary>
+        /// Writes the user's choices in ObjGeneralSetting, ObjAppearenceSetting, ObjWeather (units
+        /// and period), ObjAppointment and ObjTodoTask to custom.ini.
+        /// </summary>
+        public void Save()
+        {
+            IniFile ini = Ini();
+            GeneralSettings g = ObjGeneralSetting;
+            ini.WriteBool(SecGeneral, "CheckUpdate", g.CheckUpdate);
+            ini.WriteBool(SecGeneral, "DisplayAppointment", g.DisplayEvent);
+            ini.WriteBool(SecGeneral, "DisplayTask", g.DisplayTodo);
+            ini.WriteBool(SecGeneral, "DisplayWeather", g.DisplayWeather);
+            ini.WriteBool(SecGeneral, "HourlyTimeAnnouncement", g.HourlyTimeAnnouncement);
+            ini.WriteBool(SecGeneral, "IsStartFromSunday", g.IsStartFromSunday);
+            ini.WriteBool(SecGeneral, "RunAtStartup", g.RunAtStartup);
+            ini.WriteBool(SecGeneral, "ShowThreeMonths", g.ShowThreeMonths);
+            ini.WriteString(SecGeneral, "ReminderWav", g.ReminderWav);
+            ini.WriteInt(SecGeneral, "SyncGoogleInterval", g.SyncGoogleInterval);
+
+            AppearanceSettings a = ObjAppearenceSetting;
+            ini.WriteBool(SecAppearance, "Desktop", a.Desktop);
+            ini.WriteBool(SecAppearance, "Movable", a.Movable);
+            ini.WriteBool(SecAppearance, "Topmost", a.Topmost);
+            ini.WriteInt(SecAppearance, "Transparent", a.Transparent);
+
+            ini.WriteBool(SecWeather, "Centigrade", ObjWeather.Centigrade);
+            ini.WriteInt(SecWeather, "Hours", ObjWeather.hours);
+
+            AppointmentSettings p = ObjAppointment;
+            ini.WriteInt(SecAppointment, "Maxday", p.Maxday);
+            ini.WriteBool(SecAppointment, "ShowDate", p.ShowDate);
+            ini.WriteBool(SecAppointment, "ShowCalIcon", p.ShowCalIcon);
+            ini.WriteBool(SecAppointment, "ShowCatIcon", p.ShowCatIcon);
+
+            TodoTaskSettings t = ObjTodoTask;
+            ini.WriteBool(SecTodoTask, "ShowTaskDone", t.ShowTaskDone);
+            ini.WriteInt(SecTodoTask, "MaxTask", t.MaxTask);
+            ini.WriteString(SecTodoTask, "APIKey", t.APIKey);
+        }
+
         #endregion
 
         #region private
@@ -341,6 +391,7 @@ namespace BelroFen.Kernel
                 a.Movable = ini.ReadBool(SecAppearance, "Movable", a.Movable);
                 a.Topmost = ini.ReadBool(SecAppearance, "Topmost", a.Topmost);
                 a.Transparent = ini.ReadInt(SecAppearance, "Transparent", a.Transparent);
+                AppSkinFilename = AppSkinPath + ini.ReadString(SecAppearance, "Skin", "skin.xml");
 
                 WeatherSettings w = ObjWeather;
                 w.Centigrade = ini.ReadBool(SecWeather, "Centigrade", w.Centigrade);
