@@ -31,6 +31,7 @@ namespace BelroFen.GUI
         {
             InitializeComponent();
             objSetting = Setting.Instance();
+            grpBoxWeather.Text = Languages.FmtResString("uctrlWeatherSettinggrpBoxWeatherText");
             LoadSettings();
         }
 

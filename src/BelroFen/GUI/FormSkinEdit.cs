@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing.Design;
 using System.IO;
 using System.Windows.Forms;
@@ -72,6 +71,9 @@ namespace BelroFen.GUI
         /// </summary>
         private List<NpButton> npButtons = new List<NpButton>();
 
+        /// <summary>
+        /// The CustomerBtn of each preview button.
+        /// </summary>
         private List<CustomerBtn> customerBtns = new List<CustomerBtn>();
 
         /// <summary>

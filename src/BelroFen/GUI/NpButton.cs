@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -20,6 +21,8 @@ namespace BelroFen.GUI
         /// <summary>
         /// The skin button shown.
         /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public SkinButton SkinButton { get; set; }
 
         /// <summary>
