@@ -1,5 +1,3 @@
-using BelroFen.GUI.DetailControl;
-
 namespace BelroFen.GUI
 {
     partial class FormCalendarAdd

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Drawing;
-using BelroFen.GUI.DetailControl;
 using System.Windows.Forms;
 using BelroFen.Kernel;
 using System.Collections.Generic;
@@ -833,6 +832,7 @@ namespace BelroFen.GUI
 
                 calInfo.IsActive = true;
                 calInfo.CalendarType = "CalDAV";
+                calInfo.IdOnServer = calInfo.Url;
                 calInfo.Color = CalendarManager.GetDefaultColor();
                 calInfo.Account = account.AccountID;
                 calInfo.UpdateTimeOnServer = DateTime.Now.ToUniversalTime();

@@ -60,5 +60,17 @@ namespace BelroFen.Properties {
                 return ((string)(this["GooglePublicCalendarUrl"]));
             }
         }
+        
+        /// <summary>
+        /// The iCloud CalDAV server that the add-calendar wizard signs in to.
+        /// </summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://caldav.icloud.com/")]
+        public string ICloudServerUrl {
+            get {
+                return ((string)(this["ICloudServerUrl"]));
+            }
+        }
     }
 }
