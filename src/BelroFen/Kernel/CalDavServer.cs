@@ -74,6 +74,7 @@ namespace BelroFen.Kernel
             // the server reply.
             doc.XmlResolver = null;
             doc.Load(responseStream);
+            response.Close();
 
             XmlNamespaceManager xmlns = new XmlNamespaceManager(doc.NameTable);
             xmlns.AddNamespace("D", "DAV:");
@@ -114,6 +115,7 @@ namespace BelroFen.Kernel
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
             doc.Load(responseStream);
+            response.Close();
 
             XmlNamespaceManager xmlns = new XmlNamespaceManager(doc.NameTable);
             xmlns.AddNamespace("D", "DAV:");
@@ -178,6 +180,7 @@ namespace BelroFen.Kernel
             // multistatus; adding null to a string adds nothing, so that query contributes no
             // components.
             resultStr += GetUniqueComponentFromStream(responseStream);
+            response.Close();
 
             byteData = Encoding.UTF8.GetBytes(DataStringT);
             postStream = ServerCoreT.GetRequestStream();
@@ -187,6 +190,7 @@ namespace BelroFen.Kernel
             response = ServerCoreT.GetResponse();
             responseStream = response.GetResponseStream();
             resultStr += GetUniqueComponentFromStream(responseStream);
+            response.Close();
 
             resultStr += "END:VCALENDAR";
 
@@ -263,6 +267,7 @@ namespace BelroFen.Kernel
             WebResponse response = ServerCore.GetResponse();
             Stream responseStream = response.GetResponseStream();
             XmlDocument doc = GetXMLFromStream(responseStream);
+            response.Close();
 
             string ctags = ParseCTags(doc);
 
@@ -303,6 +308,7 @@ namespace BelroFen.Kernel
             // GetResponse throws WebException on 4xx and 5xx status codes, so false only covers
             // other 2xx and 3xx codes.
             HttpWebResponse deleteResponse = (HttpWebResponse)ServerCore.GetResponse();
+            deleteResponse.Close();
 
             if (deleteResponse.StatusCode == HttpStatusCode.Created)
                 return true;
@@ -343,6 +349,7 @@ namespace BelroFen.Kernel
             this.ServerCore = GetHttpWebRequest(deleteUrl, removalCache, "DELETE", "text/calendar; charset=utf-8", false, "text/xml", "1");
            
             HttpWebResponse deleteResponse = (HttpWebResponse)ServerCore.GetResponse();
+            deleteResponse.Close();
 
             // Only 204 No Content counts as success; a 200 OK with a body returns false.
             if (deleteResponse.StatusCode == HttpStatusCode.NoContent)
@@ -380,6 +387,7 @@ namespace BelroFen.Kernel
             postStream.Close();
             
             HttpWebResponse deleteResponse = (HttpWebResponse)ServerCore.GetResponse();
+            deleteResponse.Close();
 
             if (deleteResponse.StatusCode == HttpStatusCode.Created)
                 return true;
