@@ -86,7 +86,6 @@ namespace BelroFen.GUI
             // 
             // openFileDialog
             // 
-            this.openFileDialog.CheckFileExists = false;
             this.openFileDialog.Filter = "iCalendar files (*.ics)|*.ics|All files (*.*)|*.*";
             // 
             // PageLocalCalendar
