@@ -44,6 +44,18 @@ namespace BelroFen.Tests
             Assert.Equal("mine.png|5,4|21", kept);
         }
 
+        [Fact]
+        public void CalendarsAreManagedAndSavedToTheList()
+        {
+            string home = NewFolder();
+            string wizard = Start(home, ManageCalendars);
+            string kept = Start(home, DescribeCalendars);
+
+            Assert.Equal("True:Home", wizard);
+            Assert.Equal("Home:Beta(False,Red,True,beta.png),Renamed(True,Green,False,DefaultCalendar.png)" +
+                "|Work:|Beta-ics-colour:" + ColorTranslator.ToWin32(Color.Red), kept);
+        }
+
         #endregion
 
         #region bodies run in a program start
@@ -118,9 +130,96 @@ namespace BelroFen.Tests
             Result(string.Join("|", button.Img, button.Offset.X + "," + button.Offset.Y, form.npEventMenu.Image.Width));
         }
 
+        private static void ManageCalendars()
+        {
+            CalendarManager cm = CalendarManager.Instance();
+            CalendarInfo alpha = AddLocalCalendar("Alpha", "Home");
+            CalendarInfo beta = AddLocalCalendar("Beta", "Home");
+            CalendarInfo gamma = AddLocalCalendar("Gamma", "Work");
+            cm.SetDefaultCalendar(alpha);
+
+            FormCalendarManagement form = new FormCalendarManagement(Setting.Instance().AppCalendarFile);
+            form.Show();
+            TreeView tree = form.treeViewCalendars;
+
+            // show or hide
+            Node(tree, beta).Checked = false;
+            // rename
+            Call(form, "treeViewCalendars_AfterLabelEdit", tree, new NodeLabelEditEventArgs(Node(tree, alpha), "Renamed"));
+            // colour, icon, default
+            tree.SelectedNode = Node(tree, beta);
+            SetProperty(form, "Color", Color.Red);
+            SetProperty(form, "Icon", "beta.png");
+            SetProperty(form, "Default", true);
+            tree.SelectedNode = Node(tree, alpha);
+            SetProperty(form, "Color", Color.Green);
+            // reorder
+            tree.SelectedNode = Node(tree, beta);
+            form.btnUp.PerformClick();
+            // remove
+            tree.SelectedNode = Node(tree, gamma);
+            Call(form, "RemoveSelected");
+            // add a calendar to a category: the wizard opens on it
+            tree.SelectedNode = Node(tree, beta).Parent;
+            form.btnAddCalendar.PerformClick();
+            FormCalendarAdd wizard = FormCalendarAdd.staticForm;
+            Result(wizard.Visible + ":" + typeof(FormCalendarAdd).GetField("CategoryName", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(wizard));
+            wizard.Close();
+            form.Close();
+        }
+
+        private static void DescribeCalendars()
+        {
+            CalendarManager cm = CalendarManager.Instance();
+            List<string> parts = cm.ListCategory.Select(c => c.Name + ":" + string.Join(",", c.ListItem.Select(i =>
+                i.Name + "(" + i.IsActive + "," + i.ColorName + "," + i.AsDefault + "," + i.Icon.Substring(i.Icon.LastIndexOfAny(new[] { '\\', '/' }) + 1) + ")"))).ToList();
+            CalendarInfo beta = cm.GetAllCalendars().Single(i => i.Name == "Beta");
+            parts.Add("Beta-ics-colour:" + File.ReadAllLines(beta.LocalPath.Replace('\\', '/')).Single(l => l.StartsWith("COLOR:")).Substring(6));
+            Result(string.Join("|", parts));
+        }
+
         #endregion
 
         #region helpers
+
+        private static CalendarInfo AddLocalCalendar(string name, string category)
+        {
+            Setting s = Setting.Instance();
+            Directory.CreateDirectory(s.AppDataPath + "CalendarData");
+            CalendarInfo info = new CalendarInfo();
+            info.Name = name;
+            info.IsActive = true;
+            info.CalendarType = "Local";
+            info.Color = CalendarManager.GetDefaultColor();
+            info.LocalPath = s.AppDataPath + "CalendarData\\" + name + ".ics";
+            LocalCalendar.CreateNewCalendarFile(info.LocalPath);
+            info.CalObject = new LocalCalendar(info, null);
+            info.CalObject.SaveToIcs();
+            CalendarManager cm = CalendarManager.Instance();
+            CalendarCategory cate = cm.ListCategory.FirstOrDefault(c => c.Name == category) ?? new CalendarCategory { Name = category };
+            cm.AddCalendarInfo(cate, info);
+            return info;
+        }
+
+        private static TreeNode Node(TreeView tree, object item)
+        {
+            return tree.Nodes.Cast<TreeNode>().SelectMany(c => c.Nodes.Cast<TreeNode>()).Single(n => n.Tag == item);
+        }
+
+        /// <summary>
+        /// Changes a property of the selected calendar as its property grid does.
+        /// </summary>
+        private static void SetProperty(FormCalendarManagement form, string name, object value)
+        {
+            object shown = form.propertyGridCalendar.SelectedObject;
+            TypeDescriptor(shown, name).SetValue(shown, value);
+            Call(form, "propertyGridCalendar_PropertyValueChanged", form.propertyGridCalendar, new PropertyValueChangedEventArgs(null, null));
+        }
+
+        private static System.ComponentModel.PropertyDescriptor TypeDescriptor(object component, string name)
+        {
+            return System.ComponentModel.TypeDescriptor.GetProperties(component)[name];
+        }
 
         /// <summary>
         /// The grid item of a property of a section's part, as the user expands it.
