@@ -56,6 +56,18 @@ namespace BelroFen.Tests
                 "|Work:|Beta-ics-colour:" + ColorTranslator.ToWin32(Color.Red), kept);
         }
 
+        [Fact]
+        public void SkinEditsThatAreNotSavedAreDroppedOnClose()
+        {
+            Assert.Equal("other.png|today.png", Start(NewFolder(), EditSkinAndClose));
+        }
+
+        [Fact]
+        public void CalendarMovedPastTheEndOfItsCategoryJoinsTheNext()
+        {
+            Assert.Equal("Home:A|Work:B,C", Start(NewFolder(), MoveAcrossCategories));
+        }
+
         #endregion
 
         #region bodies run in a program start
@@ -168,6 +180,32 @@ namespace BelroFen.Tests
             form.Close();
         }
 
+        private static void EditSkinAndClose()
+        {
+            FormSkinEdit form = new FormSkinEdit(0);
+            form.Show();
+            PropertyGrid grid = form.propertyGridCalendar;
+            GridItem today = All(Root(grid)).First(i => i.Label == "TodayImg");
+            today.PropertyDescriptor.SetValue(grid.SelectedObject, "other.png");
+            Call(form, "propertyGrid_PropertyValueChanged", grid, new PropertyValueChangedEventArgs(today, "today.png"));
+            string edited = Skin.InitSkinObj(Setting.Instance().AppSkinFilename).ObjCalendarForm.TodayImg;
+            form.Close();
+            Result(edited + "|" + Skin.InitSkinObj(Setting.Instance().AppSkinFilename).ObjCalendarForm.TodayImg);
+        }
+
+        private static void MoveAcrossCategories()
+        {
+            AddLocalCalendar("A", "Home");
+            CalendarInfo b = AddLocalCalendar("B", "Home");
+            AddLocalCalendar("C", "Work");
+            FormCalendarManagement form = new FormCalendarManagement(Setting.Instance().AppCalendarFile);
+            form.Show();
+            form.treeViewCalendars.SelectedNode = Node(form.treeViewCalendars, b);
+            form.btnDown.PerformClick();
+            Result(string.Join("|", CalendarManager.Instance().ListCategory.Select(c => c.Name + ":" + string.Join(",", c.ListItem.Select(i => i.Name)))));
+            form.Close();
+        }
+
         private static void DescribeCalendars()
         {
             CalendarManager cm = CalendarManager.Instance();
@@ -184,6 +222,7 @@ namespace BelroFen.Tests
 
         private static CalendarInfo AddLocalCalendar(string name, string category)
         {
+            CalendarManager cm = CalendarManager.Instance();
             Setting s = Setting.Instance();
             Directory.CreateDirectory(s.AppDataPath + "CalendarData");
             CalendarInfo info = new CalendarInfo();
@@ -195,7 +234,6 @@ namespace BelroFen.Tests
             LocalCalendar.CreateNewCalendarFile(info.LocalPath);
             info.CalObject = new LocalCalendar(info, null);
             info.CalObject.SaveToIcs();
-            CalendarManager cm = CalendarManager.Instance();
             CalendarCategory cate = cm.ListCategory.FirstOrDefault(c => c.Name == category) ?? new CalendarCategory { Name = category };
             cm.AddCalendarInfo(cate, info);
             return info;
@@ -226,11 +264,16 @@ namespace BelroFen.Tests
         /// </summary>
         private static GridItem Find(PropertyGrid grid, string part, string property)
         {
+            GridItem partItem = All(Root(grid)).First(i => i.Label == part);
+            return All(partItem).First(i => i.Label == property && i.Parent == partItem);
+        }
+
+        private static GridItem Root(PropertyGrid grid)
+        {
             GridItem root = grid.SelectedGridItem;
             while (root.Parent != null)
                 root = root.Parent;
-            GridItem partItem = All(root).First(i => i.Label == part);
-            return All(partItem).First(i => i.Label == property && i.Parent == partItem);
+            return root;
         }
 
         private static IEnumerable<GridItem> All(GridItem item)
