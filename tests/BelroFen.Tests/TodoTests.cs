@@ -142,6 +142,30 @@ namespace BelroFen.Tests
         }
 
         [Fact]
+        public void RemindsOfTodoAtItsAlarmMinute()
+        {
+            CalendarInfo info = Calendar("Local", Vtodo("r1", "remind me", ""));
+            Refresh();
+            if (DateTime.Now.Second > 50)
+            {
+                System.Threading.Thread.Sleep(11000);
+            }
+
+            TaskTreeNode node = Node(info, "remind me");
+            Mouse("OnMouseDoubleClick", MouseButtons.Left, ToForm(node, node.TextRect.X + 4), 2);
+            FormTodoEdit edit = Application.OpenForms.OfType<FormTodoEdit>().Last();
+            DateTimePicker alarm = Ctl<DateTimePicker>(edit, "dtPickerAlarm");
+            alarm.Value = DateTime.Now;
+            alarm.Checked = true;
+            Ctl<Button>(edit, "btnOk").PerformClick();
+
+            var notifiers = (BelroFen.GUI.TaskbarNotifier.Notifiers)typeof(FormTodo).GetField("notifiers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+            int shown = notifiers.Count;
+            typeof(FormTodo).GetMethod("timerAlarm_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { null, EventArgs.Empty });
+            Assert.Equal(shown + 1, notifiers.Count);
+        }
+
+        [Fact]
         public void TicksTodoDoneAndUndone()
         {
             CalendarInfo info = Calendar("Local", Vtodo("d1", "tick me", ""));

@@ -436,7 +436,9 @@ namespace BelroFen.GUI
                 new Property(alarm, "AlarmWellenor", "alert");
                 alarm.Trigger = new Trigger(TimeSpan.Zero);
                 alarm.Trigger.Duration = null;
-                alarm.Trigger.DateTime = new iCalDateTime(dtPickerAlarm.Value.AddSeconds(-dtPickerAlarm.Value.Second).ToUniversalTime());
+                // whole minutes: the panel's alarm timer compares minutes
+                DateTime at = dtPickerAlarm.Value;
+                alarm.Trigger.DateTime = new iCalDateTime(new DateTime(at.Year, at.Month, at.Day, at.Hour, at.Minute, 0, DateTimeKind.Local).ToUniversalTime());
 
                 if (!todo.Properties.ContainsKey("IsSoundReminder"))
                 {
