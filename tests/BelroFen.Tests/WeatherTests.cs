@@ -23,12 +23,15 @@ namespace BelroFen.Tests
         private const string ServicePrefix = "http://127.0.0.1:8770/";
 
         private readonly Setting setting = Setting.Instance();
+        private readonly string[] before;
         private readonly WeatherAnalyzer analyzer;
         private readonly string folder;
         private readonly StandInServer server;
 
         public WeatherTests()
         {
+            before = new[] { setting.ObjWeather.cityname, setting.ObjWeather.station, setting.ObjWeather.contry, setting.ObjWeather.citytype };
+            setting.StoreLocation("Amsterdam", "EHAM", "Netherlands", "public");
             // The service's table: today and the following days alternate between its two rows.
             folder = Path.Combine(Path.GetTempPath(), "belrofen-weather-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(folder, "weather"));
@@ -42,6 +45,7 @@ namespace BelroFen.Tests
         {
             server.Stop();
             Directory.Delete(folder, true);
+            setting.StoreLocation(before[0], before[1], before[2], before[3]);
         }
 
         // Job 54: today's weather and five days ahead, in degrees C and F.
@@ -50,7 +54,6 @@ namespace BelroFen.Tests
         {
             analyzer.GetWeather("EHAM", "Amsterdam", "Netherlands", "public", false);
 
-            Assert.Same(analyzer, WeatherAnalyzer.GetWeatherAnalyzer());
             Assert.Equal("Amsterdam", analyzer.Location);
             Assert.Equal(6, analyzer.ObjWeathers.Count);
             for (int i = 0; i < 6; i++)
@@ -76,36 +79,27 @@ namespace BelroFen.Tests
         [Fact]
         public void PickedLocationIsStoredAndFetched()
         {
-            Setting.WeatherSettings old = setting.ObjWeather;
-            string[] before = { old.cityname, old.station, old.contry, old.citytype };
-            try
+            using (FormLocationSelection form = new FormLocationSelection(setting.AppCityFilename1, setting.AppCityFilename2))
             {
-                using (FormLocationSelection form = new FormLocationSelection(setting.AppCityFilename1, setting.AppCityFilename2))
-                {
-                    ListBox cities = (ListBox)form.Controls["lstCities"];
-                    Assert.Null(form.SelectedLocation);
-                    ((ComboBox)form.Controls["cmbCityType"]).SelectedIndex = (int)FormLocationSelection.CityTypeIndex.US;
-                    cities.SelectedIndex = cities.FindStringExact("Chicago, IL");
+                ListBox cities = (ListBox)form.Controls["lstCities"];
+                Assert.Null(form.SelectedLocation);
+                ((ComboBox)form.Controls["cmbCityType"]).SelectedIndex = (int)FormLocationSelection.CityTypeIndex.US;
+                cities.SelectedIndex = cities.FindStringExact("Chicago, IL");
 
-                    FormLocationSelection.CityLocation city = form.SelectedLocation;
-                    Assert.Equal("KORD", city.Station);
-                    Assert.Equal(FormLocationSelection.CityTypeIndex.US, city.CityType);
-                    // As FormWeather stores the choice.
-                    string citytype = city.CityType == FormLocationSelection.CityTypeIndex.PUBLIC ? "public" : "us";
-                    Assert.True(setting.StoreLocation(city.City, city.Station, city.Contry, citytype));
-                }
-                Assert.Equal(new[] { "Chicago, IL", "KORD", "United States", "us" },
-                    new[] { setting.ObjWeather.cityname, setting.ObjWeather.station, setting.ObjWeather.contry, setting.ObjWeather.citytype });
-
-                analyzer.GetWeather(setting.ObjWeather.station, setting.ObjWeather.cityname, setting.ObjWeather.contry, setting.ObjWeather.citytype, false);
-
-                Assert.Equal("Chicago, IL", analyzer.Location);
-                Assert.Equal(6, analyzer.ObjWeathers.Count);
+                FormLocationSelection.CityLocation city = form.SelectedLocation;
+                Assert.Equal("KORD", city.Station);
+                Assert.Equal(FormLocationSelection.CityTypeIndex.US, city.CityType);
+                // As FormWeather stores the choice.
+                string citytype = city.CityType == FormLocationSelection.CityTypeIndex.PUBLIC ? "public" : "us";
+                Assert.True(setting.StoreLocation(city.City, city.Station, city.Contry, citytype));
             }
-            finally
-            {
-                setting.StoreLocation(before[0], before[1], before[2], before[3]);
-            }
+            Assert.Equal(new[] { "Chicago, IL", "KORD", "United States", "us" },
+                new[] { setting.ObjWeather.cityname, setting.ObjWeather.station, setting.ObjWeather.contry, setting.ObjWeather.citytype });
+
+            analyzer.GetWeather(setting.ObjWeather.station, setting.ObjWeather.cityname, setting.ObjWeather.contry, setting.ObjWeather.citytype, false);
+
+            Assert.Equal("Chicago, IL", analyzer.Location);
+            Assert.Equal(6, analyzer.ObjWeathers.Count);
         }
 
         /// <summary>
@@ -151,33 +145,163 @@ namespace BelroFen.Tests
             }
         }
 
-        // Jobs 16 and 56: a fetch for another station replaces the whole forecast.
-        [Fact]
-        public void RefreshForAnotherStationReplacesTheForecast()
+        /// <summary>
+        /// The panel, keeping a copy of each frame it hands to the layered window.
+        /// </summary>
+        private class Panel : FormWeather
         {
-            analyzer.GetWeather("EHAM", "Amsterdam", "Netherlands", "public", false);
-            Dictionary<DateTime, WeatherAnalyzer.WeatherIndication> first = analyzer.ObjWeathers;
+            public Bitmap Frame;
 
-            analyzer.GetWeather("KORD", "Chicago, IL", "United States", "us", true);
+            protected override void SetLayerForm(Bitmap bitmap, int width, int height, FormParent self, bool show)
+            {
+                Frame = (Bitmap)bitmap.Clone();
+                base.SetLayerForm(bitmap, width, height, self, show);
+            }
 
-            Assert.NotSame(first, analyzer.ObjWeathers);
-            Assert.Equal("Chicago, IL", analyzer.Location);
-            Assert.Equal(6, analyzer.ObjWeathers.Count);
-            Assert.NotEqual(first[DateTime.Today].WeatherName, analyzer.ObjWeathers[DateTime.Today].WeatherName);
+            public void Hover(Point point)
+            {
+                Form_MouseMove(this, new MouseEventArgs(MouseButtons.None, 0, point.X, point.Y, 0));
+            }
+
+            public T Field<T>(string name)
+            {
+                return (T)typeof(FormWeather).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this);
+            }
         }
 
-        // An unreachable service leaves an empty forecast, which the panel draws as its error.
-        [Fact]
-        public void UnreachableServiceLeavesAnEmptyForecast()
+        /// <summary>
+        /// Pumps messages until the panel has drawn a frame after a fetch, or 20 s have passed.
+        /// </summary>
+        private static void WaitForFrame(Panel panel)
         {
-            analyzer.GetWeather("EHAM", "Amsterdam", "Netherlands", "public", false);
-            Assert.Equal(6, analyzer.ObjWeathers.Count);
-            server.Stop();
+            panel.Frame = null;
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (panel.Frame == null && DateTime.Now < end)
+            {
+                Application.DoEvents();
+            }
+            Assert.NotNull(panel.Frame);
+        }
 
-            analyzer.GetWeather("EHAM", "Amsterdam", "Netherlands", "public", true);
+        /// <summary>
+        /// Shows a new panel and waits for its first drawing.
+        /// </summary>
+        private static Panel ShowPanel()
+        {
+            Panel panel = new Panel();
+            panel.Show();
+            WaitForFrame(panel);
+            return panel;
+        }
 
-            Assert.NotNull(analyzer.ObjWeathers);
-            Assert.Empty(analyzer.ObjWeathers);
+        private static void ClosePanel(Panel panel)
+        {
+            FormParent.forms.Remove("FormWeather");
+            panel.Dispose();
+        }
+
+        // Job 54: the panel draws today's weather and five days ahead, with a tooltip per icon.
+        [Fact]
+        public void PanelDrawsTheForecastWithATooltipPerIcon()
+        {
+            Panel panel = ShowPanel();
+            try
+            {
+                Dictionary<Rectangle, WeatherAnalyzer.WeatherIndication> icons = panel.Field<Dictionary<Rectangle, WeatherAnalyzer.WeatherIndication>>("weatherImage");
+                Assert.Equal("Amsterdam", analyzer.Location);
+                Assert.Equal(6, icons.Count);
+                Assert.Equal(new HashSet<WeatherAnalyzer.WeatherIndication>(analyzer.ObjWeathers.Values), new HashSet<WeatherAnalyzer.WeatherIndication>(icons.Values));
+
+                foreach (KeyValuePair<Rectangle, WeatherAnalyzer.WeatherIndication> icon in icons)
+                {
+                    panel.Hover(new Point(icon.Key.X + 1, icon.Key.Y + 1));
+                    Assert.Equal(icon.Value.Description, panel.Field<ToolTip>("toolTipWeather").GetToolTip(panel));
+                }
+            }
+            finally
+            {
+                ClosePanel(panel);
+            }
+        }
+
+        // Jobs 16 and 56: the panel fetches again when the station or the day changes, or on
+        // Refresh; otherwise it only redraws.
+        [Fact]
+        public void PanelFetchesAgainForANewStationANewDayOrRefresh()
+        {
+            Panel panel = ShowPanel();
+            try
+            {
+
+                setting.StoreLocation("Chicago, IL", "KORD", "United States", "us");
+                FormParent.ShouldRefresh(RefreshType.Weahter);
+                WaitForFrame(panel);
+                Assert.Equal("Chicago, IL", analyzer.Location);
+
+                // Same station, same day: a redraw from the forecast held.
+                Dictionary<DateTime, WeatherAnalyzer.WeatherIndication> held = analyzer.ObjWeathers;
+                panel.Frame = null;
+                FormParent.ShouldRefresh(RefreshType.Weahter);
+                Assert.NotNull(panel.Frame);
+                Assert.Same(held, analyzer.ObjWeathers);
+
+                // The last drawing was yesterday's.
+                typeof(FormWeather).GetField("curretnNow", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, DateTime.Now.AddDays(-1));
+                FormParent.ShouldRefresh(RefreshType.Weahter);
+                WaitForFrame(panel);
+                Assert.NotSame(held, analyzer.ObjWeathers);
+                Assert.True(analyzer.ObjWeathers.ContainsKey(DateTime.Today.AddDays(5)));
+
+                held = analyzer.ObjWeathers;
+                panel.Field<ToolStripMenuItem>("refreshToolStripMenuItem").PerformClick();
+                WaitForFrame(panel);
+                Assert.NotSame(held, analyzer.ObjWeathers);
+                Assert.Equal(6, analyzer.ObjWeathers.Count);
+            }
+            finally
+            {
+                ClosePanel(panel);
+            }
+        }
+
+        // With the service gone, Refresh draws the panel's error report instead of the forecast.
+        [Fact]
+        public void UnreachableServiceIsDrawnAsTheErrorReport()
+        {
+            Panel panel = ShowPanel();
+            try
+            {
+                Bitmap forecast = panel.Frame;
+                server.Stop();
+                panel.Field<ToolStripMenuItem>("refreshToolStripMenuItem").PerformClick();
+                WaitForFrame(panel);
+
+                Assert.Empty(analyzer.ObjWeathers);
+                Assert.False(SamePixels(forecast, panel.Frame));
+            }
+            finally
+            {
+                ClosePanel(panel);
+            }
+        }
+
+        private static bool SamePixels(Bitmap a, Bitmap b)
+        {
+            if (a.Size != b.Size)
+            {
+                return false;
+            }
+            for (int x = 0; x < a.Width; x++)
+            {
+                for (int y = 0; y < a.Height; y++)
+                {
+                    if (a.GetPixel(x, y) != b.GetPixel(x, y))
+                    {
+                        return false;
+                    }
+                }
+            }
+            return true;
         }
     }
 }
