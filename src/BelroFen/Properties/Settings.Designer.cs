@@ -62,6 +62,19 @@ namespace BelroFen.Properties {
         }
         
         /// <summary>
+        /// The weather service: asked with "?station=&lt;station id&gt;", it answers one line per day
+        /// (today and the next five days).
+        /// </summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8770/weather/forecast")]
+        public string WeatherServiceUrl {
+            get {
+                return ((string)(this["WeatherServiceUrl"]));
+            }
+        }
+        
+        /// <summary>
         /// The iCloud CalDAV server that the add-calendar wizard signs in to.
         /// </summary>
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
