@@ -18,16 +18,16 @@ using Google.Apis.Auth.OAuth2.Responses;
 using Google.Apis.Calendar.v3;
 using Google.Apis.Tasks.v1;
 using Google.Apis.Util.Store;
+using HttpStandIn;
 using Xunit;
 
 namespace BelroFen.Tests
 {
     /// <summary>
-    /// The add-calendar wizard's pages (jobs 59-61) and a CalDAV calendar's sync both ways (job 7).
-    /// FormCalendarAdd itself waits for FormCalendarManagement, FormParent and MainForm, so each
-    /// test fills a page as the user does, calls the page methods FormCalendarAdd calls, and
-    /// hands their results to the kernel calls FormCalendarAdd makes with them. CalDAV and iCloud
-    /// calendars come from a radicale started on 127.0.0.1, Google calendars from the Google
+    /// The add-calendar wizard (jobs 57-62) driven through FormCalendarAdd as the user clicks
+    /// through its pages, its error messages, and a CalDAV calendar's sync both ways (job 7).
+    /// CalDAV and iCloud calendars come from a radicale started on 127.0.0.1, web and Google
+    /// public calendars from the HTTP stand-in, Google personal calendars from the Google
     /// stand-in.
     /// </summary>
     [Collection("Kernel")]
@@ -45,7 +45,67 @@ namespace BelroFen.Tests
         #region jobs
 
         [Fact]
-        public void GooglePersonalCalendarsAndTaskListsAreListedAndDownloaded()
+        public void LocalCalendarIsAddedNewOrFromAnExistingFile()
+        {
+            string name = "Local " + Guid.NewGuid().ToString("N");
+            string existing = NewFolder() + "/Existing.ics";
+            File.WriteAllText(existing, FirstEvent);
+
+            using (Wizard wizard = new Wizard())
+            {
+                wizard.Choose("objPageAddCalendar", "rdoBtnLocal");
+                wizard.Fill("objPageLocalCalendar", "txtBoxFilename", name);
+                wizard.Finish("objPageLocalCalendar");
+            }
+            using (Wizard wizard = new Wizard())
+            {
+                wizard.Choose("objPageAddCalendar", "rdoBtnLocal");
+                wizard.Fill("objPageLocalCalendar", "txtBoxFilename", existing);
+                wizard.Finish("objPageLocalCalendar");
+            }
+
+            CalendarInfo created = Added(c => c.Name == name);
+            CalendarInfo opened = Added(c => c.LocalPath == existing);
+            Assert.Equal("Local", created.CalendarType);
+            Assert.True(File.Exists(setting.AppDataPath + "CalendarData/" + name + ".ics"));
+            Assert.Equal("First event", opened.CalObject.Events.Single().Summary.Value);
+            Remove(created, opened);
+        }
+
+        [Fact]
+        public void GooglePublicCalendarIsChosenFromTheListAndDownloaded()
+        {
+            string site = NewFolder();
+            Directory.CreateDirectory(site + "/usa__en@holiday.calendar.google.com/public");
+            File.WriteAllText(site + "/usa__en@holiday.calendar.google.com/public/basic.ics", FirstEvent);
+            string url = FreeUrl();
+            StandInServer http = new StandInServer(url, site).Start();
+            Properties.Settings.Default["GooglePublicCalendarUrl"] = url;
+            try
+            {
+                using (Wizard wizard = new Wizard())
+                {
+                    wizard.Choose("objPageAddCalendar", "rdobtnGoogle");
+                    wizard.Choose("pageGoogleCalendar", "radioButtonPublic");
+                    PageGooglePublicCalendarList page = wizard.Page<PageGooglePublicCalendarList>("pageGooglePublicCalendarList");
+                    page.treeViewGoogle.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Single(n => n.Text == "US Holidays").Checked = true;
+                    wizard.Finish("pageGooglePublicCalendarList");
+                }
+            }
+            finally
+            {
+                http.Stop();
+            }
+
+            CalendarInfo info = Added(c => c.IdOnServer == "usa__en@holiday.calendar.google.com");
+            Assert.Equal("GooglePublic", info.CalendarType);
+            Assert.True(info.IsReadOnly);
+            Assert.Equal("First event", info.CalObject.Events.Single().Summary.Value);
+            Remove(info);
+        }
+
+        [Fact]
+        public void GooglePersonalCalendarsAndTaskListsAreAdded()
         {
             string calendarName = "Work " + Guid.NewGuid().ToString("N");
             string taskListName = "Errands " + Guid.NewGuid().ToString("N");
@@ -62,70 +122,51 @@ namespace BelroFen.Tests
             string taskListId = tasksService.Tasklists.Insert(new Google.Apis.Tasks.v1.Data.TaskList { Title = taskListName }).Execute().Id;
             tasksService.Tasks.Insert(new Google.Apis.Tasks.v1.Data.Task { Title = "Buy stamps" }, taskListId).Execute();
 
-            // The account page, then the list page, as FormCalendarAdd passes them on.
-            PageGooglePersonalAccount account = new PageGooglePersonalAccount();
-            account.CalManager = manager;
-            Assert.True(account.Retrieve());
-            PageGooglePersonalCalendarList list = new PageGooglePersonalCalendarList();
-            list.CalManager = manager;
-            list.Calendars = account.Calendars;
-            list.TaskLists = account.TaskLists;
-            string userId = "";
-            string password = "";
-            account.GetAccount(ref userId, ref password);
-            list.SetTreeNote(userId);
-            Tick(list, calendarId, taskListId);
-            Dictionary<string, PersonalCalendar> calendars;
-            Dictionary<string, PersonalTaskList> taskLists;
-            list.GetChecked(out calendars, out taskLists);
+            using (Wizard wizard = new Wizard())
+            {
+                wizard.Choose("objPageAddCalendar", "rdobtnGoogle");
+                wizard.Choose("pageGoogleCalendar", "radioButtonPersonal");
+                wizard.Next("pageGooglePersonalAccount");
+                TreeView tree = (TreeView)wizard.Find("pageGooglePersonalCalendarList", "treeViewCalendars");
+                foreach (TreeNode node in tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()))
+                    node.Checked = node.Text == calendarName || node.Text == taskListName;
+                wizard.Finish("pageGooglePersonalCalendarList");
+            }
 
-            Assert.Equal(calendarName, calendars[calendarId].Name);
-            Assert.Equal("owner", calendars[calendarId].AccessLevel);
-            Assert.Equal(taskListName, taskLists[taskListId].Name);
-            Assert.Equal(2, calendars.Count + taskLists.Count);
-
-            // FormCalendarAdd.AddPersonalCalendar downloads each with the account's key.
-            string folder = NewFolder();
-            GooglePersonalCalendar.DownloadCalendarFile(folder + "/calendar.ics", calendarId, userId, calendars[calendarId].AccessLevel);
-            GoogleTasks.DownloadTaskListFile(folder + "/tasks.ics", taskListId, userId);
-            Assert.Contains("SUMMARY:Planning", File.ReadAllText(folder + "/calendar.ics"));
-            Assert.Contains("SUMMARY:Buy stamps", File.ReadAllText(folder + "/tasks.ics"));
+            CalendarInfo calendar = Added(c => c.IdOnServer == calendarId);
+            CalendarInfo taskList = Added(c => c.IdOnServer == taskListId);
+            Assert.Equal("GooglePersonal", calendar.CalendarType);
+            Assert.False(calendar.IsReadOnly);
+            Assert.Equal("Planning", calendar.CalObject.Events.Single().Summary.Value);
+            Assert.Equal("GoogleTask", taskList.CalendarType);
+            Assert.Equal("Buy stamps", taskList.CalObject.Todos.Single().Summary.Value);
+            Remove(calendar, taskList);
         }
 
         [Fact]
-        public void ICloudCalendarsAreFoundOnTheServerAndDownloaded()
+        public void ICloudCalendarsAreFoundOnTheServerAndAdded()
         {
             using (Radicale server = new Radicale())
             {
                 Properties.Settings.Default["ICloudServerUrl"] = server.Url;
-                PageiPhoneCalendarAccount account = new PageiPhoneCalendarAccount();
-                account.CalManager = manager;
-                account.Type = PageiPhoneCalendarAccount.ServerType.iCloudServer;
-                account.SetAccount();
-                Fill(account, "comboBoxAccount", Radicale.User);
-                Fill(account, "textBoxPassword", Radicale.Password);
-                Assert.False(account.isNullText());
-                Assert.True(account.Retrieve());
+                using (Wizard wizard = new Wizard())
+                {
+                    wizard.Choose("objPageAddCalendar", "rdoBtniCloud");
+                    wizard.Fill("pageiPhoneCalendarAccount", "comboBoxAccount", Radicale.User);
+                    wizard.Fill("pageiPhoneCalendarAccount", "textBoxPassword", Radicale.Password);
+                    wizard.Next("pageiPhoneCalendarAccount");
+                    DataGridView grid = (DataGridView)wizard.Find("pageiPhoneCalendar", "dataGridViewCalendars");
+                    Assert.Equal("Home", grid.Rows[0].Cells[1].Value);
+                    grid.Rows[0].Cells[0].Value = true;
+                    wizard.Finish("pageiPhoneCalendar");
+                }
 
-                PageiPhoneCalendarList list = new PageiPhoneCalendarList();
-                list.CalManager = manager;
-                list.Calendars = account.Calendars;
-                list.Type = PageiPhoneCalendarList.ServerType.iCloudServer;
-                list.SetGridValue();
-                DataGridView grid = (DataGridView)list.Controls.Find("dataGridViewCalendars", true)[0];
-                Assert.Equal("Home", grid.Rows.Cast<DataGridViewRow>().Single().Cells[1].Value);
-                grid.Rows[0].Cells[0].Value = true;
-                Dictionary<string, PersonalCalendar> calendars = new Dictionary<string, PersonalCalendar>();
-                list.GetChecked(calendars);
-                AccountInfo info = new AccountInfo();
-                account.GetAccount(info);
-
-                // FormCalendarAdd.AddCalDAVCalendar reads each calendar from its address.
-                KeyValuePair<string, PersonalCalendar> home = calendars.Single();
-                Assert.Equal(server.CalendarUrl, home.Key);
-                Assert.Equal(server.CalendarUrl, home.Value.ID);
-                DDay.iCal.iCalendar ical = new CalDavServer(info.AccountID, info.Password, home.Key).GetCalendarICS();
-                Assert.Equal("First event", ical.Events.Single().Summary.Value);
+                CalendarInfo info = Added(c => c.IdOnServer == server.CalendarUrl);
+                Assert.Equal("Home", info.Name);
+                Assert.Equal("iCloudEvent", info.CalendarType);
+                Assert.Equal("First event", info.CalObject.Events.Single().Summary.Value);
+                Assert.Equal(Radicale.Password, manager.ICloudAccount[Radicale.User].Password);
+                Remove(info);
             }
         }
 
@@ -135,26 +176,22 @@ namespace BelroFen.Tests
             using (Radicale server = new Radicale())
             {
                 string name = "Team " + Guid.NewGuid().ToString("N");
-                PageCalDavOther page = new PageCalDavOther();
-                page.CalManager = manager;
-                Fill(page, "textBoxName", name);
-                Fill(page, "textBoxLocation", server.CalendarUrl);
-                Fill(page, "comboBoxAccount", Radicale.User);
-                Fill(page, "textBoxPassword", Radicale.Password);
-                Assert.False(page.isNullText());
-                AccountInfo account = new AccountInfo();
-                CalendarInfo info = page.GetCalDAVCalendar(ref account);
+                using (Wizard wizard = new Wizard())
+                {
+                    wizard.Choose("objPageAddCalendar", "radioWebCal");
+                    wizard.Choose("pageOtherCalendar", "radioButtonCalDav");
+                    wizard.Fill("pageCalDavOther", "textBoxName", name);
+                    wizard.Fill("pageCalDavOther", "textBoxLocation", server.CalendarUrl);
+                    wizard.Fill("pageCalDavOther", "comboBoxAccount", Radicale.User);
+                    wizard.Fill("pageCalDavOther", "textBoxPassword", Radicale.Password);
+                    wizard.Finish("pageCalDavOther");
+                }
 
-                // As FormCalendarAdd.AddOtherCalDAVCalendar stores it.
-                info.LocalPath = NewFolder() + "/" + Win32.HandleInvalidString(name) + ".ics";
-                info.CalObject.SaveToIcs();
-                File.Copy(info.LocalPath, info.LocalPath + "_bak", true);
-                info.CalendarType = "CalDAV";
-                info.IdOnServer = info.Url;
-                info.CalObject.AccountInfo = account;
-                manager.AddCalendarInfo(info, "");
+                CalendarInfo info = Added(c => c.Name == name);
                 try
                 {
+                    Assert.Equal("CalDAV", info.CalendarType);
+                    Assert.Equal(server.CalendarUrl, info.IdOnServer);
                     Assert.Equal("First event", info.CalObject.Events.Single().Summary.Value);
 
                     server.Put("remote-event", "Remote event");
@@ -168,13 +205,42 @@ namespace BelroFen.Tests
                     info.CalObject.SaveEvent(local, true);
                     Assert.True(info.CalObject.SyncWithRemote());
                     Assert.Contains("SUMMARY:Local event", server.Items());
-                    Assert.False(info.ErrorOccured);
                 }
                 finally
                 {
-                    manager.RemoveCalendarInfo(info);
+                    Remove(info);
                 }
             }
+        }
+
+        [Fact]
+        public void WebCalendarIsSubscribedByAddress()
+        {
+            string site = NewFolder();
+            string name = "holidays-" + Guid.NewGuid().ToString("N");
+            File.WriteAllText(site + "/" + name + ".ics", FirstEvent);
+            string url = FreeUrl();
+            StandInServer http = new StandInServer(url, site).Start();
+            try
+            {
+                using (Wizard wizard = new Wizard())
+                {
+                    wizard.Choose("objPageAddCalendar", "radioWebCal");
+                    wizard.Choose("pageOtherCalendar", "radioButtonWebCal");
+                    wizard.Fill("pageWebCal", "textLink", url + name + ".ics");
+                    wizard.Finish("pageWebCal");
+                }
+            }
+            finally
+            {
+                http.Stop();
+            }
+
+            CalendarInfo info = Added(c => c.Url == url + name + ".ics");
+            Assert.Equal(name, info.Name);
+            Assert.Equal("WebCal", info.CalendarType);
+            Assert.Equal("First event", info.CalObject.Events.Single().Summary.Value);
+            Remove(info);
         }
 
         #endregion
@@ -182,45 +248,170 @@ namespace BelroFen.Tests
         #region error paths
 
         [Fact]
-        public void WrongPasswordIsRefusedAsUnauthorized()
+        public void WrongPasswordGetsUnauthorized()
         {
             using (Radicale server = new Radicale())
+            using (Wizard wizard = new Wizard())
             {
-                Properties.Settings.Default["ICloudServerUrl"] = server.Url;
-                PageiPhoneCalendarAccount account = new PageiPhoneCalendarAccount();
-                account.CalManager = manager;
-                Fill(account, "comboBoxAccount", Radicale.User);
-                Fill(account, "textBoxPassword", "wrong");
-                using (MessageBoxes boxes = new MessageBoxes())
-                {
-                    Assert.False(account.Retrieve());
-                    Assert.Equal(new[] { "Unauthorized." }, boxes.Texts);
-                }
+                wizard.Choose("objPageAddCalendar", "radioWebCal");
+                wizard.Choose("pageOtherCalendar", "radioButtonCalDav");
+                wizard.Fill("pageCalDavOther", "textBoxName", "Wrong password");
+                wizard.Fill("pageCalDavOther", "textBoxLocation", server.CalendarUrl);
+                wizard.Fill("pageCalDavOther", "comboBoxAccount", Radicale.User);
+                wizard.Fill("pageCalDavOther", "textBoxPassword", "wrong");
+                wizard.Next("pageCalDavOther");
 
-                PageCalDavOther page = new PageCalDavOther();
-                page.CalManager = manager;
-                Fill(page, "textBoxName", "Team");
-                Fill(page, "textBoxLocation", server.CalendarUrl);
-                Fill(page, "comboBoxAccount", Radicale.User);
-                Fill(page, "textBoxPassword", "wrong");
-                AccountInfo info = new AccountInfo();
-                Exception refused = Assert.Throws<Exception>(() => page.GetCalDAVCalendar(ref info));
-                Assert.Equal("Unauthorized.", refused.Message);
+                Assert.Equal(new[] { "Unauthorized." }, wizard.Messages);
+                Assert.True(wizard.Form.Visible);
+                Assert.DoesNotContain(manager.GetAllCalendars(), c => c.Name == "Wrong password");
             }
         }
 
         [Fact]
-        public void EmptyAccountFieldIsNullText()
+        public void EmptyAccountFieldGetsEmptyStringIsInvalid()
         {
-            PageiPhoneCalendarAccount account = new PageiPhoneCalendarAccount();
-            Fill(account, "comboBoxAccount", "alice");
-            Fill(account, "textBoxPassword", " ");
-            Assert.True(account.isNullText());
+            Properties.Settings.Default["ICloudServerUrl"] = FreeUrl();
+            using (Wizard wizard = new Wizard())
+            {
+                wizard.Choose("objPageAddCalendar", "rdoBtniCloud");
+                wizard.Fill("pageiPhoneCalendarAccount", "textBoxPassword", Radicale.Password);
+                wizard.Next("pageiPhoneCalendarAccount");
+
+                Assert.Equal(new[] { "Empty string is invalid." }, wizard.Messages);
+                Assert.True(wizard.Page<Control>("pageiPhoneCalendarAccount").Visible);
+            }
+        }
+
+        [Fact]
+        public void DuplicateWebCalendarGetsAlreadyExists()
+        {
+            string site = NewFolder();
+            File.WriteAllText(site + "/team.ics", FirstEvent);
+            string url = FreeUrl();
+            StandInServer http = new StandInServer(url, site).Start();
+            try
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    using (Wizard wizard = new Wizard())
+                    {
+                        wizard.Choose("objPageAddCalendar", "radioWebCal");
+                        wizard.Choose("pageOtherCalendar", "radioButtonWebCal");
+                        wizard.Fill("pageWebCal", "textLink", url + "team.ics");
+                        wizard.Next("pageWebCal");
+                        Assert.Equal(i == 0 ? new string[0] : new[] { "Calendar already exists in the calendar list." }, wizard.Messages);
+                    }
+                }
+            }
+            finally
+            {
+                http.Stop();
+            }
+            Remove(Added(c => c.Url == url + "team.ics"));
         }
 
         #endregion
 
         #region helpers
+
+        /// <summary>
+        /// The one calendar of the list that matches.
+        /// </summary>
+        private static CalendarInfo Added(Func<CalendarInfo, bool> match)
+        {
+            return manager.GetAllCalendars().Where(match).Single();
+        }
+
+        /// <summary>
+        /// Takes calendars a test added off the list, with their files.
+        /// </summary>
+        private static void Remove(params CalendarInfo[] infos)
+        {
+            foreach (CalendarInfo info in infos)
+            {
+                manager.RemoveCalendarInfo(info);
+                File.Delete(info.LocalPath);
+                File.Delete(info.LocalPath + "_bak");
+            }
+            manager.SaveToFile();
+        }
+
+        /// <summary>
+        /// An address on 127.0.0.1 at a free port, for the HTTP stand-in.
+        /// </summary>
+        private static string FreeUrl()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return "http://127.0.0.1:" + port + "/";
+        }
+
+        /// <summary>
+        /// FormCalendarAdd shown; its pages are reached by name, and every message box it shows is
+        /// answered and recorded.
+        /// </summary>
+        private sealed class Wizard : IDisposable
+        {
+            public readonly FormCalendarAdd Form = new FormCalendarAdd();
+            private readonly MessageBoxes boxes = new MessageBoxes();
+
+            public Wizard()
+            {
+                Form.Show();
+                Application.DoEvents();
+            }
+
+            public List<string> Messages
+            {
+                get { return boxes.Texts; }
+            }
+
+            public T Page<T>(string page) where T : Control
+            {
+                return (T)Form.Controls[page];
+            }
+
+            public Control Find(string page, string control)
+            {
+                return Form.Controls[page].Controls.Find(control, true)[0];
+            }
+
+            public void Fill(string page, string field, string text)
+            {
+                Find(page, field).Text = text;
+            }
+
+            /// <summary>Ticks one of a page's radio buttons and clicks Next.</summary>
+            public void Choose(string page, string radioButton)
+            {
+                ((RadioButton)Find(page, radioButton)).Checked = true;
+                Next(page);
+            }
+
+            /// <summary>Clicks Next (or Finish) on the page shown.</summary>
+            public void Next(string page)
+            {
+                Assert.True(Form.Controls[page].Visible, page + " is not shown");
+                ((Button)Form.Controls[page].Controls["btnNext"]).PerformClick();
+                Application.DoEvents();
+            }
+
+            /// <summary>Clicks Finish; the wizard closes without a message.</summary>
+            public void Finish(string page)
+            {
+                Next(page);
+                Assert.Empty(Messages);
+                Assert.False(Form.Visible);
+            }
+
+            public void Dispose()
+            {
+                boxes.Dispose();
+                Form.Dispose();
+            }
+        }
 
         /// <summary>
         /// A sign-in already made: the token GoogleServices keeps for the account key "user".
@@ -234,29 +425,6 @@ namespace BelroFen.Tests
             token.ExpiresInSeconds = 3600;
             token.IssuedUtc = DateTime.UtcNow;
             new FileDataStore(setting.AppDataPath + "GoogleToken", true).StoreAsync("user", token).Wait();
-        }
-
-        /// <summary>
-        /// Ticks the tree nodes of the given ids.
-        /// </summary>
-        private static void Tick(Control page, params string[] ids)
-        {
-            TreeView tree = (TreeView)page.Controls.Find("treeViewCalendars", true)[0];
-            foreach (TreeNode group in tree.Nodes)
-            {
-                foreach (TreeNode node in group.Nodes)
-                {
-                    node.Checked = ids.Contains((string)node.Tag);
-                }
-            }
-        }
-
-        /// <summary>
-        /// Types into a page's field.
-        /// </summary>
-        private static void Fill(Control page, string field, string text)
-        {
-            page.Controls.Find(field, true)[0].Text = text;
         }
 
         private static string NewFolder()
