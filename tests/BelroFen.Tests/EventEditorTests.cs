@@ -24,6 +24,7 @@ namespace BelroFen.Tests
         /// <summary>What a test added to the shared program state, taken away again after it.</summary>
         private readonly List<CalendarInfo> calendars = new List<CalendarInfo>();
         private readonly List<Form> madePanels = new List<Form>();
+        private readonly List<string> categoryPictures = new List<string>();
 
         public void Dispose()
         {
@@ -40,6 +41,11 @@ namespace BelroFen.Tests
             {
                 CalendarManager.Instance().RemoveCalendarInfo(info);
             }
+            foreach (string name in categoryPictures)
+            {
+                File.Delete(Setting.Instance().AppDataPath + @"CategoryPic\" + name + ".png");
+            }
+            Setting.Instance().LoadCategoryPic();
             FormParent.ShouldRefresh(RefreshType.All);
         }
 
@@ -170,6 +176,7 @@ namespace BelroFen.Tests
             new Bitmap(16, 16).Save(picture);
             Directory.CreateDirectory(Setting.Instance().AppDataPath + "CategoryPic");
             File.Copy(picture, Setting.Instance().AppDataPath + @"CategoryPic\" + category + ".png", true);
+            categoryPictures.Add(category);
             Setting.Instance().LoadCategoryPic();
             DateTime day = new DateTime(2027, 3, 1); // a Monday
             DateTime until = day.AddMonths(3);
@@ -324,6 +331,7 @@ namespace BelroFen.Tests
         {
             CalendarInfo info = NewLocalCalendar();
             string name = "Sport" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            categoryPictures.Add(name);
             string picture = Path.Combine(Path.GetTempPath(), name + ".png");
             new Bitmap(16, 16).Save(picture);
             ComboBox fileName = null;
