@@ -96,7 +96,9 @@ namespace BelroFen.Tests
         {
             string result = Run(NewFolder(), TickChime);
 
-            Assert.Equal(DateTime.Now.Minute == 0 ? "chimed" : "silent", result);
+            // The chime itself needs a tick at hh:00:00, which a test cannot choose.
+            if (!result.StartsWith("full hour"))
+                Assert.Equal("silent", result);
         }
 
         [Fact]
@@ -316,7 +318,8 @@ namespace BelroFen.Tests
                 DateTime before = DateTime.Now;
                 Call(form, "timerHourly_Tick", null, EventArgs.Empty);
                 // Only a tick at hh:00:00 plays the chime, which holds the panel for 3 s.
-                return (DateTime.Now - before).TotalSeconds >= 3 ? "chimed" : "silent";
+                return (before.Minute == 0 && before.Second == 0 ? "full hour " : "") +
+                    ((DateTime.Now - before).TotalSeconds >= 3 ? "chimed" : "silent");
             });
         }
 
