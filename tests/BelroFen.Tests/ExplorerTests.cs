@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using BelroFen.Kernel;
 using BelroFen.Kernel.Calendars;
@@ -308,48 +307,37 @@ namespace BelroFen.Tests
         private static readonly string NewEventTitle = Languages.GetResString("CCalendarCalendarBoxNewEventMenuItem");
 
         /// <summary>
-        /// Runs the job on a UI thread with a fresh local calendar (selected for new events) and
-        /// the explorer window opened as the menu opens it; both are removed afterwards.
+        /// Runs the job on the test thread with a fresh local calendar (selected for new events)
+        /// and the explorer window opened as the menu opens it; both are removed afterwards.
+        /// The test thread, as every other window test uses it: Mono's WinForms posts every
+        /// BackgroundWorker completion to a control made once, on the first thread that builds a
+        /// control, so a window built first on a thread that then ends strands the completions
+        /// of all later windows (the program has one UI thread for its whole run).
         /// </summary>
         private static void Run(Action<CalendarInfo, MainForm> job)
         {
-            Exception error = null;
-            Thread thread = new Thread(() =>
+            CalendarInfo cal = null;
+            try
             {
-                CalendarInfo cal = null;
-                try
-                {
-                    cal = NewCalendar();
-                    MainForm.MooCalendar = new MainForm(false);
-                    // Within xvfb-run's 640x480 screen, so that pointer positions are exact.
-                    MainForm.MooCalendar.StartPosition = FormStartPosition.Manual;
-                    MainForm.MooCalendar.Bounds = new Rectangle(0, 0, 640, 480);
-                    MainForm.MooCalendar.Show();
-                    Application.DoEvents();
-                    job(cal, MainForm.MooCalendar);
-                }
-                catch (Exception e)
-                {
-                    error = e;
-                }
-                finally
-                {
-                    if (MainForm.MooCalendar != null)
-                    {
-                        MainForm.MooCalendar.Close();
-                    }
-                    if (cal != null)
-                    {
-                        CalendarManager.Instance().RemoveCalendarInfo(cal);
-                    }
-                }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
-            if (error != null)
+                cal = NewCalendar();
+                MainForm.MooCalendar = new MainForm(false);
+                // Within xvfb-run's 640x480 screen, so that pointer positions are exact.
+                MainForm.MooCalendar.StartPosition = FormStartPosition.Manual;
+                MainForm.MooCalendar.Bounds = new Rectangle(0, 0, 640, 480);
+                MainForm.MooCalendar.Show();
+                Application.DoEvents();
+                job(cal, MainForm.MooCalendar);
+            }
+            finally
             {
-                throw new Exception(error.Message, error);
+                if (MainForm.MooCalendar != null)
+                {
+                    MainForm.MooCalendar.Close();
+                }
+                if (cal != null)
+                {
+                    CalendarManager.Instance().RemoveCalendarInfo(cal);
+                }
             }
         }
 

@@ -184,13 +184,22 @@ namespace BelroFen.Tests
         }
 
         /// <summary>
-        /// Shows a new panel and waits for its first drawing.
+        /// Shows a new panel and waits for its first drawing; a panel that never draws is closed,
+        /// so that the next test can register its own.
         /// </summary>
         private static Panel ShowPanel()
         {
             Panel panel = new Panel();
-            panel.Show();
-            WaitForFrame(panel);
+            try
+            {
+                panel.Show();
+                WaitForFrame(panel);
+            }
+            catch
+            {
+                ClosePanel(panel);
+                throw;
+            }
             return panel;
         }
 
