@@ -1,6 +1,7 @@
 // Stands in for the web servers the program reaches over HTTP: Google's public calendar feeds
-// (https://www.google.com/calendar/ical/<id>/public/basic.ics) and, later, the update file, the
-// weather service and the licence server. It serves the files of one folder on 127.0.0.1.
+// (https://www.google.com/calendar/ical/<id>/public/basic.ics), the update file, the weather
+// service and the licence server. It serves the files of one folder on 127.0.0.1, and the
+// routes of WeatherRoute.cs and LicenceRoute.cs.
 using System;
 using System.IO;
 using System.Net;
@@ -10,8 +11,8 @@ namespace HttpStandIn
 {
     /// <summary>
     /// A small HTTP server on a local prefix that answers GET with the file of its root folder at
-    /// the request's path, or 404 when there is none. The weather route (WeatherRoute.cs) answers
-    /// its own path first.
+    /// the request's path, or 404 when there is none. The licence and weather routes
+    /// (LicenceRoute.cs, WeatherRoute.cs) answer their own paths first.
     /// </summary>
     public class StandInServer
     {
@@ -76,7 +77,7 @@ namespace HttpStandIn
 
         private void Answer(HttpListenerContext context)
         {
-            if (WeatherRoute.TryAnswer(context, rootFolder))
+            if (LicenceRoute.TryAnswer(context) || WeatherRoute.TryAnswer(context, rootFolder))
             {
                 return;
             }

@@ -62,6 +62,18 @@ namespace BelroFen.Properties {
         }
         
         /// <summary>
+        /// The licence server that registrations are sent to.
+        /// </summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://licence.example/register")]
+        public string LicenceServerUrl {
+            get {
+                return ((string)(this["LicenceServerUrl"]));
+            }
+        }
+        
+        /// <summary>
         /// The weather service: asked with "?station=&lt;station id&gt;", it answers one line per day
         /// (today and the next five days).
         /// </summary>
