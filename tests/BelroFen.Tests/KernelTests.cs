@@ -560,25 +560,11 @@ namespace BelroFen.Tests
         /// </summary>
         private static string Start(string configHome, CrossAppDomainDelegate body)
         {
-            AppDomainSetup setup = new AppDomainSetup();
-            setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
-            setup.ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
-            AppDomain domain = AppDomain.CreateDomain("start", null, setup);
-            string saved = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
-            try
+            return ProgramStart.Run(configHome, body, StopSync, new Dictionary<string, object>
             {
-                domain.SetData("url", AppDomain.CurrentDomain.GetData("url"));
-                domain.SetData("site", AppDomain.CurrentDomain.GetData("site"));
-                domain.DoCallBack(body);
-                return (string)domain.GetData("result");
-            }
-            finally
-            {
-                domain.DoCallBack(StopSync);
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", saved);
-                AppDomain.Unload(domain);
-            }
+                { "url", AppDomain.CurrentDomain.GetData("url") },
+                { "site", AppDomain.CurrentDomain.GetData("site") },
+            });
         }
 
         private static void StopSync()

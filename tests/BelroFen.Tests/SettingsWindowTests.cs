@@ -309,24 +309,7 @@ namespace BelroFen.Tests
         /// </summary>
         private static string Start(string configHome, CrossAppDomainDelegate body)
         {
-            AppDomainSetup setup = new AppDomainSetup();
-            setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
-            setup.ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
-            AppDomain domain = AppDomain.CreateDomain("start", null, setup);
-            string saved = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
-            try
-            {
-                domain.SetData("site", configHome);
-                domain.DoCallBack(body);
-                return (string)domain.GetData("result");
-            }
-            finally
-            {
-                domain.DoCallBack(StopSync);
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", saved);
-                AppDomain.Unload(domain);
-            }
+            return ProgramStart.Run(configHome, body, StopSync, new Dictionary<string, object> { { "site", configHome } });
         }
 
         private static void StopSync()

@@ -697,23 +697,16 @@ namespace BelroFen.Tests
             probe.Stop();
             StandInServer server = new StandInServer(prefix, site).Start();
 
-            AppDomainSetup setup = new AppDomainSetup();
-            setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
-            setup.ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
-            AppDomain domain = AppDomain.CreateDomain("program", null, setup);
-            string saved = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
             try
             {
-                domain.SetData("update", prefix + "version2.xml");
-                domain.SetData("licence", prefix + "register");
-                domain.DoCallBack(body);
-                return (string)domain.GetData("result");
+                return ProgramStart.Run(configHome, body, null, new Dictionary<string, object>
+                {
+                    { "update", prefix + "version2.xml" },
+                    { "licence", prefix + "register" },
+                });
             }
             finally
             {
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", saved);
-                AppDomain.Unload(domain);
                 server.Stop();
             }
         }

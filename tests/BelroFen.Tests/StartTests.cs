@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -204,22 +205,7 @@ namespace BelroFen.Tests
         /// </summary>
         private static string Start(string configHome, CrossAppDomainDelegate body)
         {
-            AppDomainSetup setup = new AppDomainSetup();
-            setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
-            setup.ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
-            AppDomain domain = AppDomain.CreateDomain("start", null, setup);
-            string saved = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", configHome);
-            try
-            {
-                domain.DoCallBack(body);
-                return (string)domain.GetData("result");
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", saved);
-                AppDomain.Unload(domain);
-            }
+            return ProgramStart.Run(configHome, body, null, new Dictionary<string, object>());
         }
 
         #endregion
