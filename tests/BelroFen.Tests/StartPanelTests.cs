@@ -215,6 +215,22 @@ namespace BelroFen.Tests
         }
 
         [Fact]
+        public void SettingsSkinCalendarsAndExplorerOpenFromThePanelsMenus()
+        {
+            string result = Run(NewFolder(), OpenWindowsFromMenus);
+
+            Assert.Equal("FormCalendar True 0 True True|FormEvent True 1|FormTodo True 2|FormWeather True 3|closed True", result);
+        }
+
+        [Fact]
+        public void ThreeMonthsChosenInSettingsLengthenTheCalendar()
+        {
+            string result = Run(NewFolder(), ShowThreeMonths);
+
+            Assert.Equal("True|closed True|more rows True|taller True", result);
+        }
+
+        [Fact]
         public void ExitEndsTheProgram()
         {
             string result = Run(NewFolder(), Exit);
@@ -504,6 +520,62 @@ namespace BelroFen.Tests
             });
         }
 
+        private static void OpenWindowsFromMenus()
+        {
+            Program(form =>
+            {
+                List<string> parts = new List<string>();
+                // Settings and Edit skin in each panel's menu; the calendar panel's menu also
+                // opens the calendar management and the explorer window.
+                string[][] menus =
+                {
+                    new[] { "FormCalendar", "settingToolStripMenuItem", "editSkinToolStripMenuItem" },
+                    new[] { "FormEvent", "settingToolStripMenuItem", "editSkinToolStripMenuItem" },
+                    new[] { "FormTodo", "toolStripMenuItemSetting", "toolStripMenuItemEditSkin" },
+                    new[] { "FormWeather", "settingToolStripMenuItem", "editSkinToolStripMenuItem" },
+                };
+                foreach (string[] menu in menus)
+                {
+                    Form panel = Panel(menu[0]);
+                    Click(panel, menu[1]);
+                    string part = menu[0] + " " + (FormSetting.staticForm != null && FormSetting.staticForm.Visible);
+                    FormSetting.staticForm.Close();
+                    Click(panel, menu[2]);
+                    part += " " + Get<TabControl>(FormSkinEdit.staticForm, "tabControlSkin").SelectedIndex;
+                    FormSkinEdit.staticForm.Close();
+                    if (panel == form)
+                    {
+                        Click(form, "manageCalendarsToolStripMenuItem");
+                        part += " " + (FormCalendarManagement.staticForm != null && FormCalendarManagement.staticForm.Visible);
+                        FormCalendarManagement.staticForm.Close();
+                        Click(form, "explorerWindowToolStripMenuItem");
+                        part += " " + (Jalveren.BigCalendar.Forms.MainForm.MooCalendar != null && Jalveren.BigCalendar.Forms.MainForm.MooCalendar.Visible);
+                        Jalveren.BigCalendar.Forms.MainForm.MooCalendar.Close();
+                    }
+                    parts.Add(part);
+                }
+                parts.Add("closed " + (FormSetting.staticForm == null && FormSkinEdit.staticForm == null &&
+                    FormCalendarManagement.staticForm == null && Jalveren.BigCalendar.Forms.MainForm.MooCalendar == null));
+                return string.Join("|", parts);
+            });
+        }
+
+        private static void ShowThreeMonths()
+        {
+            Program(form =>
+            {
+                uint rows = Get<uint>(form, "dayLines");
+                int height = form.Height;
+                Click(form, "settingToolStripMenuItem");
+                FormSetting settings = FormSetting.staticForm;
+                settings.chkShowThreeMonths.Checked = true;
+                settings.btnOK.PerformClick();
+                Pump(() => Get<uint>(form, "dayLines") > rows, 3000);
+                return Setting.Instance().ObjGeneralSetting.ShowThreeMonths + "|closed " + (FormSetting.staticForm == null && settings.IsDisposed) +
+                    "|more rows " + (Get<uint>(form, "dayLines") > rows + 7) + "|taller " + (form.Height > height);
+            });
+        }
+
         private static void Exit()
         {
             Program(form =>
@@ -620,7 +692,7 @@ namespace BelroFen.Tests
             return new MouseEventArgs(button, 1, x, y, 0);
         }
 
-        private static void Click(FormCalendar form, string item)
+        private static void Click(Form form, string item)
         {
             Get<ToolStripMenuItem>(form, item).PerformClick();
         }
