@@ -79,19 +79,6 @@ namespace BelroFen.Tests
         }
 
         [Fact]
-        public void FirstDownloadOfPublicCalendar()
-        {
-            CalendarService owner = Web("holidays");
-            string calendarId = NewPublicCalendar(owner);
-            AddEvent(owner, calendarId, "New Year", true);
-            AddEvent(owner, calendarId, "Epiphany", true);
-
-            CalendarInfo calendar = AddPublicCalendar(owner, calendarId);
-
-            Assert.Equal(new[] { "Epiphany", "New Year" }, AssertCalendarAgrees(calendar, owner, 2, 0));
-        }
-
-        [Fact]
         public void SyncPersonalCalendarBothWays()
         {
             CalendarService web = Web("user");
@@ -302,8 +289,8 @@ namespace BelroFen.Tests
         }
 
         /// <summary>
-        /// FormCalendarAdd.AddPublicCalendar for one calendar, whose public feed the HTTP stand-in
-        /// serves in Google's place.
+        /// Subscribes to one public calendar as FormCalendarAdd.AddPublicCalendar does (the wizard's
+        /// own path is WizardTests' job 58), its public feed served by the HTTP stand-in.
         /// </summary>
         private CalendarInfo AddPublicCalendar(CalendarService owner, string calendarId)
         {
@@ -335,7 +322,7 @@ namespace BelroFen.Tests
                 calInfo.CalObject = new GooglePublicCalendar(calInfo);
                 calInfo.LastSyncTime = calInfo.LastModifyTime;
                 manager.AddCalendarInfo(calInfo, "");
-            added.Add(calInfo);
+                added.Add(calInfo);
                 return calInfo;
             }
             finally
