@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using BelroFen.GUI;
 using BelroFen.Kernel;
 using BelroFen.Properties;
@@ -124,6 +126,50 @@ namespace BelroFen.Tests
         }
 
         #endregion
+
+        // "-url <link>": the program, started as a user starts it, subscribes to the web calendar.
+        [Fact]
+        public void StartWithUrlSubscribesToTheWebCalendar()
+        {
+            string site = NewFolder();
+            File.WriteAllText(site + "/team.ics", "BEGIN:VCALENDAR\r\nVERSION:2.0\r\nPRODID:-//test//EN\r\n" +
+                "BEGIN:VEVENT\r\nUID:team-1\r\nDTSTAMP:20260101T000000Z\r\nDTSTART:20270105T090000\r\n" +
+                "DTEND:20270105T100000\r\nSUMMARY:Standup\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n");
+            StandInServer server = Serve(site);
+            string home = NewFolder();
+            string data = home + "/norroro/BelroFen/";
+            ProcessStartInfo start = new ProcessStartInfo("mono",
+                "\"" + typeof(FormCalendar).Assembly.Location + "\" -url webcal" + Prefix.Substring(4) + "team.ics");
+            start.UseShellExecute = false;
+            start.EnvironmentVariables["XDG_CONFIG_HOME"] = home;
+            Process program = Process.Start(start);
+            XElement team = null;
+            try
+            {
+                SpinWait.SpinUntil(() =>
+                {
+                    try
+                    {
+                        team = XDocument.Load(data + "Calendars.xml").Descendants("CalendarInfo")
+                            .FirstOrDefault(c => (string)c.Element("Name") == "team");
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    return team != null;
+                }, 60000);
+            }
+            finally
+            {
+                program.Kill();
+                program.WaitForExit();
+                server.Stop();
+            }
+
+            Assert.NotNull(team);
+            Assert.Equal("WebCal|true", (string)team.Element("CalendarType") + "|" + (string)team.Element("IsReadOnly"));
+            Assert.Contains("SUMMARY:Standup", File.ReadAllText(data + "CalendarData/team.ics"));
+        }
 
         [Fact]
         public void AboutShowsTheProductAndItsVersion()

@@ -599,12 +599,11 @@ namespace BelroFen.GUI
 
             formEvent.Show();
             formTask.Show();
+            // Shown is subscribed before Show(), which raises it: a handler added later may miss it.
+            formWeather.Shown += formWeather_Shown;
             formWeather.Show();
 
             formWeather.Owner = this;
-            // Shown is subscribed after Show(). WinForms posts the Shown event through the message
-            // queue, so this handler still runs.
-            formWeather.Shown += formWeather_Shown;
 
             SystemEvents.TimeChanged += new EventHandler(SysTimeChanged);
 
