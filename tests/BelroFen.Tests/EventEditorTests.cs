@@ -83,6 +83,7 @@ namespace BelroFen.Tests
             info.CalendarType = "Local";
             info.Color = CalendarManager.GetDefaultColor();
             info.Icon = Setting.Instance().AppCalendarIcons + "DefaultCalendar.png";
+            Directory.CreateDirectory(Setting.Instance().AppDataPath + "CalendarData");
             BaseCalendar.CreateNewCalendarFile(info.LocalPath);
             info.CalObject = new LocalCalendar(info);
             manager.AddCalendarInfo(info);

@@ -350,6 +350,7 @@ namespace BelroFen.Tests
             info.IsActive = true;
             info.CalendarType = "Local";
             info.Color = Color.SteelBlue;
+            Directory.CreateDirectory(setting.AppDataPath + "CalendarData");
             BaseCalendar.CreateNewCalendarFile(info.LocalPath);
             info.CalObject = new LocalCalendar(info);
             CalendarManager.Instance().AddCalendarInfo(info);

@@ -15,13 +15,12 @@ namespace BelroFen.Tests
 {
     /// <summary>
     /// Weather panel jobs: the analyzer asks the stand-in weather service, started in-process on
-    /// the address that the WeatherServiceUrl setting holds by default.
+    /// a free port of its own (the README's stand-in may hold the default one), where the
+    /// WeatherServiceUrl setting points for the test.
     /// </summary>
     public class WeatherTests : IDisposable
     {
-        /// <summary>The default of Properties.Settings.WeatherServiceUrl without its path.</summary>
-        private const string ServicePrefix = "http://127.0.0.1:8770/";
-
+        private readonly string defaultUrl = Properties.Settings.Default.WeatherServiceUrl;
         private readonly Setting setting = Setting.Instance();
         private readonly string[] before;
         private readonly WeatherAnalyzer analyzer;
@@ -38,12 +37,18 @@ namespace BelroFen.Tests
             File.WriteAllText(Path.Combine(folder, "weather", "conditions.txt"),
                 "Sunny\t24\t12\tSunny and warm\nSnow\t-3\t-7\tLight snow\n");
             analyzer = WeatherAnalyzer.InitWeatherAnalyzerObj(setting.WeatherImgFilename, setting.AppDataPath);
-            server = new StandInServer(ServicePrefix, folder).Start();
+            System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            string prefix = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            Properties.Settings.Default["WeatherServiceUrl"] = prefix + "weather/forecast";
+            server = new StandInServer(prefix, folder).Start();
         }
 
         public void Dispose()
         {
             server.Stop();
+            Properties.Settings.Default["WeatherServiceUrl"] = defaultUrl;
             Directory.Delete(folder, true);
             setting.StoreLocation(before[0], before[1], before[2], before[3]);
         }

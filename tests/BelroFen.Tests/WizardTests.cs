@@ -359,6 +359,8 @@ namespace BelroFen.Tests
 
             public Wizard()
             {
+                // The program's start makes CalendarData before the wizard can be opened.
+                Directory.CreateDirectory(setting.AppDataPath + "CalendarData");
                 Form.Show();
                 Application.DoEvents();
             }
