@@ -1,6 +1,7 @@
 // Stands in for Google's Calendar servers: calendars and their events kept as JSON files in the
 // stand-in's store (StoreFolder\calendars\<id>.json), each account's calendar list in
-// StoreFolder\accounts\<user>\calendarList.json, and who may read or write what.
+// StoreFolder\accounts\<user>\calendarList.json, and who may read or write what. An account the
+// store has not seen gets what Google gives every new account: its primary calendar.
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
@@ -49,13 +50,18 @@ namespace Google.Apis.StandIn
         }
 
         /// <summary>
-        /// An account's calendar list.
+        /// An account's calendar list. The first time an account's list is read, the account gets
+        /// its primary calendar, as every new Google account has one.
         /// </summary>
         internal static List<CalendarListEntry> ReadList(string user)
         {
             if (user == null)
             {
                 throw StandInServer.Error(ServiceName, HttpStatusCode.Unauthorized, "Login Required");
+            }
+            if (!File.Exists(ListFile(user)))
+            {
+                return MakePrimary(user);
             }
             return StandInServer.Read<List<CalendarListEntry>>(ListFile(user));
         }
@@ -114,6 +120,31 @@ namespace Google.Apis.StandIn
         internal static void Save(StoredCalendar calendar)
         {
             StandInServer.Write(CalendarFile(calendar.Id), calendar);
+        }
+
+        /// <summary>
+        /// A new account's primary calendar: its id and title are the account's, the account owns
+        /// it, and it is the only calendar on the account's list.
+        /// </summary>
+        private static List<CalendarListEntry> MakePrimary(string user)
+        {
+            StoredCalendar primary = new StoredCalendar();
+            primary.Id = user;
+            primary.Summary = user;
+            primary.Owner = user;
+            if (!File.Exists(CalendarFile(primary.Id)))
+            {
+                Save(primary);
+            }
+
+            CalendarListEntry entry = new CalendarListEntry();
+            entry.Id = primary.Id;
+            entry.Summary = primary.Summary;
+            entry.AccessRole = "owner";
+            List<CalendarListEntry> list = new List<CalendarListEntry>();
+            list.Add(entry);
+            WriteList(user, list);
+            return list;
         }
     }
 }

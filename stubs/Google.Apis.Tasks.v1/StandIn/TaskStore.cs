@@ -1,6 +1,7 @@
 // Stands in for Google's Tasks servers: an account's task lists and their tasks kept as JSON in
 // the stand-in's store (StoreFolder\accounts\<user>\taskLists.json), with the servers' rules for
-// order (parent and position), completion, due dates and deletion.
+// order (parent and position), completion, due dates and deletion. An account the store has not
+// seen gets what Google gives every new account: one default task list.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,19 +49,34 @@ namespace Google.Apis.StandIn
         /// <summary>Room left between the positions of neighbouring tasks.</summary>
         private const long Gap = 1L << 32;
 
+        /// <summary>Title of the task list every new account has.</summary>
+        private const string DefaultListTitle = "My Tasks";
+
         private static string ListsFile(string user)
         {
             return Path.Combine(StandInServer.AccountFolder(user), "taskLists.json");
         }
 
         /// <summary>
-        /// An account's task lists (401 without an account).
+        /// An account's task lists (401 without an account). The first time an account's lists
+        /// are read, the account gets its default task list, as every new Google account has one.
         /// </summary>
         internal static List<StoredTaskList> Read(string user)
         {
             if (user == null)
             {
                 throw StandInServer.Error(ServiceName, HttpStatusCode.Unauthorized, "Login Required");
+            }
+            if (!File.Exists(ListsFile(user)))
+            {
+                StoredTaskList list = new StoredTaskList();
+                list.Id = StandInServer.NewId();
+                list.Title = DefaultListTitle;
+                list.UpdatedRaw = StandInServer.Now();
+                List<StoredTaskList> lists = new List<StoredTaskList>();
+                lists.Add(list);
+                Write(user, lists);
+                return lists;
             }
             return StandInServer.Read<List<StoredTaskList>>(ListsFile(user));
         }
