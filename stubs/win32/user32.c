@@ -4,8 +4,17 @@
  * layered-window and clipboard-viewer calls the program declares in BelroFen.Win32 report plain
  * success and hand back made-up nonzero handles where a handle is expected. The desktop looks
  * like one window of each class asked for: FindWindowEx finds it when searching from the start
- * and finds no further one.
+ * and finds no further one. UpdateLayeredWindow does show the bitmap, as Windows does: under
+ * Mono a form's handle is its X11 window, and the picture becomes the background of a child
+ * window of it (Xlib, and libgdiplus found with dlopen to read the bitmap's pixels).
  */
+#include <dlfcn.h>
+#include <pthread.h>
+#include <stdlib.h>
+#include <string.h>
+#include <X11/Xlib.h>
+#include <X11/Xutil.h>
+
 #include "win32stub.h"
 
 /* SetClipboardViewer: joins the chain; the returned "next viewer" is a made-up window. */
@@ -74,18 +83,106 @@ EXPORT int32_t ReleaseDC(HWND hWnd, HDC hDC)
     return 1;
 }
 
-/* UpdateLayeredWindow: the window would show the bitmap; nothing is drawn here. */
+/* The name of the child window that shows a layered window's picture. */
+#define LAYER_NAME "win32stub-layer"
+
+typedef int (*GetPixelFn)(void *bitmap, int x, int y, uint32_t *argb);
+
+static pthread_mutex_t layer_lock = PTHREAD_MUTEX_INITIALIZER;
+static Display *layer_display;
+static GetPixelFn get_pixel;
+static XErrorHandler other_handler;
+
+/* Ignores X errors on the stand-in's display (a form's window may be gone by now); errors on
+   other displays (Mono's) go to the handler that was there before. */
+static int on_x_error(Display *dpy, XErrorEvent *e)
+{
+    return dpy == layer_display || other_handler == NULL ? 0 : other_handler(dpy, e);
+}
+
+/* Returns the child of window w named LAYER_NAME that shows the picture, made and mapped the
+   first time: at 0,0, selecting no input, so clicks still reach the form. */
+static Window layer_child(Window w)
+{
+    Window root, parent, *children = NULL, found = 0;
+    unsigned int n = 0, i;
+    char *name;
+
+    if (XQueryTree(layer_display, w, &root, &parent, &children, &n))
+        for (i = 0; i < n && !found; i++)
+            if (XFetchName(layer_display, children[i], &name))
+            {
+                if (strcmp(name, LAYER_NAME) == 0)
+                    found = children[i];
+                XFree(name);
+            }
+    if (children)
+        XFree(children);
+    if (!found)
+    {
+        found = XCreateSimpleWindow(layer_display, w, 0, 0, 1, 1, 0, 0, 0);
+        XStoreName(layer_display, found, LAYER_NAME);
+        XMapWindow(layer_display, found);
+    }
+    return found;
+}
+
+/* UpdateLayeredWindow: shows the bitmap selected into hdcSrc over psize, each pixel blended
+   over black with its alpha times the BLENDFUNCTION's SourceConstantAlpha, as the background
+   of the form's child window LAYER_NAME, below the form's own controls; the X server repaints
+   it when uncovered. The display is opened once; without one nothing is drawn. Nonzero means
+   done. */
 EXPORT BOOL UpdateLayeredWindow(HWND hwnd, HDC hdcDst, void *pptDst, void *psize, HDC hdcSrc, void *pptSrc,
                                 uint32_t crKey, void *pblend, uint32_t dwFlags)
 {
-    (void)hwnd;
+    static int opened;
+    int w = ((int32_t *)psize)[0], h = ((int32_t *)psize)[1], x, y, depth;
+    unsigned int constant = ((uint8_t *)pblend)[2];
+    uint32_t argb, a;
+    XImage *image;
+    Pixmap pixmap;
+    Window child;
+
     (void)hdcDst;
     (void)pptDst;
-    (void)psize;
     (void)hdcSrc;
     (void)pptSrc;
     (void)crKey;
-    (void)pblend;
     (void)dwFlags;
+    pthread_mutex_lock(&layer_lock);
+    if (!opened)
+    {
+        opened = 1;
+        layer_display = XOpenDisplay(NULL);
+        get_pixel = (GetPixelFn)dlsym(dlopen("libgdiplus.so.0", RTLD_NOW), "GdipBitmapGetPixel");
+        if (layer_display)
+            other_handler = XSetErrorHandler(on_x_error);
+    }
+    if (layer_display && get_pixel && selected_bitmap && w > 0 && h > 0)
+    {
+        depth = DefaultDepth(layer_display, DefaultScreen(layer_display));
+        image = XCreateImage(layer_display, DefaultVisual(layer_display, DefaultScreen(layer_display)), depth,
+                             ZPixmap, 0, malloc((size_t)w * h * 4), w, h, 32, 0);
+        for (y = 0; y < h; y++)
+            for (x = 0; x < w; x++)
+            {
+                argb = 0;
+                get_pixel(selected_bitmap, x, y, &argb);
+                a = (argb >> 24) * constant;
+                XPutPixel(image, x, y, (((argb >> 16 & 255) * a / 65025) << 16) |
+                                           (((argb >> 8 & 255) * a / 65025) << 8) | ((argb & 255) * a / 65025));
+            }
+        child = layer_child((Window)(uintptr_t)hwnd);
+        pixmap = XCreatePixmap(layer_display, child, w, h, depth);
+        XPutImage(layer_display, pixmap, DefaultGC(layer_display, DefaultScreen(layer_display)), image, 0, 0, 0, 0, w, h);
+        XDestroyImage(image);
+        XResizeWindow(layer_display, child, w, h);
+        XLowerWindow(layer_display, child);
+        XSetWindowBackgroundPixmap(layer_display, child, pixmap);
+        XFreePixmap(layer_display, pixmap);
+        XClearWindow(layer_display, child);
+        XFlush(layer_display);
+    }
+    pthread_mutex_unlock(&layer_lock);
     return 1;
 }

@@ -24,4 +24,8 @@ typedef void *HGDIOBJ;
 /* A made-up handle value: nonzero, so callers see success. */
 #define FAKE_HANDLE(n) ((void *)(uintptr_t)(0x10000 + (n)))
 
+/* The bitmap last selected into a memory DC on this thread (gdi32.c), which UpdateLayeredWindow
+   (user32.c) shows; NULL when the made-up default bitmap is selected. */
+extern __thread HGDIOBJ selected_bitmap;
+
 #endif
