@@ -136,7 +136,7 @@ EXPORT BOOL UpdateLayeredWindow(HWND hwnd, HDC hdcDst, void *pptDst, void *psize
                                 uint32_t crKey, void *pblend, uint32_t dwFlags)
 {
     static int opened;
-    int w = ((int32_t *)psize)[0], h = ((int32_t *)psize)[1], x, y, depth;
+    int w = ((int32_t *)psize)[0], h = ((int32_t *)psize)[1], x, y, screen, depth;
     unsigned int constant = ((uint8_t *)pblend)[2];
     uint32_t argb, a;
     XImage *image;
@@ -160,21 +160,22 @@ EXPORT BOOL UpdateLayeredWindow(HWND hwnd, HDC hdcDst, void *pptDst, void *psize
     }
     if (layer_display && get_pixel && selected_bitmap && w > 0 && h > 0)
     {
-        depth = DefaultDepth(layer_display, DefaultScreen(layer_display));
-        image = XCreateImage(layer_display, DefaultVisual(layer_display, DefaultScreen(layer_display)), depth,
-                             ZPixmap, 0, malloc((size_t)w * h * 4), w, h, 32, 0);
+        screen = DefaultScreen(layer_display);
+        depth = DefaultDepth(layer_display, screen);
+        image = XCreateImage(layer_display, DefaultVisual(layer_display, screen), depth, ZPixmap, 0,
+                             malloc((size_t)w * h * 4), w, h, 32, 0);
         for (y = 0; y < h; y++)
             for (x = 0; x < w; x++)
             {
                 argb = 0;
                 get_pixel(selected_bitmap, x, y, &argb);
                 a = (argb >> 24) * constant;
-                XPutPixel(image, x, y, (((argb >> 16 & 255) * a / 65025) << 16) |
-                                           (((argb >> 8 & 255) * a / 65025) << 8) | ((argb & 255) * a / 65025));
+                XPutPixel(image, x, y, ((argb >> 16 & 255) * a / 65025) << 16 |
+                                           ((argb >> 8 & 255) * a / 65025) << 8 | (argb & 255) * a / 65025);
             }
         child = layer_child((Window)(uintptr_t)hwnd);
         pixmap = XCreatePixmap(layer_display, child, w, h, depth);
-        XPutImage(layer_display, pixmap, DefaultGC(layer_display, DefaultScreen(layer_display)), image, 0, 0, 0, 0, w, h);
+        XPutImage(layer_display, pixmap, DefaultGC(layer_display, screen), image, 0, 0, 0, 0, w, h);
         XDestroyImage(image);
         XResizeWindow(layer_display, child, w, h);
         XLowerWindow(layer_display, child);
