@@ -56,6 +56,14 @@ namespace BelroFen.Tests
         }
 
         [Fact]
+        public void FirstStartWizardAddsTheCalendarOnce()
+        {
+            string result = Run(NewFolder(), AddCalendarInFirstWizard);
+
+            Assert.Equal("1", result);
+        }
+
+        [Fact]
         public void CalendarsThatFailedToOpenAreNamedInABalloon()
         {
             string result = Run(NewFolder(), DescribeBalloon);
@@ -270,6 +278,19 @@ namespace BelroFen.Tests
                 return "wizard " + (FormCalendarAdd.staticForm != null && FormCalendarAdd.staticForm.Visible) +
                     "|first " + custom.ReadString("FirstRun", "IsFirstTime", "") +
                     "|arranged " + (pos.ReadString("FormWeather", "CurrentPos", "") == Panel("FormWeather").Left + "," + Panel("FormWeather").Top);
+            });
+        }
+
+        private static void AddCalendarInFirstWizard()
+        {
+            Program(form =>
+            {
+                FormCalendarAdd wizard = FormCalendarAdd.staticForm;
+                ((RadioButton)wizard.Controls.Find("rdoBtnLocal", true)[0]).Checked = true;
+                ((Button)wizard.Controls["objPageAddCalendar"].Controls["btnNext"]).PerformClick();
+                wizard.Controls.Find("txtBoxFilename", true)[0].Text = "Work";
+                ((Button)wizard.Controls["objPageLocalCalendar"].Controls["btnNext"]).PerformClick();
+                return CalendarManager.Instance().GetAllCalendars().Count(c => c.Name == "Work").ToString();
             });
         }
 

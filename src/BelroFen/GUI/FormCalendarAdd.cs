@@ -16,6 +16,7 @@ namespace BelroFen.GUI
         private Setting objsetting;
         private List<Category> lst;
         private string CategoryName = "";
+        private bool loaded = false;
 
         public FormCalendarAdd()
         {
@@ -40,6 +41,11 @@ namespace BelroFen.GUI
         }
         private void FormCalendarAdd_Load(object sender, EventArgs e)
         {
+            // Load runs again when a shown form's handle is made anew (Mono does so when the
+            // first-run wizard is put in the taskbar); the pages and handlers are set up once.
+            if (loaded)
+                return;
+            loaded = true;
             InitUIString();
             pageGooglePersonalAccount.CalManager = objCalManager;
             pageGooglePersonalCalendarList.CalManager = objCalManager;
