@@ -268,6 +268,7 @@ namespace BelroFen.Tests
                 AddEvent(cal, "Quarterly zebra report", DateTime.Today.AddHours(9), DateTime.Today.AddHours(10));
                 AddEvent(cal, "Other", DateTime.Today.AddHours(11), DateTime.Today.AddHours(12));
                 ToolStripTextBox box = Get<ToolStripTextBox>(form, "toolStripTextBoxSearch");
+                Assert.True(box.TextBox.Width >= 100, "the shown search box is " + box.TextBox.Width + " pixels wide");
                 box.Text = "zebra";
                 Click(form, "toolStripButtonSearch");
                 List<CalendarEvent> rows = Get<List<CalendarEvent>>(Get<ListPannel>(form, "listPanel"), "ListOccurrence");

@@ -160,6 +160,7 @@ namespace Jalveren.BigCalendar.Forms
             // 
             this.toolStripTextBoxSearch.Name = "toolStripTextBoxSearch";
             this.toolStripTextBoxSearch.Size = new System.Drawing.Size(140, 25);
+            this.toolStripTextBoxSearch.TextBox.MinimumSize = new System.Drawing.Size(140, 0);
             this.toolStripTextBoxSearch.KeyDown += new System.Windows.Forms.KeyEventHandler(this.toolStripTextBoxSearch_KeyDown);
             // 
             // toolStripButtonSearch
