@@ -1,12 +1,14 @@
 /*
  * Stand-in for Windows' user32.dll on a machine without Windows (part of libwin32stub.so, mapped
- * with <dllmap> in the program's config). There is no Windows desktop here, so the window, DC,
- * layered-window and clipboard-viewer calls the program declares in BelroFen.Win32 report plain
- * success and hand back made-up nonzero handles where a handle is expected. The desktop looks
+ * with <dllmap> in the program's config). There is no Windows desktop here, so the window, DC
+ * and layered-window calls the program declares in BelroFen.Win32 report plain success and hand
+ * back made-up nonzero handles where a handle is expected. The desktop looks
  * like one window of each class asked for: FindWindowEx finds it when searching from the start
  * and finds no further one. UpdateLayeredWindow does show the bitmap, as Windows does: under
  * Mono a form's handle is its X11 window, and the picture becomes the background of a child
- * window of it (Xlib, and libgdiplus found with dlopen to read the bitmap's pixels).
+ * window of it (Xlib, and libgdiplus found with dlopen to read the bitmap's pixels). A clipboard
+ * viewer is told of each clipboard change as Windows tells it: XFixes reports a new owner of the
+ * CLIPBOARD selection, and the viewer window is posted WM_DRAWCLIPBOARD.
  */
 #include <dlfcn.h>
 #include <pthread.h>
@@ -14,13 +16,54 @@
 #include <string.h>
 #include <X11/Xlib.h>
 #include <X11/Xutil.h>
+#include <X11/extensions/Xfixes.h>
 
 #include "win32stub.h"
 
-/* SetClipboardViewer: joins the chain; the returned "next viewer" is a made-up window. */
+/* The stand-in's own display for clipboard changes; its X errors are ignored (on_x_error). */
+static Display *clipboard_display;
+
+/* Waits on clipboard_display for each new owner of the CLIPBOARD selection and posts the viewer
+   WM_DRAWCLIPBOARD (0x0308) as Mono's X11 driver takes a posted message: a ClientMessage to the
+   window of type _SWF_PostMessageAtom whose data are the handle, the message and its two
+   parameters. */
+static void *watch_clipboard(void *viewer)
+{
+    Window window = (Window)(uintptr_t)viewer;
+    int event_base, error_base;
+    XEvent event;
+
+    if (!XFixesQueryExtension(clipboard_display, &event_base, &error_base))
+        return NULL;
+    XFixesSelectSelectionInput(clipboard_display, DefaultRootWindow(clipboard_display),
+                               XInternAtom(clipboard_display, "CLIPBOARD", False), XFixesSetSelectionOwnerNotifyMask);
+    for (;;)
+    {
+        XNextEvent(clipboard_display, &event);
+        if (event.type != event_base + XFixesSelectionNotify)
+            continue;
+        memset(&event, 0, sizeof event);
+        event.xclient.type = ClientMessage;
+        event.xclient.window = window;
+        event.xclient.message_type = XInternAtom(clipboard_display, "_SWF_PostMessageAtom", False);
+        event.xclient.format = 32;
+        event.xclient.data.l[0] = (long)window;
+        event.xclient.data.l[1] = 0x0308;
+        XSendEvent(clipboard_display, window, False, NoEventMask, &event);
+        XFlush(clipboard_display);
+    }
+    return NULL;
+}
+
+/* SetClipboardViewer: joins the chain; clipboard changes are posted to the viewer from then on
+   by a thread of its own (without a display, never). The returned "next viewer" is a made-up
+   window. */
 EXPORT int32_t SetClipboardViewer(int32_t hWndNewViewer)
 {
-    (void)hWndNewViewer;
+    pthread_t thread;
+
+    if (!clipboard_display && (clipboard_display = XOpenDisplay(NULL)) != NULL)
+        pthread_create(&thread, NULL, watch_clipboard, (void *)(uintptr_t)(uint32_t)hWndNewViewer);
     return (int32_t)(uintptr_t)FAKE_HANDLE(1);
 }
 
@@ -93,11 +136,11 @@ static Display *layer_display;
 static GetPixelFn get_pixel;
 static XErrorHandler other_handler;
 
-/* Ignores X errors on the stand-in's display (a form's window may be gone by now); errors on
+/* Ignores X errors on the stand-in's displays (a form's window may be gone by now); errors on
    other displays (Mono's) go to the handler that was there before. */
 static int on_x_error(Display *dpy, XErrorEvent *e)
 {
-    return dpy == layer_display || other_handler == NULL ? 0 : other_handler(dpy, e);
+    return dpy == layer_display || dpy == clipboard_display || other_handler == NULL ? 0 : other_handler(dpy, e);
 }
 
 /* Returns the child of window w named LAYER_NAME that shows the picture, made and mapped the

@@ -132,43 +132,57 @@ namespace BelroFen.Tests
         public void StartWithUrlSubscribesToTheWebCalendar()
         {
             string site = NewFolder();
-            File.WriteAllText(site + "/team.ics", "BEGIN:VCALENDAR\r\nVERSION:2.0\r\nPRODID:-//test//EN\r\n" +
-                "BEGIN:VEVENT\r\nUID:team-1\r\nDTSTAMP:20260101T000000Z\r\nDTSTART:20270105T090000\r\n" +
-                "DTEND:20270105T100000\r\nSUMMARY:Standup\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n");
             StandInServer server = Serve(site);
             string home = NewFolder();
-            string data = home + "/norroro/BelroFen/";
-            ProcessStartInfo start = new ProcessStartInfo("mono",
-                "\"" + typeof(FormCalendar).Assembly.Location + "\" -url webcal" + Prefix.Substring(4) + "team.ics");
-            start.UseShellExecute = false;
-            start.EnvironmentVariables["XDG_CONFIG_HOME"] = home;
-            Process program = Process.Start(start);
-            XElement team = null;
+            XElement team;
             try
             {
-                SpinWait.SpinUntil(() =>
-                {
-                    try
-                    {
-                        team = XDocument.Load(data + "Calendars.xml").Descendants("CalendarInfo")
-                            .FirstOrDefault(c => (string)c.Element("Name") == "team");
-                    }
-                    catch (Exception)
-                    {
-                    }
-                    return team != null;
-                }, 60000);
+                team = RunUntilWebCalendar(site, home, "-url webcal" + Prefix.Substring(4) + "team.ics", "team", () => { });
             }
             finally
             {
-                program.Kill();
-                program.WaitForExit();
                 server.Stop();
             }
 
             Assert.NotNull(team);
             Assert.Equal("WebCal|true", (string)team.Element("CalendarType") + "|" + (string)team.Element("IsReadOnly"));
-            Assert.Contains("SUMMARY:Standup", File.ReadAllText(data + "CalendarData/team.ics"));
+            Assert.Contains("SUMMARY:Standup", File.ReadAllText(home + "/norroro/BelroFen/CalendarData/team.ics"));
+        }
+
+        // A webcal link copied while the program runs is subscribed to: the program, as the
+        // clipboard viewer, hears of each clipboard change.
+        [Fact]
+        public void CopiedWebcalLinkSubscribesToTheWebCalendar()
+        {
+            string site = NewFolder();
+            StandInServer server = Serve(site);
+            string home = NewFolder();
+            List<Process> copies = new List<Process>();
+            XElement team;
+            try
+            {
+                // Copied again each second until the program has joined the clipboard viewers.
+                team = RunUntilWebCalendar(site, home, "", "teamdays", () =>
+                {
+                    ProcessStartInfo copy = new ProcessStartInfo("xclip", "-quiet -selection clipboard");
+                    copy.UseShellExecute = false;
+                    copy.RedirectStandardInput = true;
+                    copies.Add(Process.Start(copy));
+                    copies.Last().StandardInput.Write("webcal" + Prefix.Substring(4) + "teamdays.ics");
+                    copies.Last().StandardInput.Close();
+                });
+            }
+            finally
+            {
+                foreach (Process copy in copies.Where(c => !c.HasExited))
+                {
+                    copy.Kill();
+                }
+                server.Stop();
+            }
+
+            Assert.NotNull(team);
+            Assert.Equal("WebCal|true", (string)team.Element("CalendarType") + "|" + (string)team.Element("IsReadOnly"));
         }
 
         [Fact]
@@ -238,6 +252,45 @@ namespace BelroFen.Tests
             probe.Stop();
             Prefix = "http://127.0.0.1:" + port + "/";
             return new StandInServer(Prefix, folder).Start();
+        }
+
+        /// <summary>
+        /// Serves the web calendar name.ics from site, starts the program as a user starts it,
+        /// with arguments, over a fresh data folder under home, and calls each once a second
+        /// until the calendar is in Calendars.xml, or for a minute; then ends the program and
+        /// returns the calendar's entry, or null.
+        /// </summary>
+        private static XElement RunUntilWebCalendar(string site, string home, string arguments, string name, Action each)
+        {
+            File.WriteAllText(site + "/" + name + ".ics", "BEGIN:VCALENDAR\r\nVERSION:2.0\r\nPRODID:-//test//EN\r\n" +
+                "BEGIN:VEVENT\r\nUID:team-1\r\nDTSTAMP:20260101T000000Z\r\nDTSTART:20270105T090000\r\n" +
+                "DTEND:20270105T100000\r\nSUMMARY:Standup\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n");
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(FormCalendar).Assembly.Location + "\" " + arguments);
+            start.UseShellExecute = false;
+            start.EnvironmentVariables["XDG_CONFIG_HOME"] = home;
+            Process program = Process.Start(start);
+            XElement found = null;
+            try
+            {
+                for (DateTime end = DateTime.Now.AddMinutes(1); found == null && DateTime.Now < end; Thread.Sleep(1000))
+                {
+                    each();
+                    try
+                    {
+                        found = XDocument.Load(home + "/norroro/BelroFen/Calendars.xml").Descendants("CalendarInfo")
+                            .FirstOrDefault(c => (string)c.Element("Name") == name);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }
+            finally
+            {
+                program.Kill();
+                program.WaitForExit();
+            }
+            return found;
         }
 
         private static void Result(string text)
