@@ -26,7 +26,7 @@ static Display *clipboard_display;
 /* Waits on clipboard_display for each new owner of the CLIPBOARD selection and posts the viewer
    WM_DRAWCLIPBOARD (0x0308) as Mono's X11 driver takes a posted message: a ClientMessage to the
    window of type _SWF_PostMessageAtom whose data are the handle, the message and its two
-   parameters. */
+   parameters. Once the viewer window is destroyed it ends, and the next viewer is watched. */
 static void *watch_clipboard(void *viewer)
 {
     Window window = (Window)(uintptr_t)viewer;
@@ -35,11 +35,14 @@ static void *watch_clipboard(void *viewer)
 
     if (!XFixesQueryExtension(clipboard_display, &event_base, &error_base))
         return NULL;
+    XSelectInput(clipboard_display, window, StructureNotifyMask);
     XFixesSelectSelectionInput(clipboard_display, DefaultRootWindow(clipboard_display),
                                XInternAtom(clipboard_display, "CLIPBOARD", False), XFixesSetSelectionOwnerNotifyMask);
     for (;;)
     {
         XNextEvent(clipboard_display, &event);
+        if (event.type == DestroyNotify && event.xdestroywindow.window == window)
+            break;
         if (event.type != event_base + XFixesSelectionNotify)
             continue;
         memset(&event, 0, sizeof event);
@@ -52,6 +55,8 @@ static void *watch_clipboard(void *viewer)
         XSendEvent(clipboard_display, window, False, NoEventMask, &event);
         XFlush(clipboard_display);
     }
+    XCloseDisplay(clipboard_display);
+    clipboard_display = NULL;
     return NULL;
 }
 
