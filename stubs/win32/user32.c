@@ -31,10 +31,12 @@ static void *watch_clipboard(void *viewer)
 {
     Window window = (Window)(uintptr_t)viewer;
     int event_base, error_base;
+    Atom post;
     XEvent event;
 
     if (!XFixesQueryExtension(clipboard_display, &event_base, &error_base))
         return NULL;
+    post = XInternAtom(clipboard_display, "_SWF_PostMessageAtom", False);
     XSelectInput(clipboard_display, window, StructureNotifyMask);
     XFixesSelectSelectionInput(clipboard_display, DefaultRootWindow(clipboard_display),
                                XInternAtom(clipboard_display, "CLIPBOARD", False), XFixesSetSelectionOwnerNotifyMask);
@@ -48,7 +50,7 @@ static void *watch_clipboard(void *viewer)
         memset(&event, 0, sizeof event);
         event.xclient.type = ClientMessage;
         event.xclient.window = window;
-        event.xclient.message_type = XInternAtom(clipboard_display, "_SWF_PostMessageAtom", False);
+        event.xclient.message_type = post;
         event.xclient.format = 32;
         event.xclient.data.l[0] = (long)window;
         event.xclient.data.l[1] = 0x0308;
