@@ -157,6 +157,16 @@ namespace BelroFen.Tests
         {
             public Bitmap Frame;
 
+            /// <summary>
+            /// The panel's fetch reports back to the thread this test runs on: Mono's
+            /// WindowsFormsSynchronizationContext posts to the thread of the first control made
+            /// in the domain, and an earlier test may have run on another thread.
+            /// </summary>
+            public Panel()
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(new PanelContext(this));
+            }
+
             protected override void SetLayerForm(Bitmap bitmap, int width, int height, FormParent self, bool show)
             {
                 Frame = (Bitmap)bitmap.Clone();
@@ -171,6 +181,21 @@ namespace BelroFen.Tests
             public T Field<T>(string name)
             {
                 return (T)typeof(FormWeather).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this);
+            }
+        }
+
+        private class PanelContext : System.Threading.SynchronizationContext
+        {
+            private readonly Control panel;
+
+            public PanelContext(Control panel)
+            {
+                this.panel = panel;
+            }
+
+            public override void Post(System.Threading.SendOrPostCallback d, object state)
+            {
+                panel.BeginInvoke(d, state);
             }
         }
 
