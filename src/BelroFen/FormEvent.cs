@@ -228,7 +228,7 @@ namespace BelroFen
 
         protected override void timerMouseLeave_Tick(object sender, EventArgs e)
         {
-            Point point = this.PointToClient(MousePosition);
+            Point point = MousePosition;
             if (this.rightContextMenuStrip1.Visible) return;    // 判断右键菜单是否存在
             // The widget stays in the hover state while the context menu is open.
             if (point.X >= Location.X && point.X < Location.X + this.Width && point.Y >= Location.Y && point.Y < Location.Y + this.Height) return;
@@ -469,7 +469,10 @@ namespace BelroFen
                         // Measuring with TextMaxWidth as the limit lets a long summary wrap and
                         // makes the row taller. The width is then forced to the full TextMaxWidth
                         // so the whole row is the hover and click area.
-                        size = Graphics.FromHwnd(this.Handle).MeasureString(eventString, eventFont, objSkin.ObjEventForm.ObjBackground.TextMaxWidth);
+                        using (Graphics graphics = Graphics.FromHwnd(this.Handle))
+                        {
+                            size = graphics.MeasureString(eventString, eventFont, objSkin.ObjEventForm.ObjBackground.TextMaxWidth);
+                        }
                         size.Width = objSkin.ObjEventForm.ObjBackground.TextMaxWidth;
                         RectangleF rect = new RectangleF(new PointF(pointX, height), size);
                         // The extra pixel leaves a gap between rows. HasInRect uses strict

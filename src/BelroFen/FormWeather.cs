@@ -203,7 +203,7 @@ namespace BelroFen
 
         protected override void timerMouseLeave_Tick(object sender, EventArgs e)
         {
-            Point formLocalPoint = this.PointToClient(Control.MousePosition);
+            Point mousePoint = Control.MousePosition;
 
             // While the menu is open the form keeps its hover state.
             if (contextMenuStripRightClick.Visible)
@@ -211,10 +211,10 @@ namespace BelroFen
                 return;
             }
 
-            if (formLocalPoint.X >= Location.X &&
-                formLocalPoint.X < Location.X + Width &&
-                formLocalPoint.Y >= Location.Y &&
-                formLocalPoint.Y < Location.Y + Height)
+            if (mousePoint.X >= Location.X &&
+                mousePoint.X < Location.X + Width &&
+                mousePoint.Y >= Location.Y &&
+                mousePoint.Y < Location.Y + Height)
             {
                 return;
             }
@@ -690,6 +690,7 @@ namespace BelroFen
             this.contextMenuStripRightClick.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.changeLocationToolStripMenuItem,
             this.toolStripSeparator1,
+            this.lockAllToolStripMenuItem,
             this.settingToolStripMenuItem,
             this.editSkinToolStripMenuItem,
             this.toolStripSeparator2,

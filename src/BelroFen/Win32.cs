@@ -153,6 +153,12 @@ namespace BelroFen
         public static extern int SetClipboardViewer(int hWndNewViewer);
 
         /// <summary>
+        /// Removes the window from the clipboard viewer chain; the next window takes its place.
+        /// </summary>
+        [DllImport("user32.dll")]
+        public static extern bool ChangeClipboardChain(IntPtr hWndRemove, IntPtr hWndNewNext);
+
+        /// <summary>
         /// Sends a message to a window and waits for it to be handled.
         /// </summary>
         [DllImport("user32.dll", CharSet = CharSet.Unicode)]

@@ -74,6 +74,14 @@ EXPORT int32_t SetClipboardViewer(int32_t hWndNewViewer)
     return (int32_t)(uintptr_t)FAKE_HANDLE(1);
 }
 
+/* ChangeClipboardChain: leaves the chain; the watcher ends when the viewer window is destroyed. */
+EXPORT BOOL ChangeClipboardChain(HWND hWndRemove, HWND hWndNewNext)
+{
+    (void)hWndRemove;
+    (void)hWndNewNext;
+    return 1;
+}
+
 /* SendMessageW: the receiving window handles the message and answers 0. */
 EXPORT intptr_t SendMessageW(HWND hWnd, uint32_t msg, uintptr_t wParam, intptr_t lParam)
 {

@@ -629,6 +629,8 @@ namespace BelroFen.GUI
             // this form.
             objCalManager.CalendarSyncEvent -= new EventHandler(CalendarSyncEvent);
             SystemEvents.TimeChanged -= new EventHandler(SysTimeChanged);
+            // Leaves the clipboard viewer chain joined in the constructor.
+            Win32.ChangeClipboardChain(this.Handle, nextClipboardViewer);
 
             // Only the main instance stops the shared sync thread.
             if (isMainForm)
@@ -814,7 +816,7 @@ namespace BelroFen.GUI
 
         protected override void timerMouseLeave_Tick(object sender, EventArgs e)
         {
-            Point pt = PointToClient(MousePosition);//calculate mouse relative position
+            Point pt = MousePosition;//mouse position on the screen
 
 
             // While the context menu is open, the widget keeps its hover state.

@@ -204,7 +204,7 @@ namespace BelroFen.GUI
         //Event handler
         protected override void timerMouseLeave_Tick(object sender, EventArgs e)
         {
-            Point mousePoint = this.PointToClient(Control.MousePosition);
+            Point mousePoint = Control.MousePosition;
             // While the context menu is open the hover state is kept, so the add and menu buttons
             // stay drawn.
             if (rightContextMenuStrip1.Visible)
