@@ -899,16 +899,16 @@ namespace BelroFen.GUI
         protected void HandlePosition()
         {
             // Places change directly under this form, pulled up so its bottom does not pass the
-            // height of the screen holding this form's top-left. With top 700, change 400 high and
+            // bottom of the screen holding this form's top-left. With top 700, change 400 high and
             // a screen 1080 high, change.Top becomes 680.
             if (change != null)
             {
                 int top = this.Top + this.Height;
 
                 // cope with the situation when the window should be shown on the second monitor.
-                int scrheight = Screen.FromPoint(this.Location).Bounds.Height; 
-                if ((top + change.Height) > scrheight) 
-                    change.Top = scrheight - change.Height;
+                int scrBottom = Screen.FromPoint(this.Location).Bounds.Bottom; 
+                if ((top + change.Height) > scrBottom) 
+                    change.Top = scrBottom - change.Height;
                 else
                     change.Top = top;
             }
@@ -1011,10 +1011,8 @@ namespace BelroFen.GUI
                 moveRect,
                 new Rectangle(Screen.FromPoint(testPoint).Bounds.X,
                     Screen.FromPoint(testPoint).Bounds.Y,
-                    Screen.FromPoint(testPoint).Bounds.X + 
-                           Screen.FromPoint(testPoint).Bounds.Width,
-                    Screen.FromPoint(testPoint).Bounds.Y +
-                           Screen.FromPoint(testPoint).Bounds.Height),
+                    Screen.FromPoint(testPoint).Bounds.Width,
+                    Screen.FromPoint(testPoint).Bounds.Height),
                 10);
             if (new Point(-1, -1) != pt)
             {

@@ -109,6 +109,7 @@ namespace BelroFen.GUI
             Point p = node.Bounds.Location;
             p.Offset(0, 2);
             g.DrawString(node.Text, treeViewGoogle.Font, stringBrush, p);
+            stringBrush.Dispose();
         }
 
 
@@ -131,6 +132,7 @@ namespace BelroFen.GUI
                 g.DrawLine(blackPen, arrow_x2, arrow_y2 + 2, arrow_x2, arrow_y2 - 2);
             }
             whiteBrush.Dispose();
+            blackPen.Dispose();
         }
 
         private void treeViewGoogle_AfterCheck(object sender, TreeViewEventArgs e)
