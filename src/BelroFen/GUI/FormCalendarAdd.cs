@@ -207,16 +207,18 @@ namespace BelroFen.GUI
             }
             else if (sender == pageWebCal)
             {
-                AddWebCal();
-                if (FormCalendarManagement.staticForm != null)
-                    FormCalendarManagement.staticForm.ShouldRefresh();
-                if (Jalveren.BigCalendar.Forms.MainForm.MooCalendar != null)
+                if (AddWebCal() == true)
                 {
-                    Jalveren.BigCalendar.Forms.MainForm.MooCalendar.RefreshData();
+                    if (FormCalendarManagement.staticForm != null)
+                        FormCalendarManagement.staticForm.ShouldRefresh();
+                    if (Jalveren.BigCalendar.Forms.MainForm.MooCalendar != null)
+                    {
+                        Jalveren.BigCalendar.Forms.MainForm.MooCalendar.RefreshData();
+                    }
+                    FormParent.ShouldRefresh(RefreshType.REFRESH_ALL_WITH_WEATHER);
+                    objCalManager.SaveToFile();
+                    this.Close();
                 }
-                FormParent.ShouldRefresh(RefreshType.REFRESH_ALL_WITH_WEATHER);
-                objCalManager.SaveToFile();
-                this.Close();
             }
             else if (sender == pageGooglePersonalAccount)
             {
@@ -445,14 +447,14 @@ namespace BelroFen.GUI
 
             return false;
         }
-        private void AddWebCal()
+        private bool AddWebCal()
         {
             WebCal wbc = new WebCal();
             string s = wbc.ValidateUrl(pageWebCal.textLink.Text);
             if (s != "")
             {
                 MessageBox.Show(s, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return;
+                return false;
             }
 
             // A link that is already registered is refused before anything is downloaded.
@@ -460,7 +462,7 @@ namespace BelroFen.GUI
             {
                 MessageBox.Show("Calendar already exists in the calendar list.", "Information",
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
-                return;
+                return false;
             }
 
             lblWaiting.Visible = true;
@@ -487,7 +489,7 @@ namespace BelroFen.GUI
             {
                 MessageBox.Show(s, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);	
                 lblWaiting.Visible = false;                
-                return;
+                return false;
             }
 
             CalendarInfo calinfo = new CalendarInfo();
@@ -533,6 +535,7 @@ namespace BelroFen.GUI
 
             lblWaiting.Visible = false;
             this.Close();
+            return true;
         }
         private bool AddPublicCalendar()
         {
