@@ -346,7 +346,7 @@ namespace BelroFen.GUI
                 }
                 catch
                 {
-                    cboBoxCalendar.SelectedIndex = 0;
+                    cboBoxCategory.SelectedIndex = 0;
                 }
             }
         }
@@ -378,17 +378,19 @@ namespace BelroFen.GUI
                     buttonRS.Enabled = true;
                     if (tmpAlarm.Properties != null && tmpAlarm.Properties.ContainsKey("AlarmWellenor"))
                     {
+                        // A list without email and SMS (a local calendar's) shows such an alarm as
+                        // Popup.
                         if (tmpAlarm.Properties["AlarmWellenor"].Value == "alert")
                         {
                             cboBoxAlarm.SelectedIndex = 1;
                         }
                         else if (tmpAlarm.Properties["AlarmWellenor"].Value == "email")
                         {
-                            cboBoxAlarm.SelectedIndex = 2;
+                            cboBoxAlarm.SelectedIndex = Math.Min(2, cboBoxAlarm.Items.Count - 1);
                         }
                         else if (tmpAlarm.Properties["AlarmWellenor"].Value == "sms")
                         {
-                            cboBoxAlarm.SelectedIndex = 3;
+                            cboBoxAlarm.SelectedIndex = Math.Min(3, cboBoxAlarm.Items.Count - 1);
                         }
                         else
                         {
@@ -851,8 +853,8 @@ namespace BelroFen.GUI
                 if (evet.Last_Modified == null) evet.Last_Modified = new DDay.iCal.DataTypes.iCalDateTime();
                 evet.Last_Modified.IsUniversalTime = true;
                 evet.Last_Modified.Value = DateTime.Now.ToUniversalTime();
-                SaveCategory();
-                SaveAlarm();
+                SaveCategory(evet);
+                SaveAlarm(evet);
                 // Dates and the rule are written only for a new event or after a date, all-day or
                 // rule control changed. Otherwise the stored times stay exactly as loaded.
                 if (newEvent || recurenceChanged)
@@ -935,9 +937,8 @@ namespace BelroFen.GUI
         /// 保存目录
         /// </summary>
 
-        private void SaveCategory()
+        private void SaveCategory(DDay.iCal.Components.Event obj)
         {
-            DDay.iCal.Components.Event obj = (DDay.iCal.Components.Event)cldEvent.ObjOccurrence.Component;
             if (cboBoxCategory.SelectedIndex >= 0)
             {
                 obj.Categories = null;
@@ -957,9 +958,8 @@ namespace BelroFen.GUI
         /// 保存提醒
         /// </summary>
 
-        private void SaveAlarm()
+        private void SaveAlarm(DDay.iCal.Components.Event obj)
         {
-            DDay.iCal.Components.Event obj = (DDay.iCal.Components.Event)cldEvent.ObjOccurrence.Component;
             if (cboBoxAlarm.SelectedIndex >= 1)
             {
                 if (obj.Alarms == null)
