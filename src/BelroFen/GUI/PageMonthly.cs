@@ -62,6 +62,7 @@ namespace BelroFen.GUI
                 Languages.FmtResString("cboBoxSerSecond"),
                 Languages.FmtResString("cboBoxSerThird"),
                 Languages.FmtResString("cboBoxSerForth"),
+                Languages.FmtResString("cboBoxSerFifth"),
                 Languages.FmtResString("cboBoxSerLast")
             });
             #endregion
@@ -105,12 +106,11 @@ namespace BelroFen.GUI
             else if (rp.ByDay.Count > 0)
             { 
                 rdoBtnThe.Checked = true;
-                // A -1 ordinal means the last entry. Other ordinals map to index Num - 1, so Num =
-                // 3 selects the third entry; an ordinal above 4 or 0 gives an index the list does
-                // not have.
+                // A -1 ordinal means the last entry. Ordinals 1 to 5 map to index Num - 1, so Num =
+                // 3 selects the third entry; any other ordinal leaves the list as it is.
                 if (rp.ByDay[0].Num == -1)
                     cboBoxSer.SelectedIndex = cboBoxSer.Items.Count - 1;
-                else
+                else if (rp.ByDay[0].Num > 0 && rp.ByDay[0].Num < cboBoxSer.Items.Count)
                     cboBoxSer.SelectedIndex = rp.ByDay[0].Num - 1;
                 cboBoxWeekDay.SelectedIndex = (int) rp.ByDay[0].DayOfWeek;
                 numUpDwnMonth2.Value = rp.Interval;
@@ -141,8 +141,8 @@ namespace BelroFen.GUI
 
             else
             {
-                // With five entries, index 2 saves as 3, and index 4 saves as -1 (last) rather
-                // than 5.
+                // With six entries, index 2 saves as 3, index 4 as 5, and index 5 as -1 (last)
+                // rather than 6.
                 int offset = cboBoxSer.SelectedIndex + 1;
                 if (cboBoxSer.SelectedIndex == (cboBoxSer.Items.Count - 1))
                     offset = -1;           

@@ -70,6 +70,7 @@ namespace BelroFen.GUI
                 Kernel.Languages.FmtResString("cboBoxSerSecond"),
                 Kernel.Languages.FmtResString("cboBoxSerThird"),
                 Kernel.Languages.FmtResString("cboBoxSerForth"),
+                Kernel.Languages.FmtResString("cboBoxSerFifth"),
                 Kernel.Languages.FmtResString("cboBoxSerLast") });
 
             cboBoxWeekDay.Items.Clear();
@@ -116,10 +117,6 @@ namespace BelroFen.GUI
                 // The current year is only a carrier for building a date; just the month number is
                 // used.
                 DateTime date = new DateTime(DateTime.Today.Year, (int)rp.ByMonth[0], 1);
-                // Month names come from the invariant culture, so selecting them by SelectedItem
-                // matches only when the combo items use the same text; if no item matches, the
-                // month combo keeps its earlier selection.
-                string monthName = date.ToString("MMMM", CultureInfo.InvariantCulture);
 
 
                 if (rp.ByMonthDay.Count > 0)
@@ -128,12 +125,12 @@ namespace BelroFen.GUI
                     // Setting Value outside the control's range of 1 to the current maximum
                     // throws, and the maximum depends on the month selected in cboBoxMonth1.
                     numUpDwnDay.Value = (int)rp.ByMonthDay[0];
-                    cboBoxMonth1.SelectedItem = monthName;
+                    cboBoxMonth1.SelectedIndex = date.Month - 1;
                 }
                 else if (rp.ByDay.Count > 0)
                 {
                     rdoBtnThe.Checked = true;
-                    // A positive Num maps to First..Forth (Num 2 -> index 1); zero or any negative
+                    // A positive Num maps to First..Fifth (Num 2 -> index 1); zero or any negative
                     // Num falls to the last item, "Last".
                     if (rp.ByDay[0].Num > 0)
                         cboBoxSer.SelectedIndex = rp.ByDay[0].Num - 1;
@@ -143,7 +140,7 @@ namespace BelroFen.GUI
                     // The weekday items run Sunday to Saturday, matching System.DayOfWeek, so the
                     // enum value is used as the index.
                     cboBoxWeekDay.SelectedIndex = (int)rp.ByDay[0].DayOfWeek;
-                    cboBoxMonth2.SelectedItem = monthName;
+                    cboBoxMonth2.SelectedIndex = date.Month - 1;
                 }
                 else
                 {
@@ -193,7 +190,7 @@ namespace BelroFen.GUI
                 DaySpecifier ds = new DaySpecifier();
                 ds.DayOfWeek = (DayOfWeek)cboBoxWeekDay.SelectedIndex;
                 // The last item always means "last" and is written as -1; the others are written 1
-                // to 4.
+                // to 5.
                 if (cboBoxSer.SelectedIndex == (cboBoxSer.Items.Count - 1))
                     ds.Num = -1;
                 else
@@ -206,9 +203,7 @@ namespace BelroFen.GUI
                 else if (intMonth > 12)
                     intMonth = 12;
                 rp.ByMonth.Add(intMonth);
-                // The weekday-position mode always saves an interval of 1, whatever is shown in
-                // cboYears.
-                rp.Interval = 1;
+                rp.Interval = cboYears.SelectedIndex + 1;
             }// end if ... else
         }// end savePageYearly()
         #endregion
