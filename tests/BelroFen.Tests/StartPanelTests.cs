@@ -180,6 +180,14 @@ namespace BelroFen.Tests
         }
 
         [Fact]
+        public void HoverLastsWhileThePointerIsOnAPanel()
+        {
+            string result = Run(NewFolder(), Hover);
+
+            Assert.Equal("FormCalendar True False|FormEvent True False|FormTodo True False|FormWeather True False", result);
+        }
+
+        [Fact]
         public void MovedPanelKeepsItsPosition()
         {
             string home = NewFolder();
@@ -476,6 +484,29 @@ namespace BelroFen.Tests
                 return Setting.Instance().ObjAppearenceSetting.Movable + "|" +
                     Get<ToolStripMenuItem>(form, "lockAllToolStripMenuItem").CheckState + "|" + (form.Location != before);
             });
+        }
+
+        /// <summary>
+        /// Each panel away from the screen's origin, hovered: two ticks of its leave timer with the
+        /// pointer on it, then two with the pointer off it (below and right of it).
+        /// </summary>
+        private static void Hover()
+        {
+            Program(form => string.Join("|", new[] { "FormCalendar", "FormEvent", "FormTodo", "FormWeather" }.Select(name =>
+            {
+                Form panel = Panel(name);
+                panel.Location = new Point(250, 150);
+                string result = name;
+                foreach (Point pointer in new[] { new Point(260, 160), new Point(520, 320) })
+                {
+                    Cursor.Position = pointer;
+                    Set(panel, "isMouseIn", true);
+                    Call(panel, "timerMouseLeave_Tick", null, EventArgs.Empty);
+                    Call(panel, "timerMouseLeave_Tick", null, EventArgs.Empty);
+                    result += " " + Get<bool>(panel, "isMouseIn");
+                }
+                return result;
+            })));
         }
 
         private static void MoveCalendar()
