@@ -300,6 +300,8 @@ namespace BelroFen.Tests
                         wizard.Fill("pageWebCal", "textLink", url + "team.ics");
                         wizard.Next("pageWebCal");
                         Assert.Equal(i == 0 ? new string[0] : new[] { "Calendar already exists in the calendar list." }, wizard.Messages);
+                        // refused, the wizard stays open for the link to be changed
+                        Assert.Equal(i == 1, wizard.Form.Visible);
                     }
                 }
             }
