@@ -355,5 +355,109 @@ namespace BelroFen.Tests
             Assert.True(Setting.Instance().CategoryPictures.ContainsKey(name));
             Assert.Equal(name, EventsOnDisk(info).Single().Categories.Last().Values[0].Value);
         }
+
+        /// <summary>A timed hour-long event with this rule, saved in a new local calendar.</summary>
+        private CalendarInfo CalendarWithRule(DateTime start, RecurrencePattern rp, out Event evt)
+        {
+            CalendarInfo info = NewLocalCalendar();
+            info.CalObject.LoadFromIcs();
+            evt = info.CalObject.CreateEvent();
+            evt.Summary = "Series";
+            evt.DTStart = new iCalDateTime(start.ToUniversalTime());
+            evt.DTStart.IsUniversalTime = true;
+            evt.DTEnd = new iCalDateTime(start.AddHours(1).ToUniversalTime());
+            evt.DTEnd.IsUniversalTime = true;
+            evt.RRule = new[] { rp };
+            return info;
+        }
+
+        /// <summary>
+        /// Job 41, one occurrence: the category and reminder changed for it are saved on its
+        /// exception, not on the series. The series' email reminder, which a local calendar does
+        /// not offer, opens as Popup.
+        /// </summary>
+        [Fact]
+        public void EditOneOccurrenceOfASeries()
+        {
+            DateTime start = new DateTime(2027, 7, 5, 9, 0, 0);
+            Event series;
+            CalendarInfo info = CalendarWithRule(start, new RecurrencePattern { Frequency = FrequencyType.Daily }, out series);
+            series.AddCategory("Work");
+            Alarm alarm = new Alarm();
+            series.AddAlarm(alarm);
+            alarm.Action = AlarmAction.Email;
+            alarm.Trigger = new Trigger(TimeSpan.FromMinutes(-5));
+            new Property(alarm, "AlarmWellenor", "email");
+            info.CalObject.SaveEvent(series, false);
+
+            using (ModalDriver driver = new ModalDriver(null))
+            {
+                FormEventEdit form = new FormEventEdit(FirstOccurrence(info, start));
+                form.IsEditSerial = false;
+                form.Show();
+                Application.DoEvents();
+                Assert.Equal(1, Get<ComboBox>(form, "cboBoxAlarm").SelectedIndex);
+                Get<ComboBox>(form, "cboBoxCategory").SelectedIndex = 0;
+                Get<ComboBox>(form, "cboTimeToAlarm").SelectedIndex = 3;
+                Click(form, "btnOk_Click");
+                Assert.Empty(driver.MessageBoxes);
+            }
+
+            List<Event> saved = EventsOnDisk(info);
+            Event master = saved.Single(e => e.Recurrence_ID == null);
+            Event exception = saved.Single(e => e.Recurrence_ID != null);
+            Assert.Equal("Work", master.Categories.Last().Values[0].Value);
+            Assert.Equal(TimeSpan.FromMinutes(-5), master.Alarms.Single().Trigger.Duration.Value);
+            Assert.Equal(Languages.FmtResString("ListItemNone"), exception.Categories.Last().Values[0].Value);
+            Assert.Equal(TimeSpan.FromMinutes(-15), exception.Alarms.Single().Trigger.Duration.Value);
+        }
+
+        /// <summary>
+        /// Job 41, rules: a rule opened in German and saved again after a time change keeps its
+        /// fifth weekday, its month and its interval of years.
+        /// </summary>
+        [Theory]
+        [InlineData(FrequencyType.Monthly, 1, 0, 5)]
+        [InlineData(FrequencyType.Yearly, 2, 3, 2)]
+        public void RuleIsSavedAsItWasOpened(FrequencyType frequency, int interval, int month, int ordinal)
+        {
+            // 2027-01-29 is the fifth Friday of its month, 2027-03-08 the second Monday.
+            DateTime start = month == 0 ? new DateTime(2027, 1, 29, 9, 0, 0) : new DateTime(2027, 3, 8, 9, 0, 0);
+            RecurrencePattern rp = new RecurrencePattern { Frequency = frequency, Interval = interval };
+            rp.ByDay.Add(new DaySpecifier(start.DayOfWeek, ordinal));
+            if (month > 0)
+            {
+                rp.ByMonth.Add(month);
+            }
+            Event series;
+            CalendarInfo info = CalendarWithRule(start, rp, out series);
+            info.CalObject.SaveEvent(series, false);
+
+            FieldInfo language = typeof(Languages).GetField("language", BindingFlags.Static | BindingFlags.NonPublic);
+            object english = language.GetValue(null);
+            language.SetValue(null, BelroFen.Resources.lang_de.ResourceManager);
+            try
+            {
+                using (ModalDriver driver = new ModalDriver(null))
+                {
+                    FormEventEdit form = new FormEventEdit(FirstOccurrence(info, start));
+                    form.Show();
+                    Application.DoEvents();
+                    Get<Jalveren.BigCalendar.Controls.NullableDateTimePicker>(form, "dtPickerToTime").Value = start.AddHours(2);
+                    Click(form, "btnOk_Click");
+                    Assert.Empty(driver.MessageBoxes);
+                }
+            }
+            finally
+            {
+                language.SetValue(null, english);
+            }
+
+            RecurrencePattern saved = EventsOnDisk(info).Single().RRule.Single();
+            Assert.Equal(frequency, saved.Frequency);
+            Assert.Equal(interval, saved.Interval);
+            Assert.Equal(ordinal, saved.ByDay.Single().Num);
+            Assert.Equal(month == 0 ? new int[0] : new[] { month }, saved.ByMonth.ToArray());
+        }
     }
 }
