@@ -59,6 +59,7 @@ namespace BelroFen
             this.toolStripSeparator1,
             this.deleteToolStripMenuItem,
             this.toolStripSeparator2,
+            this.lockAllToolStripMenuItem,
             this.settingToolStripMenuItem,
             this.editSkinToolStripMenuItem,
             this.toolStripSeparator7,
