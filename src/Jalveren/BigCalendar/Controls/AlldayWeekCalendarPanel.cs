@@ -439,6 +439,9 @@ namespace Jalveren.BigCalendar.Controls
             cpEvent = eventData.Copy();
             DateTime destDate;
             destDate = PtToDatetime(startPoint);
+            // A press outside every day cell (the label column) gives no day to paste on.
+            if (destDate == default(DateTime))
+                return;
             cpEvent.Start.Value = destDate.Date + eventData.Start.UTC.ToLocalTime().TimeOfDay;
             cpEvent.End.Value = cpEvent.Start.Value + eventData.Duration;
             cpEvent.UID = Guid.NewGuid().ToString();
@@ -566,21 +569,25 @@ namespace Jalveren.BigCalendar.Controls
                     pt = PointToClient(Cursor.Position);
                     DateTime currentDate;
                     currentDate = PtToDatetime(pt);
+                    // Entering outside every cell (the label column), the event keeps its own day
+                    // until the pointer reaches a cell.
+                    if (currentDate == default(DateTime))
+                        currentDate = DragEvent.StartDate;
                     DateTime endDate;
                     endDate = currentDate.AddDays(duration.TotalDays + 1);
 
-                    DragEvent.EventData.IsAllDay = true;
-                    // Only non-recurring events get new dates here. A recurring event is marked
-                    // all-day but keeps its dates.
+                    // Only non-recurring events become all-day here, with new dates. A recurring
+                    // event keeps its dates and stays timed.
                     if (DragEvent.EventData.RRule == null)
                     {
+                        DragEvent.EventData.IsAllDay = true;
                         moving = true;
                         mouseoperate.Operate = OperationOfMouse.drag;
                         mouseoperate.Date = currentDate;
 
                         DragEvent.EventData.Start = currentDate;
                         DragEvent.EventData.End = endDate;
-                        DragEvent.EventData.Duration = currentDate - endDate;
+                        DragEvent.EventData.Duration = endDate - currentDate;
                         DragEvent.ObjOccurrence.Period.StartTime = currentDate;
                         DragEvent.ObjOccurrence.Period.EndTime = endDate;
                         DragEvent.IsMulityDay = false;

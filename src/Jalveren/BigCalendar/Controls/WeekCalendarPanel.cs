@@ -1141,17 +1141,17 @@ namespace Jalveren.BigCalendar.Controls
 			{
 				drgevent.Effect = DragDropEffects.Move;
 				// An all-day event dragged in becomes one hour at the pointer. Only non-recurring
-				// events are converted in place. Remove and then Add keep a single entry, placed
-				// at the end of the list.
+				// events are converted in place; a recurring one stays all-day. Remove and then
+				// Add keep a single entry, placed at the end of the list.
 				if (DragEvent.EventData.IsAllDay)
 				{
 					Point temp = this.PointToClient(Cursor.Position);
 					temp = GetScrollPoint(temp);
 					DateTime start = PtToDatetime(temp);
 					DateTime end = start.AddHours(1);
-					DragEvent.EventData.IsAllDay = false;
 					if (DragEvent.EventData.RRule == null)
 					{
+						DragEvent.EventData.IsAllDay = false;
 						moving = true;
 						mouseoperate.Operate = OperationOfMouse.drag;
 						mouseoperate.Date = start;
