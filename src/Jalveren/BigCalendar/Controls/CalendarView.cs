@@ -57,18 +57,17 @@ namespace Jalveren.BigCalendar.Controls
         #region IComparer Members
 
         /// <summary>
-        /// Selected events sort first, then solid ones. Only the "v1 before v2" cases are answered;
-        /// the reverse cases return 0, not 1.
+        /// Selected events sort first, then solid ones; the reverse cases return 1.
         /// </summary>
         public int Compare(CalendarEvent v1, CalendarEvent v2)
         {
-            if (v1.IsSelected && !v2.IsSelected)
+            if (v1.IsSelected != v2.IsSelected)
             {
-                return -1;
+                return v1.IsSelected ? -1 : 1;
             }
-            if (v1.IsSolid && !v2.IsSolid)
+            if (v1.IsSolid != v2.IsSolid)
             {
-                return -1;
+                return v1.IsSolid ? -1 : 1;
             }
             return 0;
         }

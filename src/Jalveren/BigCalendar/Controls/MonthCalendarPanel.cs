@@ -259,8 +259,8 @@ namespace Jalveren.BigCalendar.Controls
                             RectExtend re = new RectExtend();
                             // The first bar runs from the start to the next row boundary. Middle
                             // bars fill a whole row of 7 days, and the last bar runs from its row
-                            // start to the adjusted end. End dates passed on are exclusive, hence
-                            // the AddDays(1).
+                            // start to the adjusted end. End dates passed on are exclusive: a row
+                            // boundary already is, the adjusted end gets AddDays(1).
                             if (i == 0)
                             {
                                 if (lines == 1)
@@ -269,7 +269,7 @@ namespace Jalveren.BigCalendar.Controls
                                 }
                                 else
                                 {
-                                    re = CalcMonthEventRect(dt, titlePoints[i + 1].AddDays(1), title);
+                                    re = CalcMonthEventRect(dt, titlePoints[i + 1], title);
                                 }
                             }
                             else if (i == lines - 1)

@@ -87,9 +87,8 @@
                     CellView cell = new CellView();
                     cell.Date = StartDate.AddDays(i);
 
-                    // Exact DateTime comparison, so it only matches when SelectedDate has no time
-                    // part.
-                    if (cell.Date == this.SelectedDate)
+                    // Compared by day, so a time part in SelectedDate does not matter.
+                    if (cell.Date == this.SelectedDate.Date)
                     {
                         SelectWeekNumber = i / 7;
                     }
@@ -531,7 +530,7 @@
             /// </summary>
             public CellView GetCellbyDate(DateTime datevalue)
             {
-                if (datevalue < FirstDate || datevalue > LastDate)
+                if (datevalue < FirstDate || datevalue.Date > LastDate)
                 {
                     if (datevalue < FirstDate)
                     {
