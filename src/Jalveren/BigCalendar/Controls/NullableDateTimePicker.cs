@@ -17,8 +17,10 @@ namespace Jalveren.BigCalendar.Controls
 
 		public NullableDateTimePicker() {
 			// The base format stays Custom for the control's whole life; the public Format only
-			// chooses which pattern SetFormat writes into base.CustomFormat.
+			// chooses which pattern SetFormat writes into base.CustomFormat. It starts as Long,
+			// the DateTimePicker default.
 			base.Format = DateTimePickerFormat.Custom;
+			_format = DateTimePickerFormat.Long;
 			NullValue = " ";
 		}
 
@@ -86,6 +88,10 @@ namespace Jalveren.BigCalendar.Controls
 			}
 			set {
                 this._customFormat = value;
+				// Shown at once when it is the chosen format and a date is shown.
+				if (_isNull == false && _format == DateTimePickerFormat.Custom) {
+					SetFormat();
+				}
 			}
 		}
 

@@ -152,7 +152,7 @@ namespace Jalveren.BigCalendar.Controls
             {
                 string str = (string)m_event.Summary;
                 str += m_event.DTStart.ToString();
-                str += m_event.DTEnd.ToString();
+                str += m_event.DTEnd;
                 if (m_event.RRule != null)
                 {
                     str += m_event.RRule.ToString();
@@ -235,14 +235,14 @@ namespace Jalveren.BigCalendar.Controls
             {
                 string str_Event = (string)m_event.Summary;
                 str_Event += m_event.DTStart.ToString();
-                str_Event += m_event.DTEnd.ToString();
+                str_Event += m_event.DTEnd;
                 if (m_event.RRule != null)
                 {
                     str_Event += m_event.RRule.ToString();
                 }
                 str_Event = str_Event.Replace(" ", "");
 
-                if (str_Event.Contains(str))
+                if (str_Event.Contains(str.Replace(" ", "")))
                 {
                     // Added before the row, keeping listEvent in the same order as the rows.
                     this.listEvent.Add(m_event);
