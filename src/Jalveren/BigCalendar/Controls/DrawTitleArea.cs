@@ -58,15 +58,17 @@ namespace Jalveren.BigCalendar.Controls
             // Drawing before it has run throws on the index.
             for (int i = 0; i < CalColor.Count; i++)
             {
+                SolidBrush swatch = new SolidBrush(this.CalColor[i]);
                 g.FillRectangle(
-                    new SolidBrush(this.CalColor[i]),
+                    swatch,
                     this.rectDrawTitle[i].X,
                     this.rectDrawTitle[i].Y,
                     5,
                     15);
+                swatch.Dispose();
                 g.DrawString(
                     this.CalName[i],
-                    DrawFont, new SolidBrush(Color.Black),
+                    DrawFont, Brushes.Black,
                     (float)(this.rectDrawTitle[i].X + 10),
                     (float)(this.rectDrawTitle[i].Y));
             }
@@ -79,15 +81,17 @@ namespace Jalveren.BigCalendar.Controls
         {
             for (int i = 0; i < CalColor.Count; i++)
             {
+                SolidBrush swatch = new SolidBrush(this.CalColor[i]);
                 g.FillRectangle(
-                    new SolidBrush(this.CalColor[i]),
+                    swatch,
                     this.rectDrawTitle[i].X + rect.X,
                     this.rectDrawTitle[i].Y + rect.Y,
                     5,
                     10);
+                swatch.Dispose();
                 g.DrawString(
                     this.CalName[i],
-                    DrawFont, new SolidBrush(Color.Black),
+                    DrawFont, Brushes.Black,
                     (float)(this.rectDrawTitle[i].X + rect.X + 10),
                     (float)(this.rectDrawTitle[i].Y + rect.Y));
             }

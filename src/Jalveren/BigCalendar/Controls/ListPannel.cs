@@ -97,7 +97,10 @@ namespace Jalveren.BigCalendar.Controls
             this.VerticalScroll.Visible = false;
 
             // The bitmap is recreated only on a size change, and the old one is disposed first to
-            // release its GDI memory.
+            // release its GDI memory. It keeps at least one pixel when the panel is minimised or
+            // narrower than the scrollbar.
+            clientRect.Width = Math.Max(1, clientRect.Width);
+            clientRect.Height = Math.Max(1, clientRect.Height);
             if (OffBmp.Width != clientRect.Width || OffBmp.Height != clientRect.Height)
             {
                 OffBmp.Dispose();
@@ -446,11 +449,15 @@ namespace Jalveren.BigCalendar.Controls
                 tmpParent.AddChild(attachEvent.ObjOccurrence.Component);
                 iCalendarSerializer icalserializer = new iCalendarSerializer(tmpParent);
                 icalserializer.Serialize(filename);
-
-                attachEvent.EventData.Parent = oriParent;
             }
             catch
             {
+                // An empty name tells the caller that no file was written.
+                filename = "";
+            }
+            finally
+            {
+                attachEvent.EventData.Parent = oriParent;
             }
             return filename;
         }

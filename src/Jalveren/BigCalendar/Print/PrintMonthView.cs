@@ -718,6 +718,8 @@ namespace Jalveren.BigCalendar.Print
 
                         }
 
+                        // The entry's own colour brush is released; the shared black one stays.
+                        if (!colorSetStatus) { colorBrush.Dispose(); }
                     }
                 }
 
