@@ -37,6 +37,22 @@ namespace BelroFen.Tests
         }
 
         [Fact]
+        public void MonthBarsOfAnEventAcrossWeeksStayInTheirRows()
+        {
+            Run((cal, form) =>
+            {
+                List<CellView> cells = Layout(Get<MonthCalendarPanel>(form, "monthPanel")).CellList;
+                AddEvent(cal, "Course", cells[10].Date.AddHours(9), cells[16].Date.AddHours(17));
+                form.RefreshData();
+                MonthCalendarPanel month = Get<MonthCalendarPanel>(form, "monthPanel");
+                cells = Layout(month).CellList;
+                CalendarEvent ev = Events(month).Find(e => e.Summary == "Course");
+                Assert.Equal(2, ev.Rects.Count);
+                Assert.True(ev.Rects[0].Rect.Right <= cells[13].r.Right, "the first bar ends in its row");
+            });
+        }
+
+        [Fact]
         public void MonthCreateMoveDelete()
         {
             Run((cal, form) =>
@@ -172,6 +188,12 @@ namespace BelroFen.Tests
                 Assert.Equal(2, Count(ics, "SUMMARY:Standup"));
                 Assert.Contains("DTSTART:" + day.AddDays(3).AddHours(15).ToString("yyyyMMdd'T'HHmmss"), ics);
                 Assert.Contains("DTSTART:" + day.AddHours(9).ToString("yyyyMMdd'T'HHmmss"), ics);
+
+                BaseCalendarPanel allday = Get<BaseCalendarPanel>(form, "alldayPanel");
+                Press(allday, new Point(10, 10));
+                Release(allday, new Point(10, 10));
+                Click(form, "toolStripMenuItemPaste");
+                Assert.Equal(2, Count(Ics(cal), "SUMMARY:Standup"));
             });
         }
 
@@ -234,6 +256,45 @@ namespace BelroFen.Tests
         }
 
         [Fact]
+        public void RecurringAndLabelColumnDragsKeepTheirDates()
+        {
+            Run((cal, form) =>
+            {
+                DateTime day = WeekStart();
+                RecurrencePattern weekly = new RecurrencePattern();
+                weekly.Frequency = FrequencyType.Weekly;
+                AddEvent(cal, "Sync", day.AddDays(1).AddHours(9), day.AddDays(1).AddHours(10)).RRule = new[] { weekly };
+                Event gym = AddEvent(cal, "Gym", day.AddDays(2), day.AddDays(3));
+                gym.IsAllDay = true;
+                gym.RRule = new[] { weekly };
+                AddEvent(cal, "Walk", day.AddDays(3).AddHours(7), day.AddDays(3).AddHours(8));
+                cal.CalObject.SaveToIcs();
+                WeekCalendarPanel week = ShowWeek(form, ViewType.Week);
+                BaseCalendarPanel allday = Get<BaseCalendarPanel>(form, "alldayPanel");
+
+                CalendarEvent ev = Events(week).Find(e => e.Summary == "Sync");
+                Press(week, Center(ev.Rects[0].Rect));
+                Drop(allday, ev, Center(CellRect(allday, day.AddDays(4))));
+                Assert.Contains("DTSTART:" + day.AddDays(1).AddHours(9).ToString("yyyyMMdd'T'HHmmss"), Ics(cal));
+
+                ev = Events(allday).Find(e => e.Summary == "Gym");
+                Press(allday, Center(ev.Rects[0].Rect));
+                Drop(week, ev, TimePoint(week, day.AddDays(4).AddHours(16)));
+                Assert.Contains("DTSTART;VALUE=DATE:" + day.AddDays(2).ToString("yyyyMMdd"), Ics(cal));
+
+                // Entering the all-day strip over its label column, then saved by a later change.
+                ev = Events(week).Find(e => e.Summary == "Walk");
+                Press(week, Center(ev.Rects[0].Rect));
+                Point label = allday.PointToScreen(Client(allday, new Point(10, 10)));
+                Cursor.Position = label;
+                Application.DoEvents();
+                Call(allday, "OnDragEnter", new DragEventArgs(new DataObject(ev), 0, label.X, label.Y, DragDropEffects.Move, DragDropEffects.None));
+                cal.CalObject.SaveToIcs();
+                Assert.Contains("DTSTART;VALUE=DATE:" + day.AddDays(3).ToString("yyyyMMdd"), Ics(cal));
+            });
+        }
+
+        [Fact]
         public void ListARangeAndDeleteFromIt()
         {
             Run((cal, form) =>
@@ -275,6 +336,16 @@ namespace BelroFen.Tests
                 Assert.Single(rows);
                 Assert.Equal("Quarterly zebra report", rows[0].Summary);
             });
+        }
+
+        [Fact]
+        public void MonthLayoutOfADayWithATimeOfDay()
+        {
+            CalendarView view = new CalendarView();
+            DateTime at = new DateTime(2026, 2, 27, 15, 30, 0);
+            view.GotoADay(at);
+            Assert.True(view.GetCellbyDate(at).IsSelectWeek, "the week of the day is marked");
+            Assert.Same(view.CellList[view.Days - 1], view.GetCellbyDate(view.LastDate.AddHours(15)));
         }
 
         [Fact]
@@ -359,7 +430,7 @@ namespace BelroFen.Tests
             return info;
         }
 
-        private static void AddEvent(CalendarInfo cal, string summary, DateTime start, DateTime end)
+        private static Event AddEvent(CalendarInfo cal, string summary, DateTime start, DateTime end)
         {
             Event ev = cal.CalObject.CreateEvent();
             ev.Start = new iCalDateTime(start);
@@ -368,6 +439,7 @@ namespace BelroFen.Tests
             text.Value = summary;
             ev.Summary = text;
             cal.CalObject.SaveToIcs();
+            return ev;
         }
 
         private static string Ics(CalendarInfo cal)
