@@ -91,7 +91,7 @@ namespace BelroFen.Tests
                 UpdateNotificationForm form = WaitForNotice();
                 Assert.NotNull(form);
                 Assert.Equal("9.1.0.0", form.NewVersionNumber);
-                Assert.Contains("Faster start", form.Controls.Find("lblMessage", true)[0].Text);
+                Assert.Contains("Faster start {beta}", form.Controls.Find("lblMessage", true)[0].Text);
 
                 Button skip = (Button)form.Controls.Find("btnSkip", true)[0];
                 form.Invoke((MethodInvoker)delegate { skip.PerformClick(); });
@@ -201,7 +201,7 @@ namespace BelroFen.Tests
         private static string VersionFile(string number)
         {
             return "<Version><DeskCalendar><Number>" + number + "</Number>" +
-                "<Description>Faster start</Description></DeskCalendar></Version>";
+                "<Description>Faster start {beta}</Description></DeskCalendar></Version>";
         }
 
         /// <summary>

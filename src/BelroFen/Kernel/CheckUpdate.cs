@@ -118,7 +118,7 @@ namespace BelroFen.Kernel
 
                 StringBuilder dealMs = new StringBuilder();
                 // The newline and the description are format arguments of the resource text.
-                dealMs.AppendFormat(
+                dealMs.Append(
                     Languages.FmtResString("checkUpdateAppendFormatText"
                     , (object)'\n', (object)description));
                if (clicked)
