@@ -288,6 +288,11 @@ namespace BelroFen.Tests
                 Vtodo("h2", "s-c", "PRIORITY:1\r\n"),
                 Vtodo("h3", "s-a", "PRIORITY:5\r\nDUE:20300101T000000Z\r\n"),
                 Vtodo("h4", "s-a", "PRIORITY:5\r\nDUE:20300202T000000Z\r\n"));
+            // ties of the first key keep the order the second key gave them
+            CalendarInfo ties = Calendar("Local",
+                Vtodo("k1", "t-c", "PRIORITY:1\r\n"),
+                Vtodo("k2", "t-a", "PRIORITY:5\r\n"),
+                Vtodo("k3", "t-b", "PRIORITY:5\r\n"));
             Refresh();
 
             Timer timer = new Timer();
@@ -319,6 +324,7 @@ namespace BelroFen.Tests
                 Assert.Contains("SortType=DueDate", ini);
                 Assert.Equal(new[] { "s-c", "s-a", "s-a", "s-b" }, Texts(Header(info)));
                 Assert.Equal("h4", ((DDay.iCal.Components.Todo)Header(info)[1].Attached).UID.Value);
+                Assert.Equal(new[] { "t-c", "t-a", "t-b" }, Texts(Header(ties)));
                 Assert.False(Header(info)[0].EnableDrag);
             }
             finally

@@ -1,6 +1,7 @@
 #region using
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using System.Drawing.Text;
 using System.Management;
@@ -172,61 +173,61 @@ namespace BelroFen.Kernel
                     case SortType.Completed:
                         if (SortStyles[i].Ascending)
                         {
-                            lst.Sort(SortCompletedA);
+                            StableSort(lst, SortCompletedA);
                         }
                         else
                         {
-                            lst.Sort(SortCompletedD);
+                            StableSort(lst, SortCompletedD);
                         }
                         break;
                     case SortType.Created:
                         if (SortStyles[i].Ascending)
                         {
-                            lst.Sort(SortCreatedA);
+                            StableSort(lst, SortCreatedA);
                         }
                         else
                         {
-                            lst.Sort(SortCreatedD);
+                            StableSort(lst, SortCreatedD);
                         }
                         break;
                     case SortType.DueDate:
                         if (SortStyles[i].Ascending)
                         {
-                            lst.Sort(SortDueDateA);
+                            StableSort(lst, SortDueDateA);
                         }
                         else
                         {
-                            lst.Sort(SortDueDateD);
+                            StableSort(lst, SortDueDateD);
                         }
                         break;
                     case SortType.Priority:
                         if (SortStyles[i].Ascending)
                         {
-                            lst.Sort(SortPriorityA);
+                            StableSort(lst, SortPriorityA);
                         }
                         else
                         {
-                            lst.Sort(SortPriorityD);
+                            StableSort(lst, SortPriorityD);
                         }
                         break;
                     case SortType.StartDate:
                         if (SortStyles[i].Ascending)
                         {
-                            lst.Sort(SortStartDateA);
+                            StableSort(lst, SortStartDateA);
                         }
                         else
                         {
-                            lst.Sort(SortStartDateD);
+                            StableSort(lst, SortStartDateD);
                         }
                         break;
                     case SortType.Subject:
                         if (SortStyles[i].Ascending)
                         {
-                            lst.Sort(SortSubjectA);
+                            StableSort(lst, SortSubjectA);
                         }
                         else
                         {
-                            lst.Sort(SortSubjectD);
+                            StableSort(lst, SortSubjectD);
                         }
                         break;
                     default:
@@ -234,6 +235,17 @@ namespace BelroFen.Kernel
                 }
 
             }
+        }
+
+        /// <summary>
+        /// Sorts in place keeping the current order of items that compare equal, which the earlier,
+        /// lower levels have set. List.Sort does not keep it.
+        /// </summary>
+        private static void StableSort(List<CalendarTodo> lst, Comparison<CalendarTodo> comparison)
+        {
+            List<CalendarTodo> sorted = lst.OrderBy(t => t, Comparer<CalendarTodo>.Create(comparison)).ToList();
+            lst.Clear();
+            lst.AddRange(sorted);
         }
 
         /// <summary>
