@@ -193,6 +193,7 @@ namespace BelroFen.Tests
                     Assert.Equal("CalDAV", info.CalendarType);
                     Assert.Equal(server.CalendarUrl, info.IdOnServer);
                     Assert.Equal("First event", info.CalObject.Events.Single().Summary.Value);
+                    Assert.Matches("DCETAG:\"[^\"]+\"", File.ReadAllText(info.LocalPath));
 
                     server.Put("remote-event", "Remote event");
                     Assert.True(info.CalObject.SyncWithRemote());
@@ -210,6 +211,27 @@ namespace BelroFen.Tests
                 {
                     Remove(info);
                 }
+            }
+        }
+
+        // The server's other answers, asked as DavCalendar asks them: an item by its UID with its
+        // ETag, the ETags of a time range (asked three times on one account) and a delete.
+        [Fact]
+        public void CalDavServerGivesEtagsAndDeletes()
+        {
+            using (Radicale server = new Radicale())
+            {
+                CalDavServer dav = new CalDavServer(Radicale.User, Radicale.Password, server.CalendarUrl);
+                string item = dav.GetUniqueComponentByUid("first-event");
+                string etag = item.Split(new[] { "DCETAG:" }, StringSplitOptions.None)[1].Split('\r')[0];
+
+                Assert.StartsWith("BEGIN:VEVENT", item);
+                Assert.NotEqual("", etag);
+                Assert.Equal(etag, dav.GetEtag(new DateTime(2026, 1, 5, 9, 0, 0, DateTimeKind.Utc), new DateTime(2026, 1, 5, 12, 0, 0, DateTimeKind.Utc)));
+                Assert.Equal("", dav.GetEtag(new DateTime(2026, 2, 1, 0, 0, 0, DateTimeKind.Utc), new DateTime(2026, 3, 1, 0, 0, 0, DateTimeKind.Utc)));
+                Assert.Equal(etag, dav.GetEtag(new DateTime(2026, 1, 1), new DateTime(2026, 2, 1)));
+                Assert.True(dav.DeleteUniqueComponent("first-event"));
+                Assert.DoesNotContain("first-event", server.Items());
             }
         }
 

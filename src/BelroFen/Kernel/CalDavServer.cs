@@ -161,8 +161,8 @@ namespace BelroFen.Kernel
             ServerCoreT = GetHttpWebRequest(urlPath, removalCache, "REPORT", "text/xml; charset=utf-8", false, "", depth);
 
             //*************************** Parameters ***************************
-            string DataStringE = "<?xml version='1.0' encoding='utf-8' ?>\r\n                        <C:calendar-query xmlns:D='DAV:'\r\n                        xmlns:C='urn:ietf:params:xml:ns:caldav'>\r\n                            <D:prop>\r\n                                <C:calendar-data />\r\n                            </D:prop>\r\n                            <C:filter>\r\n                                <C:comp-filter name='VCALENDAR'>\r\n                                    <C:comp-filter name='VEVENT'/>\r\n                                </C:comp-filter>\r\n                            </C:filter>\r\n                        </C:calendar-query>";
-            string DataStringT = "<?xml version='1.0' encoding='utf-8' ?>\r\n                        <C:calendar-query xmlns:D='DAV:'\r\n                        xmlns:C='urn:ietf:params:xml:ns:caldav'>\r\n                            <D:prop>\r\n                                \r\n                                <C:calendar-data />\r\n                            </D:prop>\r\n                            <C:filter>\r\n                                <C:comp-filter name='VCALENDAR'>\r\n                                    <C:comp-filter name='VTODO'/>\r\n                                </C:comp-filter>\r\n                            </C:filter>\r\n                        </C:calendar-query>";
+            string DataStringE = "<?xml version='1.0' encoding='utf-8' ?>\r\n                        <C:calendar-query xmlns:D='DAV:'\r\n                        xmlns:C='urn:ietf:params:xml:ns:caldav'>\r\n                            <D:prop>\r\n                                <D:getetag />\r\n                                <C:calendar-data />\r\n                            </D:prop>\r\n                            <C:filter>\r\n                                <C:comp-filter name='VCALENDAR'>\r\n                                    <C:comp-filter name='VEVENT'/>\r\n                                </C:comp-filter>\r\n                            </C:filter>\r\n                        </C:calendar-query>";
+            string DataStringT = "<?xml version='1.0' encoding='utf-8' ?>\r\n                        <C:calendar-query xmlns:D='DAV:'\r\n                        xmlns:C='urn:ietf:params:xml:ns:caldav'>\r\n                            <D:prop>\r\n                                <D:getetag />\r\n                                <C:calendar-data />\r\n                            </D:prop>\r\n                            <C:filter>\r\n                                <C:comp-filter name='VCALENDAR'>\r\n                                    <C:comp-filter name='VTODO'/>\r\n                                </C:comp-filter>\r\n                            </C:filter>\r\n                        </C:calendar-query>";
 
 
            
@@ -219,13 +219,13 @@ namespace BelroFen.Kernel
 
             CredentialCache removalCache = new CredentialCache();
             removalCache.Add(new Uri(urlPath), "Basic", this.credetial);
-            ServerCore = GetHttpWebRequest(urlPath, removalCache, "PROPFIND", "text/xml; charset=utf-8", false, "text/xml", "1");
+            ServerCore = GetHttpWebRequest(urlPath, removalCache, "REPORT", "text/xml; charset=utf-8", false, "text/xml", "1");
  
             //*************************** Parameters ***************************
-            string DataString = "<?xml version='1.0' encoding='utf-8' ?>\r\n                        <C:calendar-query xmlns:D='DAV:'\r\n                        xmlns:C='urn:ietf:params:xml:ns:caldav'>\r\n                            <D:prop>\r\n                                <D:getetag />\r\n                             </D:prop>\r\n                            <C:filter>\r\n                                <C:comp-filter name='VCALENDAR'>\r\n                                    <C:comp-filter name='VEVENT'/>\r\n                                  <C:time-range start='{0}'\r\n                                       end='{1}'/>\r\n                                </C:comp-filter>\r\n                            </C:filter>\r\n                        </C:calendar-query>";
-            // Times use the invariant culture and carry no Z. For example, 1 March 2024 09:30:00
-            // is sent as 20240301T093000.
-            DataString = string.Format(DataString, start.ToString("yyyyMMddTHHmmss", CultureInfo.InvariantCulture), end.ToString("yyyyMMddTHHmmss", CultureInfo.InvariantCulture));
+            string DataString = "<?xml version='1.0' encoding='utf-8' ?>\r\n                        <C:calendar-query xmlns:D='DAV:'\r\n                        xmlns:C='urn:ietf:params:xml:ns:caldav'>\r\n                            <D:prop>\r\n                                <D:getetag />\r\n                             </D:prop>\r\n                            <C:filter>\r\n                                <C:comp-filter name='VCALENDAR'>\r\n                                    <C:comp-filter name='VEVENT'>\r\n                                  <C:time-range start='{0}'\r\n                                       end='{1}'/>\r\n                                    </C:comp-filter>\r\n                                </C:comp-filter>\r\n                            </C:filter>\r\n                        </C:calendar-query>";
+            // Times are sent in UTC with a Z, as the time-range filter requires. For example,
+            // 1 March 2024 09:30:00 UTC is sent as 20240301T093000Z.
+            DataString = string.Format(DataString, start.ToUniversalTime().ToString("yyyyMMddTHHmmss'Z'", CultureInfo.InvariantCulture), end.ToUniversalTime().ToString("yyyyMMddTHHmmss'Z'", CultureInfo.InvariantCulture));
             //*************************** Parameters ***************************
 
             byte[] byteData = Encoding.UTF8.GetBytes(DataString);
@@ -236,6 +236,7 @@ namespace BelroFen.Kernel
             WebResponse response = ServerCore.GetResponse();
             Stream responseStream = response.GetResponseStream();
             XmlDocument doc = GetXMLFromStream(responseStream);
+            response.Close();
 
             string etags = ParseEtags(doc);
 
@@ -276,8 +277,7 @@ namespace BelroFen.Kernel
 
         /// <summary>
         /// PUTs the item to urlPath + UID + ".ics" with no If-None-Match, so an existing resource
-        /// is overwritten. It returns true only on 201 Created, which means a successful replace
-        /// that answers 204 No Content gives false.
+        /// is overwritten. It returns true on 201 Created and on the 204 No Content of a replace.
         /// </summary>
         public bool ModifyUniqueComponent(DDay.iCal.Components.UniqueComponent obj)
         {
@@ -310,7 +310,7 @@ namespace BelroFen.Kernel
             HttpWebResponse deleteResponse = (HttpWebResponse)ServerCore.GetResponse();
             deleteResponse.Close();
 
-            if (deleteResponse.StatusCode == HttpStatusCode.Created)
+            if (deleteResponse.StatusCode == HttpStatusCode.Created || deleteResponse.StatusCode == HttpStatusCode.NoContent)
                 return true;
 
             return false;
@@ -351,8 +351,8 @@ namespace BelroFen.Kernel
             HttpWebResponse deleteResponse = (HttpWebResponse)ServerCore.GetResponse();
             deleteResponse.Close();
 
-            // Only 204 No Content counts as success; a 200 OK with a body returns false.
-            if (deleteResponse.StatusCode == HttpStatusCode.NoContent)
+            // 204 No Content and 200 OK both report a deleted item.
+            if (deleteResponse.StatusCode == HttpStatusCode.NoContent || deleteResponse.StatusCode == HttpStatusCode.OK)
                 return true;
 
             return false;
@@ -397,7 +397,7 @@ namespace BelroFen.Kernel
 
         /// <summary>
         /// Returns only the VEVENT or VTODO block of the resource, tagged with the value of the
-        /// "Entity" response header as DCETAG.
+        /// "ETag" response header as DCETAG.
         /// </summary>
         public string GetUniqueComponentByUid(string UID)
         {
@@ -416,7 +416,7 @@ namespace BelroFen.Kernel
             StreamReader reader = new StreamReader(rs);
             string str = reader.ReadToEnd();
 
-            return GetUniqueComponentFromString(str, response.Headers["Entity"]);
+            return GetUniqueComponentFromString(str, response.Headers["ETag"]);
         }
 
         #region Parsing
@@ -484,8 +484,8 @@ namespace BelroFen.Kernel
 
         /// <summary>
         /// Wraps one component, together with every time zone of its parent calendar, into a
-        /// complete VCALENDAR ready to PUT. If serialization fails, that part is left empty and the
-        /// wrapper is still sent.
+        /// complete VCALENDAR ready to PUT. If serialization of the component fails, the exception
+        /// reaches the caller and nothing is sent.
         /// </summary>
         private string ParseUniqueComponentToString(DDay.iCal.Components.UniqueComponent UCobject)
         {
@@ -514,7 +514,11 @@ namespace BelroFen.Kernel
 
             }
             catch
-            { }
+            {
+                // A wrapper without the component would overwrite the server's item with an
+                // empty calendar.
+                throw;
+            }
 
             string resultStr = "BEGIN:VCALENDAR\r\nPRODID:-Jalveren//Desktop iCalendar\r\nVERSION:2.0\r\nCALSCALE:GREGORIAN\r\n" 
                               + timeZones 
