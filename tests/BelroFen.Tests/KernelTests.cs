@@ -330,6 +330,20 @@ namespace BelroFen.Tests
                 c => c.Dic.ContainsValue("usa__en@holiday.calendar.google.com"));
         }
 
+        // Past 200 KB, reading the log trims it to today's lines.
+        [Fact]
+        public void LogPast200KbIsTrimmedToTodaysLines()
+        {
+            string home = NewFolder();
+            Directory.CreateDirectory(home + "/norroro/BelroFen");
+            string today = DateTime.Now.ToString() + " Sync Start.";
+            File.WriteAllText(home + "/norroro/BelroFen/applog.txt",
+                string.Concat(Enumerable.Repeat(new DateTime(2001, 1, 1).ToString() + " Sync Start.\r\n", 8000)) + today + "\r\n");
+
+            Assert.Equal(today + "\r\n", Start(home, ReadLogs));
+            Assert.Equal(today + "\r\n", File.ReadAllText(home + "/norroro/BelroFen/applog.txt"));
+        }
+
         [Fact]
         public void ChineseDateNamesLunarMonthsAndDays()
         {
@@ -380,6 +394,12 @@ namespace BelroFen.Tests
             CalendarInfo info = cm.GetAllCalendars().Single();
             Result(string.Join("|", File.Exists(Setting.Instance().AppDataPath + "CalList.xml"), info.Name,
                 info.ColorName, info.AsDefault, info.CalObject.Events.Count, cm.PersonalAccount["me@example.com"].Password));
+        }
+
+        private static void ReadLogs()
+        {
+            SysLog.InitSysLog(Setting.Instance().AppDataPath);
+            Result(SysLog.GetLogs());
         }
 
         private static void StoreSettings()

@@ -52,8 +52,9 @@ namespace BelroFen.Kernel
         }
 
         /// <summary>
-        /// Reloads the file and keeps only lines that begin with today's date in yyyy-MM-dd form.
-        /// It then saves the buffer back to the file.
+        /// Reloads the file and keeps only lines that begin with today's date in the current
+        /// culture's short date form, as addLog writes it. They replace the buffer, which then
+        /// rewrites the file.
         /// </summary>
         private void filterLog()
         {
@@ -63,16 +64,17 @@ namespace BelroFen.Kernel
                 {
                     Strings temp = new Strings();
                     temp.LoadFromFile(logPath + "applog.txt");
+                    log.Clear();
                     for (int i=0;i<temp.Count;i++)
                     {
                         // The date prefix is rebuilt on every pass, so a run that crosses midnight
                         // compares later lines against the new day.
-                        if (temp[i].StartsWith(string.Format("{0:yyyy-MM-dd}", System.DateTime.Today)))
+                        if (temp[i].StartsWith(string.Format("{0:d}", System.DateTime.Today)))
                         {
                             log.Add(temp[i]);
                         }
                     }
-                    log.SaveToFile(logPath + "applog.txt", true);
+                    log.SaveToFile(logPath + "applog.txt", false);
                 }
                 catch (Exception ex) { }
             }
