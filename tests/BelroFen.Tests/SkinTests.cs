@@ -46,6 +46,35 @@ namespace BelroFen.Tests
             }
         }
 
+        // A background with no right or bottom margin is stretched to its last column and row: no
+        // unscaled right or bottom edge is cut off it.
+        [Fact]
+        public void ZeroRightAndBottomMarginsStretchTheLastColumnAndRow()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "belrofen-bg-" + Guid.NewGuid().ToString("N") + ".png");
+            using (Bitmap source = new Bitmap(40, 40))
+            {
+                using (Graphics g = Graphics.FromImage(source))
+                {
+                    g.Clear(Color.Red);
+                    g.FillRectangle(Brushes.Blue, 0, 0, 39, 39);   // the last column and row stay red
+                }
+                source.Save(file);
+            }
+            try
+            {
+                using (Bitmap panel = ImageProcessing.ImageZoom(file, 400, 400, 10, 10, 0, 0))
+                {
+                    Assert.InRange(panel.GetPixel(396, 200).B, 0, 20);
+                    Assert.InRange(panel.GetPixel(200, 396).B, 0, 20);
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         [Fact]
         public void FormImageListsAndImagesLoadFromTheAssembly()
         {

@@ -59,11 +59,11 @@ namespace BelroFen.Kernel
                 return new Bitmap(destWidth, destHeight);
             }
 
-            // Converts the right and bottom margins from widths into the index of the last inner
-            // pixel. Example: width 100 and marginRight 10 gives 89, so columns 90..99 form the
-            // right edge.
-            marginRight = originalImage.Width - marginRight - 1;
-            marginBottom = originalImage.Height - marginBottom - 1;
+            // Converts the right and bottom margins from widths into the 1-based index of the last
+            // inner pixel, which CheckXY makes 0-based. Example: width 100 and marginRight 10 gives
+            // 90, that is column 89, so columns 90..99 form the right edge.
+            marginRight = originalImage.Width - marginRight;
+            marginBottom = originalImage.Height - marginBottom;
 
             // A Bitmap cannot have a zero or negative size, so each target dimension is raised to
             // at least 1.
@@ -210,6 +210,7 @@ namespace BelroFen.Kernel
                 originalImage.Dispose();
             }
             originalImage.Dispose();
+            g.Dispose();
 
             return temporaryImage;
         }
