@@ -505,17 +505,17 @@ namespace BelroFen.Kernel.Calendars {
                 // in the month (5 means last). It is carried into the BYDAY ordinal.
                 rp.ByDay.Add(new DaySpecifier((DayOfWeek)timezone.daylightDate.dayOfWeek, timezone.daylightDate.day));
                 tzInfo_Daylight.DTStart  = new iCalDateTime(getTimeStr(timezone.daylightDate));
-                // Win32 bias is in minutes and west-positive, so it is negated; *5/3 then maps
-                // minutes to the hhmm digits for whole hours. For bias -60: 60*5/3 = 100, which
-                // becomes "+0100". For bias 300: -500, which becomes "-0500".
-                bias = ((-timezone.bias) * 5) / 3;
+                // Win32 bias is in minutes and west-positive, so it is negated; whole hours then
+                // become the hh digits and the rest the mm digits. For bias -60: 100, which
+                // becomes "+0100". For bias -330: 530, "+0530". For bias 300: -500, "-0500".
+                bias = (-timezone.bias) / 60 * 100 + (-timezone.bias) % 60;
                 // Negative numbers already carry "-" from the D4 format, so only a non-negative
                 // value gets an explicit "+".
                 offset    = ((bias < 0) ? "" : "+") + string.Format("{0:D4}", bias);
                 tzInfo_Daylight.TZOffsetFrom = new UTC_Offset(offset);
                 // The daylight offset adds daylightBias (usually -60) to the standard bias. For
-                // bias -60: -(-60-60)*5/3 = 200, which becomes "+0200".
-                bias = (-(timezone.bias + timezone.daylightBias)) * 5 / 3;
+                // bias -60: -(-60-60) = 120 minutes, which becomes "+0200".
+                bias = (-(timezone.bias + timezone.daylightBias)) / 60 * 100 + (-(timezone.bias + timezone.daylightBias)) % 60;
                 offset    = ((bias < 0) ? "" : "+") + string.Format("{0:D4}", bias);
                 tzInfo_Daylight.TZOffsetTo = new UTC_Offset(offset);
                 vtimezone.TimeZoneInfos.Add(tzInfo_Daylight);
@@ -538,10 +538,10 @@ namespace BelroFen.Kernel.Calendars {
 
             // STANDARD goes from the daylight offset back to the plain bias, the reverse of
             // DAYLIGHT.
-            bias   =  (-(timezone.bias + timezone.daylightBias)) * 5 / 3;
+            bias   =  (-(timezone.bias + timezone.daylightBias)) / 60 * 100 + (-(timezone.bias + timezone.daylightBias)) % 60;
             offset = ((bias < 0) ? "" : "+") + string.Format("{0:D4}", bias);
             tzInfo_Standard.TZOffsetFrom = new UTC_Offset(offset);
-            bias   = ((-timezone.bias) * 5) / 3;
+            bias   = (-timezone.bias) / 60 * 100 + (-timezone.bias) % 60;
             offset = ((bias < 0) ? "" : "+") + string.Format("{0:D4}", bias);
             tzInfo_Standard.TZOffsetTo   = new UTC_Offset(offset);
             vtimezone.TimeZoneInfos.Add(tzInfo_Standard);
@@ -785,10 +785,10 @@ namespace BelroFen.Kernel.Calendars {
                 rp.ByDay = new List<DaySpecifier>();
                 rp.ByDay.Add(new DaySpecifier((DayOfWeek)timezone.daylightDate.dayOfWeek, timezone.daylightDate.day));
                 tzInfo_Daylight.DTStart = new iCalDateTime(getTimeStr(timezone.daylightDate));
-                bias   = (-timezone.bias)*5/3;
+                bias   = (-timezone.bias) / 60 * 100 + (-timezone.bias) % 60;
                 offset = ((bias < 0) ? "" : "+") + string.Format("{0:D4}", bias);
                 tzInfo_Daylight.TZOffsetFrom = new UTC_Offset(offset);
-                bias   = (-(timezone.bias + timezone.daylightBias))*5/3;
+                bias   = (-(timezone.bias + timezone.daylightBias)) / 60 * 100 + (-(timezone.bias + timezone.daylightBias)) % 60;
                 offset = ((bias < 0) ? "" : "+") + string.Format("{0:D4}", bias);
                 tzInfo_Daylight.TZOffsetTo = new UTC_Offset(offset);
                 vtimezone.TimeZoneInfos.Add(tzInfo_Daylight);
@@ -806,10 +806,10 @@ namespace BelroFen.Kernel.Calendars {
                 rp.ByDay = new List<DaySpecifier>();
                 rp.ByDay.Add(new DaySpecifier((DayOfWeek)timezone.standardDate.dayOfWeek, timezone.standardDate.day));
             }
-            bias   =  (-(timezone.bias + timezone.daylightBias))*5/3;
+            bias   =  (-(timezone.bias + timezone.daylightBias)) / 60 * 100 + (-(timezone.bias + timezone.daylightBias)) % 60;
             offset = ((bias < 0) ? "" : "+") + string.Format("{0:D4}", bias);
             tzInfo_Standard.TZOffsetFrom = new UTC_Offset(offset);
-            bias   = (-timezone.bias)*5/3;
+            bias   = (-timezone.bias) / 60 * 100 + (-timezone.bias) % 60;
             offset = ((bias < 0) ? "" : "+") + string.Format("{0:D4}", bias);
             tzInfo_Standard.TZOffsetTo = new UTC_Offset(offset);
             vtimezone.TimeZoneInfos.Add(tzInfo_Standard);
@@ -842,11 +842,11 @@ namespace BelroFen.Kernel.Calendars {
             if (time.month == 0) return "19700101T000000";
             dt = DateTime.Parse("1970-" + time.month.ToString("D2") + "-01 " + time.hour.ToString("D2") + ":" + time.minute.ToString("D2") + ":" + time.second.ToString("D2"));
             int cnt = 0;
-            // If the month has fewer matches than day (for example 5 meaning last), the loop ends
-            // without a break and dt stays on the 1st.
+            // Day 5 means the last such weekday, which in a month with only four is the fourth:
+            // it is taken when no further one fits in the month.
             for (int i = 0; i < DateTime.DaysInMonth(1970, time.month); i++) {
                 if (((int)dt.AddDays(i).DayOfWeek) == time.dayOfWeek)
-                    if (++cnt == time.day) {
+                    if (++cnt == time.day || (time.day == 5 && i + 7 >= DateTime.DaysInMonth(1970, time.month))) {
                         dt = dt.AddDays(i);
                         break;
                     }
