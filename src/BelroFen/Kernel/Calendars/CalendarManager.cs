@@ -286,8 +286,8 @@ namespace BelroFen.Kernel.Calendars
 
         /// <summary>
         /// Files a calendar by category name. A blank name means the category named "Default". When
-        /// no category matches, a new CalendarCategory is created and appended. CalObject must not
-        /// be null here.
+        /// no category matches, a new CalendarCategory of that name (or "Default") is created and
+        /// appended. CalObject must not be null here.
         /// </summary>
         public void AddCalendarInfo(CalendarInfo calendarInfo, string categoryName = "")
         {
@@ -325,6 +325,8 @@ namespace BelroFen.Kernel.Calendars
                 if (calCategory == null)
                 {
                     calCategory = new CalendarCategory();
+                    if (categoryName.Trim() != "")
+                        calCategory.Name = categoryName;
                     this.ListCategory.Add(calCategory);
                 }
 
@@ -453,10 +455,9 @@ namespace BelroFen.Kernel.Calendars
             if (destCate == null) return false;
             lock (listMutex)
             {
-                // Categories are compared by name. Within the same category the two calendars swap
-                // positions. Otherwise the moved calendar is inserted just before destCal and then
-                // removed from its source.
-                if (destCate.Name == sourceCate.Name)//exchane
+                // Within the same category the two calendars swap positions. Otherwise the moved
+                // calendar is inserted just before destCal and then removed from its source.
+                if (destCate == sourceCate)//exchane
                 {
                     ExchangeItem(destCate.ListItem.IndexOf(destCal), destCate.ListItem.IndexOf(cal), destCate);
                     return true;
@@ -876,14 +877,24 @@ namespace BelroFen.Kernel.Calendars
                     if (File.Exists(cfgFilename))
                     {
                         XmlSerializer serializer = new XmlSerializer(typeof(CalendarManager));
-                        using (FileStream stream = new FileStream(cfgFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
+                        try
                         {
-                            // The deserialized object replaces the one built above. Only its sync
-                            // thread is started, and that happens later in this method.
-                            instance = (CalendarManager)serializer.Deserialize(stream);
+                            using (FileStream stream = new FileStream(cfgFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
+                            {
+                                // The deserialized object replaces the one built above. Only its sync
+                                // thread is started, and that happens later in this method.
+                                instance = (CalendarManager)serializer.Deserialize(stream);
 
-                            //init all calendars
-                            instance.LoadCalenar();
+                                //init all calendars
+                                instance.LoadCalenar();
+                            }
+                        }
+                        catch
+                        {
+                            // A file that fails to load leaves no half-built instance behind, so
+                            // the next call loads it again.
+                            instance = null;
+                            throw;
                         }
                     }
                     else
@@ -1005,8 +1016,8 @@ namespace BelroFen.Kernel.Calendars
         }
 
         /// <summary>
-        /// Static, so it is shared by every manager object, including the temporary ones made by
-        /// the Lite loaders.
+        /// Static, so it is shared by every manager object; only the shared instance sets it, not
+        /// the temporary ones made by the Lite loaders.
         /// </summary>
         [XmlIgnore]
         public static CalendarInfo SelectedCalendar = null;
@@ -1091,7 +1102,7 @@ namespace BelroFen.Kernel.Calendars
                         // then looks locally modified, so the sync thread pushes or refreshes it
                         // on its first pass.
                         info.LastSyncTime = info.LastModifyTime.AddMinutes(-30);
-                        if (info.IsSelected)
+                        if (info.IsSelected && this == instance)
                         {
                             SelectedCalendar = info;
                         }
