@@ -24,9 +24,9 @@ namespace BelroFen.Kernel.Calendars
 
         public override bool CanCreateTodo()
         {
-            // Checks the base event permission for tasks as well, then refuses tasks on a calendar
-            // learned to hold only events.
-            return base.CanCreateEvent() &&
+            // Checks the base task permission, then refuses tasks on a calendar learned to hold
+            // only events.
+            return base.CanCreateTodo() &&
                    calendarInfo.CalendarType != "iCloudEvent";
         }
 
@@ -323,8 +323,8 @@ namespace BelroFen.Kernel.Calendars
             if (item.CoType == ChangedComponent.ComponentType.iCalEvent)
             {
                 var objEvent = (Event) item.CoreObj;
-                // A recurrence exception shares the UID of its series, so it is found by
-                // Recurrence_ID instead of by UID.
+                // A recurrence exception shares the UID of its series, so it is found by UID and
+                // Recurrence_ID together.
                 if (objEvent.Recurrence_ID == null)
                 {
                     var objDelete = cal.Events[item.ID];
@@ -335,13 +335,14 @@ namespace BelroFen.Kernel.Calendars
                     Event objChange = null;
                     foreach (Event objEventInItem in cal.Events)
                     {
-                        if (objEventInItem.Recurrence_ID == objEvent.Recurrence_ID)
+                        if (objEventInItem.UID.Value == objEvent.UID.Value && objEventInItem.Recurrence_ID == objEvent.Recurrence_ID)
                         {
                             objChange = objEventInItem;
                             break;
                         }
                     }
-                    cal.RemoveChild(objChange);
+                    if (objChange != null)
+                        cal.RemoveChild(objChange);
                 }
             }
             if (item.CoType == ChangedComponent.ComponentType.iCalTodo)
