@@ -148,11 +148,9 @@ namespace BelroFen.Kernel.Calendars
                         }
                         else if (ent.Status.EndsWith("cancelled"))
                         {
-                            // This test reads Start.DateTime, which is null for the all-day
-                            // placeholder that VtodoToGevent writes; the comparison is then false,
-                            // so that cancelled placeholder goes to DelIcalEvent and not to
-                            // DelIcalTodo.
-                            if (ent.Summary == "MyTodos" && ent.Start != null && ent.Start.DateTime < DateTime.Parse("1970/1/18 00:00:00", CultureInfo.InvariantCulture))
+                            // The start is read as above: the all-day placeholder that
+                            // VtodoToGevent writes has only Start.Date.
+                            if (ent.Summary == "MyTodos" && ent.Start != null && (ent.Start.DateTime != null ? ((DateTime)ent.Start.DateTime).ToUniversalTime() : DateTime.Parse(ent.Start.Date)) < DateTime.Parse("1970/1/18 00:00:00", CultureInfo.InvariantCulture))
                             {
                                 this.DelIcalTodo(ical, icalBackup, ent);
                                 needSync = true;
@@ -281,7 +279,7 @@ namespace BelroFen.Kernel.Calendars
                                         todoIcalendar.Todos[0].Last_Modified = new iCalDateTime();
                                     }
                                     todoIcalendar.Todos[0].Last_Modified.IsUniversalTime = true;
-                                    todoIcalendar.Todos[0].Last_Modified.Value = ent.Updated.GetValueOrDefault();
+                                    todoIcalendar.Todos[0].Last_Modified.Value = ent.Updated.GetValueOrDefault().ToUniversalTime();
 
                                     ical.AddChild(todoIcalendar.Todos[0]);
                                 }
@@ -296,7 +294,7 @@ namespace BelroFen.Kernel.Calendars
                                     evnt.AddProperty("UrlWellenor", ent.Id);
                                 }
                                 evnt.Last_Modified.IsUniversalTime = true;
-                                evnt.Last_Modified.Value = ent.Updated.GetValueOrDefault();
+                                evnt.Last_Modified.Value = ent.Updated.GetValueOrDefault().ToUniversalTime();
                                 Event vev = evnt;
                                 GeventReminderToVeventAlarm(vev, ent);
                                 GeventCategoryToVeventCategory(vev, ent);
@@ -800,7 +798,11 @@ namespace BelroFen.Kernel.Calendars
                     {
                         todo.AddProperty("GTODO-POSITION", buttomPos.ToString());
                     }
-                    // Last_Modified must be set here, or this line throws.
+                    // A to-do without LAST-MODIFIED (e.g. imported) gets one here.
+                    if (null == todo.Last_Modified)
+                    {
+                        todo.Last_Modified = new iCalDateTime(DateTime.UtcNow);
+                    }
                     todo.Last_Modified.Value = DateTime.UtcNow;
                     sTodo.Add(todo);
                 }
@@ -976,7 +978,7 @@ namespace BelroFen.Kernel.Calendars
                     {
                         // The id has deleted or the id is invalid
                         //  Remove the event from local side
-                        if (ex.InnerException.Message.Contains("(409)") || ex.InnerException.Message.Contains("(404)"))
+                        if (ex.InnerException != null && (ex.InnerException.Message.Contains("(409)") || ex.InnerException.Message.Contains("(404)")))
                         {
                             SysLog.AddLog("Calendar Information:");
                             SysLog.AddLog("\tName: " + this.calendarInfo.Name);
@@ -1003,7 +1005,7 @@ namespace BelroFen.Kernel.Calendars
                     {
                         // The id has deleted or the id is invalid
                         //nothing to do
-                        if (ex.InnerException.Message.Contains("(409)") || ex.InnerException.Message.Contains("(404)"))
+                        if (ex.InnerException != null && (ex.InnerException.Message.Contains("(409)") || ex.InnerException.Message.Contains("(404)")))
                         {
                             SysLog.AddLog("Calendar Information:");
                             SysLog.AddLog("\tName: " + this.calendarInfo.Name);
@@ -1119,7 +1121,7 @@ namespace BelroFen.Kernel.Calendars
                     {
                         // The id has deleted or the id is invalid
                         //  Remove the event from local side
-                        if (ex.InnerException.Message.Contains("(409)") || ex.InnerException.Message.Contains("(404)"))
+                        if (ex.InnerException != null && (ex.InnerException.Message.Contains("(409)") || ex.InnerException.Message.Contains("(404)")))
                         {
                             SysLog.AddLog("Modify the event on google: " + ex.InnerException.Message);
                             ical.RemoveChild(todo);
@@ -1135,17 +1137,14 @@ namespace BelroFen.Kernel.Calendars
                     // Delete the google entry
                     try
                     {
-                        // The remote id passed here is the first half of the UID string, so a UID
-                        // made of one id written twice, as DelIcalTodo matches it, maps back to
-                        // that id; for a UID of odd length the middle character is dropped, since
-                        // integer division rounds down.
-                        myService.Events.Delete(calendarInfo.IdOnServer, todo.UID.Value.Substring(0, todo.UID.Value.Length / 2)).Execute();
+                        // The remote id is the one stored when the to-do was added or downloaded.
+                        myService.Events.Delete(calendarInfo.IdOnServer, (string)todo.Properties["UrlWellenor"].Value).Execute();
                     }
                     catch (Exception ex)
                     {
                         // The id has deleted or the id is invalid
                         //nothing to do
-                        if (ex.InnerException.Message.Contains("(409)") || ex.InnerException.Message.Contains("(404)"))
+                        if (ex.InnerException != null && (ex.InnerException.Message.Contains("(409)") || ex.InnerException.Message.Contains("(404)")))
                         {
                             SysLog.AddLog("Delete the event on google: " + ex.InnerException.Message);
                         }
@@ -1163,10 +1162,9 @@ namespace BelroFen.Kernel.Calendars
             // Remove the ical for
             foreach (Todo todo in ical.Todos)
             {
-                // A remote deletion is matched to a local to-do only when the event id equals the
-                // to-do's UID written twice in a row; a to-do whose UID does not follow that shape
-                // is never removed here.
-                if (todo.UID.Value + todo.UID.Value == entry.Id)
+                // A remote deletion is matched to the local to-do by its iCalendar UID, as
+                // UpdateIcalTodo matches an update.
+                if (todo.UID.Value == entry.ICalUID)
                 {
                     ical.RemoveChild(todo);
                     DeleteTodo(todo);
@@ -1279,7 +1277,7 @@ namespace BelroFen.Kernel.Calendars
                     todoIcalendar.Todos[0].Last_Modified = new iCalDateTime();
                 }
                 todoIcalendar.Todos[0].Last_Modified.IsUniversalTime = true;
-                todoIcalendar.Todos[0].Last_Modified.Value = entry.Updated.GetValueOrDefault();
+                todoIcalendar.Todos[0].Last_Modified.Value = entry.Updated.GetValueOrDefault().ToUniversalTime();
 
                 ical.AddChild(todoIcalendar.Todos[0]);
                 // The to-do is added both to the working calendar and to this object through

@@ -383,7 +383,7 @@ namespace BelroFen.Kernel.Calendars
 
         protected static void GeventReminderToVeventAlarm(DDay.iCal.Components.Event vevent, Event gevent)
         {
-            if (gevent.Reminders != null && gevent.Reminders.Overrides != null)
+            if (gevent.Reminders != null)
             {
                 // Existing alarms are detached from the event one at a time before the list is
                 // rebuilt from the overrides.
