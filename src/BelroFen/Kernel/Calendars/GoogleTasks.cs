@@ -291,15 +291,20 @@ namespace BelroFen.Kernel.Calendars
                 // Go through google tasks again, and updates local ics file
                 tlReq = service.Tasks.List(this.calendarInfo.IdOnServer);
                 tlReq.MaxResults = 1000;
-                ts = tlReq.Execute();
-                if (ts.Items != null)
+                do
                 {
-                    foreach (Google.Apis.Tasks.v1.Data.Task t in ts.Items)
+                    ts = tlReq.Execute();
+                    if (ts.Items != null)
                     {
-                        var newTodo = ical.Create<DDay.iCal.Components.Todo>();
-                        UpdateTodoByGtask(newTodo, t);
+                        foreach (Google.Apis.Tasks.v1.Data.Task t in ts.Items)
+                        {
+                            var newTodo = ical.Create<DDay.iCal.Components.Todo>();
+                            UpdateTodoByGtask(newTodo, t);
+                        }
                     }
-                }
+                    // Later pages are fetched using the page token.
+                    tlReq.PageToken = ts.NextPageToken;
+                } while (ts.NextPageToken != null);
 
                 TaskList tlist = service.Tasklists.Get(calendarInfo.IdOnServer).Execute();
 
@@ -480,20 +485,21 @@ namespace BelroFen.Kernel.Calendars
 
                         var tReq = service.Tasks.List(list.Id);
                         tReq.MaxResults = 1000;
-                        ts = tReq.Execute();
-                        break;
-                    }
-                }
-
-                if (ts != null)
-                {
-                    if (ts.Items != null)
-                    {
-                        foreach (Google.Apis.Tasks.v1.Data.Task t in ts.Items)
+                        do
                         {
-                            var newTodo = ical.Create<DDay.iCal.Components.Todo>();
-                            UpdateTodoByGtask(newTodo, t);
-                        }
+                            ts = tReq.Execute();
+                            if (ts.Items != null)
+                            {
+                                foreach (Google.Apis.Tasks.v1.Data.Task t in ts.Items)
+                                {
+                                    var newTodo = ical.Create<DDay.iCal.Components.Todo>();
+                                    UpdateTodoByGtask(newTodo, t);
+                                }
+                            }
+                            // Later pages are fetched using the page token.
+                            tReq.PageToken = ts.NextPageToken;
+                        } while (ts.NextPageToken != null);
+                        break;
                     }
                 }
 
@@ -517,10 +523,12 @@ namespace BelroFen.Kernel.Calendars
             children.AddRange(icalObject.Children);
 
             int next = children.IndexOf(todo) + 1;
-            string strSrc = "";
-            if (todo.Properties["GTASK-PARENTID"] != null)
+            // Subtasks follow their parent, so a following task is a descendant while its parent
+            // is the task or a descendant already found.
+            List<string> ids = new List<string>();
+            if (todo.Properties["GTASK-TASKID"] != null)
             {
-                strSrc = todo.Properties["GTASK-PARENTID"].Value;
+                ids.Add(todo.Properties["GTASK-TASKID"].Value);
             }
             while (next < children.Count)
             {
@@ -532,15 +540,18 @@ namespace BelroFen.Kernel.Calendars
                     {
                         strDst = tmp.Properties["GTASK-PARENTID"].Value;
                     }
-                    if (strDst == strSrc)
+                    if (strDst == "" || !ids.Contains(strDst))
                     {
                         // not children
                         break;
                     }
                     else
                     {
-                        tmp.Status = todo.Status;
                         list.Add(tmp);
+                        if (tmp.Properties["GTASK-TASKID"] != null)
+                        {
+                            ids.Add(tmp.Properties["GTASK-TASKID"].Value);
+                        }
                     }
                 }
 
@@ -617,7 +628,7 @@ namespace BelroFen.Kernel.Calendars
 
             if (todo.Completed != null)
             {
-                newTask.Completed = DateTime.Parse(todo.Completed.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture));
+                newTask.Completed = todo.Completed.UTC;
             }
 
             newTask = service.Tasks.Insert(newTask, calendarInfo.IdOnServer).Execute();
@@ -777,7 +788,7 @@ namespace BelroFen.Kernel.Calendars
                     strDst = todoInBackup.Due.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
                 }
 
-                string dueNew = task.Due == null ? "" : task.Due.ToString();
+                string dueNew = task.Due == null ? "" : task.Due.Value.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
                 if (strDst == dueNew && strSrc != strDst)
                 {
                     task.Due = DateTime.Parse(strSrc);
@@ -824,7 +835,7 @@ namespace BelroFen.Kernel.Calendars
             {
                 if (todo.Completed != null)
                 {
-                    task.Completed = DateTime.Parse(todo.Completed.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture));
+                    task.Completed = todo.Completed.UTC;
                 }
                 else
                 {
