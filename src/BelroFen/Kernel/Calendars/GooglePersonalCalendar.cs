@@ -1223,7 +1223,17 @@ namespace BelroFen.Kernel.Calendars
                 if (backupExist && !localExist)
                 {
                     // Remove the event in backup file
-                    service.Events.Delete(calendarInfo.IdOnServer, entry.Id).Execute();
+                    // A list read before the sync pushed this local deletion still shows the entry;
+                    // the server then answers that it is gone, which is no error.
+                    try
+                    {
+                        service.Events.Delete(calendarInfo.IdOnServer, entry.Id).Execute();
+                    }
+                    catch (Exception ex)
+                    {
+                        if (ex.InnerException == null || !(ex.InnerException.Message.Contains("(409)") || ex.InnerException.Message.Contains("(404)")))
+                            throw ex;
+                    }
                 }
                 else if (!localExist && !backupExist)
                 {
