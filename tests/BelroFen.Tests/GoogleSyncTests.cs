@@ -61,7 +61,9 @@ namespace BelroFen.Tests
         {
             CalendarService web = Web("user");
             string calendarId = NewCalendar(web);
-            AddEvent(web, calendarId, "Dentist", false);
+            GEvent dentist = AddEvent(web, calendarId, "Dentist", false);
+            dentist.Reminders = new GEvent.RemindersData { UseDefault = true };
+            web.Events.Update(dentist, calendarId, dentist.Id).Execute();
             AddEvent(web, calendarId, "Holiday", true);
             web.Events.Insert(Placeholder("Buy milk"), calendarId).Execute();
             TasksService webTasks = WebTasks();
@@ -76,6 +78,29 @@ namespace BelroFen.Tests
             Assert.True(File.Exists(taskList.LocalPath + "_bak"));
             Assert.Equal(new[] { "Buy milk", "Dentist", "Holiday" }, AssertCalendarAgrees(calendar, web, 2, 1));
             Assert.Equal(new[] { "Pack", "Socks" }, AssertTaskListAgrees(taskList, webTasks, 2));
+            Assert.Single(calendar.CalObject.Events.First(e => e.Summary.Value == "Dentist").Alarms);
+        }
+
+        [Fact]
+        public void DeletedOnEitherSideIsDeletedOnTheOther()
+        {
+            CalendarService web = Web("user");
+            string calendarId = NewCalendar(web);
+            web.Events.Insert(Placeholder("Buy milk"), calendarId).Execute();
+            GEvent call = web.Events.Insert(Placeholder("Call Bob"), calendarId).Execute();
+            AddEvent(web, calendarId, "Gym", false);
+            AddEvent(web, calendarId, "Swim", false);
+            CalendarInfo calendar = AddPersonalCalendar(calendarId);
+            Thread.Sleep(1100);
+
+            BaseCalendar local = calendar.CalObject;
+            local.DeleteTodo(local.Todos.First(t => t.Summary.Value == "Buy milk"));
+            local.DeleteEvent(local.Events.First(e => e.Summary.Value == "Gym"));
+            web.Events.Delete(calendarId, call.Id).Execute();
+
+            SyncNow(calendar);
+
+            Assert.Equal(new[] { "Swim" }, AssertCalendarAgrees(calendar, web, 1, 0));
         }
 
         [Fact]
@@ -175,6 +200,51 @@ namespace BelroFen.Tests
             Assert.Equal(new[] { "Book hotel in Rome", "Pack", "Print tickets", "Renew passport", "Socks" },
                 AssertTaskListAgrees(taskList, web, 5));
             Assert.Equal(TodoStatus.Completed, BaseCalendar.LoadCalendar(taskList.LocalPath).Todos.First(t => t.Summary.Value == "Pack").Status);
+        }
+
+        [Fact]
+        public void TaskMovedOrSubtaskDeletedLeavesTheOtherTasksAlone()
+        {
+            TasksService web = WebTasks();
+            string listId = NewTaskList(web);
+            string packId = AddTask(web, listId, "Pack", null);
+            AddTask(web, listId, "Book hotel", null);
+            string socksId = AddTask(web, listId, "Socks", packId);
+            GTask socks = web.Tasks.Get(listId, socksId).Execute();
+            socks.Status = "completed";
+            web.Tasks.Update(socks, listId, socksId).Execute();
+            CalendarInfo taskList = AddTaskList(listId);
+            Thread.Sleep(1100);
+
+            // Pack moves to the top with its subtask; Socks, now followed by Book hotel, goes.
+            BaseCalendar local = taskList.CalObject;
+            Todo pack = local.Todos.First(t => t.Summary.Value == "Pack");
+            Assert.True(local.SetPosition(pack, 0, 1));
+            Todo socksHere = local.Todos.First(t => t.Summary.Value == "Socks");
+            Assert.Equal(TodoStatus.Completed, socksHere.Status);
+            Assert.True(local.DeleteTodo(socksHere));
+            Assert.Equal(new[] { "Pack", "Book hotel" }, local.Todos.Select(t => t.Summary.Value));
+
+            SyncNow(taskList);
+
+            Assert.Equal(new[] { "Book hotel", "Pack" }, AssertTaskListAgrees(taskList, web, 2));
+        }
+
+        [Fact]
+        public void TaskListLongerThanAPageIsKeptWhole()
+        {
+            TasksService web = WebTasks();
+            string listId = NewTaskList(web);
+            for (int i = 0; i < 101; i++)
+            {
+                AddTask(web, listId, "Task " + i, null);
+            }
+            CalendarInfo taskList = AddTaskList(listId);
+            Assert.Equal(101, BaseCalendar.LoadCalendar(taskList.LocalPath).Todos.Count);
+
+            SyncNow(taskList);
+
+            Assert.Equal(101, BaseCalendar.LoadCalendar(taskList.LocalPath).Todos.Count);
         }
 
         [Fact]

@@ -77,6 +77,16 @@ namespace BelroFen.Tests
         }
 
         [Fact]
+        public void DamagedListFailsTheLoadUntilItIsMended()
+        {
+            string home = NewFolder();
+            Directory.CreateDirectory(home + "/norroro/BelroFen");
+            File.WriteAllText(home + "/norroro/BelroFen/Calendars.xml", "<Root><Categories>");
+
+            Assert.Equal("failed|0", Start(home, DamagedList.Load));
+        }
+
+        [Fact]
         public void LiteListIsImported()
         {
             string folder = NewFolder();
@@ -84,7 +94,7 @@ namespace BelroFen.Tests
             File.WriteAllText(folder + "/Calendars.xml",
                 "<Root><Categories><CalendarCategory Name=\"Default\" ID=\"c1\"><Calendars><CalendarInfo>" +
                 "<Name>Lite</Name><LocalPath>" + folder + "/lite.ics</LocalPath><CalendarType>Local</CalendarType>" +
-                "<Account></Account><IsActive>true</IsActive></CalendarInfo></Calendars></CalendarCategory></Categories>" +
+                "<Account></Account><IsActive>true</IsActive><IsSelected>true</IsSelected></CalendarInfo></Calendars></CalendarCategory></Categories>" +
                 "<GoogleAccounts><AccountInfo><AccountID>me@example.com</AccountID><PasswordEncrypted>" +
                 Register.Encrypt("pw", Register.PassKey) + "</PasswordEncrypted></AccountInfo></GoogleAccounts>" +
                 "<NeedUpdate>false</NeedUpdate></Root>");
@@ -94,13 +104,16 @@ namespace BelroFen.Tests
 
             Assert.Equal("Lite event", calendars.Single().CalObject.Events.Single().Summary.Value);
             Assert.Equal("pw", accounts["me@example.com"].Password);
+            Assert.NotSame(calendars.Single(), CalendarManager.SelectedCalendar);
         }
 
         [Fact]
         public void LocalCalendarIsAddedNewOrFromAnExistingFile()
         {
             string existing = NewFolder() + "/existing.ics";
-            File.WriteAllText(existing, string.Format(Ics, "ex-1", DateTime.Today, "Existing event"));
+            // With a to-do as other programs write it: no position, no LAST-MODIFIED.
+            File.WriteAllText(existing, string.Format(Ics, "ex-1", DateTime.Today, "Existing event")
+                .Replace("END:VCALENDAR", "BEGIN:VTODO\r\nUID:ex-2\r\nSUMMARY:Imported\r\nEND:VTODO\r\nEND:VCALENDAR"));
 
             CalendarInfo created = AddLocalCalendar("New " + Guid.NewGuid().ToString("N"));
             CalendarInfo opened = AddLocalCalendar(existing);
@@ -109,12 +122,59 @@ namespace BelroFen.Tests
                 Assert.True(File.Exists(created.LocalPath));
                 Assert.Equal(existing, opened.LocalPath);
                 Assert.Equal("Existing event", opened.CalObject.Events.Single().Summary.Value);
+                Assert.Equal("Imported", opened.CalObject.Todos.Single().Summary.Value);
                 Assert.Contains("WISGUID:" + opened.CalendarID, File.ReadAllText(existing));
                 Assert.Contains(created, manager.GetEventCalendars());
             }
             finally
             {
                 Remove(created, opened);
+            }
+        }
+
+        [Fact]
+        public void CalendarsAreFiledAndMovedByCategory()
+        {
+            string name = "Trip " + Guid.NewGuid().ToString("N");
+            CalendarInfo first = AddLocalCalendar("First " + Guid.NewGuid().ToString("N"), name);
+            CalendarInfo second = AddLocalCalendar("Second " + Guid.NewGuid().ToString("N"), name);
+            CalendarCategory twin = new CalendarCategory();
+            twin.Name = name;
+            CalendarInfo other = AddLocalCalendar("Other " + Guid.NewGuid().ToString("N"), null);
+            manager.AddCalendarInfo(twin, other);
+            CalendarCategory filed = manager.ListCategory.Single(c => c.ListItem.Contains(first));
+            try
+            {
+                Assert.Equal(name, filed.Name);
+                Assert.Equal(new[] { first, second }, filed.ListItem);
+
+                Assert.True(manager.MoveCalendarTo(second, other));
+                Assert.Equal(new[] { second, other }, twin.ListItem);
+            }
+            finally
+            {
+                manager.RemoveCategory(filed);
+                manager.RemoveCategory(twin);
+                Remove(first, second, other);
+            }
+        }
+
+        [Fact]
+        public void TimeZoneOfAHalfHourZoneIsWrittenInHoursAndMinutes()
+        {
+            CalendarInfo info = AddLocalCalendar("Zones " + Guid.NewGuid().ToString("N"));
+            try
+            {
+                Win32.TimeZoneInformation india = new Win32.TimeZoneInformation();
+                india.bias = -330;
+                india.standardName = "India Standard Time";
+                info.CalObject.CreateTimeZone(india);
+
+                Assert.Contains("TZOFFSETTO:+0530", File.ReadAllText(info.LocalPath));
+            }
+            finally
+            {
+                Remove(info);
             }
         }
 
@@ -420,15 +480,40 @@ namespace BelroFen.Tests
             Result(string.Join("|", local.LastSyncTime >= before, web.CalObject.Events.Single().Summary.Value, raised >= 2));
         }
 
+        /// <summary>
+        /// A start over a damaged list, apart from this class, whose static fields load the list.
+        /// </summary>
+        private static class DamagedList
+        {
+            public static void Load()
+            {
+                string first = "loaded";
+                try
+                {
+                    CalendarManager.Instance();
+                }
+                catch (InvalidOperationException)
+                {
+                    first = "failed";
+                }
+                // The user takes the damaged list away; the next call starts a fresh one.
+                File.Delete(Setting.Instance().AppCalendarFile);
+                CalendarManager cm = CalendarManager.Instance();
+                CalendarManager.GetDefaultColor();
+                AppDomain.CurrentDomain.SetData("result", first + "|" + cm.GetAllCalendars().Count);
+            }
+        }
+
         #endregion
 
         #region helpers
 
         /// <summary>
         /// Adds a local calendar as the Add Calendar wizard does: a bare name makes a new file in
-        /// CalendarData, an existing file is registered in place.
+        /// CalendarData, an existing file is registered in place (its to-dos sorted), filed under
+        /// category (null: not filed).
         /// </summary>
-        private static CalendarInfo AddLocalCalendar(string fullName)
+        private static CalendarInfo AddLocalCalendar(string fullName, string category = "")
         {
             Setting s = Setting.Instance();
             if (!fullName.ToLower().EndsWith(".ics"))
@@ -451,8 +536,10 @@ namespace BelroFen.Tests
             info.CalObject = new LocalCalendar(info, null);
             info.LastModifyTime = File.GetLastWriteTime(info.LocalPath);
             info.LastSyncTime = info.LastModifyTime;
+            GooglePersonalCalendar.SortGTodo(info.CalObject.iCalObject);
             info.CalObject.SaveToIcs();
-            CalendarManager.Instance().AddCalendarInfo(info, "");
+            if (category != null)
+                CalendarManager.Instance().AddCalendarInfo(info, category);
             return info;
         }
 
