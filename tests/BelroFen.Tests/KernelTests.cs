@@ -104,7 +104,7 @@ namespace BelroFen.Tests
 
             Assert.Equal("Lite event", calendars.Single().CalObject.Events.Single().Summary.Value);
             Assert.Equal("pw", accounts["me@example.com"].Password);
-            Assert.NotSame(calendars.Single(), CalendarManager.SelectedCalendar);
+            Assert.NotEqual("Lite", CalendarManager.SelectedCalendar?.Name);
         }
 
         [Fact]
