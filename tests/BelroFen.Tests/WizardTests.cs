@@ -42,6 +42,14 @@ namespace BelroFen.Tests
             "DTSTART:20260105T100000Z\r\nDTEND:20260105T110000Z\r\nSUMMARY:First event\r\n" +
             "END:VEVENT\r\nEND:VCALENDAR\r\n";
 
+        /// <summary>A daily series whose second day is moved (a recurrence exception).</summary>
+        private const string Series =
+            "BEGIN:VCALENDAR\r\nVERSION:2.0\r\nPRODID:-//test//EN\r\n" +
+            "BEGIN:VEVENT\r\nUID:first-event\r\nDTSTAMP:20260101T000000Z\r\nDTSTART:20260105T100000Z\r\n" +
+            "DTEND:20260105T110000Z\r\nRRULE:FREQ=DAILY;COUNT=3\r\nSUMMARY:First event\r\nEND:VEVENT\r\n" +
+            "BEGIN:VEVENT\r\nUID:first-event\r\nDTSTAMP:20260101T000000Z\r\nRECURRENCE-ID:20260106T100000Z\r\n" +
+            "DTSTART:20260106T140000Z\r\nDTEND:20260106T150000Z\r\nSUMMARY:First event moved\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n";
+
         #region jobs
 
         [Fact]
@@ -205,6 +213,14 @@ namespace BelroFen.Tests
                     info.CalObject.SaveEvent(local, true);
                     Assert.True(info.CalObject.SyncWithRemote());
                     Assert.Contains("SUMMARY:Local event", server.Items());
+
+                    // Two series moved on the same day; then one of them is no longer moved.
+                    server.Put("series-a", "Series A", Series);
+                    server.Put("series-b", "Series B", Series);
+                    Assert.True(info.CalObject.SyncWithRemote());
+                    server.Put("series-b", "Series B", Series.Substring(0, Series.LastIndexOf("BEGIN:VEVENT")) + "END:VCALENDAR\r\n");
+                    Assert.True(info.CalObject.SyncWithRemote());
+                    Assert.Equal(new[] { "Series A moved" }, info.CalObject.Events.Where(e => e.Recurrence_ID != null).Select(e => e.Summary.Value));
                 }
                 finally
                 {
@@ -528,15 +544,15 @@ namespace BelroFen.Tests
             }
 
             /// <summary>
-            /// Another client adds an event to the calendar.
+            /// Another client adds or changes an event (by default one like FirstEvent).
             /// </summary>
-            public void Put(string uid, string summary)
+            public void Put(string uid, string summary, string ics = FirstEvent)
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(CalendarUrl + uid + ".ics");
                 request.Method = "PUT";
                 request.ContentType = "text/calendar; charset=utf-8";
                 request.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(User + ":" + Password));
-                byte[] body = Encoding.UTF8.GetBytes(FirstEvent.Replace("first-event", uid).Replace("First event", summary));
+                byte[] body = Encoding.UTF8.GetBytes(ics.Replace("first-event", uid).Replace("First event", summary));
                 using (Stream stream = request.GetRequestStream())
                     stream.Write(body, 0, body.Length);
                 request.GetResponse().Close();
