@@ -111,6 +111,105 @@ namespace BelroFen.Tests
         }
 
         [Fact]
+        public void SyncPersonalCalendarBothWays()
+        {
+            CalendarService web = Web("user");
+            string calendarId = NewCalendar(web);
+            GEvent dentist = AddEvent(web, calendarId, "Dentist", false);
+            GEvent holiday = AddEvent(web, calendarId, "Holiday", true);
+            GEvent gym = AddEvent(web, calendarId, "Gym", false);
+            CalendarInfo calendar = AddPersonalCalendar(calendarId);
+            // Changes are told apart by their stamps in whole seconds.
+            Thread.Sleep(1100);
+
+            // Here: a new event, an edited event and a new to-do.
+            BaseCalendar local = calendar.CalObject;
+            Event lunch = local.CreateEvent();
+            lunch.Summary = "Team lunch";
+            lunch.Start = new iCalDateTime(DateTime.UtcNow.Date.AddDays(2).AddHours(12)) { IsUniversalTime = true };
+            lunch.End = lunch.Start.AddHours(1);
+            Touch(lunch);
+            local.SaveEvent(lunch);
+            Event edited = local.Events.First(e => e.UID.Value == dentist.ICalUID);
+            edited.Summary = "Dentist (moved)";
+            Touch(edited);
+            local.SaveEvent(edited);
+            Todo call = local.CreateTodo();
+            call.Summary = "Call Bob";
+            Touch(call);
+            local.SaveTodo(call);
+
+            // There: a new event, an edited event and a deleted one.
+            AddEvent(web, calendarId, "Board meeting", false);
+            holiday.Summary = "Holiday (long)";
+            web.Events.Update(holiday, calendarId, holiday.Id).Execute();
+            web.Events.Delete(calendarId, gym.Id).Execute();
+
+            SyncNow(calendar);
+
+            Assert.Equal(new[] { "Board meeting", "Call Bob", "Dentist (moved)", "Holiday (long)", "Team lunch" },
+                AssertCalendarAgrees(calendar, web, 4, 1));
+        }
+
+        [Fact]
+        public void SyncPublicCalendarFromOwner()
+        {
+            CalendarService owner = Web("holidays");
+            string calendarId = NewPublicCalendar(owner);
+            GEvent newYear = AddEvent(owner, calendarId, "New Year", true);
+            AddEvent(owner, calendarId, "Epiphany", true);
+            GEvent moved = AddEvent(owner, calendarId, "Bank holiday", true);
+            CalendarInfo calendar = AddPublicCalendar(owner, calendarId);
+            Thread.Sleep(1100);
+
+            // The owner adds, edits and deletes holidays; the subscriber reads them.
+            newYear.Summary = "New Year's Day";
+            owner.Events.Update(newYear, calendarId, newYear.Id).Execute();
+            owner.Events.Delete(calendarId, moved.Id).Execute();
+            AddEvent(owner, calendarId, "Carnival", true);
+
+            SyncNow(calendar);
+
+            Assert.Equal(new[] { "Carnival", "Epiphany", "New Year's Day" }, AssertCalendarAgrees(calendar, owner, 3, 0));
+        }
+
+        [Fact]
+        public void SyncTaskListBothWays()
+        {
+            TasksService web = WebTasks();
+            string listId = NewTaskList(web);
+            string packId = AddTask(web, listId, "Pack", null);
+            AddTask(web, listId, "Socks", packId);
+            string hotelId = AddTask(web, listId, "Book hotel", null);
+            CalendarInfo taskList = AddTaskList(listId);
+            Thread.Sleep(1100);
+
+            // Here: a new to-do and an edited one.
+            BaseCalendar local = taskList.CalObject;
+            Todo tickets = local.CreateTodo();
+            tickets.AddProperty("GTASK-PARENTID", "");
+            tickets.Summary = "Print tickets";
+            Touch(tickets);
+            local.SaveTodo(tickets);
+            Todo hotel = local.Todos.First(t => t.Properties["GTASK-TASKID"].Value == hotelId);
+            hotel.Summary = "Book hotel in Rome";
+            Touch(hotel);
+            local.SaveTodo(hotel);
+
+            // There: a new task and a completed one.
+            AddTask(web, listId, "Renew passport", null);
+            GTask pack = web.Tasks.Get(listId, packId).Execute();
+            pack.Status = "completed";
+            web.Tasks.Update(pack, listId, packId).Execute();
+
+            SyncNow(taskList);
+
+            Assert.Equal(new[] { "Book hotel in Rome", "Pack", "Print tickets", "Renew passport", "Socks" },
+                AssertTaskListAgrees(taskList, web, 5));
+            Assert.Equal(TodoStatus.Completed, BaseCalendar.LoadCalendar(taskList.LocalPath).Todos.First(t => t.Summary.Value == "Pack").Status);
+        }
+
+        [Fact]
         public void TaskMovedOrSubtaskDeletedLeavesTheOtherTasksAlone()
         {
             TasksService web = WebTasks();
