@@ -396,7 +396,7 @@ namespace BelroFen.Kernel.Calendars
             if (gevent.Reminders != null)
             {
                 // Existing alarms are detached from the event one at a time before the list is
-                // rebuilt from the overrides.
+                // rebuilt from the overrides, or else from the default reminder.
                 if (vevent.Alarms == null)
                     vevent.Alarms = new List<DDay.iCal.Components.Alarm>();
                 else while (vevent.Alarms.Count > 0) vevent.RemoveChild(vevent.Alarms[0]);
