@@ -246,7 +246,17 @@ namespace BelroFen.Kernel.Calendars
                 // not added locally.
                 if (foundBak && !found)
                 {
-                    service.Events.Delete(calendarInfo.IdOnServer, entry.Id).Execute();
+                    // A list read before the sync pushed this local deletion still shows the entry;
+                    // the server then answers that it is gone, which is no error.
+                    try
+                    {
+                        service.Events.Delete(calendarInfo.IdOnServer, entry.Id).Execute();
+                    }
+                    catch (Exception ex)
+                    {
+                        if (ex.InnerException == null || !(ex.InnerException.Message.Contains("(409)") || ex.InnerException.Message.Contains("(404)")))
+                            throw ex;
+                    }
                 }
                 else if (!found && !foundBak)
                 {
@@ -383,10 +393,10 @@ namespace BelroFen.Kernel.Calendars
 
         protected static void GeventReminderToVeventAlarm(DDay.iCal.Components.Event vevent, Event gevent)
         {
-            if (gevent.Reminders != null && gevent.Reminders.Overrides != null)
+            if (gevent.Reminders != null)
             {
                 // Existing alarms are detached from the event one at a time before the list is
-                // rebuilt from the overrides.
+                // rebuilt from the overrides, or else from the default reminder.
                 if (vevent.Alarms == null)
                     vevent.Alarms = new List<DDay.iCal.Components.Alarm>();
                 else while (vevent.Alarms.Count > 0) vevent.RemoveChild(vevent.Alarms[0]);
