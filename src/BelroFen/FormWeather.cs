@@ -566,7 +566,7 @@ namespace BelroFen
                     if (objSetting.StoreLocation(objFormLocationSelection.SelectedLocation.City, objFormLocationSelection.SelectedLocation.Station, objFormLocationSelection.SelectedLocation.Contry, citytype))
                     {
                         // Other forms are told to refresh only when the location was saved.
-                        GUI.FormParent.ShouldRefresh(GUI.RefreshType.Weahter);
+                        GUI.FormParent.ShouldRefresh(GUI.RefreshType.Weather);
                     }
                 }
             }

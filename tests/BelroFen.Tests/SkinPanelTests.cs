@@ -44,7 +44,7 @@ namespace BelroFen.Tests
             Func<string> redraws = () => calendar.Redraws + "" + events.Redraws + todo.Redraws + weather.Redraws;
             try
             {
-                FormParent.ShouldRefresh(RefreshType.Weahter);
+                FormParent.ShouldRefresh(RefreshType.Weather);
                 Assert.Equal("0001", redraws());
                 FormParent.ShouldRefresh(RefreshType.Appointment);
                 Assert.Equal("0101", redraws());

@@ -273,20 +273,20 @@ namespace BelroFen.Tests
             {
 
                 setting.StoreLocation("Chicago, IL", "KORD", "United States", "us");
-                FormParent.ShouldRefresh(RefreshType.Weahter);
+                FormParent.ShouldRefresh(RefreshType.Weather);
                 WaitForFrame(panel);
                 Assert.Equal("Chicago, IL", analyzer.Location);
 
                 // Same station, same day: a redraw from the forecast held.
                 Dictionary<DateTime, WeatherAnalyzer.WeatherIndication> held = analyzer.ObjWeathers;
                 panel.Frame = null;
-                FormParent.ShouldRefresh(RefreshType.Weahter);
+                FormParent.ShouldRefresh(RefreshType.Weather);
                 Assert.NotNull(panel.Frame);
                 Assert.Same(held, analyzer.ObjWeathers);
 
                 // The last drawing was yesterday's.
                 typeof(FormWeather).GetField("curretnNow", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, DateTime.Now.AddDays(-1));
-                FormParent.ShouldRefresh(RefreshType.Weahter);
+                FormParent.ShouldRefresh(RefreshType.Weather);
                 WaitForFrame(panel);
                 Assert.NotSame(held, analyzer.ObjWeathers);
                 Assert.True(analyzer.ObjWeathers.ContainsKey(DateTime.Today.AddDays(5)));

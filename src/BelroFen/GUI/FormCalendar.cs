@@ -1854,7 +1854,7 @@ namespace BelroFen.GUI
                 icons = ImageProcessing.DrawIcons(objSetting.AppIconFile, CurrentDate.Day);
                 notifyIconCalendar.Icon = defaultIcon;
 
-                ShouldRefresh(RefreshType.Weahter);
+                ShouldRefresh(RefreshType.Weather);
                 // Also resets the remembered day to today before the full refresh.
                 gotoTodayToolStripMenuItem_Click(this, e);
                 ShouldRefresh(RefreshType.All);
@@ -1953,7 +1953,7 @@ namespace BelroFen.GUI
                     weatherToolStripMenuItem.CheckState = CheckState.Checked;
                     objSetting.StoreDisplay("DisplayWeather", true);
                 }
-                ShouldRefresh(RefreshType.Weahter);
+                ShouldRefresh(RefreshType.Weather);
             }
             catch (Exception exp)
             {

@@ -39,9 +39,6 @@ namespace BelroFen.GUI
         /// <summary>Reload the shared lists and redraw the calendar, event and to-do panels (after a sync).</summary>
         All = ReloadData | Calendar | Event | Todo | TodoAlarm,
 
-        /// <summary>The weather panel (the callers' spelling).</summary>
-        Weahter = Weather,
-
         /// <summary>The event panel.</summary>
         Appointment = Event,
 
