@@ -563,7 +563,7 @@ namespace BelroFen
                     // Any city type other than PUBLIC is stored as "us".
                     string citytype = objFormLocationSelection.SelectedLocation.CityType == FormLocationSelection.CityTypeIndex.PUBLIC ? "public" : "us";
 
-                    if (objSetting.StoreLocation(objFormLocationSelection.SelectedLocation.City, objFormLocationSelection.SelectedLocation.Station, objFormLocationSelection.SelectedLocation.Contry, citytype))
+                    if (objSetting.StoreLocation(objFormLocationSelection.SelectedLocation.City, objFormLocationSelection.SelectedLocation.Station, objFormLocationSelection.SelectedLocation.Country, citytype))
                     {
                         // Other forms are told to refresh only when the location was saved.
                         GUI.FormParent.ShouldRefresh(GUI.RefreshType.Weather);

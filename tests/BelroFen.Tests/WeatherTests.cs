@@ -96,7 +96,7 @@ namespace BelroFen.Tests
                 Assert.Equal(FormLocationSelection.CityTypeIndex.US, city.CityType);
                 // As FormWeather stores the choice.
                 string citytype = city.CityType == FormLocationSelection.CityTypeIndex.PUBLIC ? "public" : "us";
-                Assert.True(setting.StoreLocation(city.City, city.Station, city.Contry, citytype));
+                Assert.True(setting.StoreLocation(city.City, city.Station, city.Country, citytype));
             }
             Assert.Equal(new[] { "Chicago, IL", "KORD", "United States", "us" },
                 new[] { setting.ObjWeather.cityname, setting.ObjWeather.station, setting.ObjWeather.contry, setting.ObjWeather.citytype });

@@ -34,7 +34,7 @@ namespace BelroFen.GUI
             /// <summary>Weather station id.</summary>
             public string Station { get; set; }
             /// <summary>Country.</summary>
-            public string Contry { get; set; }
+            public string Country { get; set; }
             /// <summary>The list the city comes from.</summary>
             public CityTypeIndex CityType { get; set; }
         }
@@ -71,7 +71,7 @@ namespace BelroFen.GUI
                 CityLocation city = new CityLocation();
                 city.City = fields[0];
                 city.Station = fields[1];
-                city.Contry = fields[2];
+                city.Country = fields[2];
                 city.CityType = cityType;
                 cities.Add(city);
             }
