@@ -19,7 +19,7 @@ namespace BelroFen.GUI
         private bool newEvent = true;
         private DayOfWeek dayOfWeek= DayOfWeek.Monday;
         private bool hasRRule = false;
-        private bool recurenceChanged=false;
+        private bool recurrenceChanged=false;
         private bool fromMooCalendar;
         public FormEventEdit(bool fromMoo=false)
         {
@@ -753,7 +753,7 @@ namespace BelroFen.GUI
 		}
         private void recurrence_Changed(object sender, EventArgs e)
         {
-            recurenceChanged = true;
+            recurrenceChanged = true;
         }
 		private void btnOk_Click(object sender, EventArgs e)
         {
@@ -857,7 +857,7 @@ namespace BelroFen.GUI
                 SaveAlarm(evet);
                 // Dates and the rule are written only for a new event or after a date, all-day or
                 // rule control changed. Otherwise the stored times stay exactly as loaded.
-                if (newEvent || recurenceChanged)
+                if (newEvent || recurrenceChanged)
                 {
                     if (!SaveEditEventProperties(zone, evet))
                     {
