@@ -1076,19 +1076,19 @@ namespace BelroFen.GUI
                 cldEvent.ObjOccurrence.Period = new DDay.iCal.DataTypes.Period();
             }
          
-            DateTime startForgreg;
+            DateTime newStart;
             // The period is matched by its localized text, so the list strings and these checks
             // must come from the same resource keys.
             if ((string)cboBoxPeriod.SelectedItem != Kernel.Languages.FmtResString("ListItemNone"))
 			{
 				// Seconds are dropped from the stored start and end times.
-				startForgreg = new DateTime(dtPickerStart.Value.Year, dtPickerStart.Value.Month, dtPickerStart.Value.Day,
+				newStart = new DateTime(dtPickerStart.Value.Year, dtPickerStart.Value.Month, dtPickerStart.Value.Day,
 					((DateTime)dtPickerFromTime.Value).Hour, ((DateTime)dtPickerFromTime.Value).Minute, 0);
 			}
 			else
 			{
 				evt.RRule = null;
-				startForgreg = new DateTime(dtPickerFromDate.Value.Year, dtPickerFromDate.Value.Month, dtPickerFromDate.Value.Day,
+				newStart = new DateTime(dtPickerFromDate.Value.Year, dtPickerFromDate.Value.Month, dtPickerFromDate.Value.Day,
 					((DateTime)dtPickerFromTime.Value).Hour, ((DateTime)dtPickerFromTime.Value).Minute, 0);
 			}
 
@@ -1099,12 +1099,12 @@ namespace BelroFen.GUI
             // The end is rebuilt from the recurrence start plus the length the user set on the
             // Event tab. For example, a series start on day D, From 09:00 and To 10:30 one day
             // later give a length of 25h30m, so the end is D+1 at 10:30.
-            DateTime dtNew1 = startForgreg + (dtNew2 - dtStart);
+            DateTime dtNew1 = newStart + (dtNew2 - dtStart);
 
             if (ckBoxAllDay.Checked)
             {
                 evt.IsAllDay = true;
-                evt.DTStart = startForgreg.Date;
+                evt.DTStart = newStart.Date;
                 // The all-day DTEnd is the exclusive midnight after the computed end day. This
                 // matches how the dialog reads it back, with one second taken off at load.
                 evt.DTEnd = dtNew1.AddDays(1).Date;
@@ -1113,7 +1113,7 @@ namespace BelroFen.GUI
             }
             else
             {
-                evt.DTStart = new DDay.iCal.DataTypes.iCalDateTime(startForgreg);
+                evt.DTStart = new DDay.iCal.DataTypes.iCalDateTime(newStart);
                 evt.DTEnd = new DDay.iCal.DataTypes.iCalDateTime(dtNew1);
                 evt.Duration = evt.DTEnd - evt.DTStart;
                 evt.IsAllDay = false;                
