@@ -116,7 +116,6 @@ namespace BelroFen.GUI
                 }
                 else
                 {
-                    string tmpstr = cldEvent.ObjOccurrence.Period.StartTime.UTC.ToLocalTime().ToString(System.Globalization.CultureInfo.InvariantCulture);
                     dtPickerFromDate.Value = cldEvent.ObjOccurrence.Period.StartTime.UTC.ToLocalTime();
                     dtPickerToDate.Value = cldEvent.ObjOccurrence.Period.EndTime.UTC.ToLocalTime();
                     dtPickerFromTime.Value = dtPickerFromDate.Value;
