@@ -1215,9 +1215,9 @@ namespace BelroFen.GUI
 
         private void FormEventEdit_KeyDown(object sender, KeyEventArgs e)
         {
-            // Enter (key code 13) saves unless the description box has focus, because that box
-            // needs Enter for new lines.
-            if (e.KeyValue == 13 && !txtBoxDescription.Focused && btnOk.Enabled)
+            // Enter saves unless the description box has focus, because that box needs Enter for
+            // new lines.
+            if (e.KeyCode == Keys.Enter && !txtBoxDescription.Focused && btnOk.Enabled)
             {
                 btnOk_Click(btnOk, null);
             }
