@@ -379,7 +379,7 @@ namespace BelroFen.GUI
                 objSkin.ObjTodoForm.ObjEventList.Font.Size / (float)1.2,
                 (FontStyle)objSkin.ObjTodoForm.ObjEventList.Font.Style);
 
-            // This font is assigned as ComletedFont, so completed items are drawn with strikeout.
+            // This font is assigned as CompletedFont, so completed items are drawn with strikeout.
             Font taskFontBold = new Font(objSkin.ObjTodoForm.ObjEventList.Font.FontName,
                 objSkin.ObjTodoForm.ObjEventList.Font.Size / (float)1.2,
                 (FontStyle)objSkin.ObjTodoForm.ObjEventList.Font.Style | FontStyle.Strikeout);
@@ -508,7 +508,7 @@ namespace BelroFen.GUI
                         nodeTodo = new TaskTreeNodeTodo(treeView, nodeCal, cTodo.ObjTodo);
 
                         nodeTodo.NormalFont = taskFont;
-                        nodeTodo.ComletedFont = taskFontBold;
+                        nodeTodo.CompletedFont = taskFontBold;
 
                         nodeTodo.ForeColor = taskColor;
                         nodeTodo.BackColor = Color.White;
@@ -553,7 +553,7 @@ namespace BelroFen.GUI
                         nodeTodo = new TaskTreeNodeTodo(treeView, taskNode, noParents);
 
                         nodeTodo.NormalFont = taskFont;
-                        nodeTodo.ComletedFont = taskFontBold;
+                        nodeTodo.CompletedFont = taskFontBold;
 
                         nodeTodo.ForeColor = taskColor;
                         nodeTodo.BackColor = Color.White;
@@ -638,7 +638,7 @@ namespace BelroFen.GUI
                     nodeTodo = new TaskTreeNodeTodo(treeView, nodeCal, cTodo.ObjTodo);
 
                     nodeTodo.NormalFont = taskFont;
-                    nodeTodo.ComletedFont = taskFontBold;
+                    nodeTodo.CompletedFont = taskFontBold;
 
                     nodeTodo.ForeColor = todoColor;
                     nodeTodo.BackColor = Color.White;

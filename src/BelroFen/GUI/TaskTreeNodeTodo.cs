@@ -12,7 +12,7 @@ namespace BelroFen.GUI {
     /// </summary>
     public class TaskTreeNodeTodo : TaskTreeNode {
         private Font normalFont = new Font("Tahoma", 9, FontStyle.Regular, GraphicsUnit.Point, ((byte)(134)));
-        private Font comletedFont = new Font("Tahoma", 9, FontStyle.Strikeout, GraphicsUnit.Point, ((byte)(134)));
+        private Font completedFont = new Font("Tahoma", 9, FontStyle.Strikeout, GraphicsUnit.Point, ((byte)(134)));
 
         /// <summary>
         /// constructor
@@ -47,12 +47,12 @@ namespace BelroFen.GUI {
         /// <summary>
         /// font to use when task was completed
         /// </summary>
-        public Font ComletedFont {
+        public Font CompletedFont {
             get {
-                return comletedFont;
+                return completedFont;
             }
             set {
-                comletedFont = value;
+                completedFont = value;
             }
         }
 
@@ -68,7 +68,7 @@ namespace BelroFen.GUI {
                 // State and font are reset on every paint, so the display follows the task status
                 // rather than a stored check.
                 CheckState = TaskTree.CheckState.Checked;
-                NodeFont = comletedFont;
+                NodeFont = completedFont;
             }
             else {
                 CheckState = TaskTree.CheckState.Unchecked;
