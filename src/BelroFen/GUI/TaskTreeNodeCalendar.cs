@@ -44,9 +44,9 @@ namespace BelroFen.GUI
         {
             get
             {
-                Rectangle TextRectBakc = TextRect;
+                Rectangle textRect = TextRect;
                 // A copy is taken so the offset below never moves the text rectangle itself.
-                Rectangle rectAdd = new Rectangle(TextRectBakc.X, TextRectBakc.Y, TextRectBakc.Width, TextRectBakc.Height);
+                Rectangle rectAdd = new Rectangle(textRect.X, textRect.Y, textRect.Width, textRect.Height);
                 // The button sits immediately right of the text area, which TextRect has already
                 // narrowed by one ItemHeight.
                 rectAdd.Offset(rectAdd.Width, 0);
