@@ -53,18 +53,18 @@ namespace BelroFen.GUI
         {
             // Gives true only when there is at least one checked and one unchecked child. A node
             // with no children gives false.
-            bool isStart = false;
-            bool isUnStart = false;
+            bool anyChecked = false;
+            bool anyUnchecked = false;
             foreach (TreeNode childNode in node.Nodes)
             {
                 if (childNode.Checked)
-                    isStart = true;
+                    anyChecked = true;
                 else
-                    isUnStart = true;
+                    anyUnchecked = true;
             }
 
-            if (isUnStart)
-                return isStart;
+            if (anyUnchecked)
+                return anyChecked;
             else
                 return false;
         }
