@@ -117,7 +117,6 @@ namespace BelroFen.GUI
         {
             Pen blackPen = new Pen(Color.Black);
             ControlPaint.DrawButton(g, r, ButtonState.Flat);
-            Brush whiteBrush = new SolidBrush(Color.Black);
 
             // For a 9x9 box at (x,y), the centre is (x+4,y+4), so the dash runs from x+2 to x+6.
             int arrow_y = (int)Math.Floor((double)(r.Y + r.Height / 2));
@@ -127,11 +126,8 @@ namespace BelroFen.GUI
             // The vertical stroke turns the minus into a plus only while the node is collapsed.
             if (!minus)
             {
-                int arrow_x2 = (int)Math.Floor((double)(r.X + r.Width / 2));
-                int arrow_y2 = (int)Math.Floor((double)(r.Y + r.Height / 2));
-                g.DrawLine(blackPen, arrow_x2, arrow_y2 + 2, arrow_x2, arrow_y2 - 2);
+                g.DrawLine(blackPen, arrow_x, arrow_y + 2, arrow_x, arrow_y - 2);
             }
-            whiteBrush.Dispose();
             blackPen.Dispose();
         }
 
