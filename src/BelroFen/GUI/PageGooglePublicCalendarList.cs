@@ -21,7 +21,7 @@ namespace BelroFen.GUI
             // InitializeComponent.
             this.lblContext.Text = Languages.FmtResString("pageGoogleCalendarlblContextText");
             this.lblTitle.Text = Languages.FmtResString("pageGoogleCalendarlblTitleText");
-            this.btnNext.Text = Languages.FmtResString("pageGoogleCalendarbtnNextText");;
+            this.btnNext.Text = Languages.FmtResString("pageGoogleCalendarbtnNextText");
             this.lblGoogle.Text = Languages.FmtResString("pageGoogleCalendarlblGoogleText");
         }
         private void treeViewGoogle_DrawNode(object sender, DrawTreeNodeEventArgs e)
@@ -195,7 +195,7 @@ namespace BelroFen.GUI
         }
         public Dictionary<String,List<String>> GetCkeckedNode()
         {
-            Dictionary<String,List<String>> dic=new Dictionary<string,List<string>>();;
+            Dictionary<String,List<String>> dic=new Dictionary<string,List<string>>();
             foreach (TreeNode node in this.treeViewGoogle.Nodes)
             {
                 List<String> lst = new List<string>();
