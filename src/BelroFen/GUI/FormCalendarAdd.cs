@@ -61,7 +61,7 @@ namespace BelroFen.GUI
             // The list is kept in a field because AddPublicCalendar uses it to map checked names
             // to URLs.
             lst = PublicCalendarList.GetPublicList(objsetting.AppPublicCldFile);
-            pageGooglePublicCalendarList.SetTreeNote(lst);
+            pageGooglePublicCalendarList.SetTreeNodes(lst);
 
             objPageAddCalendar.OnNextClick += new PageWizard.PageClick(Wizard_NextClick);
             objPageLocalCalendar.OnNextClick += new PageWizard.PageClick(Wizard_NextClick);
@@ -232,12 +232,12 @@ namespace BelroFen.GUI
                     string pwd = "";
                     // Brings this dialog back to the front once Retrieve has finished.
                     this.Activate();
-                    // The calendars and task lists must be handed over before SetTreeNote builds
+                    // The calendars and task lists must be handed over before SetTreeNodes builds
                     // the tree from them.
                     pageGooglePersonalCalendarList.Calendars = pageGooglePersonalAccount.Calendars;
                     pageGooglePersonalCalendarList.TaskLists = pageGooglePersonalAccount.TaskLists;
                     pageGooglePersonalAccount.GetAccount(ref userID, ref pwd);
-                    pageGooglePersonalCalendarList.SetTreeNote(userID);
+                    pageGooglePersonalCalendarList.SetTreeNodes(userID);
                     SetWorkPage(PageType.GooglePersonalList);
                 }
                 lblWaiting.Visible = false;
@@ -539,7 +539,7 @@ namespace BelroFen.GUI
         }
         private bool AddPublicCalendar()
         {
-            Dictionary<string, List<string>> locList = pageGooglePublicCalendarList.GetCkeckedNode();
+            Dictionary<string, List<string>> locList = pageGooglePublicCalendarList.GetCheckedNodes();
             // This counts single checked calendars, while locList is keyed by category name.
             // Choosing more than 5 calendars asks first, and No returns false with nothing added.
             if (pageGooglePublicCalendarList.GetCheckedNodeCount() > 5)

@@ -41,7 +41,7 @@ namespace BelroFen.GUI
         /// <summary>
         /// Fills the tree: the account's calendars under one node, its task lists under another.
         /// </summary>
-        public void SetTreeNote(string userId)
+        public void SetTreeNodes(string userId)
         {
             treeViewCalendars.Nodes.Clear();
 

@@ -156,7 +156,7 @@ namespace BelroFen.GUI
             // The repaint lets a group's half-checked look follow a child's new state.
             treeViewGoogle.Refresh();
         }
-        public void SetTreeNote(List<Category> lst)
+        public void SetTreeNodes(List<Category> lst)
         {
             treeViewGoogle.Nodes.Clear();
             foreach (Category item in lst)
@@ -193,7 +193,7 @@ namespace BelroFen.GUI
             }
             return count;
         }
-        public Dictionary<String,List<String>> GetCkeckedNode()
+        public Dictionary<String,List<String>> GetCheckedNodes()
         {
             Dictionary<String,List<String>> dic=new Dictionary<string,List<string>>();
             foreach (TreeNode node in this.treeViewGoogle.Nodes)
