@@ -427,7 +427,7 @@ namespace BelroFen.GUI
 
                 // The sort runs before SaveToIcs, so the file on disk holds the sorted order.
                 GooglePersonalCalendar.SortGTodo(calInfo.CalObject.iCalObject);
-                ((LocalCalendar)calInfo.CalObject).SaveToIcs();
+                calInfo.CalObject.SaveToIcs();
 
                 objCalManager.AddCalendarInfo(calInfo, CategoryName);
 
@@ -834,7 +834,7 @@ namespace BelroFen.GUI
                 // backup copies it.
                 calInfo.LocalPath = objsetting.AppDataPath + "CalendarData\\" + Win32.HandleInvalidString(calInfo.Name) + ".ics";
 
-                ((DavCalendar)calInfo.CalObject).SaveToIcs();
+                calInfo.CalObject.SaveToIcs();
 
                 //back up calendar
                 File.Copy(calInfo.LocalPath, calInfo.LocalPath + "_bak", true);
@@ -850,7 +850,7 @@ namespace BelroFen.GUI
                 calInfo.AccessLevel = "";
                 calInfo.Icon = objsetting.AppCalendarIcons + "DefaultCalendar.png";
                 calInfo.LastSyncTime = calInfo.LastModifyTime;
-                ((DavCalendar)calInfo.CalObject).AccountInfo = account;
+                calInfo.CalObject.AccountInfo = account;
                 objCalManager.AddCalendarInfo(calInfo, CategoryName);
                 //add account into account manager
                 objCalManager.AddCalDavAccount(account);
