@@ -116,7 +116,7 @@ namespace BelroFen.GUI
             {
                 // The current year is only a carrier for building a date; just the month number is
                 // used.
-                DateTime date = new DateTime(DateTime.Today.Year, (int)rp.ByMonth[0], 1);
+                DateTime date = new DateTime(DateTime.Today.Year, rp.ByMonth[0], 1);
 
 
                 if (rp.ByMonthDay.Count > 0)
@@ -124,7 +124,7 @@ namespace BelroFen.GUI
                     rdoBtnEvery.Checked = true;
                     // Setting Value outside the control's range of 1 to the current maximum
                     // throws, and the maximum depends on the month selected in cboBoxMonth1.
-                    numUpDwnDay.Value = (int)rp.ByMonthDay[0];
+                    numUpDwnDay.Value = rp.ByMonthDay[0];
                     cboBoxMonth1.SelectedIndex = date.Month - 1;
                 }
                 else if (rp.ByDay.Count > 0)
