@@ -4,7 +4,7 @@ namespace BelroFen.GUI {
     /// </summary>
     public class TaskTree {
         /// <summary>
-        /// wroking with visible nodes
+        /// working with visible nodes
         /// </summary>
         protected System.Collections.Generic.List<TaskTreeNode> nodes = new System.Collections.Generic.List<TaskTreeNode>();
 
@@ -17,7 +17,7 @@ namespace BelroFen.GUI {
             /// </summary>
             Checked = 1
             /// <summary>
-            /// node has been uncheckec
+            /// node has been unchecked
             /// </summary>
             , Unchecked = 2
         }
@@ -93,7 +93,7 @@ namespace BelroFen.GUI {
         /// <summary>
         /// remove node
         /// </summary>
-        /// <param name="node">node to rmove</param>
+        /// <param name="node">node to remove</param>
         /// <returns>result of removing, success if it is true</returns>
         public virtual bool Remove(TaskTreeNode node)
         {

@@ -74,7 +74,7 @@ namespace BelroFen.GUI
         }
 
         /// <summary>
-        /// display on grpahics
+        /// display on graphics
         /// </summary>
         /// <param name="graphics"></param>
         public override void Display(Graphics graphics)
