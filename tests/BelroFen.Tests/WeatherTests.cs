@@ -96,7 +96,7 @@ namespace BelroFen.Tests
                 Assert.Equal(FormLocationSelection.CityTypeIndex.US, city.CityType);
                 // As FormWeather stores the choice.
                 string citytype = city.CityType == FormLocationSelection.CityTypeIndex.PUBLIC ? "public" : "us";
-                Assert.True(setting.StoreLocation(city.City, city.Station, city.Contry, citytype));
+                Assert.True(setting.StoreLocation(city.City, city.Station, city.Country, citytype));
             }
             Assert.Equal(new[] { "Chicago, IL", "KORD", "United States", "us" },
                 new[] { setting.ObjWeather.cityname, setting.ObjWeather.station, setting.ObjWeather.contry, setting.ObjWeather.citytype });
@@ -273,20 +273,20 @@ namespace BelroFen.Tests
             {
 
                 setting.StoreLocation("Chicago, IL", "KORD", "United States", "us");
-                FormParent.ShouldRefresh(RefreshType.Weahter);
+                FormParent.ShouldRefresh(RefreshType.Weather);
                 WaitForFrame(panel);
                 Assert.Equal("Chicago, IL", analyzer.Location);
 
                 // Same station, same day: a redraw from the forecast held.
                 Dictionary<DateTime, WeatherAnalyzer.WeatherIndication> held = analyzer.ObjWeathers;
                 panel.Frame = null;
-                FormParent.ShouldRefresh(RefreshType.Weahter);
+                FormParent.ShouldRefresh(RefreshType.Weather);
                 Assert.NotNull(panel.Frame);
                 Assert.Same(held, analyzer.ObjWeathers);
 
                 // The last drawing was yesterday's.
                 typeof(FormWeather).GetField("curretnNow", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, DateTime.Now.AddDays(-1));
-                FormParent.ShouldRefresh(RefreshType.Weahter);
+                FormParent.ShouldRefresh(RefreshType.Weather);
                 WaitForFrame(panel);
                 Assert.NotSame(held, analyzer.ObjWeathers);
                 Assert.True(analyzer.ObjWeathers.ContainsKey(DateTime.Today.AddDays(5)));

@@ -19,7 +19,7 @@ namespace BelroFen.GUI
         private bool newEvent = true;
         private DayOfWeek dayOfWeek= DayOfWeek.Monday;
         private bool hasRRule = false;
-        private bool recurenceChanged=false;
+        private bool recurrenceChanged=false;
         private bool fromMooCalendar;
         public FormEventEdit(bool fromMoo=false)
         {
@@ -116,7 +116,6 @@ namespace BelroFen.GUI
                 }
                 else
                 {
-                    string tmpstr = cldEvent.ObjOccurrence.Period.StartTime.UTC.ToLocalTime().ToString(System.Globalization.CultureInfo.InvariantCulture);
                     dtPickerFromDate.Value = cldEvent.ObjOccurrence.Period.StartTime.UTC.ToLocalTime();
                     dtPickerToDate.Value = cldEvent.ObjOccurrence.Period.EndTime.UTC.ToLocalTime();
                     dtPickerFromTime.Value = dtPickerFromDate.Value;
@@ -753,7 +752,7 @@ namespace BelroFen.GUI
 		}
         private void recurrence_Changed(object sender, EventArgs e)
         {
-            recurenceChanged = true;
+            recurrenceChanged = true;
         }
 		private void btnOk_Click(object sender, EventArgs e)
         {
@@ -857,7 +856,7 @@ namespace BelroFen.GUI
                 SaveAlarm(evet);
                 // Dates and the rule are written only for a new event or after a date, all-day or
                 // rule control changed. Otherwise the stored times stay exactly as loaded.
-                if (newEvent || recurenceChanged)
+                if (newEvent || recurrenceChanged)
                 {
                     if (!SaveEditEventProperties(zone, evet))
                     {
@@ -1076,19 +1075,19 @@ namespace BelroFen.GUI
                 cldEvent.ObjOccurrence.Period = new DDay.iCal.DataTypes.Period();
             }
          
-            DateTime startForgreg;
+            DateTime newStart;
             // The period is matched by its localized text, so the list strings and these checks
             // must come from the same resource keys.
             if ((string)cboBoxPeriod.SelectedItem != Kernel.Languages.FmtResString("ListItemNone"))
 			{
 				// Seconds are dropped from the stored start and end times.
-				startForgreg = new DateTime(dtPickerStart.Value.Year, dtPickerStart.Value.Month, dtPickerStart.Value.Day,
+				newStart = new DateTime(dtPickerStart.Value.Year, dtPickerStart.Value.Month, dtPickerStart.Value.Day,
 					((DateTime)dtPickerFromTime.Value).Hour, ((DateTime)dtPickerFromTime.Value).Minute, 0);
 			}
 			else
 			{
 				evt.RRule = null;
-				startForgreg = new DateTime(dtPickerFromDate.Value.Year, dtPickerFromDate.Value.Month, dtPickerFromDate.Value.Day,
+				newStart = new DateTime(dtPickerFromDate.Value.Year, dtPickerFromDate.Value.Month, dtPickerFromDate.Value.Day,
 					((DateTime)dtPickerFromTime.Value).Hour, ((DateTime)dtPickerFromTime.Value).Minute, 0);
 			}
 
@@ -1099,12 +1098,12 @@ namespace BelroFen.GUI
             // The end is rebuilt from the recurrence start plus the length the user set on the
             // Event tab. For example, a series start on day D, From 09:00 and To 10:30 one day
             // later give a length of 25h30m, so the end is D+1 at 10:30.
-            DateTime dtNew1 = startForgreg + (dtNew2 - dtStart);
+            DateTime dtNew1 = newStart + (dtNew2 - dtStart);
 
             if (ckBoxAllDay.Checked)
             {
                 evt.IsAllDay = true;
-                evt.DTStart = startForgreg.Date;
+                evt.DTStart = newStart.Date;
                 // The all-day DTEnd is the exclusive midnight after the computed end day. This
                 // matches how the dialog reads it back, with one second taken off at load.
                 evt.DTEnd = dtNew1.AddDays(1).Date;
@@ -1113,7 +1112,7 @@ namespace BelroFen.GUI
             }
             else
             {
-                evt.DTStart = new DDay.iCal.DataTypes.iCalDateTime(startForgreg);
+                evt.DTStart = new DDay.iCal.DataTypes.iCalDateTime(newStart);
                 evt.DTEnd = new DDay.iCal.DataTypes.iCalDateTime(dtNew1);
                 evt.Duration = evt.DTEnd - evt.DTStart;
                 evt.IsAllDay = false;                
@@ -1216,9 +1215,9 @@ namespace BelroFen.GUI
 
         private void FormEventEdit_KeyDown(object sender, KeyEventArgs e)
         {
-            // Enter (key code 13) saves unless the description box has focus, because that box
-            // needs Enter for new lines.
-            if (e.KeyValue == 13 && !txtBoxDescription.Focused && btnOk.Enabled)
+            // Enter saves unless the description box has focus, because that box needs Enter for
+            // new lines.
+            if (e.KeyCode == Keys.Enter && !txtBoxDescription.Focused && btnOk.Enabled)
             {
                 btnOk_Click(btnOk, null);
             }

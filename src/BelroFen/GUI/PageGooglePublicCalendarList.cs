@@ -21,7 +21,7 @@ namespace BelroFen.GUI
             // InitializeComponent.
             this.lblContext.Text = Languages.FmtResString("pageGoogleCalendarlblContextText");
             this.lblTitle.Text = Languages.FmtResString("pageGoogleCalendarlblTitleText");
-            this.btnNext.Text = Languages.FmtResString("pageGoogleCalendarbtnNextText");;
+            this.btnNext.Text = Languages.FmtResString("pageGoogleCalendarbtnNextText");
             this.lblGoogle.Text = Languages.FmtResString("pageGoogleCalendarlblGoogleText");
         }
         private void treeViewGoogle_DrawNode(object sender, DrawTreeNodeEventArgs e)
@@ -53,18 +53,18 @@ namespace BelroFen.GUI
         {
             // Gives true only when there is at least one checked and one unchecked child. A node
             // with no children gives false.
-            bool isStart = false;
-            bool isUnStart = false;
+            bool anyChecked = false;
+            bool anyUnchecked = false;
             foreach (TreeNode childNode in node.Nodes)
             {
                 if (childNode.Checked)
-                    isStart = true;
+                    anyChecked = true;
                 else
-                    isUnStart = true;
+                    anyUnchecked = true;
             }
 
-            if (isUnStart)
-                return isStart;
+            if (anyUnchecked)
+                return anyChecked;
             else
                 return false;
         }
@@ -117,7 +117,6 @@ namespace BelroFen.GUI
         {
             Pen blackPen = new Pen(Color.Black);
             ControlPaint.DrawButton(g, r, ButtonState.Flat);
-            Brush whiteBrush = new SolidBrush(Color.Black);
 
             // For a 9x9 box at (x,y), the centre is (x+4,y+4), so the dash runs from x+2 to x+6.
             int arrow_y = (int)Math.Floor((double)(r.Y + r.Height / 2));
@@ -127,11 +126,8 @@ namespace BelroFen.GUI
             // The vertical stroke turns the minus into a plus only while the node is collapsed.
             if (!minus)
             {
-                int arrow_x2 = (int)Math.Floor((double)(r.X + r.Width / 2));
-                int arrow_y2 = (int)Math.Floor((double)(r.Y + r.Height / 2));
-                g.DrawLine(blackPen, arrow_x2, arrow_y2 + 2, arrow_x2, arrow_y2 - 2);
+                g.DrawLine(blackPen, arrow_x, arrow_y + 2, arrow_x, arrow_y - 2);
             }
-            whiteBrush.Dispose();
             blackPen.Dispose();
         }
 
@@ -160,7 +156,7 @@ namespace BelroFen.GUI
             // The repaint lets a group's half-checked look follow a child's new state.
             treeViewGoogle.Refresh();
         }
-        public void SetTreeNote(List<Category> lst)
+        public void SetTreeNodes(List<Category> lst)
         {
             treeViewGoogle.Nodes.Clear();
             foreach (Category item in lst)
@@ -197,9 +193,9 @@ namespace BelroFen.GUI
             }
             return count;
         }
-        public Dictionary<String,List<String>> GetCkeckedNode()
+        public Dictionary<String,List<String>> GetCheckedNodes()
         {
-            Dictionary<String,List<String>> dic=new Dictionary<string,List<string>>();;
+            Dictionary<String,List<String>> dic=new Dictionary<string,List<string>>();
             foreach (TreeNode node in this.treeViewGoogle.Nodes)
             {
                 List<String> lst = new List<string>();
