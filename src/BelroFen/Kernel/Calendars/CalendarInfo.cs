@@ -121,7 +121,7 @@ namespace BelroFen.Kernel.Calendars
         /// Deletes what the registry holds for this calendar: its value (named after the .ics
         /// file) under the program's key, or under the given sub-key of it.
         /// </summary>
-        public void RemoveCalenarInfoInReg(string subKey)
+        public void RemoveCalendarInfoInReg(string subKey)
         {
             if (string.IsNullOrEmpty(LocalPath))
                 return;

@@ -436,7 +436,7 @@ namespace BelroFen.Kernel.Calendars
                         if (info == SelectedCalendar)
                             SelectedCalendar = null;
                         category.ListItem.Remove(info);
-                        info.RemoveCalenarInfoInReg("");
+                        info.RemoveCalendarInfoInReg("");
                         return true;
                     }
                 }
