@@ -436,7 +436,7 @@ namespace BelroFen.Kernel.Calendars {
                     {//COLOR
                         if (icalObject.Properties["COLOR"] == null) {
                             // Colours are stored as the decimal text of the Win32 int
-                            // (ColorTranslator.ToWin32), which GetColorFromOccourence parses back.
+                            // (ColorTranslator.ToWin32), which GetColorFromOccurrence parses back.
                             color = (ColorTranslator.ToWin32(calendarInfo.Color)).ToString();
                             new Property(icalObject, "COLOR", color);
                             dirty = true;
@@ -857,7 +857,7 @@ namespace BelroFen.Kernel.Calendars {
         /// Reads the colour of the calendar that owns the occurrence. This throws when COLOR is
         /// absent, and int.Parse throws on non-numeric text.
         /// </summary>
-        public static Color GetColorFromOccourence(Occurrence oc) {
+        public static Color GetColorFromOccurrence(Occurrence oc) {
             iCalendar parentCal = (iCalendar)oc.Component.Parent;
             if (parentCal.Properties["COLOR"] == null) {
                 throw new Exception("No \"COLOR\" properties found.");

@@ -122,7 +122,7 @@ namespace Jalveren.BigCalendar.Print
                                 IsMulity = true,
                                 IsAllDay = e.IsAllDay,
                                 IsMulFirst = frist,
-                                EventColor=BaseCalendar.GetColorFromOccourence(occ),
+                                EventColor=BaseCalendar.GetColorFromOccurrence(occ),
                                 EventTime = e.DTStart.UTC.ToLocalTime(),
                                 Summary = e.Summary,
                                 StartDay = caseStart + i,
@@ -139,7 +139,7 @@ namespace Jalveren.BigCalendar.Print
                         {
                             IsMulity = false,
                             IsAllDay = e.IsAllDay,
-                            EventColor = BaseCalendar.GetColorFromOccourence(occ),
+                            EventColor = BaseCalendar.GetColorFromOccurrence(occ),
                             EventTime = e.DTStart.UTC.ToLocalTime(),
                             Summary = e.Summary,
                             StartDay = eventStart.Day,
