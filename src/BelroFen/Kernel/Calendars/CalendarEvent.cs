@@ -10,7 +10,7 @@ namespace BelroFen.Kernel.Calendars
         public Event EventData;
         public Rectangle TextRect;
         public int EventStyle;
-        public bool IsMulityDay;
+        public bool IsMultiDay;
 
         public Occurrence ObjOccurrence;
         #endregion

@@ -379,7 +379,7 @@ namespace Jalveren.BigCalendar.Controls
                 if (PtToDatetime(e.Location) != default(DateTime))
                 {
                     tempCreatedEvent = new CalendarEvent();
-                    tempCreatedEvent.IsMulityDay = false;
+                    tempCreatedEvent.IsMultiDay = false;
                     tempCreatedEvent.EventData = CalendarManager.SelectedCalendar.CalObject.CreateEvent();
                     tempCreatedEvent.EventData.Start = new iCalDateTime(PtToDatetime(e.Location).Date);
                     tempCreatedEvent.EventData.End = tempCreatedEvent.EventData.Start.AddHours(24);
@@ -473,7 +473,7 @@ namespace Jalveren.BigCalendar.Controls
                     if (PtToDatetime(startPoint) != default(DateTime))
                     {
                         tempCreatedEvent = new CalendarEvent();
-                        tempCreatedEvent.IsMulityDay = false;
+                        tempCreatedEvent.IsMultiDay = false;
                         tempCreatedEvent.EventData = CalendarManager.SelectedCalendar.CalObject.CreateEvent();
                         tempCreatedEvent.EventData.Start = new iCalDateTime(PtToDatetime(startPoint).Date);
                         tempCreatedEvent.EventData.End = tempCreatedEvent.EventData.Start.AddHours(24);
@@ -590,7 +590,7 @@ namespace Jalveren.BigCalendar.Controls
                         DragEvent.EventData.Duration = endDate - currentDate;
                         DragEvent.ObjOccurrence.Period.StartTime = currentDate;
                         DragEvent.ObjOccurrence.Period.EndTime = endDate;
-                        DragEvent.IsMulityDay = false;
+                        DragEvent.IsMultiDay = false;
                         DragEvent.IsSelected = true;
                         // Removing before adding keeps a single entry in the list when the same
                         // event enters the panel again during one drag.
@@ -857,7 +857,7 @@ namespace Jalveren.BigCalendar.Controls
             if (ev.StartDate > InternalCalendarView.LastDate)
                 return;
 
-            if (ev.EventData.IsAllDay || ev.IsMulityDay)
+            if (ev.EventData.IsAllDay || ev.IsMultiDay)
             {
                 ev.Rects.Clear();
                 DateTime startDate;
@@ -946,7 +946,7 @@ namespace Jalveren.BigCalendar.Controls
         /// </summary>
         protected override bool NeedAddToEventViewList(CalendarEvent ev)
         {
-            return ev.EventData.IsAllDay || ev.IsMulityDay;
+            return ev.EventData.IsAllDay || ev.IsMultiDay;
         }
 
         public override void SetCalendarCollection(iCalendarCollection col)

@@ -324,7 +324,7 @@ namespace Jalveren.BigCalendar.Controls
             foreach (CalendarEvent ev in list)
             {
                 ev.Color = ev.ObjCalendarInfo.Color;
-                ev.IsMulityDay = !ev.EventData.IsAllDay
+                ev.IsMultiDay = !ev.EventData.IsAllDay
                     && ev.ObjOccurrence.Period.EndTime.UTC.ToLocalTime().AddTicks(-1).Date > ev.StartDate;
                 if (NeedAddToEventViewList(ev))
                 {

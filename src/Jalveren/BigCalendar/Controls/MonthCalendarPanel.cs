@@ -192,7 +192,7 @@ namespace Jalveren.BigCalendar.Controls
             {
                 if (ev.ObjOccurrence.Period.StartTime < (iCalDateTime)InternalCalendarView.LastDate.AddDays(1))
                 {
-                    if (!ev.IsMulityDay)
+                    if (!ev.IsMultiDay)
                     {
                         DateTime startDate = ev.EndDate;
                         // A single all-day event stores the same start and end date here. The
@@ -331,7 +331,7 @@ namespace Jalveren.BigCalendar.Controls
                 // All-day and multi-day bars are laid out first so they take the top of each cell.
                 // Timed events placed afterwards are pushed below them by the overlap check in
                 // CalcMonthEventRect.
-                if (ev.EventData.IsAllDay || ev.IsMulityDay)
+                if (ev.EventData.IsAllDay || ev.IsMultiDay)
                 {
                     GetEventViewRects(ev);
                     RenderEventView(ev);
@@ -340,7 +340,7 @@ namespace Jalveren.BigCalendar.Controls
 
             foreach (CalendarEvent ev in eventViewList)
             {
-                if (!ev.EventData.IsAllDay && !ev.IsMulityDay)
+                if (!ev.EventData.IsAllDay && !ev.IsMultiDay)
                 {
                     GetEventViewRects(ev);
                     RenderEventView(ev);
@@ -492,7 +492,7 @@ namespace Jalveren.BigCalendar.Controls
             }
             else
             {
-                if (eventView.EventData.IsAllDay || eventView.IsMulityDay)
+                if (eventView.EventData.IsAllDay || eventView.IsMultiDay)
                 {
                     BackgroundRender br = ThemeRender.GetRender("AllDayEventBackground") as BackgroundRender;
                     // The theme's own back color is saved before the event color is applied to the
@@ -592,7 +592,7 @@ namespace Jalveren.BigCalendar.Controls
                     CalendarManager.SelectedCalendar.CanCreateEvent)
                 {
                     CalendarEvent cal = new CalendarEvent();
-                    cal.IsMulityDay = false;
+                    cal.IsMultiDay = false;
                     cal.EventData = CalendarManager.SelectedCalendar.CalObject.CreateEvent();
                     cal.EventData.Start = mouseoperate.Date.Date.AddHours(8);
                     cal.EventData.End = cal.EventData.Start.AddMinutes(30);
@@ -634,7 +634,7 @@ namespace Jalveren.BigCalendar.Controls
                 if (CalendarManager.SelectedCalendar != null && CalendarManager.SelectedCalendar.IsActive && CalendarManager.SelectedCalendar.CanCreateEvent)
             {
                 CalendarEvent cal = new CalendarEvent();
-                cal.IsMulityDay = false;
+                cal.IsMultiDay = false;
                 cal.EventData = CalendarManager.SelectedCalendar.CalObject.CreateEvent();
                 // A new event starts at 8:00 on the clicked date and lasts 30 minutes, titled with
                 // the localized new-event text.

@@ -232,7 +232,7 @@ namespace Jalveren.BigCalendar.Controls
 			// the widths and offsets computed here.
 			foreach (CalendarEvent vk in eventViewList)
 			{
-				if (!vk.EventData.IsAllDay && !vk.IsMulityDay)
+				if (!vk.EventData.IsAllDay && !vk.IsMultiDay)
 				{
 					CalcEventViewRects(vk);
 					vk.IsSolid = ((object)vk.EventData.Parent == (object)ActiveCalendar) ? true : false;
@@ -246,7 +246,7 @@ namespace Jalveren.BigCalendar.Controls
 			// it is on top.
 			foreach (CalendarEvent vk in eventViewList)
 			{
-				if (!vk.EventData.IsAllDay && !vk.IsMulityDay)
+				if (!vk.EventData.IsAllDay && !vk.IsMultiDay)
 				{
 					Rectangle rect = vk.Rects[0].Rect;
 					if (rect.X > 0 & !vk.IsSolid)
@@ -258,7 +258,7 @@ namespace Jalveren.BigCalendar.Controls
 			CalendarEvent vk2 = null;
 			foreach (CalendarEvent vk in eventViewList)
 			{
-				if (!vk.EventData.IsAllDay && !vk.IsMulityDay)
+				if (!vk.EventData.IsAllDay && !vk.IsMultiDay)
 				{
 					Rectangle rect = vk.Rects[0].Rect;
 					if (rect.X > 0 & vk.IsSolid & !vk.IsSelected)
@@ -280,7 +280,7 @@ namespace Jalveren.BigCalendar.Controls
 
 		protected override bool NeedAddToEventViewList(CalendarEvent ev)
 		{
-			return (!ev.EventData.IsAllDay && !ev.IsMulityDay);
+			return (!ev.EventData.IsAllDay && !ev.IsMultiDay);
 		}
 
 		protected void RenderEventView(CalendarEvent ev)
@@ -506,7 +506,7 @@ namespace Jalveren.BigCalendar.Controls
 			if (CalendarManager.SelectedCalendar != null)
 			{
 				CalendarEvent ev = new CalendarEvent();
-				ev.IsMulityDay = false;
+				ev.IsMultiDay = false;
 				ev.EventData = CalendarManager.SelectedCalendar.CalObject.CreateEvent();
 				ev.EventData.Start = new iCalDateTime(dtstart);
 				ev.EventData.End = new iCalDateTime(dtend);
@@ -724,7 +724,7 @@ namespace Jalveren.BigCalendar.Controls
 							else
 								dtStart = dtStart.AddMinutes(-(dtStart.Minute % 5));
 
-							temp.IsMulityDay = false;
+							temp.IsMultiDay = false;
 							temp.EventData = CalendarManager.SelectedCalendar.CalObject.CreateEvent();
 							temp.EventData.Start = new iCalDateTime(dtStart);
 							temp.EventData.End = temp.EventData.Start.AddMinutes(30);
@@ -833,7 +833,7 @@ namespace Jalveren.BigCalendar.Controls
 					if (dtStart != new DateTime())
 					{
 						CalendarEvent temp = new CalendarEvent();
-						temp.IsMulityDay = false;
+						temp.IsMultiDay = false;
 						temp.EventData = CalendarManager.SelectedCalendar.CalObject.CreateEvent();
 
 						// Clamping the start to 23:29 lets the 30-minute event end by 23:59 on the
@@ -1160,7 +1160,7 @@ namespace Jalveren.BigCalendar.Controls
 						DragEvent.EventData.Duration = end - start;
 						DragEvent.ObjOccurrence.Period.StartTime = new iCalDateTime(start);
 						DragEvent.ObjOccurrence.Period.EndTime = new iCalDateTime(end);
-						DragEvent.IsMulityDay = false;
+						DragEvent.IsMultiDay = false;
 						DragEvent.IsSelected = true;
 						eventViewList.Remove(DragEvent);
 						eventViewList.Add(DragEvent);
