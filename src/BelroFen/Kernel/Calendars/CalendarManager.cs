@@ -672,7 +672,7 @@ namespace BelroFen.Kernel.Calendars
                 if (info.CalendarType == "GoogleTask") continue;
                 
                 List<Occurrence> listOccurrences = info.CalObject.GetEvents(fromTime, endTime);
-                RemoveRecurrecenIDRepeat(listOccurrences);
+                RemoveRecurrenceIDRepeat(listOccurrences);
                 foreach (Occurrence occurrence in listOccurrences)
                 {
                     Event ev = occurrence.Component as Event;
@@ -758,7 +758,7 @@ namespace BelroFen.Kernel.Calendars
                     occurrenceList.Add(evt.ObjOccurrence);
                 }
             }
-            RemoveRecurrecenIDRepeat(occurrenceList);
+            RemoveRecurrenceIDRepeat(occurrenceList);
         }
 
 
@@ -780,11 +780,11 @@ namespace BelroFen.Kernel.Calendars
                     resultEventList.Add(evt.ObjOccurrence);
                 }
             }
-            RemoveRecurrecenIDRepeat(resultEventList);
+            RemoveRecurrenceIDRepeat(resultEventList);
             return resultEventList;
         }
 
-        public void RemoveRecurrecenIDRepeat(List<Occurrence> list)
+        public void RemoveRecurrenceIDRepeat(List<Occurrence> list)
         {
         }
 
@@ -823,7 +823,7 @@ namespace BelroFen.Kernel.Calendars
                 if (info.CalendarType == "GoogleTask") continue;
                 
                 List<Occurrence> listOccurrences = info.CalObject.GetEvents(fromTime, endTime);
-                RemoveRecurrecenIDRepeat(listOccurrences);
+                RemoveRecurrenceIDRepeat(listOccurrences);
                 foreach (Occurrence occurrence in listOccurrences)
                 {
                     Event ev = occurrence.Component as Event;
@@ -886,7 +886,7 @@ namespace BelroFen.Kernel.Calendars
                                 instance = (CalendarManager)serializer.Deserialize(stream);
 
                                 //init all calendars
-                                instance.LoadCalenar();
+                                instance.LoadCalendars();
                             }
                         }
                         catch
@@ -939,7 +939,7 @@ namespace BelroFen.Kernel.Calendars
                     calManager = (CalendarManager)serializer.Deserialize(stream);
 
                     //init all calendars
-                    calManager.LoadCalenar();
+                    calManager.LoadCalendars();
 
                     return calManager.GetAllCalendars();
                 }
@@ -972,7 +972,7 @@ namespace BelroFen.Kernel.Calendars
                     calManager = (CalendarManager)serializer.Deserialize(stream);
 
                     //init all calendars
-                    calManager.LoadCalenar();
+                    calManager.LoadCalendars();
 
                     switch (type)
                     {
@@ -1023,7 +1023,7 @@ namespace BelroFen.Kernel.Calendars
         public static CalendarInfo SelectedCalendar = null;
 
         //create the calendar objects for all stored calendars
-        private void LoadCalenar()
+        private void LoadCalendars()
         {
             try
             {
