@@ -240,11 +240,11 @@ namespace BelroFen.Kernel.Calendars
         /// </summary>
         public void AddGoogleAccount(AccountInfo info)
         {
-            foreach (AccountInfo computInfo in googleAccount)
+            foreach (AccountInfo existingInfo in googleAccount)
             {
-                if (computInfo.AccountID == info.AccountID)
+                if (existingInfo.AccountID == info.AccountID)
                 {
-                    computInfo.Password = info.Password;
+                    existingInfo.Password = info.Password;
                     return;
                 }
             }
@@ -257,11 +257,11 @@ namespace BelroFen.Kernel.Calendars
         /// </summary>
         public void AddCalDavAccount(AccountInfo info)
         {
-            foreach (AccountInfo computInfo in caldavAccount)
+            foreach (AccountInfo existingInfo in caldavAccount)
             {
-                if (computInfo.AccountID == info.AccountID)
+                if (existingInfo.AccountID == info.AccountID)
                 {
-                    computInfo.Password = info.Password;
+                    existingInfo.Password = info.Password;
                     return;
                 }
             }
@@ -273,11 +273,11 @@ namespace BelroFen.Kernel.Calendars
         /// </summary>
         public void AddiCloudAccount(AccountInfo info)
         {
-            foreach (AccountInfo computInfo in iCloudAccount)
+            foreach (AccountInfo existingInfo in iCloudAccount)
             {
-                if (computInfo.AccountID == info.AccountID)
+                if (existingInfo.AccountID == info.AccountID)
                 {
-                    computInfo.Password = info.Password;
+                    existingInfo.Password = info.Password;
                     return;
                 }
             }
@@ -457,7 +457,7 @@ namespace BelroFen.Kernel.Calendars
             {
                 // Within the same category the two calendars swap positions. Otherwise the moved
                 // calendar is inserted just before destCal and then removed from its source.
-                if (destCate == sourceCate)//exchane
+                if (destCate == sourceCate)//exchange
                 {
                     ExchangeItem(destCate.ListItem.IndexOf(destCal), destCate.ListItem.IndexOf(cal), destCate);
                     return true;
@@ -1002,7 +1002,7 @@ namespace BelroFen.Kernel.Calendars
         {
             if (instance != null)
             {
-                //set seslected calendars
+                //set selected calendars
                 List<CalendarInfo> collection = new List<CalendarInfo>();
                 instance.GetCalendars(collection);
                 foreach (CalendarInfo info in collection)
@@ -1189,13 +1189,13 @@ namespace BelroFen.Kernel.Calendars
                 info.UpdateTimeOnServer = DateTime.Now;
                 info.AccessLevel = "";
 
-                iCalendar testCalendar = new iCalendar();
-                iCalendarSerializer ser = new iCalendarSerializer(testCalendar);
+                iCalendar newCalendar = new iCalendar();
+                iCalendarSerializer ser = new iCalendarSerializer(newCalendar);
                 // An empty calendar is written to disk first, so LastModifyTime below can be read
                 // from a real file.
                 ser.Serialize(info.LocalPath);
 
-                info.CalObject = new LocalCalendar(info, testCalendar);
+                info.CalObject = new LocalCalendar(info, newCalendar);
 
                 info.Color = GetDefaultColor();
                 info.LastModifyTime = File.GetLastWriteTime(info.LocalPath);
@@ -1439,8 +1439,8 @@ namespace BelroFen.Kernel.Calendars
                 isKey = software.OpenSubKey(@"Software\norroro\icalendar", true);
                 if (isKey == null) isKey = software.CreateSubKey(@"Software\norroro\icalendar");
                 DateTime defaultValue = DateTime.Now.AddDays(-1);
-                string test = (string)isKey.GetValue(Path.GetFileName(path), defaultValue.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), RegistryValueOptions.DoNotExpandEnvironmentNames);
-                result = DateTime.Parse(test);
+                string storedTime = (string)isKey.GetValue(Path.GetFileName(path), defaultValue.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), RegistryValueOptions.DoNotExpandEnvironmentNames);
+                result = DateTime.Parse(storedTime);
             }
             finally
             {
