@@ -230,11 +230,11 @@ namespace BelroFen.Kernel.Calendars {
 
             lock (ObjcalendarLock) {
                 if (icalObject != null) {
-                    foreach (Todo tmpod in icalObject.Todos) {
+                    foreach (Todo tmpTodo in icalObject.Todos) {
                         // To-dos are matched by UID alone, since to-dos have no Recurrence_ID
                         // handling here.
-                        if (tmpod.UID.Value == td.UID.Value) {
-                            icalObject.RemoveChild(tmpod);
+                        if (tmpTodo.UID.Value == td.UID.Value) {
+                            icalObject.RemoveChild(tmpTodo);
                             SaveCalendar(calendarInfo.LocalPath, icalObject);
                             return true;
                         }
@@ -942,10 +942,10 @@ namespace BelroFen.Kernel.Calendars {
             ComponentBaseSerializer calSerializer = new ComponentBaseSerializer();
             // check the deleted or modified Event
             foreach (Event evtBk in icalBackup.Events) {// local backup
-                bool delected = true;
+                bool deleted = true;
                 foreach (Event evt in ical.Events) {// local
                     if (IsEventCompare(evt, evtBk)) {
-                        delected = false;
+                        deleted = false;
                         // An event counts as modified only if SUMMARY, DTSTAMP or LAST-MODIFIED
                         // differ. A null on one side only also counts as a difference. The break
                         // keeps it to one entry per event.
@@ -974,7 +974,7 @@ namespace BelroFen.Kernel.Calendars {
                 }
                 // A deleted entry carries the backup copy, since the event is no longer in the
                 // current calendar.
-                if (delected)
+                if (deleted)
                     changedComponents.Add(new ChangedEvent(evtBk, ChangedComponent.ChangeType.Deleted));
             }
             //check new added Event
