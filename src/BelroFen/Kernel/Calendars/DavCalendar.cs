@@ -32,7 +32,7 @@ namespace BelroFen.Kernel.Calendars
 
         /// <summary>
         /// Sync calendar informations with remote calendar.
-        /// The Last_Modified properity is the most import property which MUST be supported. Because the ical Library use the LastModified to judge if it is needed to be updated.
+        /// The Last_Modified property is the most important property which MUST be supported. Because the ical Library use the LastModified to judge if it is needed to be updated.
         /// </summary>
         /// <returns>true if update event successfully.</returns>
         public override bool SyncWithRemote()
@@ -270,23 +270,23 @@ namespace BelroFen.Kernel.Calendars
             return false;
         }
 
-        private static void MergeTimeZone(DDay.iCal.iCalendar ical, DDay.iCal.iCalendar icalBackup)
+        private static void MergeTimeZone(DDay.iCal.iCalendar ical, DDay.iCal.iCalendar icalRemote)
         {
-            foreach (iCalTimeZone tzobachup in icalBackup.TimeZones)
+            foreach (iCalTimeZone tzRemote in icalRemote.TimeZones)
             {
-                bool exits = false;
-                foreach (iCalTimeZone tzoori in ical.TimeZones)
+                bool exists = false;
+                foreach (iCalTimeZone tzLocal in ical.TimeZones)
                 {
                     // Time zones are matched by TZID text; a zone already present locally is kept
                     // as is.
-                    if (tzoori.TZID.ToString() == tzobachup.TZID.ToString())
+                    if (tzLocal.TZID.ToString() == tzRemote.TZID.ToString())
                     {
-                        exits = true;
+                        exists = true;
                         break;
                     }
                 }
-                if (!exits)
-                    ical.AddChild(tzobachup);
+                if (!exists)
+                    ical.AddChild(tzRemote);
             }
         }
 
@@ -309,11 +309,11 @@ namespace BelroFen.Kernel.Calendars
             }
             // Removal happens after the double loop, because a list cannot change while it is
             // being enumerated.
-            remote.RemoveAll(IsConficted);
-            local.RemoveAll(IsConficted);
+            remote.RemoveAll(IsConflicted);
+            local.RemoveAll(IsConflicted);
         }
 
-        private static bool IsConficted(ChangedComponent item)
+        private static bool IsConflicted(ChangedComponent item)
         {
             return item.Conflicted;
         }
