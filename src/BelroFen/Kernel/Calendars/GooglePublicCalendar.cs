@@ -366,7 +366,7 @@ namespace BelroFen.Kernel.Calendars
             if (!vevent.Properties.ContainsKey("UrlWellenor"))
                 vevent.AddProperty("UrlWellenor", gevent.Id);
             else
-                vevent.Properties["UrlWellenor"].Value = (string)gevent.Id;
+                vevent.Properties["UrlWellenor"].Value = gevent.Id;
             if (gevent.RecurringEventId != null)
             {
                 if (vevent.Recurrence_ID == null)
@@ -447,12 +447,9 @@ namespace BelroFen.Kernel.Calendars
             if (gevent.ExtendedProperties != null && gevent.ExtendedProperties.Private != null)
                 foreach (var s in gevent.ExtendedProperties.Private)
                 {
-                    string aKey = s.Key;
-                    string aValue = s.Value;
-                    if ("Wellenor-Categories" == aKey)
+                    if ("Wellenor-Categories" == s.Key)
                     {
-                        string category = aValue;
-                        vevent.AddCategory(category);
+                        vevent.AddCategory(s.Value);
                         break;
                     }
                 }
@@ -516,8 +513,7 @@ namespace BelroFen.Kernel.Calendars
             {
                 vcalendar = vcalendar.Replace("WKST=DF", "WKST=MO");
             }
-            iCalendar ical = BaseCalendar.LoadFromString(vcalendar);
-            return ical;
+            return BaseCalendar.LoadFromString(vcalendar);
         }
 
 
