@@ -295,9 +295,8 @@ namespace BelroFen.Kernel.Calendars
                                 }
                                 evnt.Last_Modified.IsUniversalTime = true;
                                 evnt.Last_Modified.Value = ent.Updated.GetValueOrDefault().ToUniversalTime();
-                                Event vev = evnt;
-                                GeventReminderToVeventAlarm(vev, ent);
-                                GeventCategoryToVeventCategory(vev, ent);
+                                GeventReminderToVeventAlarm(evnt, ent);
+                                GeventCategoryToVeventCategory(evnt, ent);
                             }
                         }
                         else
@@ -482,7 +481,7 @@ namespace BelroFen.Kernel.Calendars
                 gevent.Description = vevent.Description.Value;
             }
             gevent.ICalUID = vevent.UID.Value;
-            gevent.Location = (string)vevent.Location;
+            gevent.Location = vevent.Location;
 
             string gmtZone = "GMT +0:00";
 
@@ -623,9 +622,7 @@ namespace BelroFen.Kernel.Calendars
             // Tab characters in the description are turned back into carriage returns before
             // parsing.
             string description = gevent.Description.Replace('\t', '\r');
-            iCalendar ical = BaseCalendar.LoadFromString(description);
-
-            return ical;
+            return BaseCalendar.LoadFromString(description);
         }
 
         /// <summary>
@@ -944,7 +941,7 @@ namespace BelroFen.Kernel.Calendars
                     try
                     {
                         // Get the google calendar by id
-                        string gevnetId = (string)vEvent.Properties["UrlWellenor"].Value;
+                        string gevnetId = vEvent.Properties["UrlWellenor"].Value;
                         gEvent = myService.Events.Get(calendarInfo.IdOnServer, gevnetId).Execute();
 
                         // Check the events is the same one
@@ -998,7 +995,7 @@ namespace BelroFen.Kernel.Calendars
                     try
                     {
                         //Get the Url
-                        string evntId = (string)vEvent.Properties["UrlWellenor"].Value;
+                        string evntId = vEvent.Properties["UrlWellenor"].Value;
                         myService.Events.Delete(calendarInfo.IdOnServer, evntId).Execute();
                     }
                     catch (Exception ex)
@@ -1080,7 +1077,7 @@ namespace BelroFen.Kernel.Calendars
                     try
                     {
                         // Get the google calendar by id
-                        string geventId = (string)todo.Properties["UrlWellenor"].Value;
+                        string geventId = todo.Properties["UrlWellenor"].Value;
                         gevent = myService.Events.Get(calendarInfo.IdOnServer, geventId).Execute();
 
                         // compare the last modified time, if the changed component has
@@ -1138,7 +1135,7 @@ namespace BelroFen.Kernel.Calendars
                     try
                     {
                         // The remote id is the one stored when the to-do was added or downloaded.
-                        myService.Events.Delete(calendarInfo.IdOnServer, (string)todo.Properties["UrlWellenor"].Value).Execute();
+                        myService.Events.Delete(calendarInfo.IdOnServer, todo.Properties["UrlWellenor"].Value).Execute();
                     }
                     catch (Exception ex)
                     {
