@@ -99,7 +99,7 @@ namespace BelroFen.Kernel.Calendars
                 //load the backup ical file
                 iCalendar icalBackup = BaseCalendar.LoadCalendar(this.calendarInfo.LocalPath + "_bak");
                 // Get the local changed entries
-                List<ChangedComponent> listGevents = BaseCalendar.GetLocalChangedComponent(ical, icalBackup);
+                List<ChangedComponent> localChanges = BaseCalendar.GetLocalChangedComponent(ical, icalBackup);
 
                 // Get the modified google calendar entry
                 Events modifiedEntry = this.GetModifiedGoogleEntry(service, "private", this.Info.LastSyncTime.AddDays(-2));
@@ -107,17 +107,17 @@ namespace BelroFen.Kernel.Calendars
                 // Local changes are pushed before the remote list is applied, but that list was
                 // fetched above, before this push; changes made by the push can therefore appear
                 // in it too.
-                if (listGevents.Count > 0 && !this.calendarInfo.IsReadOnly)
+                if (localChanges.Count > 0 && !this.calendarInfo.IsReadOnly)
                 {
-                    foreach (ChangedComponent ccmpnt in listGevents)
+                    foreach (ChangedComponent change in localChanges)
                     {
-                        if (ccmpnt.CoType == ChangedComponent.ComponentType.iCalEvent)
+                        if (change.CoType == ChangedComponent.ComponentType.iCalEvent)
                         {
-                            this.UpdateGoogleEntryByEvent(ical, icalBackup, (ChangedEvent)ccmpnt, service);
+                            this.UpdateGoogleEntryByEvent(ical, icalBackup, (ChangedEvent)change, service);
                         }
-                        else if (ccmpnt.CoType == ChangedComponent.ComponentType.iCalTodo)
+                        else if (change.CoType == ChangedComponent.ComponentType.iCalTodo)
                         {
-                            this.UpdateGoogleEntryByTodo(ical, icalBackup, (ChangedTodo)ccmpnt, service);
+                            this.UpdateGoogleEntryByTodo(ical, icalBackup, (ChangedTodo)change, service);
                         }
                     }
                     needSync = true;
@@ -171,10 +171,10 @@ namespace BelroFen.Kernel.Calendars
                 {
                     //save the changed ical
                     BaseCalendar.SaveCalendar(this.calendarInfo.LocalPath + "_bak", ical);
-                    //sort the calenfar
+                    //sort the calendar
                     this.SortTodo();
 
-                    //save the sorted file for the futer editing.
+                    //save the sorted file for the future editing.
                     this.SaveToIcs();
 
                     //reload the calendar
@@ -213,9 +213,9 @@ namespace BelroFen.Kernel.Calendars
         /// </summary>
         /// <param name="filename">Local disk file</param>
         /// <param name="id">Only download one calendar</param>
-        /// <param name="refreshToken">refresh Token for the Google User</param>
+        /// <param name="account">Account key of the Google user</param>
         /// <param name="level"></param>
-        static public DateTime DownloadCalendarFile(string filename, string id, string refreshToken, string level)
+        static public DateTime DownloadCalendarFile(string filename, string id, string account, string level)
         {
             FileStream fs = null;
             Stream st = null;
@@ -226,7 +226,7 @@ namespace BelroFen.Kernel.Calendars
 
             try
             {
-                CalendarService service = GoogleServices.GoogleCalendarService(GoogleServices.CreateUserCredential(refreshToken));
+                CalendarService service = GoogleServices.GoogleCalendarService(GoogleServices.CreateUserCredential(account));
 
                 //create an empty ical file
                 BaseCalendar.CreateNewCalendarFile(filename);
@@ -316,7 +316,7 @@ namespace BelroFen.Kernel.Calendars
                 BaseCalendar.SaveCalendar(filename + "_bak", ical);
                 // Sort the todo
                 SortGTodo(ical);
-                // Save the filanlly file
+                // Save the final file
                 BaseCalendar.SaveCalendar(filename, ical);
 
                 return DateTime.Now;
@@ -697,7 +697,7 @@ namespace BelroFen.Kernel.Calendars
 
         #region Privates
 
-        static private byte[] CompEarly(Byte[] bytes)
+        static private byte[] ReplaceDefaultWeekStart(Byte[] bytes)
         {
             string str = System.Text.Encoding.UTF8.GetString(bytes);
             if (BaseCalendar.objSetting.ObjGeneralSetting.IsStartFromSunday)
@@ -778,22 +778,22 @@ namespace BelroFen.Kernel.Calendars
                 // Unpositioned to-dos are numbered in steps of 1000 after the largest existing
                 // position, or from 100000000 when none exist; with a last position of 5000, two
                 // new to-dos get 6000 and 7000.
-                long buttomPos = 100000000;
+                long bottomPos = 100000000;
                 if (sTodo.Count > 0)
                 {
-                    buttomPos = long.Parse(sTodo[sTodo.Count - 1].Properties["GTODO-POSITION"].Value);
+                    bottomPos = long.Parse(sTodo[sTodo.Count - 1].Properties["GTODO-POSITION"].Value);
                 }
 
                 foreach (Todo todo in dTodo)
                 {
-                    buttomPos += 1000;
+                    bottomPos += 1000;
                     if (todo.Properties.ContainsKey("GTODO-POSITION"))
                     {
-                        todo.Properties["GTODO-POSITION"].Value = buttomPos.ToString();
+                        todo.Properties["GTODO-POSITION"].Value = bottomPos.ToString();
                     }
                     else
                     {
-                        todo.AddProperty("GTODO-POSITION", buttomPos.ToString());
+                        todo.AddProperty("GTODO-POSITION", bottomPos.ToString());
                     }
                     // A to-do without LAST-MODIFIED (e.g. imported) gets one here.
                     if (null == todo.Last_Modified)
@@ -941,8 +941,8 @@ namespace BelroFen.Kernel.Calendars
                     try
                     {
                         // Get the google calendar by id
-                        string gevnetId = vEvent.Properties["UrlWellenor"].Value;
-                        gEvent = myService.Events.Get(calendarInfo.IdOnServer, gevnetId).Execute();
+                        string geventId = vEvent.Properties["UrlWellenor"].Value;
+                        gEvent = myService.Events.Get(calendarInfo.IdOnServer, geventId).Execute();
 
                         // Check the events is the same one
                         if (IsEventCompare(vEvent, gEvent))
@@ -950,7 +950,7 @@ namespace BelroFen.Kernel.Calendars
                             // Compare the time
                             if (null == vEvent.Last_Modified || vEvent.Last_Modified.UTC > gEvent.Updated.GetValueOrDefault().ToUniversalTime())
                             {
-                                // Conver the vevent to gevent and update it to google cloud
+                                // Convert the vevent to gevent and update it to google cloud
                                 VeventToGevent(vEvent, gEvent);
                                 gEvent = myService.Events.Update(gEvent, calendarInfo.IdOnServer, gEvent.Id).Execute();
 
@@ -1204,12 +1204,12 @@ namespace BelroFen.Kernel.Calendars
                 // The GClient gives the Entry.Updated the local time.
                 // While the Wellenor-Task on google gives the Entry.Updated the UTC time.
                 // So I convert it to the UTC to keep the right time.
-                DateTime entrtTime = entry.Updated.GetValueOrDefault().ToUniversalTime();
+                DateTime entryTime = entry.Updated.GetValueOrDefault().ToUniversalTime();
                 // The remote time is cut to whole seconds, since iCalendar stamps carry none;
                 // otherwise sub-second digits would make the remote copy always look newer.
-                entrtTime = new DateTime(entrtTime.Year, entrtTime.Month, entrtTime.Day,
-                                        entrtTime.Hour, entrtTime.Minute, entrtTime.Second);
-                if (null == localTodo.Last_Modified || entrtTime > localTodo.Last_Modified.UTC)
+                entryTime = new DateTime(entryTime.Year, entryTime.Month, entryTime.Day,
+                                        entryTime.Hour, entryTime.Minute, entryTime.Second);
+                if (null == localTodo.Last_Modified || entryTime > localTodo.Last_Modified.UTC)
                 {
                     this.UpdateIcalTodoByGoogleEntry(localTodo, entry);
                 }

@@ -461,13 +461,13 @@ namespace BelroFen.Kernel.Calendars
             }
         }
 
-        public static DateTime DownloadTaskListFile(string filename, string id, string refreshToken)
+        public static DateTime DownloadTaskListFile(string filename, string id, string account)
         {
             try
             {
                 BaseCalendar.CreateNewCalendarFile(filename);
                 iCalendar ical = BaseCalendar.LoadCalendar(filename);
-                var service = GoogleServices.GoogleTasksService(GoogleServices.CreateUserCredential(refreshToken));
+                var service = GoogleServices.GoogleTasksService(GoogleServices.CreateUserCredential(account));
 
                 var tlReq = service.Tasklists.List();
                 var tls = tlReq.Execute();
