@@ -883,14 +883,14 @@ namespace BelroFen.Kernel.Calendars
         /// </summary>
         /// <param name="ical">The local iCalendar data</param>
         /// <param name="icalBackup">The local iCalendar data</param>
-        /// <param name="cgdEvent">The changed vevent event</param>
+        /// <param name="changedEvent">The changed vevent event</param>
         /// <param name="myService">The google Calendar service</param>
-        private void UpdateGoogleEntryByEvent(iCalendar ical, iCalendar icalBackup, ChangedEvent cgdEvent, CalendarService myService)
+        private void UpdateGoogleEntryByEvent(iCalendar ical, iCalendar icalBackup, ChangedEvent changedEvent, CalendarService myService)
         {
-            Event vEvent = cgdEvent.ObjEvent;
+            Event vEvent = changedEvent.ObjEvent;
             Google.Apis.Calendar.v3.Data.Event gEvent = new Google.Apis.Calendar.v3.Data.Event();
 
-            switch (cgdEvent.ChType)
+            switch (changedEvent.ChType)
             {
                 case ChangedComponent.ChangeType.Added:
 
@@ -1024,14 +1024,14 @@ namespace BelroFen.Kernel.Calendars
         /// </summary>
         /// <param name="ical">The local iCalendar data</param>
         /// <param name="icalBackup">The local iCalendar data</param>
-        /// <param name="cgdTodo">The changed todo</param>
+        /// <param name="changedTodo">The changed todo</param>
         /// <param name="myService">The google Calendar service</param>
-        private void UpdateGoogleEntryByTodo(iCalendar ical, iCalendar icalBackup, ChangedTodo cgdTodo, CalendarService myService)
+        private void UpdateGoogleEntryByTodo(iCalendar ical, iCalendar icalBackup, ChangedTodo changedTodo, CalendarService myService)
         {
-            Todo todo = cgdTodo.ObjTodo;
+            Todo todo = changedTodo.ObjTodo;
             Google.Apis.Calendar.v3.Data.Event gevent = new Google.Apis.Calendar.v3.Data.Event();
 
-            switch (cgdTodo.ChType)
+            switch (changedTodo.ChType)
             {
                 case ChangedComponent.ChangeType.Added:
 

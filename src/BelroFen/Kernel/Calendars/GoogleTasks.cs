@@ -61,7 +61,7 @@ namespace BelroFen.Kernel.Calendars
                 if (updateTodo != null)
                 {
                     todoList.Add(updateTodo);
-                    GetChilden(updateTodo, todoList);
+                    GetSubtasks(updateTodo, todoList);
                     // Status, percent complete and completion time are applied to the task and
                     // every descendant, so completing a parent completes the whole subtree, and
                     // reopening it clears all completion times.
@@ -143,7 +143,7 @@ namespace BelroFen.Kernel.Calendars
                 if (updateTodo != null)
                 {
                     todoList.Add(updateTodo);
-                    GetChilden(updateTodo, todoList);
+                    GetSubtasks(updateTodo, todoList);
                     // Descendants are removed together with the task so that no subtask is left
                     // pointing at a missing parent.
                     foreach (DDay.iCal.Components.Todo t in todoList)
@@ -184,7 +184,7 @@ namespace BelroFen.Kernel.Calendars
 
                 if (todoEdited != null)
                 {
-                    GetChilden(todoEdited, todoList);
+                    GetSubtasks(todoEdited, todoList);
                     if (todoEdited.Properties.ContainsKey("GTASK-PARENTID"))
                     {
                         todoEdited.Properties["GTASK-PARENTID"].Value = todo.Properties["GTASK-PARENTID"].Value;
@@ -517,7 +517,7 @@ namespace BelroFen.Kernel.Calendars
             }
         }
 
-        private void GetChilden(DDay.iCal.Components.Todo todo, List<DDay.iCal.Components.Todo> list)
+        private void GetSubtasks(DDay.iCal.Components.Todo todo, List<DDay.iCal.Components.Todo> list)
         {
             List<DDay.iCal.Components.iCalObject> children = new List<DDay.iCal.Components.iCalObject>();
             children.AddRange(icalObject.Children);
@@ -572,22 +572,22 @@ namespace BelroFen.Kernel.Calendars
             return null;
         }
 
-        private void UpdateGoogleTaskByTodo(TasksService service, Google.Apis.Tasks.v1.Data.Tasks tasks, iCalendar ical, iCalendar icalBackup, ChangedTodo cgdTodo)
+        private void UpdateGoogleTaskByTodo(TasksService service, Google.Apis.Tasks.v1.Data.Tasks tasks, iCalendar ical, iCalendar icalBackup, ChangedTodo changedTodo)
         {
             try
             {
-                switch (cgdTodo.ChType)
+                switch (changedTodo.ChType)
                 {
                     case ChangedComponent.ChangeType.Added:
-                        ProcessAdded(service, tasks, ical, cgdTodo.ObjTodo);
+                        ProcessAdded(service, tasks, ical, changedTodo.ObjTodo);
                         break;
                     case ChangedComponent.ChangeType.Modified:
-                        ProcessModified(service, tasks, ical, icalBackup, cgdTodo.ObjTodo);
+                        ProcessModified(service, tasks, ical, icalBackup, changedTodo.ObjTodo);
                         break;
                     case ChangedComponent.ChangeType.Deleted:
-                        if (cgdTodo.ObjTodo.Properties.ContainsKey("GTASK-TASKID"))
+                        if (changedTodo.ObjTodo.Properties.ContainsKey("GTASK-TASKID"))
                         {
-                            string id = cgdTodo.ObjTodo.Properties["GTASK-TASKID"].Value;
+                            string id = changedTodo.ObjTodo.Properties["GTASK-TASKID"].Value;
                             service.Tasks.Delete(calendarInfo.IdOnServer, id).Execute();
                         }
                         break;
@@ -635,10 +635,10 @@ namespace BelroFen.Kernel.Calendars
 
             // The parent id is read before UpdateTodoByGtask overwrites GTASK-PARENTID with the
             // server's value, which is empty for a fresh insert.
-            string strSrc = "";
+            string parentId = "";
             if (todo.Properties["GTASK-PARENTID"] != null && todo.Properties["GTASK-PARENTID"].Value != "")
             {
-                strSrc = todo.Properties["GTASK-PARENTID"].Value;
+                parentId = todo.Properties["GTASK-PARENTID"].Value;
             }
 
             //Update ics with newTask
@@ -660,7 +660,7 @@ namespace BelroFen.Kernel.Calendars
             {
                 // then set the new position
                 TasksResource.MoveRequest mvReq = service.Tasks.Move(calendarInfo.IdOnServer, newTask.Id);
-                mvReq.Parent = (strSrc == "" ? null : strSrc);
+                mvReq.Parent = (parentId == "" ? null : parentId);
                 int index = ical.Todos.IndexOf(todo);
                 if (index > 0)
                 {
