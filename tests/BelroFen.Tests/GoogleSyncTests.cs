@@ -421,7 +421,7 @@ namespace BelroFen.Tests
                 Thread.Sleep(200);
             }
             Assert.True(calendar.LastSyncTime >= asked, "the sync thread did not sync " + calendar.Name);
-            Assert.False(calendar.ErrorOccured, calendar.ErrorMsg);
+            Assert.False(calendar.ErrorOccurred, calendar.ErrorMsg);
         }
 
         private static void Touch(UniqueComponent component)

@@ -309,7 +309,7 @@ namespace BelroFen.Tests
 
                 File.Delete(site + "/" + name + ".ics");
                 Assert.False(info.CalObject.SyncWithRemote());
-                Assert.True(info.ErrorOccured);
+                Assert.True(info.ErrorOccurred);
                 Assert.Equal("Second", info.CalObject.Events.Single().Summary.Value);
             }
             finally

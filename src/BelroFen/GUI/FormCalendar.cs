@@ -2020,7 +2020,7 @@ namespace BelroFen.GUI
 
                 foreach (CalendarInfo ci in calList)
                 {
-                    if (ci.ErrorOccured)
+                    if (ci.ErrorOccurred)
                     {
                         csText += (ci.ErrorMsg + "\n");
                     }

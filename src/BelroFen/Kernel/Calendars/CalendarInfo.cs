@@ -88,7 +88,7 @@ namespace BelroFen.Kernel.Calendars
         public bool NeedSave { get; set; }
         /// <summary>The last sync failed.</summary>
         [XmlIgnore]
-        public bool ErrorOccured { get; set; }
+        public bool ErrorOccurred { get; set; }
         /// <summary>Why the last sync failed.</summary>
         [XmlIgnore]
         public string ErrorMsg { get; set; }

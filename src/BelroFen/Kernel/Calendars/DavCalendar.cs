@@ -133,7 +133,7 @@ namespace BelroFen.Kernel.Calendars
                 if (ical_bak != null)
                     ical_bak.Dispose();
 
-                calendarInfo.ErrorOccured = false;
+                calendarInfo.ErrorOccurred = false;
                 calendarInfo.ErrorMsg = "";
 
                 SysLog.AddLog("Calendar Information:");
@@ -145,7 +145,7 @@ namespace BelroFen.Kernel.Calendars
             }
             catch (Exception ex)
             {
-                calendarInfo.ErrorOccured = true;
+                calendarInfo.ErrorOccurred = true;
                 calendarInfo.ErrorMsg =
                     Languages.FmtResString("ErrorCalendarSync", calendarInfo.Name, ex.Message);
 

@@ -184,7 +184,7 @@ namespace BelroFen.Kernel.Calendars
                 // Local wall-clock time is stored here, while the stamps on entries are UTC.
                 this.calendarInfo.UpdateTimeOnServer = DateTime.Now;
 
-                this.calendarInfo.ErrorOccured = false;
+                this.calendarInfo.ErrorOccurred = false;
                 this.calendarInfo.ErrorMsg = "";
 
                 SysLog.AddLog("Calendar Information:");
@@ -196,7 +196,7 @@ namespace BelroFen.Kernel.Calendars
             }
             catch (Exception ex)
             {
-                this.calendarInfo.ErrorOccured = true;
+                this.calendarInfo.ErrorOccurred = true;
                 this.calendarInfo.ErrorMsg = Languages.FmtResString("ErrorGoogleSync", Languages.FmtResString("StringPrivate"), calendarInfo.Name, ex.Message);
 
                 SysLog.AddLog("Calendar Information:");

@@ -44,7 +44,7 @@ namespace BelroFen.Kernel.Calendars
                     // exception.
                     SaveToIcs();
                     calendarInfo.UpdateTimeOnServer = DateTime.Now;
-                    calendarInfo.ErrorOccured = false;
+                    calendarInfo.ErrorOccurred = false;
                     calendarInfo.ErrorMsg = "";
                     return true;
                 }
@@ -53,7 +53,7 @@ namespace BelroFen.Kernel.Calendars
             {
                 // Any failure in the fetch, load or per-entry update ends the sync early. Entries
                 // already applied stay changed in memory.
-                calendarInfo.ErrorOccured = true;
+                calendarInfo.ErrorOccurred = true;
                 calendarInfo.ErrorMsg = Languages.FmtResString("ErrorGoogleSync", Languages.FmtResString("StringPublic"), calendarInfo.Name, ex.Message);
             }
             return false;

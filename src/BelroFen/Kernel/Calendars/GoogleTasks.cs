@@ -252,7 +252,7 @@ namespace BelroFen.Kernel.Calendars
                     && (googleModifiedTask == null || googleModifiedTask.Count == 0))
                 {
                     // no task need to update
-                    calendarInfo.ErrorOccured = false;
+                    calendarInfo.ErrorOccurred = false;
                     calendarInfo.ErrorMsg = "";
 
                     SysLog.AddLog("Calendar Information:");
@@ -328,7 +328,7 @@ namespace BelroFen.Kernel.Calendars
                 // save update time
                 calendarInfo.UpdateTimeOnServer = tlist.Updated.Value;
 
-                calendarInfo.ErrorOccured = false;
+                calendarInfo.ErrorOccurred = false;
                 calendarInfo.ErrorMsg = "";
 
                 SysLog.AddLog("Calendar Information:");
@@ -341,7 +341,7 @@ namespace BelroFen.Kernel.Calendars
             {
 
                 // set error message
-                calendarInfo.ErrorOccured = true;
+                calendarInfo.ErrorOccurred = true;
                 calendarInfo.ErrorMsg = Languages.FmtResString(
                     "ErrorTaskSync"
                     , calendarInfo.Name

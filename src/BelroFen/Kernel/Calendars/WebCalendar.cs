@@ -57,13 +57,13 @@ namespace BelroFen.Kernel.Calendars
                 AttachPropertiestoCalendar();
 
                 calendarInfo.UpdateTimeOnServer = DateTime.Now.ToUniversalTime();
-                calendarInfo.ErrorOccured = false;
+                calendarInfo.ErrorOccurred = false;
                 calendarInfo.ErrorMsg = "";
                 return true;
             }
             catch (Exception ex)
             {
-                calendarInfo.ErrorOccured = true;
+                calendarInfo.ErrorOccurred = true;
                 calendarInfo.ErrorMsg = Languages.FmtResString("ErrorCalendarSync", calendarInfo.Name, ex.Message);
                 SysLog.AddLog("Sync web calendar " + calendarInfo.Name + ": " + ex.Message);
             }
