@@ -39,12 +39,12 @@ namespace BelroFen.Kernel.Calendars
                 // The modified Todo at target calendar
                 Todo todoModified = null;
                 // Search it at the icalendar
-                foreach (Todo todoCalculated in this.icalObject.Todos)
+                foreach (Todo todoInCalendar in this.icalObject.Todos)
                 {
                     // To-dos are matched by UID only; the first match wins.
-                    if (todo.UID.Value == todoCalculated.UID.Value)
+                    if (todo.UID.Value == todoInCalendar.UID.Value)
                     {
-                        todoModified = todoCalculated;
+                        todoModified = todoInCalendar;
                         break;
                     }
                 }

@@ -205,7 +205,7 @@ namespace BelroFen.Kernel.Calendars
         protected void UpdateIcalEvent(iCalendar ical, iCalendar icalBackup, Event entry, CalendarService service)
         {
             bool found = false, foundBak = false;
-            DDay.iCal.Components.Event ievent = null, ieventBak = null;
+            DDay.iCal.Components.Event ievent = null;
             foreach (DDay.iCal.Components.Event evt in ical.Events)
             {
                 if (IsEventCompare(evt, entry))
