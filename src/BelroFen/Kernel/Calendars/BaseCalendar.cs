@@ -230,11 +230,11 @@ namespace BelroFen.Kernel.Calendars {
 
             lock (ObjcalendarLock) {
                 if (icalObject != null) {
-                    foreach (Todo tmpod in icalObject.Todos) {
+                    foreach (Todo tmpTodo in icalObject.Todos) {
                         // To-dos are matched by UID alone, since to-dos have no Recurrence_ID
                         // handling here.
-                        if (tmpod.UID.Value == td.UID.Value) {
-                            icalObject.RemoveChild(tmpod);
+                        if (tmpTodo.UID.Value == td.UID.Value) {
+                            icalObject.RemoveChild(tmpTodo);
                             SaveCalendar(calendarInfo.LocalPath, icalObject);
                             return true;
                         }
@@ -436,7 +436,7 @@ namespace BelroFen.Kernel.Calendars {
                     {//COLOR
                         if (icalObject.Properties["COLOR"] == null) {
                             // Colours are stored as the decimal text of the Win32 int
-                            // (ColorTranslator.ToWin32), which GetColorFromOccourence parses back.
+                            // (ColorTranslator.ToWin32), which GetColorFromOccurrence parses back.
                             color = (ColorTranslator.ToWin32(calendarInfo.Color)).ToString();
                             new Property(icalObject, "COLOR", color);
                             dirty = true;
@@ -857,7 +857,7 @@ namespace BelroFen.Kernel.Calendars {
         /// Reads the colour of the calendar that owns the occurrence. This throws when COLOR is
         /// absent, and int.Parse throws on non-numeric text.
         /// </summary>
-        public static Color GetColorFromOccourence(Occurrence oc) {
+        public static Color GetColorFromOccurrence(Occurrence oc) {
             iCalendar parentCal = (iCalendar)oc.Component.Parent;
             if (parentCal.Properties["COLOR"] == null) {
                 throw new Exception("No \"COLOR\" properties found.");
@@ -942,10 +942,10 @@ namespace BelroFen.Kernel.Calendars {
             ComponentBaseSerializer calSerializer = new ComponentBaseSerializer();
             // check the deleted or modified Event
             foreach (Event evtBk in icalBackup.Events) {// local backup
-                bool delected = true;
+                bool deleted = true;
                 foreach (Event evt in ical.Events) {// local
                     if (IsEventCompare(evt, evtBk)) {
-                        delected = false;
+                        deleted = false;
                         // An event counts as modified only if SUMMARY, DTSTAMP or LAST-MODIFIED
                         // differ. A null on one side only also counts as a difference. The break
                         // keeps it to one entry per event.
@@ -974,7 +974,7 @@ namespace BelroFen.Kernel.Calendars {
                 }
                 // A deleted entry carries the backup copy, since the event is no longer in the
                 // current calendar.
-                if (delected)
+                if (deleted)
                     changedComponents.Add(new ChangedEvent(evtBk, ChangedComponent.ChangeType.Deleted));
             }
             //check new added Event

@@ -39,12 +39,12 @@ namespace BelroFen.Kernel.Calendars
                 // The modified Todo at target calendar
                 Todo todoModified = null;
                 // Search it at the icalendar
-                foreach (Todo todoCalculated in this.icalObject.Todos)
+                foreach (Todo todoInCalendar in this.icalObject.Todos)
                 {
                     // To-dos are matched by UID only; the first match wins.
-                    if (todo.UID.Value == todoCalculated.UID.Value)
+                    if (todo.UID.Value == todoInCalendar.UID.Value)
                     {
-                        todoModified = todoCalculated;
+                        todoModified = todoInCalendar;
                         break;
                     }
                 }
@@ -99,7 +99,7 @@ namespace BelroFen.Kernel.Calendars
                 //load the backup ical file
                 iCalendar icalBackup = BaseCalendar.LoadCalendar(this.calendarInfo.LocalPath + "_bak");
                 // Get the local changed entries
-                List<ChangedComponent> listGevents = BaseCalendar.GetLocalChangedComponent(ical, icalBackup);
+                List<ChangedComponent> localChanges = BaseCalendar.GetLocalChangedComponent(ical, icalBackup);
 
                 // Get the modified google calendar entry
                 Events modifiedEntry = this.GetModifiedGoogleEntry(service, "private", this.Info.LastSyncTime.AddDays(-2));
@@ -107,17 +107,17 @@ namespace BelroFen.Kernel.Calendars
                 // Local changes are pushed before the remote list is applied, but that list was
                 // fetched above, before this push; changes made by the push can therefore appear
                 // in it too.
-                if (listGevents.Count > 0 && !this.calendarInfo.IsReadOnly)
+                if (localChanges.Count > 0 && !this.calendarInfo.IsReadOnly)
                 {
-                    foreach (ChangedComponent ccmpnt in listGevents)
+                    foreach (ChangedComponent change in localChanges)
                     {
-                        if (ccmpnt.CoType == ChangedComponent.ComponentType.iCalEvent)
+                        if (change.CoType == ChangedComponent.ComponentType.iCalEvent)
                         {
-                            this.UpdateGoogleEntryByEvent(ical, icalBackup, (ChangedEvent)ccmpnt, service);
+                            this.UpdateGoogleEntryByEvent(ical, icalBackup, (ChangedEvent)change, service);
                         }
-                        else if (ccmpnt.CoType == ChangedComponent.ComponentType.iCalTodo)
+                        else if (change.CoType == ChangedComponent.ComponentType.iCalTodo)
                         {
-                            this.UpdateGoogleEntryByTodo(ical, icalBackup, (ChangedTodo)ccmpnt, service);
+                            this.UpdateGoogleEntryByTodo(ical, icalBackup, (ChangedTodo)change, service);
                         }
                     }
                     needSync = true;
@@ -171,10 +171,10 @@ namespace BelroFen.Kernel.Calendars
                 {
                     //save the changed ical
                     BaseCalendar.SaveCalendar(this.calendarInfo.LocalPath + "_bak", ical);
-                    //sort the calenfar
+                    //sort the calendar
                     this.SortTodo();
 
-                    //save the sorted file for the futer editing.
+                    //save the sorted file for the future editing.
                     this.SaveToIcs();
 
                     //reload the calendar
@@ -184,7 +184,7 @@ namespace BelroFen.Kernel.Calendars
                 // Local wall-clock time is stored here, while the stamps on entries are UTC.
                 this.calendarInfo.UpdateTimeOnServer = DateTime.Now;
 
-                this.calendarInfo.ErrorOccured = false;
+                this.calendarInfo.ErrorOccurred = false;
                 this.calendarInfo.ErrorMsg = "";
 
                 SysLog.AddLog("Calendar Information:");
@@ -196,7 +196,7 @@ namespace BelroFen.Kernel.Calendars
             }
             catch (Exception ex)
             {
-                this.calendarInfo.ErrorOccured = true;
+                this.calendarInfo.ErrorOccurred = true;
                 this.calendarInfo.ErrorMsg = Languages.FmtResString("ErrorGoogleSync", Languages.FmtResString("StringPrivate"), calendarInfo.Name, ex.Message);
 
                 SysLog.AddLog("Calendar Information:");
@@ -213,9 +213,9 @@ namespace BelroFen.Kernel.Calendars
         /// </summary>
         /// <param name="filename">Local disk file</param>
         /// <param name="id">Only download one calendar</param>
-        /// <param name="refreshToken">refresh Token for the Google User</param>
+        /// <param name="account">Account key of the Google user</param>
         /// <param name="level"></param>
-        static public DateTime DownloadCalendarFile(string filename, string id, string refreshToken, string level)
+        static public DateTime DownloadCalendarFile(string filename, string id, string account, string level)
         {
             FileStream fs = null;
             Stream st = null;
@@ -226,7 +226,7 @@ namespace BelroFen.Kernel.Calendars
 
             try
             {
-                CalendarService service = GoogleServices.GoogleCalendarService(GoogleServices.CreateUserCredential(refreshToken));
+                CalendarService service = GoogleServices.GoogleCalendarService(GoogleServices.CreateUserCredential(account));
 
                 //create an empty ical file
                 BaseCalendar.CreateNewCalendarFile(filename);
@@ -295,9 +295,8 @@ namespace BelroFen.Kernel.Calendars
                                 }
                                 evnt.Last_Modified.IsUniversalTime = true;
                                 evnt.Last_Modified.Value = ent.Updated.GetValueOrDefault().ToUniversalTime();
-                                Event vev = evnt;
-                                GeventReminderToVeventAlarm(vev, ent);
-                                GeventCategoryToVeventCategory(vev, ent);
+                                GeventReminderToVeventAlarm(evnt, ent);
+                                GeventCategoryToVeventCategory(evnt, ent);
                             }
                         }
                         else
@@ -317,7 +316,7 @@ namespace BelroFen.Kernel.Calendars
                 BaseCalendar.SaveCalendar(filename + "_bak", ical);
                 // Sort the todo
                 SortGTodo(ical);
-                // Save the filanlly file
+                // Save the final file
                 BaseCalendar.SaveCalendar(filename, ical);
 
                 return DateTime.Now;
@@ -482,7 +481,7 @@ namespace BelroFen.Kernel.Calendars
                 gevent.Description = vevent.Description.Value;
             }
             gevent.ICalUID = vevent.UID.Value;
-            gevent.Location = (string)vevent.Location;
+            gevent.Location = vevent.Location;
 
             string gmtZone = "GMT +0:00";
 
@@ -623,9 +622,7 @@ namespace BelroFen.Kernel.Calendars
             // Tab characters in the description are turned back into carriage returns before
             // parsing.
             string description = gevent.Description.Replace('\t', '\r');
-            iCalendar ical = BaseCalendar.LoadFromString(description);
-
-            return ical;
+            return BaseCalendar.LoadFromString(description);
         }
 
         /// <summary>
@@ -700,7 +697,7 @@ namespace BelroFen.Kernel.Calendars
 
         #region Privates
 
-        static private byte[] CompEarly(Byte[] bytes)
+        static private byte[] ReplaceDefaultWeekStart(Byte[] bytes)
         {
             string str = System.Text.Encoding.UTF8.GetString(bytes);
             if (BaseCalendar.objSetting.ObjGeneralSetting.IsStartFromSunday)
@@ -781,22 +778,22 @@ namespace BelroFen.Kernel.Calendars
                 // Unpositioned to-dos are numbered in steps of 1000 after the largest existing
                 // position, or from 100000000 when none exist; with a last position of 5000, two
                 // new to-dos get 6000 and 7000.
-                long buttomPos = 100000000;
+                long bottomPos = 100000000;
                 if (sTodo.Count > 0)
                 {
-                    buttomPos = long.Parse(sTodo[sTodo.Count - 1].Properties["GTODO-POSITION"].Value);
+                    bottomPos = long.Parse(sTodo[sTodo.Count - 1].Properties["GTODO-POSITION"].Value);
                 }
 
                 foreach (Todo todo in dTodo)
                 {
-                    buttomPos += 1000;
+                    bottomPos += 1000;
                     if (todo.Properties.ContainsKey("GTODO-POSITION"))
                     {
-                        todo.Properties["GTODO-POSITION"].Value = buttomPos.ToString();
+                        todo.Properties["GTODO-POSITION"].Value = bottomPos.ToString();
                     }
                     else
                     {
-                        todo.AddProperty("GTODO-POSITION", buttomPos.ToString());
+                        todo.AddProperty("GTODO-POSITION", bottomPos.ToString());
                     }
                     // A to-do without LAST-MODIFIED (e.g. imported) gets one here.
                     if (null == todo.Last_Modified)
@@ -886,14 +883,14 @@ namespace BelroFen.Kernel.Calendars
         /// </summary>
         /// <param name="ical">The local iCalendar data</param>
         /// <param name="icalBackup">The local iCalendar data</param>
-        /// <param name="cgdEvent">The changed vevent event</param>
+        /// <param name="changedEvent">The changed vevent event</param>
         /// <param name="myService">The google Calendar service</param>
-        private void UpdateGoogleEntryByEvent(iCalendar ical, iCalendar icalBackup, ChangedEvent cgdEvent, CalendarService myService)
+        private void UpdateGoogleEntryByEvent(iCalendar ical, iCalendar icalBackup, ChangedEvent changedEvent, CalendarService myService)
         {
-            Event vEvent = cgdEvent.ObjEvent;
+            Event vEvent = changedEvent.ObjEvent;
             Google.Apis.Calendar.v3.Data.Event gEvent = new Google.Apis.Calendar.v3.Data.Event();
 
-            switch (cgdEvent.ChType)
+            switch (changedEvent.ChType)
             {
                 case ChangedComponent.ChangeType.Added:
 
@@ -944,8 +941,8 @@ namespace BelroFen.Kernel.Calendars
                     try
                     {
                         // Get the google calendar by id
-                        string gevnetId = (string)vEvent.Properties["UrlWellenor"].Value;
-                        gEvent = myService.Events.Get(calendarInfo.IdOnServer, gevnetId).Execute();
+                        string geventId = vEvent.Properties["UrlWellenor"].Value;
+                        gEvent = myService.Events.Get(calendarInfo.IdOnServer, geventId).Execute();
 
                         // Check the events is the same one
                         if (IsEventCompare(vEvent, gEvent))
@@ -953,7 +950,7 @@ namespace BelroFen.Kernel.Calendars
                             // Compare the time
                             if (null == vEvent.Last_Modified || vEvent.Last_Modified.UTC > gEvent.Updated.GetValueOrDefault().ToUniversalTime())
                             {
-                                // Conver the vevent to gevent and update it to google cloud
+                                // Convert the vevent to gevent and update it to google cloud
                                 VeventToGevent(vEvent, gEvent);
                                 gEvent = myService.Events.Update(gEvent, calendarInfo.IdOnServer, gEvent.Id).Execute();
 
@@ -998,7 +995,7 @@ namespace BelroFen.Kernel.Calendars
                     try
                     {
                         //Get the Url
-                        string evntId = (string)vEvent.Properties["UrlWellenor"].Value;
+                        string evntId = vEvent.Properties["UrlWellenor"].Value;
                         myService.Events.Delete(calendarInfo.IdOnServer, evntId).Execute();
                     }
                     catch (Exception ex)
@@ -1027,14 +1024,14 @@ namespace BelroFen.Kernel.Calendars
         /// </summary>
         /// <param name="ical">The local iCalendar data</param>
         /// <param name="icalBackup">The local iCalendar data</param>
-        /// <param name="cgdTodo">The changed todo</param>
+        /// <param name="changedTodo">The changed todo</param>
         /// <param name="myService">The google Calendar service</param>
-        private void UpdateGoogleEntryByTodo(iCalendar ical, iCalendar icalBackup, ChangedTodo cgdTodo, CalendarService myService)
+        private void UpdateGoogleEntryByTodo(iCalendar ical, iCalendar icalBackup, ChangedTodo changedTodo, CalendarService myService)
         {
-            Todo todo = cgdTodo.ObjTodo;
+            Todo todo = changedTodo.ObjTodo;
             Google.Apis.Calendar.v3.Data.Event gevent = new Google.Apis.Calendar.v3.Data.Event();
 
-            switch (cgdTodo.ChType)
+            switch (changedTodo.ChType)
             {
                 case ChangedComponent.ChangeType.Added:
 
@@ -1080,7 +1077,7 @@ namespace BelroFen.Kernel.Calendars
                     try
                     {
                         // Get the google calendar by id
-                        string geventId = (string)todo.Properties["UrlWellenor"].Value;
+                        string geventId = todo.Properties["UrlWellenor"].Value;
                         gevent = myService.Events.Get(calendarInfo.IdOnServer, geventId).Execute();
 
                         // compare the last modified time, if the changed component has
@@ -1138,7 +1135,7 @@ namespace BelroFen.Kernel.Calendars
                     try
                     {
                         // The remote id is the one stored when the to-do was added or downloaded.
-                        myService.Events.Delete(calendarInfo.IdOnServer, (string)todo.Properties["UrlWellenor"].Value).Execute();
+                        myService.Events.Delete(calendarInfo.IdOnServer, todo.Properties["UrlWellenor"].Value).Execute();
                     }
                     catch (Exception ex)
                     {
@@ -1207,12 +1204,12 @@ namespace BelroFen.Kernel.Calendars
                 // The GClient gives the Entry.Updated the local time.
                 // While the Wellenor-Task on google gives the Entry.Updated the UTC time.
                 // So I convert it to the UTC to keep the right time.
-                DateTime entrtTime = entry.Updated.GetValueOrDefault().ToUniversalTime();
+                DateTime entryTime = entry.Updated.GetValueOrDefault().ToUniversalTime();
                 // The remote time is cut to whole seconds, since iCalendar stamps carry none;
                 // otherwise sub-second digits would make the remote copy always look newer.
-                entrtTime = new DateTime(entrtTime.Year, entrtTime.Month, entrtTime.Day,
-                                        entrtTime.Hour, entrtTime.Minute, entrtTime.Second);
-                if (null == localTodo.Last_Modified || entrtTime > localTodo.Last_Modified.UTC)
+                entryTime = new DateTime(entryTime.Year, entryTime.Month, entryTime.Day,
+                                        entryTime.Hour, entryTime.Minute, entryTime.Second);
+                if (null == localTodo.Last_Modified || entryTime > localTodo.Last_Modified.UTC)
                 {
                     this.UpdateIcalTodoByGoogleEntry(localTodo, entry);
                 }

@@ -44,7 +44,7 @@ namespace BelroFen.Kernel.Calendars
                     // exception.
                     SaveToIcs();
                     calendarInfo.UpdateTimeOnServer = DateTime.Now;
-                    calendarInfo.ErrorOccured = false;
+                    calendarInfo.ErrorOccurred = false;
                     calendarInfo.ErrorMsg = "";
                     return true;
                 }
@@ -53,7 +53,7 @@ namespace BelroFen.Kernel.Calendars
             {
                 // Any failure in the fetch, load or per-entry update ends the sync early. Entries
                 // already applied stay changed in memory.
-                calendarInfo.ErrorOccured = true;
+                calendarInfo.ErrorOccurred = true;
                 calendarInfo.ErrorMsg = Languages.FmtResString("ErrorGoogleSync", Languages.FmtResString("StringPublic"), calendarInfo.Name, ex.Message);
             }
             return false;
@@ -205,7 +205,7 @@ namespace BelroFen.Kernel.Calendars
         protected void UpdateIcalEvent(iCalendar ical, iCalendar icalBackup, Event entry, CalendarService service)
         {
             bool found = false, foundBak = false;
-            DDay.iCal.Components.Event ievent = null, ieventBak = null;
+            DDay.iCal.Components.Event ievent = null;
             foreach (DDay.iCal.Components.Event evt in ical.Events)
             {
                 if (IsEventCompare(evt, entry))
@@ -366,7 +366,7 @@ namespace BelroFen.Kernel.Calendars
             if (!vevent.Properties.ContainsKey("UrlWellenor"))
                 vevent.AddProperty("UrlWellenor", gevent.Id);
             else
-                vevent.Properties["UrlWellenor"].Value = (string)gevent.Id;
+                vevent.Properties["UrlWellenor"].Value = gevent.Id;
             if (gevent.RecurringEventId != null)
             {
                 if (vevent.Recurrence_ID == null)
@@ -447,12 +447,9 @@ namespace BelroFen.Kernel.Calendars
             if (gevent.ExtendedProperties != null && gevent.ExtendedProperties.Private != null)
                 foreach (var s in gevent.ExtendedProperties.Private)
                 {
-                    string aKey = s.Key;
-                    string aValue = s.Value;
-                    if ("Wellenor-Categories" == aKey)
+                    if ("Wellenor-Categories" == s.Key)
                     {
-                        string category = aValue;
-                        vevent.AddCategory(category);
+                        vevent.AddCategory(s.Value);
                         break;
                     }
                 }
@@ -516,8 +513,7 @@ namespace BelroFen.Kernel.Calendars
             {
                 vcalendar = vcalendar.Replace("WKST=DF", "WKST=MO");
             }
-            iCalendar ical = BaseCalendar.LoadFromString(vcalendar);
-            return ical;
+            return BaseCalendar.LoadFromString(vcalendar);
         }
 
 
