@@ -385,7 +385,7 @@ namespace BelroFen.Tests
         [Fact]
         public void ShippedDataServesTheSortOrderAndThePublicCalendars()
         {
-            Assert.All(TodoSort.Instance().SortStyles, s => Assert.Equal(SortType.None, s.SotType));
+            Assert.All(TodoSort.Instance().SortStyles, s => Assert.Equal(SortType.None, s.SortType));
             Assert.Contains(PublicCalendarList.GetPublicList(setting.AppPublicCldFile),
                 c => c.Dic.ContainsValue("usa__en@holiday.calendar.google.com"));
         }

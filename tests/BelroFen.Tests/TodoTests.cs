@@ -332,7 +332,7 @@ namespace BelroFen.Tests
                 TodoSort sort = TodoSort.Instance();
                 foreach (SortStyle style in sort.SortStyles)
                 {
-                    style.SotType = SortType.None;
+                    style.SortType = SortType.None;
                 }
                 sort.SaveSortToFile();
                 Refresh();

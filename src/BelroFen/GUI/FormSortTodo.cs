@@ -51,7 +51,7 @@ namespace BelroFen.GUI
                 cboBoxSort[i].Items.AddRange(new object[] {
                     Languages.FmtResString("ListItemNone"), "Created", "Due date", "Priority",
                     "Start date", "Subject", "% Completed" });
-                cboBoxSort[i].SelectedIndex = Math.Max(0, Array.IndexOf(sortTypes, todoSort.SortStyles[i].SotType));
+                cboBoxSort[i].SelectedIndex = Math.Max(0, Array.IndexOf(sortTypes, todoSort.SortStyles[i].SortType));
                 rdoBtnAscending[i].Checked = todoSort.SortStyles[i].Ascending;
                 rdoBtnDescending[i].Checked = !todoSort.SortStyles[i].Ascending;
             }
@@ -61,7 +61,7 @@ namespace BelroFen.GUI
         {
             for (int i = 0; i < 3; i++)
             {
-                todoSort.SortStyles[i].SotType = sortTypes[Math.Max(0, cboBoxSort[i].SelectedIndex)];
+                todoSort.SortStyles[i].SortType = sortTypes[Math.Max(0, cboBoxSort[i].SelectedIndex)];
                 todoSort.SortStyles[i].Ascending = rdoBtnAscending[i].Checked;
             }
 

@@ -466,9 +466,9 @@ namespace BelroFen.GUI
             }
             // When any of the three sort levels is active, the list is sorted and dragging is
             // turned off for every node of the calendar.
-            if (todoSort.SortStyles[0].SotType != SortType.None
-                || todoSort.SortStyles[1].SotType != SortType.None
-                || todoSort.SortStyles[2].SotType != SortType.None)
+            if (todoSort.SortStyles[0].SortType != SortType.None
+                || todoSort.SortStyles[1].SortType != SortType.None
+                || todoSort.SortStyles[2].SortType != SortType.None)
             {
                 todoSort.Sort(ref lstTodos);
                 isSort = false;
@@ -621,9 +621,9 @@ namespace BelroFen.GUI
                 todo = new CalendarTodo(info, objTodo);
                 lstTodo.Add(todo);
             }
-            if (todoSort.SortStyles[0].SotType != SortType.None
-                || todoSort.SortStyles[1].SotType != SortType.None
-                || todoSort.SortStyles[2].SotType != SortType.None)
+            if (todoSort.SortStyles[0].SortType != SortType.None
+                || todoSort.SortStyles[1].SortType != SortType.None
+                || todoSort.SortStyles[2].SortType != SortType.None)
             {
                 this.todoSort.Sort(ref lstTodo);
                 isSort = false;

@@ -7,13 +7,13 @@ namespace BelroFen.Kernel
     /// </summary>
     public class SortStyle
     {
-        public SortType SotType;
+        public SortType SortType;
         public bool Ascending;
 
         public SortStyle()
         {
             //所有项目的默认值
-            SotType = SortType.None;
+            SortType = SortType.None;
             // The default is no sorting, in descending direction.
             Ascending = false;
         }

@@ -41,15 +41,15 @@ namespace BelroFen.Kernel
             // The array always has exactly three entries, and index 0 is the primary level.
             SortStyles = new SortStyle[3];
             SortStyles[0] = new SortStyle();
-            SortStyles[0].SotType = getSortStyle(objIni.ReadString("SortLevel1", "SortType", ""));
+            SortStyles[0].SortType = getSortStyle(objIni.ReadString("SortLevel1", "SortType", ""));
             SortStyles[0].Ascending = bool.Parse(objIni.ReadString("SortLevel1", "Ascending", ""));
             
             SortStyles[1] = new SortStyle();
-            SortStyles[1].SotType = getSortStyle(objIni.ReadString("SortLevel2", "SortType", ""));
+            SortStyles[1].SortType = getSortStyle(objIni.ReadString("SortLevel2", "SortType", ""));
             SortStyles[1].Ascending = bool.Parse(objIni.ReadString("SortLevel2", "Ascending", ""));
             
             SortStyles[2] = new SortStyle();
-            SortStyles[2].SotType = getSortStyle(objIni.ReadString("SortLevel3", "SortType", ""));
+            SortStyles[2].SortType = getSortStyle(objIni.ReadString("SortLevel3", "SortType", ""));
             SortStyles[2].Ascending = bool.Parse(objIni.ReadString("SortLevel3", "Ascending", ""));
         }
 
@@ -146,13 +146,13 @@ namespace BelroFen.Kernel
         {
             IniFile objIni = new IniFile(objSetting.TodoSortFilename);
 
-            objIni.WriteString("SortLevel1", "SortType",getSortStyleStr(SortStyles[0].SotType));
+            objIni.WriteString("SortLevel1", "SortType",getSortStyleStr(SortStyles[0].SortType));
             objIni.WriteString("SortLevel1", "Ascending", SortStyles[0].Ascending ? "True":"False");
             
-            objIni.WriteString("SortLevel2", "SortType", getSortStyleStr(SortStyles[1].SotType));
+            objIni.WriteString("SortLevel2", "SortType", getSortStyleStr(SortStyles[1].SortType));
             objIni.WriteString("SortLevel2", "Ascending", SortStyles[1].Ascending ? "True" : "False");
             
-            objIni.WriteString("SortLevel3", "SortType", getSortStyleStr(SortStyles[2].SotType));
+            objIni.WriteString("SortLevel3", "SortType", getSortStyleStr(SortStyles[2].SortType));
             objIni.WriteString("SortLevel3", "Ascending", SortStyles[2].Ascending ? "True" : "False");
         }
 
@@ -168,7 +168,7 @@ namespace BelroFen.Kernel
             // decides the final order.
             for (int i = 2; i >= 0; i--)
             {
-                switch (SortStyles[i].SotType)
+                switch (SortStyles[i].SortType)
                 {
                     case SortType.Completed:
                         if (SortStyles[i].Ascending)
