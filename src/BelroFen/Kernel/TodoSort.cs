@@ -41,15 +41,15 @@ namespace BelroFen.Kernel
             // The array always has exactly three entries, and index 0 is the primary level.
             SortStyles = new SortStyle[3];
             SortStyles[0] = new SortStyle();
-            SortStyles[0].SortType = getSortStyle(objIni.ReadString("SortLevel1", "SortType", ""));
+            SortStyles[0].SortType = getSortType(objIni.ReadString("SortLevel1", "SortType", ""));
             SortStyles[0].Ascending = bool.Parse(objIni.ReadString("SortLevel1", "Ascending", ""));
             
             SortStyles[1] = new SortStyle();
-            SortStyles[1].SortType = getSortStyle(objIni.ReadString("SortLevel2", "SortType", ""));
+            SortStyles[1].SortType = getSortType(objIni.ReadString("SortLevel2", "SortType", ""));
             SortStyles[1].Ascending = bool.Parse(objIni.ReadString("SortLevel2", "Ascending", ""));
             
             SortStyles[2] = new SortStyle();
-            SortStyles[2].SortType = getSortStyle(objIni.ReadString("SortLevel3", "SortType", ""));
+            SortStyles[2].SortType = getSortType(objIni.ReadString("SortLevel3", "SortType", ""));
             SortStyles[2].Ascending = bool.Parse(objIni.ReadString("SortLevel3", "Ascending", ""));
         }
 
@@ -65,7 +65,7 @@ namespace BelroFen.Kernel
         /// names are fixed English strings. An unrecognised string becomes None, so a file written
         /// under another language still loads with that level turned off.
         /// </summary>
-        private SortType getSortStyle(string str)
+        private SortType getSortType(string str)
         {            
             if (Languages.FmtResString("ListItemNone") == str)
             {
@@ -93,7 +93,7 @@ namespace BelroFen.Kernel
             }
             else if ("%Completed" == str)
             {
-                // The stored name is "%Completed", not "Completed". It must match getSortStyleStr
+                // The stored name is "%Completed", not "Completed". It must match getSortTypeStr
                 // exactly for the value to round-trip.
                 return SortType.Completed;
             }
@@ -105,10 +105,10 @@ namespace BelroFen.Kernel
         }
 
         /// <summary>
-        /// Inverse of getSortStyle. Changing any string here without changing it there makes saved
+        /// Inverse of getSortType. Changing any string here without changing it there makes saved
         /// levels load as None.
         /// </summary>
-        private string getSortStyleStr(SortType type)
+        private string getSortTypeStr(SortType type)
         {
             switch (type)
             { 
@@ -146,13 +146,13 @@ namespace BelroFen.Kernel
         {
             IniFile objIni = new IniFile(objSetting.TodoSortFilename);
 
-            objIni.WriteString("SortLevel1", "SortType",getSortStyleStr(SortStyles[0].SortType));
+            objIni.WriteString("SortLevel1", "SortType",getSortTypeStr(SortStyles[0].SortType));
             objIni.WriteString("SortLevel1", "Ascending", SortStyles[0].Ascending ? "True":"False");
             
-            objIni.WriteString("SortLevel2", "SortType", getSortStyleStr(SortStyles[1].SortType));
+            objIni.WriteString("SortLevel2", "SortType", getSortTypeStr(SortStyles[1].SortType));
             objIni.WriteString("SortLevel2", "Ascending", SortStyles[1].Ascending ? "True" : "False");
             
-            objIni.WriteString("SortLevel3", "SortType", getSortStyleStr(SortStyles[2].SortType));
+            objIni.WriteString("SortLevel3", "SortType", getSortTypeStr(SortStyles[2].SortType));
             objIni.WriteString("SortLevel3", "Ascending", SortStyles[2].Ascending ? "True" : "False");
         }
 
