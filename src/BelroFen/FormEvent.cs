@@ -895,7 +895,7 @@ namespace BelroFen
             this.syncWithGoogleCalendarToolStripMenuItem.Enabled = (objCalManager.IsSyncing) ? false : true;
 
             // The lock item is checked when the widget is not movable.
-            this.lockAllToolStripMenuItem.CheckState = (FormParent.objSetting.ObjAppearenceSetting.Movable) ? CheckState.Unchecked : CheckState.Checked;
+            this.lockAllToolStripMenuItem.CheckState = (FormParent.objSetting.ObjAppearanceSetting.Movable) ? CheckState.Unchecked : CheckState.Checked;
 
             // selectedEvent is reset and then set from the click point. Open, copy and forward are
             // enabled only when an event was hit, and delete only when its calendar is not

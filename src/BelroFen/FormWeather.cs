@@ -150,7 +150,7 @@ namespace BelroFen
                 }
 
                 // The lock item shows the inverse of Movable.
-                if (BelroFen.GUI.FormParent.objSetting.ObjAppearenceSetting.Movable)
+                if (BelroFen.GUI.FormParent.objSetting.ObjAppearanceSetting.Movable)
                 {
                     lockAllToolStripMenuItem.CheckState = CheckState.Unchecked;
                 }

@@ -477,7 +477,7 @@ namespace BelroFen.Tests
         private static void DescribeSettings()
         {
             Setting s = Setting.Instance();
-            Result(string.Join("|", s.ObjGeneralSetting.DisplayWeather, s.ObjAppearenceSetting.Movable,
+            Result(string.Join("|", s.ObjGeneralSetting.DisplayWeather, s.ObjAppearanceSetting.Movable,
                 s.ObjWeather.cityname, s.ObjWeather.station, s.ObjWeather.contry, s.ObjWeather.citytype,
                 s.ObjGeneralSetting.CheckUpdate, s.ObjFirstRun.IsFirstTime,
                 new IniFile(s.AppFormPosFilename).ReadString("FormEvent", "CurrentPos", "")));

@@ -103,7 +103,7 @@ namespace BelroFen.Tests
         {
             Setting s = Setting.Instance();
             return string.Join("|", s.ObjGeneralSetting.DisplayWeather, s.ObjGeneralSetting.ShowThreeMonths,
-                s.ObjGeneralSetting.IsStartFromSunday, s.ObjAppearenceSetting.Transparent, s.ObjAppointment.Maxday,
+                s.ObjGeneralSetting.IsStartFromSunday, s.ObjAppearanceSetting.Transparent, s.ObjAppointment.Maxday,
                 s.ObjWeather.Centigrade, s.ObjWeather.hours, s.ObjGeneralSetting.SyncGoogleInterval,
                 s.ObjTodoTask.ShowTaskDone, s.ObjTodoTask.MaxTask,
                 new IniFile(s.AppDataPath + "custom.ini").ReadString("Language", "Lang", ""),

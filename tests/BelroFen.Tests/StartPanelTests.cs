@@ -385,9 +385,9 @@ namespace BelroFen.Tests
             {
                 // Without a window manager (Xvfb) activation shows nowhere; the click's own log
                 // line and the panels' state are what can be seen.
-                Setting.Instance().ObjAppearenceSetting.Desktop = false;
+                Setting.Instance().ObjAppearanceSetting.Desktop = false;
                 Call(form, "notifyIconCalendar_MouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
-                Setting.Instance().ObjAppearenceSetting.Desktop = true;
+                Setting.Instance().ObjAppearanceSetting.Desktop = true;
                 Call(form, "notifyIconCalendar_MouseClick", null, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
                 Pump(() => false, 300);
                 string[] log = File.ReadAllLines(Setting.Instance().AppDataPath + "applog.txt");
@@ -481,7 +481,7 @@ namespace BelroFen.Tests
                 Point before = form.Location;
                 Call(form, "Form_MouseDown", form, new MouseEventArgs(MouseButtons.Left, 1, 30, 5, 0));
                 Call(form, "Form_MouseMove", form, new MouseEventArgs(MouseButtons.Left, 0, 60, 25, 0));
-                return Setting.Instance().ObjAppearenceSetting.Movable + "|" +
+                return Setting.Instance().ObjAppearanceSetting.Movable + "|" +
                     Get<ToolStripMenuItem>(form, "lockAllToolStripMenuItem").CheckState + "|" + (form.Location != before);
             });
         }

@@ -2061,7 +2061,7 @@ namespace BelroFen.GUI
                 SysLog.AddLog("notifyIconCalendar_MouseClick Left");
                 // In desktop mode the taskbar command is sent first, and the widget is then
                 // activated so it ends up in front.
-                if (objSetting.ObjAppearenceSetting.Desktop)
+                if (objSetting.ObjAppearanceSetting.Desktop)
                 {
                     MinAllWindows();
                     this.Activate();
@@ -2125,7 +2125,7 @@ namespace BelroFen.GUI
                 weatherToolStripMenuItem.CheckState = CheckState.Unchecked;
             #endregion
 
-            if (objSetting.ObjAppearenceSetting.Movable)
+            if (objSetting.ObjAppearanceSetting.Movable)
                 lockAllToolStripMenuItem.CheckState = CheckState.Unchecked;
             else
                 lockAllToolStripMenuItem.CheckState = CheckState.Checked;
@@ -2271,7 +2271,7 @@ namespace BelroFen.GUI
         {
             if (DesignMode) return;
 
-            if (objSetting.ObjAppearenceSetting.Desktop)
+            if (objSetting.ObjAppearanceSetting.Desktop)
             {
                 IntPtr hTray = Win32.FindWindow("Shell_TrayWnd", null);
                 Win32.SendMessage(hTray, (int)Win32.WindowMessages.WM_COMMAND, (IntPtr)419, IntPtr.Zero);

@@ -222,22 +222,22 @@ namespace BelroFen.GUI
                             objSetting.SetSelfStartup(false);
                         }
 
-                        FormParent.forms["FormCalendar"].SetWindowModel(objSetting.ObjAppearenceSetting.Desktop);
+                        FormParent.forms["FormCalendar"].SetWindowModel(objSetting.ObjAppearanceSetting.Desktop);
                     }
 
                     if (FormParent.forms.ContainsKey("FormEvent"))
                     {
-                        FormParent.forms["FormEvent"].SetWindowModel(objSetting.ObjAppearenceSetting.Desktop);
+                        FormParent.forms["FormEvent"].SetWindowModel(objSetting.ObjAppearanceSetting.Desktop);
                     }
 
                     if (FormParent.forms.ContainsKey("FormTodo"))
                     {
-                        FormParent.forms["FormTodo"].SetWindowModel(objSetting.ObjAppearenceSetting.Desktop);
+                        FormParent.forms["FormTodo"].SetWindowModel(objSetting.ObjAppearanceSetting.Desktop);
                     }
 
                     if (FormParent.forms.ContainsKey("FormWeather"))
                     {
-                        FormParent.forms["FormWeather"].SetWindowModel(objSetting.ObjAppearenceSetting.Desktop);
+                        FormParent.forms["FormWeather"].SetWindowModel(objSetting.ObjAppearanceSetting.Desktop);
                     }
                 }
 
@@ -245,22 +245,22 @@ namespace BelroFen.GUI
                 {
                     if (FormParent.forms.ContainsKey("FormCalendar"))
                     {
-                        FormParent.forms["FormCalendar"].SetWindowModel(objSetting.ObjAppearenceSetting.Desktop);
+                        FormParent.forms["FormCalendar"].SetWindowModel(objSetting.ObjAppearanceSetting.Desktop);
                     }
 
                     if (FormParent.forms.ContainsKey("FormEvent"))
                     {
-                        FormParent.forms["FormEvent"].SetWindowModel(objSetting.ObjAppearenceSetting.Desktop);
+                        FormParent.forms["FormEvent"].SetWindowModel(objSetting.ObjAppearanceSetting.Desktop);
                     }
 
                     if (FormParent.forms.ContainsKey("FormWeather"))
                     {
-                        FormParent.forms["FormWeather"].SetWindowModel(objSetting.ObjAppearenceSetting.Desktop);
+                        FormParent.forms["FormWeather"].SetWindowModel(objSetting.ObjAppearanceSetting.Desktop);
                     }
 
                     if (FormParent.forms.ContainsKey("FormTodo"))
                     {
-                        FormParent.forms["FormTodo"].SetWindowModel(objSetting.ObjAppearenceSetting.Desktop);
+                        FormParent.forms["FormTodo"].SetWindowModel(objSetting.ObjAppearanceSetting.Desktop);
                     }
 
                 }
@@ -356,7 +356,7 @@ namespace BelroFen.GUI
         {
             // TopMost is re-read on every activation, so a changed setting takes effect the next
             // time a panel is activated.
-            if (objSetting.ObjAppearenceSetting.Topmost)
+            if (objSetting.ObjAppearanceSetting.Topmost)
             {
                 this.TopMost = true;
             }
@@ -459,7 +459,7 @@ namespace BelroFen.GUI
             // Drags start only with the left button and only when the Movable setting is on.
             // oriPoint keeps the form's position for PositionManagement to fall back to, and
             // oldPoint is the grab point in client coordinates.
-            if ((MouseButtons.Left == e.Button) && objSetting.ObjAppearenceSetting.Movable)
+            if ((MouseButtons.Left == e.Button) && objSetting.ObjAppearanceSetting.Movable)
             {
                 oriPoint.X = this.Left;
                 oriPoint.Y = this.Top;
@@ -518,7 +518,7 @@ namespace BelroFen.GUI
         {
             // Transparent is a 0..10 scale mapped onto 0..255: 7 gives 1785 / 10 = 178, and 10
             // gives 255. Results above 255 do not fit and are truncated by the byte cast.
-            byte opacity = (byte)((255 * objSetting.ObjAppearenceSetting.Transparent) / 10);
+            byte opacity = (byte)((255 * objSetting.ObjAppearanceSetting.Transparent) / 10);
             // The bitmap is still pushed, but the whole window becomes fully transparent.
             if (show == false)
             {
@@ -1089,9 +1089,9 @@ namespace BelroFen.GUI
         private void FormParent_Shown(object sender, EventArgs e)
         {
             // Only desktop mode needs work when the panel is shown.
-            if (objSetting.ObjAppearenceSetting.Desktop)
+            if (objSetting.ObjAppearanceSetting.Desktop)
             {
-                SetWindowModel(objSetting.ObjAppearenceSetting.Desktop);
+                SetWindowModel(objSetting.ObjAppearanceSetting.Desktop);
             }
         }
      

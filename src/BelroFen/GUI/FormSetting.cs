@@ -54,7 +54,7 @@ namespace BelroFen.GUI
             chkDisplayTodo.Checked = g.DisplayTodo;
             chkDisplayWeather.Checked = g.DisplayWeather;
 
-            Setting.AppearanceSettings a = objSetting.ObjAppearenceSetting;
+            Setting.AppearanceSettings a = objSetting.ObjAppearanceSetting;
             chkDesktop.Checked = a.Desktop;
             chkTopmost.Checked = a.Topmost;
             chkMovable.Checked = a.Movable;
@@ -109,7 +109,7 @@ namespace BelroFen.GUI
             g.DisplayTodo = chkDisplayTodo.Checked;
             g.DisplayWeather = chkDisplayWeather.Checked;
 
-            Setting.AppearanceSettings a = objSetting.ObjAppearenceSetting;
+            Setting.AppearanceSettings a = objSetting.ObjAppearanceSetting;
             a.Desktop = chkDesktop.Checked;
             a.Topmost = chkTopmost.Checked;
             a.Movable = chkMovable.Checked;

@@ -74,7 +74,7 @@ namespace BelroFen.Kernel
             customIniFile = AppDataPath + "custom.ini";
 
             ObjGeneralSetting = new GeneralSettings();
-            ObjAppearenceSetting = new AppearanceSettings();
+            ObjAppearanceSetting = new AppearanceSettings();
             ObjWeather = new WeatherSettings();
             ObjAppointment = new AppointmentSettings();
             ObjTodoTask = new TodoTaskSettings();
@@ -145,7 +145,7 @@ namespace BelroFen.Kernel
         /// <summary>General choices.</summary>
         public GeneralSettings ObjGeneralSetting { get; private set; }
         /// <summary>How the panels look and behave.</summary>
-        public AppearanceSettings ObjAppearenceSetting { get; private set; }
+        public AppearanceSettings ObjAppearanceSetting { get; private set; }
         /// <summary>The weather panel's location and units.</summary>
         public WeatherSettings ObjWeather { get; private set; }
         /// <summary>The event panel's choices.</summary>
@@ -249,7 +249,7 @@ namespace BelroFen.Kernel
             try
             {
                 Ini().WriteBool(SecAppearance, "Movable", movable);
-                ObjAppearenceSetting.Movable = movable;
+                ObjAppearanceSetting.Movable = movable;
                 return true;
             }
             catch (Exception)
@@ -294,7 +294,7 @@ namespace BelroFen.Kernel
         }
 
         /// <summary>
-        /// Writes the user's choices in ObjGeneralSetting, ObjAppearenceSetting, ObjWeather (units
+        /// Writes the user's choices in ObjGeneralSetting, ObjAppearanceSetting, ObjWeather (units
         /// and period), ObjAppointment and ObjTodoTask to custom.ini.
         /// </summary>
         public void Save()
@@ -312,7 +312,7 @@ namespace BelroFen.Kernel
             ini.WriteString(SecGeneral, "ReminderWav", g.ReminderWav);
             ini.WriteInt(SecGeneral, "SyncGoogleInterval", g.SyncGoogleInterval);
 
-            AppearanceSettings a = ObjAppearenceSetting;
+            AppearanceSettings a = ObjAppearanceSetting;
             ini.WriteBool(SecAppearance, "Desktop", a.Desktop);
             ini.WriteBool(SecAppearance, "Movable", a.Movable);
             ini.WriteBool(SecAppearance, "Topmost", a.Topmost);
@@ -386,7 +386,7 @@ namespace BelroFen.Kernel
                 g.ReminderWav = ini.ReadString(SecGeneral, "ReminderWav", g.ReminderWav);
                 g.SyncGoogleInterval = ini.ReadInt(SecGeneral, "SyncGoogleInterval", g.SyncGoogleInterval);
 
-                AppearanceSettings a = ObjAppearenceSetting;
+                AppearanceSettings a = ObjAppearanceSetting;
                 a.Desktop = ini.ReadBool(SecAppearance, "Desktop", a.Desktop);
                 a.Movable = ini.ReadBool(SecAppearance, "Movable", a.Movable);
                 a.Topmost = ini.ReadBool(SecAppearance, "Topmost", a.Topmost);
