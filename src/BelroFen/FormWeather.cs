@@ -509,7 +509,7 @@ namespace BelroFen
             cityName = BelroFen.GUI.FormParent.objSetting.ObjWeather.cityname;
             objWeatherAnalyzer.GetWeather(BelroFen.GUI.FormParent.objSetting.ObjWeather.station,
                                             BelroFen.GUI.FormParent.objSetting.ObjWeather.cityname,
-                                            BelroFen.GUI.FormParent.objSetting.ObjWeather.contry,
+                                            BelroFen.GUI.FormParent.objSetting.ObjWeather.country,
                                             BelroFen.GUI.FormParent.objSetting.ObjWeather.citytype,
                                             isToday);
         }

@@ -478,7 +478,7 @@ namespace BelroFen.Tests
         {
             Setting s = Setting.Instance();
             Result(string.Join("|", s.ObjGeneralSetting.DisplayWeather, s.ObjAppearanceSetting.Movable,
-                s.ObjWeather.cityname, s.ObjWeather.station, s.ObjWeather.contry, s.ObjWeather.citytype,
+                s.ObjWeather.cityname, s.ObjWeather.station, s.ObjWeather.country, s.ObjWeather.citytype,
                 s.ObjGeneralSetting.CheckUpdate, s.ObjFirstRun.IsFirstTime,
                 new IniFile(s.AppFormPosFilename).ReadString("FormEvent", "CurrentPos", "")));
         }

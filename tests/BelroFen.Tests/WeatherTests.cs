@@ -29,7 +29,7 @@ namespace BelroFen.Tests
 
         public WeatherTests()
         {
-            before = new[] { setting.ObjWeather.cityname, setting.ObjWeather.station, setting.ObjWeather.contry, setting.ObjWeather.citytype };
+            before = new[] { setting.ObjWeather.cityname, setting.ObjWeather.station, setting.ObjWeather.country, setting.ObjWeather.citytype };
             setting.StoreLocation("Amsterdam", "EHAM", "Netherlands", "public");
             // The service's table: today and the following days alternate between its two rows.
             folder = Path.Combine(Path.GetTempPath(), "belrofen-weather-" + Guid.NewGuid().ToString("N"));
@@ -99,9 +99,9 @@ namespace BelroFen.Tests
                 Assert.True(setting.StoreLocation(city.City, city.Station, city.Contry, citytype));
             }
             Assert.Equal(new[] { "Chicago, IL", "KORD", "United States", "us" },
-                new[] { setting.ObjWeather.cityname, setting.ObjWeather.station, setting.ObjWeather.contry, setting.ObjWeather.citytype });
+                new[] { setting.ObjWeather.cityname, setting.ObjWeather.station, setting.ObjWeather.country, setting.ObjWeather.citytype });
 
-            analyzer.GetWeather(setting.ObjWeather.station, setting.ObjWeather.cityname, setting.ObjWeather.contry, setting.ObjWeather.citytype, false);
+            analyzer.GetWeather(setting.ObjWeather.station, setting.ObjWeather.cityname, setting.ObjWeather.country, setting.ObjWeather.citytype, false);
 
             Assert.Equal("Chicago, IL", analyzer.Location);
             Assert.Equal(6, analyzer.ObjWeathers.Count);

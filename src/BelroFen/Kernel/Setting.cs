@@ -262,18 +262,18 @@ namespace BelroFen.Kernel
         /// Stores the weather location; citytype is "public" or "us". Returns false when it could
         /// not be stored.
         /// </summary>
-        public bool StoreLocation(string city, string station, string contry, string citytype)
+        public bool StoreLocation(string city, string station, string country, string citytype)
         {
             try
             {
                 IniFile ini = Ini();
                 ini.WriteString(SecWeather, "CityName", city);
                 ini.WriteString(SecWeather, "Station", station);
-                ini.WriteString(SecWeather, "Contry", contry);
+                ini.WriteString(SecWeather, "Contry", country);
                 ini.WriteString(SecWeather, "CityType", citytype);
                 ObjWeather.cityname = city;
                 ObjWeather.station = station;
-                ObjWeather.contry = contry;
+                ObjWeather.country = country;
                 ObjWeather.citytype = citytype;
                 return true;
             }
@@ -397,7 +397,7 @@ namespace BelroFen.Kernel
                 w.Centigrade = ini.ReadBool(SecWeather, "Centigrade", w.Centigrade);
                 w.cityname = ini.ReadString(SecWeather, "CityName", w.cityname);
                 w.station = ini.ReadString(SecWeather, "Station", w.station);
-                w.contry = ini.ReadString(SecWeather, "Contry", w.contry);
+                w.country = ini.ReadString(SecWeather, "Contry", w.country);
                 w.citytype = ini.ReadString(SecWeather, "CityType", w.citytype);
                 w.hours = ini.ReadInt(SecWeather, "Hours", w.hours);
 
@@ -496,7 +496,7 @@ namespace BelroFen.Kernel
             /// <summary>"public" or "us".</summary>
             public string citytype = "public";
             /// <summary>Country.</summary>
-            public string contry = "";
+            public string country = "";
             /// <summary>Weather station.</summary>
             public string station = "";
             /// <summary>Hours between two weather updates.</summary>

@@ -120,11 +120,11 @@ namespace BelroFen.Kernel
         /// </summary>
         /// <param name="station">station id</param>
         /// <param name="cityName">city name, kept as Location</param>
-        /// <param name="contry">country of the city</param>
+        /// <param name="country">country of the city</param>
         /// <param name="cityType">"public" or "us"</param>
         /// <param name="isToday">false for the first fetch of a station or a day, true for a
         /// refresh (timer or menu); the whole forecast is fetched either way</param>
-        public void GetWeather(string station, string cityName, string contry, string cityType, bool isToday)
+        public void GetWeather(string station, string cityName, string country, string cityType, bool isToday)
         {
             Dictionary<DateTime, WeatherIndication> weathers = new Dictionary<DateTime, WeatherIndication>();
             try
