@@ -24,7 +24,7 @@ namespace BelroFen.Kernel
         /// <summary>
         /// Add desktop icalendar to explorer.
         /// </summary>
-        public void AddAppToExploer()
+        public void AddAppToExplorer()
         {
             // Add to shell context of directory
             RegistryKey key1 = null;
@@ -60,7 +60,7 @@ namespace BelroFen.Kernel
         /// <summary>
         /// Remove desktop icalendar from explorer.
         /// </summary>
-        public void DelAppFromExploer()
+        public void DelAppFromExplorer()
         {
             try
             {
