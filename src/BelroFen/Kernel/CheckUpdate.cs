@@ -140,7 +140,7 @@ namespace BelroFen.Kernel
                 
                     // A skipped version is not announced at startup, but a menu check still offers
                     // it.
-                    if (IsIngoreVersion())
+                    if (IsIgnoreVersion())
                     {
                         return;
                     }
@@ -200,12 +200,12 @@ namespace BelroFen.Kernel
         /// 判断其是否在ignoreVersion设置里
         /// </summary>
         /// <returns></returns>
-        public bool IsIngoreVersion()
+        public bool IsIgnoreVersion()
         {
             // 还原当前所包含的忽略版本的信息
-            string nowIngoreVersion = Settings.Default.IgnoreVersion;
+            string nowIgnoreVersion = Settings.Default.IgnoreVersion;
             // 如果包含就返回true
-            return nowIngoreVersion.Contains(newVersionNumber + ",");
+            return nowIgnoreVersion.Contains(newVersionNumber + ",");
         }
 
         /// <summary>
