@@ -21,7 +21,7 @@ namespace BelroFen.Kernel
         HttpWebRequest ServerCore;
         HttpWebRequest ServerCoreE;
         HttpWebRequest ServerCoreT;
-        NetworkCredential credetial;
+        NetworkCredential credential;
         string  secureGroupName;
         string urlPath = "";
 
@@ -33,9 +33,9 @@ namespace BelroFen.Kernel
             // sockets that share authentication are only reused by requests made with the same
             // login and URL.
             this.secureGroupName = Encoding.Default.GetString(hash);
-            this.credetial = new NetworkCredential();
-            this.credetial.UserName = pUserName;
-            this.credetial.Password = pPassword;
+            this.credential = new NetworkCredential();
+            this.credential.UserName = pUserName;
+            this.credential.Password = pPassword;
 
             urlPath = url;
         }
@@ -46,8 +46,8 @@ namespace BelroFen.Kernel
         /// </summary>
         public void SetUserCredentials(string userName, string password)
         {
-            this.credetial.UserName = userName;
-            this.credetial.Password = password;
+            this.credential.UserName = userName;
+            this.credential.Password = password;
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace BelroFen.Kernel
 			string result = "";
 
 			CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(url), "Basic", this.credetial);
+            removalCache.Add(new Uri(url), "Basic", this.credential);
 			HttpWebRequest deleteServer = GetHttpWebRequest(url, removalCache, "PROPFIND", "text/xml; charset=utf-8", false, "", "1");			
             
             string DataString = "\r\n                <A:propfind xmlns:A='DAV:'>\r\n                <A:prop>\r\n                <A:current-user-principal/>\r\n                </A:prop>\r\n                </A:propfind>";
@@ -98,10 +98,10 @@ namespace BelroFen.Kernel
         /// </summary>
         public Dictionary<string, string> GetCalendars(string url)
         {
-            Dictionary<string, string> calenderItems = new Dictionary<string, string>();
+            Dictionary<string, string> calendarItems = new Dictionary<string, string>();
 
             CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(url), "Basic", this.credetial);
+            removalCache.Add(new Uri(url), "Basic", this.credential);
             HttpWebRequest deleteServer = GetHttpWebRequest(url, removalCache, "PROPFIND", "text/xml; charset=utf-8", false, "", "1");
             
             string DataString = "\r\n                    <A:propfind xmlns:A='DAV:'>\r\n                    <A:prop>\r\n                    <A:displayname/>\r\n                    </A:prop>\r\n                    </A:propfind>";
@@ -127,19 +127,19 @@ namespace BelroFen.Kernel
                 // extra non-response children only produce lookups that return null.
                 for (int i = 1; i <= multistatus.ChildNodes.Count; i++)
                 {
-                    XmlNode calenderId = multistatus.SelectSingleNode("/D:multistatus/D:response[" 
+                    XmlNode calendarId = multistatus.SelectSingleNode("/D:multistatus/D:response[" 
                                                                     + i.ToString() + "]/D:href", xmlns);
                     XmlNode displayName = multistatus.SelectSingleNode("/D:multistatus/D:response[" 
                                                                     + i.ToString() + "]/D:propstat/D:prop/D:displayname", xmlns);
-                    if (calenderId != null && displayName != null)
+                    if (calendarId != null && displayName != null)
                     {
                         // Dictionary.Add throws if the server sends the same href twice.
-                        calenderItems.Add(calenderId.InnerText, displayName.InnerText);
+                        calendarItems.Add(calendarId.InnerText, displayName.InnerText);
                     }
                 }
             }
 
-            return calenderItems;
+            return calendarItems;
         }
 
         /// <summary>
@@ -151,7 +151,7 @@ namespace BelroFen.Kernel
                 urlPath += "/";
 
             CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(urlPath), "Basic", this.credetial);
+            removalCache.Add(new Uri(urlPath), "Basic", this.credential);
             string depth = "1";
             if (this.urlPath.Contains("icloud") == true)
                 depth = "1";
@@ -218,7 +218,7 @@ namespace BelroFen.Kernel
                 urlPath += "/";
 
             CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(urlPath), "Basic", this.credetial);
+            removalCache.Add(new Uri(urlPath), "Basic", this.credential);
             ServerCore = GetHttpWebRequest(urlPath, removalCache, "REPORT", "text/xml; charset=utf-8", false, "text/xml", "1");
  
             //*************************** Parameters ***************************
@@ -253,7 +253,7 @@ namespace BelroFen.Kernel
                 urlPath += "/";
 
             CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(urlPath), "Basic", this.credetial);
+            removalCache.Add(new Uri(urlPath), "Basic", this.credential);
             ServerCore = GetHttpWebRequest(urlPath, removalCache, "PROPFIND", "text/xml; charset=utf-8", false, "text/xml", "0");
 
             //*************************** Parameters ***************************
@@ -295,7 +295,7 @@ namespace BelroFen.Kernel
             string modifyUrl = urlPath + obj.UID.Value + ".ics";
 
             CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(modifyUrl), "Basic", this.credetial);
+            removalCache.Add(new Uri(modifyUrl), "Basic", this.credential);
             this.ServerCore = GetHttpWebRequest(modifyUrl, removalCache, "PUT", "text/calendar; charset=utf-8", false, "text/xml", "1");
 
             string DataString = ParseUniqueComponentToString(obj);
@@ -344,7 +344,7 @@ namespace BelroFen.Kernel
             string deleteUrl = urlPath + UID + ".ics";
 
             CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(deleteUrl), "Basic", this.credetial);
+            removalCache.Add(new Uri(deleteUrl), "Basic", this.credential);
 
             this.ServerCore = GetHttpWebRequest(deleteUrl, removalCache, "DELETE", "text/calendar; charset=utf-8", false, "text/xml", "1");
            
@@ -376,7 +376,7 @@ namespace BelroFen.Kernel
             string modifyUrl = urlPath + obj.UID.Value + ".ics";
 
             CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(modifyUrl), "Basic", this.credetial);
+            removalCache.Add(new Uri(modifyUrl), "Basic", this.credential);
             this.ServerCore = GetHttpWebRequest(modifyUrl, removalCache, "PUT", "text/calendar; charset=utf-8", true, "text/xml", "0");
             
             string DataString = ParseUniqueComponentToString(obj);
@@ -407,7 +407,7 @@ namespace BelroFen.Kernel
             string getUrl = urlPath + UID + ".ics";
 
             CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(getUrl), "Basic", this.credetial);
+            removalCache.Add(new Uri(getUrl), "Basic", this.credential);
 
             this.ServerCore = GetHttpWebRequest(getUrl, removalCache, "GET", "text/calendar; charset=utf-8", false, "text/xml", "1");
             WebResponse response = ServerCore.GetResponse();
