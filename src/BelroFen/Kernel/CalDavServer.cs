@@ -57,17 +57,17 @@ namespace BelroFen.Kernel
         {
 			string result = "";
 
-			CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(url), "Basic", this.credential);
-			HttpWebRequest deleteServer = GetHttpWebRequest(url, removalCache, "PROPFIND", "text/xml; charset=utf-8", false, "", "1");			
+			CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(url), "Basic", this.credential);
+			HttpWebRequest request = GetHttpWebRequest(url, credentialCache, "PROPFIND", "text/xml; charset=utf-8", false, "", "1");			
             
             string DataString = "\r\n                <A:propfind xmlns:A='DAV:'>\r\n                <A:prop>\r\n                <A:current-user-principal/>\r\n                </A:prop>\r\n                </A:propfind>";
 			byte[] byteData = Encoding.UTF8.GetBytes(DataString);
-            Stream postStream = deleteServer.GetRequestStream();
+            Stream postStream = request.GetRequestStream();
             postStream.Write(byteData, 0, byteData.Length);
             postStream.Close();
 
-            WebResponse response = deleteServer.GetResponse();
+            WebResponse response = request.GetResponse();
             Stream responseStream = response.GetResponseStream();
             XmlDocument doc = new XmlDocument();
             // A null resolver keeps the parser from fetching external DTDs or entities named in
@@ -100,17 +100,17 @@ namespace BelroFen.Kernel
         {
             Dictionary<string, string> calendarItems = new Dictionary<string, string>();
 
-            CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(url), "Basic", this.credential);
-            HttpWebRequest deleteServer = GetHttpWebRequest(url, removalCache, "PROPFIND", "text/xml; charset=utf-8", false, "", "1");
+            CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(url), "Basic", this.credential);
+            HttpWebRequest request = GetHttpWebRequest(url, credentialCache, "PROPFIND", "text/xml; charset=utf-8", false, "", "1");
             
             string DataString = "\r\n                    <A:propfind xmlns:A='DAV:'>\r\n                    <A:prop>\r\n                    <A:displayname/>\r\n                    </A:prop>\r\n                    </A:propfind>";
             byte[] byteData = Encoding.UTF8.GetBytes(DataString);
-            Stream postStream = deleteServer.GetRequestStream();
+            Stream postStream = request.GetRequestStream();
             postStream.Write(byteData, 0, byteData.Length);
             postStream.Close();
 
-            WebResponse response = deleteServer.GetResponse();
+            WebResponse response = request.GetResponse();
             Stream responseStream = response.GetResponseStream();
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
@@ -150,15 +150,15 @@ namespace BelroFen.Kernel
             if (urlPath.EndsWith("/") == false)
                 urlPath += "/";
 
-            CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(urlPath), "Basic", this.credential);
+            CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(urlPath), "Basic", this.credential);
             string depth = "1";
             if (this.urlPath.Contains("icloud") == true)
                 depth = "1";
             // Each HttpWebRequest can be sent only once, so events and tasks need separate request
             // objects.
-            ServerCoreE = GetHttpWebRequest(urlPath, removalCache, "REPORT", "text/xml; charset=utf-8", false, "", depth);
-            ServerCoreT = GetHttpWebRequest(urlPath, removalCache, "REPORT", "text/xml; charset=utf-8", false, "", depth);
+            ServerCoreE = GetHttpWebRequest(urlPath, credentialCache, "REPORT", "text/xml; charset=utf-8", false, "", depth);
+            ServerCoreT = GetHttpWebRequest(urlPath, credentialCache, "REPORT", "text/xml; charset=utf-8", false, "", depth);
 
             //*************************** Parameters ***************************
             string DataStringE = "<?xml version='1.0' encoding='utf-8' ?>\r\n                        <C:calendar-query xmlns:D='DAV:'\r\n                        xmlns:C='urn:ietf:params:xml:ns:caldav'>\r\n                            <D:prop>\r\n                                <D:getetag />\r\n                                <C:calendar-data />\r\n                            </D:prop>\r\n                            <C:filter>\r\n                                <C:comp-filter name='VCALENDAR'>\r\n                                    <C:comp-filter name='VEVENT'/>\r\n                                </C:comp-filter>\r\n                            </C:filter>\r\n                        </C:calendar-query>";
@@ -217,9 +217,9 @@ namespace BelroFen.Kernel
             if (urlPath.EndsWith("/") == false)
                 urlPath += "/";
 
-            CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(urlPath), "Basic", this.credential);
-            ServerCore = GetHttpWebRequest(urlPath, removalCache, "REPORT", "text/xml; charset=utf-8", false, "text/xml", "1");
+            CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(urlPath), "Basic", this.credential);
+            ServerCore = GetHttpWebRequest(urlPath, credentialCache, "REPORT", "text/xml; charset=utf-8", false, "text/xml", "1");
  
             //*************************** Parameters ***************************
             string DataString = "<?xml version='1.0' encoding='utf-8' ?>\r\n                        <C:calendar-query xmlns:D='DAV:'\r\n                        xmlns:C='urn:ietf:params:xml:ns:caldav'>\r\n                            <D:prop>\r\n                                <D:getetag />\r\n                             </D:prop>\r\n                            <C:filter>\r\n                                <C:comp-filter name='VCALENDAR'>\r\n                                    <C:comp-filter name='VEVENT'>\r\n                                  <C:time-range start='{0}'\r\n                                       end='{1}'/>\r\n                                    </C:comp-filter>\r\n                                </C:comp-filter>\r\n                            </C:filter>\r\n                        </C:calendar-query>";
@@ -252,9 +252,9 @@ namespace BelroFen.Kernel
             if (urlPath.EndsWith("/") == false)
                 urlPath += "/";
 
-            CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(urlPath), "Basic", this.credential);
-            ServerCore = GetHttpWebRequest(urlPath, removalCache, "PROPFIND", "text/xml; charset=utf-8", false, "text/xml", "0");
+            CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(urlPath), "Basic", this.credential);
+            ServerCore = GetHttpWebRequest(urlPath, credentialCache, "PROPFIND", "text/xml; charset=utf-8", false, "text/xml", "0");
 
             //*************************** Parameters ***************************
             string DataString = "<?xml version='1.0' encoding='utf-8' ?>\r\n                        <D:propfind xmlns:D='DAV:'\r\n                        xmlns:CS='http://calendarserver.org/ns/'>\r\n                            <D:prop>\r\n                                <CS:getctag />\r\n                            </D:prop>\r\n                        </D:propfind>";
@@ -294,9 +294,9 @@ namespace BelroFen.Kernel
 
             string modifyUrl = urlPath + obj.UID.Value + ".ics";
 
-            CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(modifyUrl), "Basic", this.credential);
-            this.ServerCore = GetHttpWebRequest(modifyUrl, removalCache, "PUT", "text/calendar; charset=utf-8", false, "text/xml", "1");
+            CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(modifyUrl), "Basic", this.credential);
+            this.ServerCore = GetHttpWebRequest(modifyUrl, credentialCache, "PUT", "text/calendar; charset=utf-8", false, "text/xml", "1");
 
             string DataString = ParseUniqueComponentToString(obj);
 
@@ -307,10 +307,10 @@ namespace BelroFen.Kernel
             
             // GetResponse throws WebException on 4xx and 5xx status codes, so false only covers
             // other 2xx and 3xx codes.
-            HttpWebResponse deleteResponse = (HttpWebResponse)ServerCore.GetResponse();
-            deleteResponse.Close();
+            HttpWebResponse response = (HttpWebResponse)ServerCore.GetResponse();
+            response.Close();
 
-            if (deleteResponse.StatusCode == HttpStatusCode.Created || deleteResponse.StatusCode == HttpStatusCode.NoContent)
+            if (response.StatusCode == HttpStatusCode.Created || response.StatusCode == HttpStatusCode.NoContent)
                 return true;
 
             return false;
@@ -343,16 +343,16 @@ namespace BelroFen.Kernel
 
             string deleteUrl = urlPath + UID + ".ics";
 
-            CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(deleteUrl), "Basic", this.credential);
+            CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(deleteUrl), "Basic", this.credential);
 
-            this.ServerCore = GetHttpWebRequest(deleteUrl, removalCache, "DELETE", "text/calendar; charset=utf-8", false, "text/xml", "1");
+            this.ServerCore = GetHttpWebRequest(deleteUrl, credentialCache, "DELETE", "text/calendar; charset=utf-8", false, "text/xml", "1");
            
-            HttpWebResponse deleteResponse = (HttpWebResponse)ServerCore.GetResponse();
-            deleteResponse.Close();
+            HttpWebResponse response = (HttpWebResponse)ServerCore.GetResponse();
+            response.Close();
 
             // 204 No Content and 200 OK both report a deleted item.
-            if (deleteResponse.StatusCode == HttpStatusCode.NoContent || deleteResponse.StatusCode == HttpStatusCode.OK)
+            if (response.StatusCode == HttpStatusCode.NoContent || response.StatusCode == HttpStatusCode.OK)
                 return true;
 
             return false;
@@ -375,9 +375,9 @@ namespace BelroFen.Kernel
 
             string modifyUrl = urlPath + obj.UID.Value + ".ics";
 
-            CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(modifyUrl), "Basic", this.credential);
-            this.ServerCore = GetHttpWebRequest(modifyUrl, removalCache, "PUT", "text/calendar; charset=utf-8", true, "text/xml", "0");
+            CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(modifyUrl), "Basic", this.credential);
+            this.ServerCore = GetHttpWebRequest(modifyUrl, credentialCache, "PUT", "text/calendar; charset=utf-8", true, "text/xml", "0");
             
             string DataString = ParseUniqueComponentToString(obj);
                 
@@ -386,10 +386,10 @@ namespace BelroFen.Kernel
             postStream.Write(byteData, 0, byteData.Length);
             postStream.Close();
             
-            HttpWebResponse deleteResponse = (HttpWebResponse)ServerCore.GetResponse();
-            deleteResponse.Close();
+            HttpWebResponse response = (HttpWebResponse)ServerCore.GetResponse();
+            response.Close();
 
-            if (deleteResponse.StatusCode == HttpStatusCode.Created)
+            if (response.StatusCode == HttpStatusCode.Created)
                 return true;
 
             return false;
@@ -406,10 +406,10 @@ namespace BelroFen.Kernel
 
             string getUrl = urlPath + UID + ".ics";
 
-            CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(getUrl), "Basic", this.credential);
+            CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(getUrl), "Basic", this.credential);
 
-            this.ServerCore = GetHttpWebRequest(getUrl, removalCache, "GET", "text/calendar; charset=utf-8", false, "text/xml", "1");
+            this.ServerCore = GetHttpWebRequest(getUrl, credentialCache, "GET", "text/calendar; charset=utf-8", false, "text/xml", "1");
             WebResponse response = ServerCore.GetResponse();
             
             Stream rs = response.GetResponseStream();
