@@ -238,9 +238,7 @@ namespace BelroFen.Kernel
             XmlDocument doc = GetXMLFromStream(responseStream);
             response.Close();
 
-            string etags = ParseEtags(doc);
-
-            return etags;
+            return ParseEtags(doc);
         }
 
         /// <summary>
@@ -270,9 +268,7 @@ namespace BelroFen.Kernel
             XmlDocument doc = GetXMLFromStream(responseStream);
             response.Close();
 
-            string ctags = ParseCTags(doc);
-
-            return ctags;
+            return ParseCTags(doc);
         }
 
         /// <summary>
@@ -436,13 +432,11 @@ namespace BelroFen.Kernel
                     // value makes Substring throw.
                     pos += 8;
                     string createTime = icalString.Substring(pos, 15) + "Z";
-                    string parsedString = icalString.Replace("CREATED:00001231T000000Z", "CREATED:" + createTime);
-                    return parsedString;
+                    return icalString.Replace("CREATED:00001231T000000Z", "CREATED:" + createTime);
                 }
                 else
                 {
-                    string parsedString = icalString.Replace("CREATED:00001231T000000Z", "CREATED:19801231T000000Z");
-                    return parsedString;
+                    return icalString.Replace("CREATED:00001231T000000Z", "CREATED:19801231T000000Z");
                 }
             }
             return icalString;
@@ -520,10 +514,9 @@ namespace BelroFen.Kernel
                 throw;
             }
 
-            string resultStr = "BEGIN:VCALENDAR\r\nPRODID:-Jalveren//Desktop iCalendar\r\nVERSION:2.0\r\nCALSCALE:GREGORIAN\r\n" 
+            return "BEGIN:VCALENDAR\r\nPRODID:-Jalveren//Desktop iCalendar\r\nVERSION:2.0\r\nCALSCALE:GREGORIAN\r\n" 
                               + timeZones 
                               + uniqueComponent + "END:VCALENDAR\r\n";
-            return resultStr;
         }
 
         private string GetUniqueComponentFromString(string pString, string etag)
@@ -584,10 +577,7 @@ namespace BelroFen.Kernel
                 int pos1 = resultStr.IndexOf("BEGIN:VTIMEZONE");
                 int pos2 = resultStr.IndexOf("END:VTIMEZONE") + 13;
 
-                string uniqueComponent = resultStr.Substring(pos1, (pos2 - pos1));
-                
-
-                return uniqueComponent;
+                return resultStr.Substring(pos1, (pos2 - pos1));
             }
             catch { }
             return null;
