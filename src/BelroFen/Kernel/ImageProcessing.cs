@@ -237,7 +237,6 @@ namespace BelroFen.Kernel
         /// </summary>
         public static string WriteHexString(byte aobjColA, byte aobjColR, byte aobjColG, byte aobjColB)
         {
-            string retStr;
             byte[] myBytes = { aobjColA };
             string resultStr = ToHexString(myBytes);
             byte[] myBytes1 = { aobjColR };
@@ -249,8 +248,7 @@ namespace BelroFen.Kernel
             byte[] myBytes3 = { aobjColB };
             string stringb = ToHexString(myBytes3);
             resultStr += stringb;
-            retStr = resultStr;
-            return retStr;
+            return resultStr;
         }
 
         /// <summary>
@@ -260,8 +258,7 @@ namespace BelroFen.Kernel
         {
             // The file bytes are read into memory before decoding, so GDI+ does not hold the file
             // open for as long as the Image lives.
-            Image img = Image.FromStream(new System.IO.MemoryStream(File.ReadAllBytes(filename)));
-            return img;
+            return Image.FromStream(new System.IO.MemoryStream(File.ReadAllBytes(filename)));
         }
 
         /// <summary>
