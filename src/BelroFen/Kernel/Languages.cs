@@ -78,22 +78,19 @@ namespace BelroFen.Kernel
         {
             string res = GetResString(id);
             // A message that contains a stray brace makes string.Format throw here.
-            res = string.Format(res, arg0);
-            return res;
+            return string.Format(res, arg0);
         }
 
         public static string FmtResString(string id, object arg0, object arg1)
         {
             string res = GetResString(id);
-            res = string.Format(res, arg0, arg1);
-            return res;
+            return string.Format(res, arg0, arg1);
         }
 
         public static string FmtResString(string id, params object[] args)
         {
             string res = GetResString(id);
-            res = string.Format(res, args);
-            return res;
+            return string.Format(res, args);
         }
     }
 }
