@@ -141,14 +141,12 @@ namespace BelroFen.Kernel
         /// </summary>
         public static void AddLog(string msg,Object[] args)
         {
-            string mess = String.Format(msg, args);
-            AddLog(mess);
+            AddLog(String.Format(msg, args));
         }
 
         public static void AddLog(string value, Object arg)
         {
-            string mess = String.Format(value, arg);
-            AddLog(mess);
+            AddLog(String.Format(value, arg));
         }
 
         /// <summary>
