@@ -120,7 +120,7 @@ namespace BelroFen.Kernel
                 // The newline and the description are format arguments of the resource text.
                 dealMs.Append(
                     Languages.FmtResString("checkUpdateAppendFormatText"
-                    , (object)'\n', (object)description));
+                    , '\n', description));
                if (clicked)
                 {
                     DialogResult  result = MessageBox.Show(dealMs.ToString(), "Check Update",
@@ -187,10 +187,7 @@ namespace BelroFen.Kernel
             //解析xml并且给响应的变量赋值.
             XmlNode xmlNode = xmlDoc.SelectSingleNode("Version");
             
-            string nodeName = "";
-            nodeName = "DeskCalendar";
-      
-            XmlNode now = xmlNode.SelectSingleNode(nodeName);
+            XmlNode now = xmlNode.SelectSingleNode("DeskCalendar");
             // A missing node makes this throw NullReferenceException rather than return empty.
             newVersionNumber = now.SelectSingleNode("Number").InnerText;
             description = now.SelectSingleNode("Description").InnerText;
