@@ -12,9 +12,9 @@ namespace BelroFen.Kernel
         /// <summary>Numerals of the twelve months; the caller appends 月.</summary>
         public static readonly string[] Months = { "一", "二", "三", "四", "五", "六", "七", "八", "九", "十", "十一", "十二" };
         /// <summary>Long weekday names, Sunday first.</summary>
-        public static readonly string[] LwDays = { "星期日", "星期一", "星期二", "星期三", "星期四", "星期五", "星期六" };
+        public static readonly string[] LongDayNames = { "星期日", "星期一", "星期二", "星期三", "星期四", "星期五", "星期六" };
         /// <summary>Short weekday names, Sunday first.</summary>
-        public static readonly string[] SwDays = { "日", "一", "二", "三", "四", "五", "六" };
+        public static readonly string[] ShortDayNames = { "日", "一", "二", "三", "四", "五", "六" };
 
         private static readonly string[] lunarMonths = { "正", "二", "三", "四", "五", "六", "七", "八", "九", "十", "冬", "腊" };
         private static readonly string[] dayTens = { "初", "十", "廿", "三" };

@@ -357,8 +357,8 @@
                     Header[i] = new HeaderView();
                     if (Languages.CurrentLanguage == "Chinese")
                     {
-                       Header[i].LongName = BelroFen.Kernel.ChineseCalendar.LwDays[i];
-                        Header[i].ShortName = BelroFen.Kernel.ChineseCalendar.SwDays[i];
+                       Header[i].LongName = BelroFen.Kernel.ChineseCalendar.LongDayNames[i];
+                        Header[i].ShortName = BelroFen.Kernel.ChineseCalendar.ShortDayNames[i];
                      }
                     else
                     {
