@@ -150,7 +150,7 @@ namespace BelroFen
                 }
 
                 // The lock item shows the inverse of Movable.
-                if (BelroFen.GUI.FormParent.objSetting.ObjAppearenceSetting.Movable)
+                if (BelroFen.GUI.FormParent.objSetting.ObjAppearanceSetting.Movable)
                 {
                     lockAllToolStripMenuItem.CheckState = CheckState.Unchecked;
                 }
@@ -509,7 +509,7 @@ namespace BelroFen
             cityName = BelroFen.GUI.FormParent.objSetting.ObjWeather.cityname;
             objWeatherAnalyzer.GetWeather(BelroFen.GUI.FormParent.objSetting.ObjWeather.station,
                                             BelroFen.GUI.FormParent.objSetting.ObjWeather.cityname,
-                                            BelroFen.GUI.FormParent.objSetting.ObjWeather.contry,
+                                            BelroFen.GUI.FormParent.objSetting.ObjWeather.country,
                                             BelroFen.GUI.FormParent.objSetting.ObjWeather.citytype,
                                             isToday);
         }

@@ -385,7 +385,7 @@ namespace BelroFen.Tests
         [Fact]
         public void ShippedDataServesTheSortOrderAndThePublicCalendars()
         {
-            Assert.All(TodoSort.Instance().SortStyles, s => Assert.Equal(SortType.None, s.SotType));
+            Assert.All(TodoSort.Instance().SortStyles, s => Assert.Equal(SortType.None, s.SortType));
             Assert.Contains(PublicCalendarList.GetPublicList(setting.AppPublicCldFile),
                 c => c.Dic.ContainsValue("usa__en@holiday.calendar.google.com"));
         }
@@ -477,8 +477,8 @@ namespace BelroFen.Tests
         private static void DescribeSettings()
         {
             Setting s = Setting.Instance();
-            Result(string.Join("|", s.ObjGeneralSetting.DisplayWeather, s.ObjAppearenceSetting.Movable,
-                s.ObjWeather.cityname, s.ObjWeather.station, s.ObjWeather.contry, s.ObjWeather.citytype,
+            Result(string.Join("|", s.ObjGeneralSetting.DisplayWeather, s.ObjAppearanceSetting.Movable,
+                s.ObjWeather.cityname, s.ObjWeather.station, s.ObjWeather.country, s.ObjWeather.citytype,
                 s.ObjGeneralSetting.CheckUpdate, s.ObjFirstRun.IsFirstTime,
                 new IniFile(s.AppFormPosFilename).ReadString("FormEvent", "CurrentPos", "")));
         }

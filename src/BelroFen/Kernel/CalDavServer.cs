@@ -21,7 +21,7 @@ namespace BelroFen.Kernel
         HttpWebRequest ServerCore;
         HttpWebRequest ServerCoreE;
         HttpWebRequest ServerCoreT;
-        NetworkCredential credetial;
+        NetworkCredential credential;
         string  secureGroupName;
         string urlPath = "";
 
@@ -33,9 +33,9 @@ namespace BelroFen.Kernel
             // sockets that share authentication are only reused by requests made with the same
             // login and URL.
             this.secureGroupName = Encoding.Default.GetString(hash);
-            this.credetial = new NetworkCredential();
-            this.credetial.UserName = pUserName;
-            this.credetial.Password = pPassword;
+            this.credential = new NetworkCredential();
+            this.credential.UserName = pUserName;
+            this.credential.Password = pPassword;
 
             urlPath = url;
         }
@@ -46,8 +46,8 @@ namespace BelroFen.Kernel
         /// </summary>
         public void SetUserCredentials(string userName, string password)
         {
-            this.credetial.UserName = userName;
-            this.credetial.Password = password;
+            this.credential.UserName = userName;
+            this.credential.Password = password;
         }
 
         /// <summary>
@@ -57,17 +57,17 @@ namespace BelroFen.Kernel
         {
 			string result = "";
 
-			CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(url), "Basic", this.credetial);
-			HttpWebRequest deleteServer = GetHttpWebRequest(url, removalCache, "PROPFIND", "text/xml; charset=utf-8", false, "", "1");			
+			CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(url), "Basic", this.credential);
+			HttpWebRequest request = GetHttpWebRequest(url, credentialCache, "PROPFIND", "text/xml; charset=utf-8", false, "", "1");			
             
             string DataString = "\r\n                <A:propfind xmlns:A='DAV:'>\r\n                <A:prop>\r\n                <A:current-user-principal/>\r\n                </A:prop>\r\n                </A:propfind>";
 			byte[] byteData = Encoding.UTF8.GetBytes(DataString);
-            Stream postStream = deleteServer.GetRequestStream();
+            Stream postStream = request.GetRequestStream();
             postStream.Write(byteData, 0, byteData.Length);
             postStream.Close();
 
-            WebResponse response = deleteServer.GetResponse();
+            WebResponse response = request.GetResponse();
             Stream responseStream = response.GetResponseStream();
             XmlDocument doc = new XmlDocument();
             // A null resolver keeps the parser from fetching external DTDs or entities named in
@@ -98,19 +98,19 @@ namespace BelroFen.Kernel
         /// </summary>
         public Dictionary<string, string> GetCalendars(string url)
         {
-            Dictionary<string, string> calenderItems = new Dictionary<string, string>();
+            Dictionary<string, string> calendarItems = new Dictionary<string, string>();
 
-            CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(url), "Basic", this.credetial);
-            HttpWebRequest deleteServer = GetHttpWebRequest(url, removalCache, "PROPFIND", "text/xml; charset=utf-8", false, "", "1");
+            CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(url), "Basic", this.credential);
+            HttpWebRequest request = GetHttpWebRequest(url, credentialCache, "PROPFIND", "text/xml; charset=utf-8", false, "", "1");
             
             string DataString = "\r\n                    <A:propfind xmlns:A='DAV:'>\r\n                    <A:prop>\r\n                    <A:displayname/>\r\n                    </A:prop>\r\n                    </A:propfind>";
             byte[] byteData = Encoding.UTF8.GetBytes(DataString);
-            Stream postStream = deleteServer.GetRequestStream();
+            Stream postStream = request.GetRequestStream();
             postStream.Write(byteData, 0, byteData.Length);
             postStream.Close();
 
-            WebResponse response = deleteServer.GetResponse();
+            WebResponse response = request.GetResponse();
             Stream responseStream = response.GetResponseStream();
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
@@ -127,19 +127,19 @@ namespace BelroFen.Kernel
                 // extra non-response children only produce lookups that return null.
                 for (int i = 1; i <= multistatus.ChildNodes.Count; i++)
                 {
-                    XmlNode calenderId = multistatus.SelectSingleNode("/D:multistatus/D:response[" 
+                    XmlNode calendarId = multistatus.SelectSingleNode("/D:multistatus/D:response[" 
                                                                     + i.ToString() + "]/D:href", xmlns);
                     XmlNode displayName = multistatus.SelectSingleNode("/D:multistatus/D:response[" 
                                                                     + i.ToString() + "]/D:propstat/D:prop/D:displayname", xmlns);
-                    if (calenderId != null && displayName != null)
+                    if (calendarId != null && displayName != null)
                     {
                         // Dictionary.Add throws if the server sends the same href twice.
-                        calenderItems.Add(calenderId.InnerText, displayName.InnerText);
+                        calendarItems.Add(calendarId.InnerText, displayName.InnerText);
                     }
                 }
             }
 
-            return calenderItems;
+            return calendarItems;
         }
 
         /// <summary>
@@ -150,15 +150,15 @@ namespace BelroFen.Kernel
             if (urlPath.EndsWith("/") == false)
                 urlPath += "/";
 
-            CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(urlPath), "Basic", this.credetial);
+            CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(urlPath), "Basic", this.credential);
             string depth = "1";
             if (this.urlPath.Contains("icloud") == true)
                 depth = "1";
             // Each HttpWebRequest can be sent only once, so events and tasks need separate request
             // objects.
-            ServerCoreE = GetHttpWebRequest(urlPath, removalCache, "REPORT", "text/xml; charset=utf-8", false, "", depth);
-            ServerCoreT = GetHttpWebRequest(urlPath, removalCache, "REPORT", "text/xml; charset=utf-8", false, "", depth);
+            ServerCoreE = GetHttpWebRequest(urlPath, credentialCache, "REPORT", "text/xml; charset=utf-8", false, "", depth);
+            ServerCoreT = GetHttpWebRequest(urlPath, credentialCache, "REPORT", "text/xml; charset=utf-8", false, "", depth);
 
             //*************************** Parameters ***************************
             string DataStringE = "<?xml version='1.0' encoding='utf-8' ?>\r\n                        <C:calendar-query xmlns:D='DAV:'\r\n                        xmlns:C='urn:ietf:params:xml:ns:caldav'>\r\n                            <D:prop>\r\n                                <D:getetag />\r\n                                <C:calendar-data />\r\n                            </D:prop>\r\n                            <C:filter>\r\n                                <C:comp-filter name='VCALENDAR'>\r\n                                    <C:comp-filter name='VEVENT'/>\r\n                                </C:comp-filter>\r\n                            </C:filter>\r\n                        </C:calendar-query>";
@@ -217,9 +217,9 @@ namespace BelroFen.Kernel
             if (urlPath.EndsWith("/") == false)
                 urlPath += "/";
 
-            CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(urlPath), "Basic", this.credetial);
-            ServerCore = GetHttpWebRequest(urlPath, removalCache, "REPORT", "text/xml; charset=utf-8", false, "text/xml", "1");
+            CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(urlPath), "Basic", this.credential);
+            ServerCore = GetHttpWebRequest(urlPath, credentialCache, "REPORT", "text/xml; charset=utf-8", false, "text/xml", "1");
  
             //*************************** Parameters ***************************
             string DataString = "<?xml version='1.0' encoding='utf-8' ?>\r\n                        <C:calendar-query xmlns:D='DAV:'\r\n                        xmlns:C='urn:ietf:params:xml:ns:caldav'>\r\n                            <D:prop>\r\n                                <D:getetag />\r\n                             </D:prop>\r\n                            <C:filter>\r\n                                <C:comp-filter name='VCALENDAR'>\r\n                                    <C:comp-filter name='VEVENT'>\r\n                                  <C:time-range start='{0}'\r\n                                       end='{1}'/>\r\n                                    </C:comp-filter>\r\n                                </C:comp-filter>\r\n                            </C:filter>\r\n                        </C:calendar-query>";
@@ -238,9 +238,7 @@ namespace BelroFen.Kernel
             XmlDocument doc = GetXMLFromStream(responseStream);
             response.Close();
 
-            string etags = ParseEtags(doc);
-
-            return etags;
+            return ParseEtags(doc);
         }
 
         /// <summary>
@@ -252,9 +250,9 @@ namespace BelroFen.Kernel
             if (urlPath.EndsWith("/") == false)
                 urlPath += "/";
 
-            CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(urlPath), "Basic", this.credetial);
-            ServerCore = GetHttpWebRequest(urlPath, removalCache, "PROPFIND", "text/xml; charset=utf-8", false, "text/xml", "0");
+            CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(urlPath), "Basic", this.credential);
+            ServerCore = GetHttpWebRequest(urlPath, credentialCache, "PROPFIND", "text/xml; charset=utf-8", false, "text/xml", "0");
 
             //*************************** Parameters ***************************
             string DataString = "<?xml version='1.0' encoding='utf-8' ?>\r\n                        <D:propfind xmlns:D='DAV:'\r\n                        xmlns:CS='http://calendarserver.org/ns/'>\r\n                            <D:prop>\r\n                                <CS:getctag />\r\n                            </D:prop>\r\n                        </D:propfind>";
@@ -270,9 +268,7 @@ namespace BelroFen.Kernel
             XmlDocument doc = GetXMLFromStream(responseStream);
             response.Close();
 
-            string ctags = ParseCTags(doc);
-
-            return ctags;
+            return ParseCTags(doc);
         }
 
         /// <summary>
@@ -294,9 +290,9 @@ namespace BelroFen.Kernel
 
             string modifyUrl = urlPath + obj.UID.Value + ".ics";
 
-            CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(modifyUrl), "Basic", this.credetial);
-            this.ServerCore = GetHttpWebRequest(modifyUrl, removalCache, "PUT", "text/calendar; charset=utf-8", false, "text/xml", "1");
+            CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(modifyUrl), "Basic", this.credential);
+            this.ServerCore = GetHttpWebRequest(modifyUrl, credentialCache, "PUT", "text/calendar; charset=utf-8", false, "text/xml", "1");
 
             string DataString = ParseUniqueComponentToString(obj);
 
@@ -307,10 +303,10 @@ namespace BelroFen.Kernel
             
             // GetResponse throws WebException on 4xx and 5xx status codes, so false only covers
             // other 2xx and 3xx codes.
-            HttpWebResponse deleteResponse = (HttpWebResponse)ServerCore.GetResponse();
-            deleteResponse.Close();
+            HttpWebResponse response = (HttpWebResponse)ServerCore.GetResponse();
+            response.Close();
 
-            if (deleteResponse.StatusCode == HttpStatusCode.Created || deleteResponse.StatusCode == HttpStatusCode.NoContent)
+            if (response.StatusCode == HttpStatusCode.Created || response.StatusCode == HttpStatusCode.NoContent)
                 return true;
 
             return false;
@@ -343,16 +339,16 @@ namespace BelroFen.Kernel
 
             string deleteUrl = urlPath + UID + ".ics";
 
-            CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(deleteUrl), "Basic", this.credetial);
+            CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(deleteUrl), "Basic", this.credential);
 
-            this.ServerCore = GetHttpWebRequest(deleteUrl, removalCache, "DELETE", "text/calendar; charset=utf-8", false, "text/xml", "1");
+            this.ServerCore = GetHttpWebRequest(deleteUrl, credentialCache, "DELETE", "text/calendar; charset=utf-8", false, "text/xml", "1");
            
-            HttpWebResponse deleteResponse = (HttpWebResponse)ServerCore.GetResponse();
-            deleteResponse.Close();
+            HttpWebResponse response = (HttpWebResponse)ServerCore.GetResponse();
+            response.Close();
 
             // 204 No Content and 200 OK both report a deleted item.
-            if (deleteResponse.StatusCode == HttpStatusCode.NoContent || deleteResponse.StatusCode == HttpStatusCode.OK)
+            if (response.StatusCode == HttpStatusCode.NoContent || response.StatusCode == HttpStatusCode.OK)
                 return true;
 
             return false;
@@ -375,9 +371,9 @@ namespace BelroFen.Kernel
 
             string modifyUrl = urlPath + obj.UID.Value + ".ics";
 
-            CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(modifyUrl), "Basic", this.credetial);
-            this.ServerCore = GetHttpWebRequest(modifyUrl, removalCache, "PUT", "text/calendar; charset=utf-8", true, "text/xml", "0");
+            CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(modifyUrl), "Basic", this.credential);
+            this.ServerCore = GetHttpWebRequest(modifyUrl, credentialCache, "PUT", "text/calendar; charset=utf-8", true, "text/xml", "0");
             
             string DataString = ParseUniqueComponentToString(obj);
                 
@@ -386,10 +382,10 @@ namespace BelroFen.Kernel
             postStream.Write(byteData, 0, byteData.Length);
             postStream.Close();
             
-            HttpWebResponse deleteResponse = (HttpWebResponse)ServerCore.GetResponse();
-            deleteResponse.Close();
+            HttpWebResponse response = (HttpWebResponse)ServerCore.GetResponse();
+            response.Close();
 
-            if (deleteResponse.StatusCode == HttpStatusCode.Created)
+            if (response.StatusCode == HttpStatusCode.Created)
                 return true;
 
             return false;
@@ -406,10 +402,10 @@ namespace BelroFen.Kernel
 
             string getUrl = urlPath + UID + ".ics";
 
-            CredentialCache removalCache = new CredentialCache();
-            removalCache.Add(new Uri(getUrl), "Basic", this.credetial);
+            CredentialCache credentialCache = new CredentialCache();
+            credentialCache.Add(new Uri(getUrl), "Basic", this.credential);
 
-            this.ServerCore = GetHttpWebRequest(getUrl, removalCache, "GET", "text/calendar; charset=utf-8", false, "text/xml", "1");
+            this.ServerCore = GetHttpWebRequest(getUrl, credentialCache, "GET", "text/calendar; charset=utf-8", false, "text/xml", "1");
             WebResponse response = ServerCore.GetResponse();
             
             Stream rs = response.GetResponseStream();
@@ -436,13 +432,11 @@ namespace BelroFen.Kernel
                     // value makes Substring throw.
                     pos += 8;
                     string createTime = icalString.Substring(pos, 15) + "Z";
-                    string parsedString = icalString.Replace("CREATED:00001231T000000Z", "CREATED:" + createTime);
-                    return parsedString;
+                    return icalString.Replace("CREATED:00001231T000000Z", "CREATED:" + createTime);
                 }
                 else
                 {
-                    string parsedString = icalString.Replace("CREATED:00001231T000000Z", "CREATED:19801231T000000Z");
-                    return parsedString;
+                    return icalString.Replace("CREATED:00001231T000000Z", "CREATED:19801231T000000Z");
                 }
             }
             return icalString;
@@ -520,10 +514,9 @@ namespace BelroFen.Kernel
                 throw;
             }
 
-            string resultStr = "BEGIN:VCALENDAR\r\nPRODID:-Jalveren//Desktop iCalendar\r\nVERSION:2.0\r\nCALSCALE:GREGORIAN\r\n" 
+            return "BEGIN:VCALENDAR\r\nPRODID:-Jalveren//Desktop iCalendar\r\nVERSION:2.0\r\nCALSCALE:GREGORIAN\r\n" 
                               + timeZones 
                               + uniqueComponent + "END:VCALENDAR\r\n";
-            return resultStr;
         }
 
         private string GetUniqueComponentFromString(string pString, string etag)
@@ -584,10 +577,7 @@ namespace BelroFen.Kernel
                 int pos1 = resultStr.IndexOf("BEGIN:VTIMEZONE");
                 int pos2 = resultStr.IndexOf("END:VTIMEZONE") + 13;
 
-                string uniqueComponent = resultStr.Substring(pos1, (pos2 - pos1));
-                
-
-                return uniqueComponent;
+                return resultStr.Substring(pos1, (pos2 - pos1));
             }
             catch { }
             return null;

@@ -120,7 +120,7 @@ namespace BelroFen.Kernel
                 // The newline and the description are format arguments of the resource text.
                 dealMs.Append(
                     Languages.FmtResString("checkUpdateAppendFormatText"
-                    , (object)'\n', (object)description));
+                    , '\n', description));
                if (clicked)
                 {
                     DialogResult  result = MessageBox.Show(dealMs.ToString(), "Check Update",
@@ -140,7 +140,7 @@ namespace BelroFen.Kernel
                 
                     // A skipped version is not announced at startup, but a menu check still offers
                     // it.
-                    if (IsIngoreVersion())
+                    if (IsIgnoreVersion())
                     {
                         return;
                     }
@@ -187,10 +187,7 @@ namespace BelroFen.Kernel
             //解析xml并且给响应的变量赋值.
             XmlNode xmlNode = xmlDoc.SelectSingleNode("Version");
             
-            string nodeName = "";
-            nodeName = "DeskCalendar";
-      
-            XmlNode now = xmlNode.SelectSingleNode(nodeName);
+            XmlNode now = xmlNode.SelectSingleNode("DeskCalendar");
             // A missing node makes this throw NullReferenceException rather than return empty.
             newVersionNumber = now.SelectSingleNode("Number").InnerText;
             description = now.SelectSingleNode("Description").InnerText;
@@ -200,12 +197,12 @@ namespace BelroFen.Kernel
         /// 判断其是否在ignoreVersion设置里
         /// </summary>
         /// <returns></returns>
-        public bool IsIngoreVersion()
+        public bool IsIgnoreVersion()
         {
             // 还原当前所包含的忽略版本的信息
-            string nowIngoreVersion = Settings.Default.IgnoreVersion;
+            string nowIgnoreVersion = Settings.Default.IgnoreVersion;
             // 如果包含就返回true
-            return nowIngoreVersion.Contains(newVersionNumber + ",");
+            return nowIgnoreVersion.Contains(newVersionNumber + ",");
         }
 
         /// <summary>
