@@ -114,7 +114,7 @@ namespace Jalveren.BigCalendar.Controls
         /// <summary>
         /// Last press point, in content coordinates.
         /// </summary>
-        protected Point v;
+        protected Point pressPoint;
 
         /// <summary>
         /// The calendar of the last pressed event.

@@ -386,7 +386,7 @@ namespace Jalveren.BigCalendar.Controls
 					// Dragging starts only after the pointer leaves a 6 px zone around the press
 					// point, so a plain click does not move the event. A body drag uses OLE
 					// drag-and-drop, while edge drags resize in place.
-					if (mouseoperate.SelectedEventView.ObjCalendarInfo.CanCreateEvent && IsOutOfRect(v, 6, location))
+					if (mouseoperate.SelectedEventView.ObjCalendarInfo.CanCreateEvent && IsOutOfRect(pressPoint, 6, location))
 					{
 						if (mouseoperate.Operate == OperationOfMouse.drag)
 						{
@@ -404,21 +404,21 @@ namespace Jalveren.BigCalendar.Controls
 				{
 					Point location2 = this.PointToClient(Cursor.Position);
 					location2 = GetScrollPoint(location2);
-					DateTime datetime1 = this.PtToDatetime(v);
+					DateTime datetime1 = this.PtToDatetime(pressPoint);
 					DateTime datetime2 = this.PtToDatetime(location2);
 					// A drag creates a new event only within one day and after at least 20 px,
 					// which is 20 minutes at minimum height. The earlier point becomes the start
 					// whatever the drag direction. The new event then goes straight into resize
 					// mode.
-					if (datetime1.Date == datetime2.Date && Math.Abs(v.Y - location2.Y) >= 20)
+					if (datetime1.Date == datetime2.Date && Math.Abs(pressPoint.Y - location2.Y) >= 20)
 					{
-						if (v.Y < location2.Y)
+						if (pressPoint.Y < location2.Y)
 						{
-							mouseoperate.SelectedEventView = this.CreatingNewEvent(v, location2);
+							mouseoperate.SelectedEventView = this.CreatingNewEvent(pressPoint, location2);
 						}
 						else
 						{
-							mouseoperate.SelectedEventView = this.CreatingNewEvent(location2, v);
+							mouseoperate.SelectedEventView = this.CreatingNewEvent(location2, pressPoint);
 						}
 						isChanged = true;
 						if (mouseoperate.SelectedEventView != null)
@@ -432,7 +432,7 @@ namespace Jalveren.BigCalendar.Controls
 						}
 						this.PrepareBmp();
 						base.DrawBmptoWindow();
-						this.DetecteOperation(location2);
+						this.DetectOperation(location2);
 					}
 				}
 			}
@@ -520,10 +520,10 @@ namespace Jalveren.BigCalendar.Controls
 
 				ev.Color = CalendarManager.SelectedCalendar.Color;
 				ev.IsSelected = true;
-				DDay.iCal.DataTypes.Text summury
+				DDay.iCal.DataTypes.Text summary
 					= new DDay.iCal.DataTypes.Text();
-				summury.Value = Languages.GetResString("CCalendarCalendarBoxNewEventMenuItem");
-				ev.EventData.Summary = summury;
+				summary.Value = Languages.GetResString("CCalendarCalendarBoxNewEventMenuItem");
+				ev.EventData.Summary = summary;
 				ev.ObjCalendarInfo = CalendarManager.SelectedCalendar;
 				ev.ObjOccurrence = ev.EventData.GetOccurrences(ev.EventData.Start)[0];
 				return ev;
@@ -737,10 +737,10 @@ namespace Jalveren.BigCalendar.Controls
 							temp.EventData.Last_Modified.Value = DateTime.Now.ToUniversalTime();
 
 							temp.Color = CalendarManager.SelectedCalendar.Color;
-							DDay.iCal.DataTypes.Text summury
+							DDay.iCal.DataTypes.Text summary
 								= new DDay.iCal.DataTypes.Text();
-							summury.Value = Languages.GetResString("CCalendarCalendarBoxNewEventMenuItem");
-							temp.EventData.Summary = summury;
+							summary.Value = Languages.GetResString("CCalendarCalendarBoxNewEventMenuItem");
+							temp.EventData.Summary = summary;
 							temp.ObjCalendarInfo = CalendarManager.SelectedCalendar;
 							temp.ObjOccurrence = temp.EventData.GetOccurrences(temp.EventData.Start)[0];
 							temp.IsSelected = true;
@@ -814,7 +814,7 @@ namespace Jalveren.BigCalendar.Controls
 			Event e = (Event)eventData.Copy();
 			// The pasted copy gets a new UID so it does not share identity with the source event.
 			e.UID = Guid.NewGuid().ToString();
-			PutEventAtPoint(e, this.v);
+			PutEventAtPoint(e, this.pressPoint);
 			destCalendar.CalObject.AddChild(e);
 			destCalendar.CalObject.SaveToIcs();
 			CalendarManager.Instance().BuildCalendarCollection();
@@ -829,7 +829,7 @@ namespace Jalveren.BigCalendar.Controls
 			{
 				if (CalendarManager.SelectedCalendar.CanCreateEvent)
 				{
-					DateTime dtStart = PtToDatetime(v);
+					DateTime dtStart = PtToDatetime(pressPoint);
 					if (dtStart != new DateTime())
 					{
 						CalendarEvent temp = new CalendarEvent();
@@ -852,10 +852,10 @@ namespace Jalveren.BigCalendar.Controls
 						temp.EventData.Last_Modified.Value = DateTime.Now.ToUniversalTime();
 
 						temp.Color = CalendarManager.SelectedCalendar.Color;
-						DDay.iCal.DataTypes.Text summury
+						DDay.iCal.DataTypes.Text summary
 							= new DDay.iCal.DataTypes.Text();
-						summury.Value = Languages.GetResString("CCalendarCalendarBoxNewEventMenuItem");
-						temp.EventData.Summary = summury;
+						summary.Value = Languages.GetResString("CCalendarCalendarBoxNewEventMenuItem");
+						temp.EventData.Summary = summary;
 						temp.ObjCalendarInfo = CalendarManager.SelectedCalendar;
 						temp.ObjOccurrence = temp.EventData.GetOccurrences(temp.EventData.Start)[0];
 						temp.IsSelected = true;
@@ -944,12 +944,12 @@ namespace Jalveren.BigCalendar.Controls
 		{
 			base.OnMouseDown(e);
 			isFocusOn = true;
-			v.X = e.Location.X;
-			v = GetScrollPoint(e.Location);
+			pressPoint.X = e.Location.X;
+			pressPoint = GetScrollPoint(e.Location);
 			DateTime dtselected = new DateTime();
 			foreach (CellView cell in InternalCalendarView.CellList)
 			{
-				cell.IsSelected = cell.r.Contains(v);
+				cell.IsSelected = cell.r.Contains(pressPoint);
 				if (cell.IsSelected)
 				{
 					dtselected = cell.Date;
@@ -974,7 +974,7 @@ namespace Jalveren.BigCalendar.Controls
 			// OnClick.
 			foreach (CalendarEvent vk in eventViewList)
 			{
-				vk.IsSelected = vk.Rects[0].Rect.Contains(v);
+				vk.IsSelected = vk.Rects[0].Rect.Contains(pressPoint);
 				if (vk.IsSelected)
 				{
 					//如果矩形位置差异为0，则看是否是双击的现象
@@ -989,7 +989,7 @@ namespace Jalveren.BigCalendar.Controls
 					}
 					ActiveCalendar = (iCalendar)vk.EventData.Parent;
 					mouseoperate.SelectedEventView = vk;
-					mouseoperate.Location = v;
+					mouseoperate.Location = pressPoint;
 					if (ClickEvent != null)
 					{
 						ClickEvent(this, e);
@@ -1001,8 +1001,8 @@ namespace Jalveren.BigCalendar.Controls
 			{
 				SelectedItemChanged(SenderType.WeekPanel, mouseoperate.SelectedEventView);
 			}
-			this.mouseoperate.Date = PtToDatetime(v);
-			this.DetecteOperation(v);
+			this.mouseoperate.Date = PtToDatetime(pressPoint);
+			this.DetectOperation(pressPoint);
 			PrepareBmp();
 			DrawBmptoWindow();
 		}
@@ -1014,7 +1014,7 @@ namespace Jalveren.BigCalendar.Controls
 		/// The top edge is checked before the bottom edge, so on events only a few pixels tall the
 		/// top wins. Moving is chosen only when no resize is under way.
 		/// </summary>
-		protected void DetecteOperation(Point location)
+		protected void DetectOperation(Point location)
 		{
 			if (mouseoperate.SelectedEventView != null)
 			{
