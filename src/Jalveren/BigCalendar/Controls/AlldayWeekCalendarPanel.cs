@@ -108,12 +108,12 @@ namespace Jalveren.BigCalendar.Controls
                 inRect.Height = 15;
                 gd.DrawString(ev.ObjOccurrence.Period.StartTime.ToString("hh:mm"), inRect, textColor, sf);
                 bounds.Y = bounds.Y + inRect.Height;
-                gd.DrawString(((string)(ev.EventData.Summary)), bounds, textColor, sf);
+                gd.DrawString(ev.EventData.Summary, bounds, textColor, sf);
             }
             else
             {
                 gd.DrawRoundRect(bounds, 5, ev.Color, ev.IsSelected, ev.IsSelected, ev.IsSelected);
-                gd.DrawString(((string)(ev.EventData.Summary)), bounds, textColor, sf);
+                gd.DrawString(ev.EventData.Summary, bounds, textColor, sf);
             }
             ev.TextRect = gd.CalcEventTextRect(ev.Summary, bounds);
             gd.Dispose();
@@ -394,7 +394,7 @@ namespace Jalveren.BigCalendar.Controls
                     tempCreatedEvent.ObjOccurrence = tempCreatedEvent.EventData.GetOccurrences(tempCreatedEvent.EventData.Start)[0];
                     SaveTimeZone(tempCreatedEvent);
                     isChanged = true;
-                    mouseoperate.SelectedEventView = (CalendarEvent)(tempCreatedEvent);
+                    mouseoperate.SelectedEventView = tempCreatedEvent;
                     if (mouseoperate.SelectedEventView != null)
                     {
                         mouseoperate.Operate = OperationOfMouse.none;
@@ -485,7 +485,7 @@ namespace Jalveren.BigCalendar.Controls
                         tempCreatedEvent.ObjCalendarInfo = CalendarManager.SelectedCalendar;
                         tempCreatedEvent.ObjOccurrence = tempCreatedEvent.EventData.GetOccurrences(tempCreatedEvent.EventData.Start)[0];
                         CalendarManager.SelectedCalendar.CalObject.SaveToIcs();
-                        mouseoperate.SelectedEventView = (CalendarEvent)(tempCreatedEvent);
+                        mouseoperate.SelectedEventView = tempCreatedEvent;
                         if (mouseoperate.SelectedEventView != null)
                         {
                             mouseoperate.Operate = OperationOfMouse.none;

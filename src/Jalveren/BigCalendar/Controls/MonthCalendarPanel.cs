@@ -452,7 +452,7 @@ namespace Jalveren.BigCalendar.Controls
             {
                 if (i + startCellIndex < InternalCalendarView.CellList.Count)
                 {
-                    CellView cell = (CellView)InternalCalendarView.CellList[i + startCellIndex];
+                    CellView cell = InternalCalendarView.CellList[i + startCellIndex];
                     if (height > cell.r.Bottom)
                     {
                         cell.EventHeight = (cell.r.Height + 1);
@@ -567,7 +567,7 @@ namespace Jalveren.BigCalendar.Controls
             // and duration.
             DateTime currentDate = mouseoperate.Date.Date;
 
-            Event evClone = (Event)eventData.Copy();
+            Event evClone = eventData.Copy();
             // A new UID keeps the copy distinct from the event it was copied from.
             evClone.UID = Guid.NewGuid().ToString();
             evClone.Start.Value = currentDate.Date + eventData.DTStart.TimeOfDay;
@@ -583,7 +583,7 @@ namespace Jalveren.BigCalendar.Controls
             if (mouseoperate.SelectedEventView != null)
             {
                 FormEventEdit formEdit =
-                    new FormEventEdit((CalendarEvent)mouseoperate.SelectedEventView, true);
+                    new FormEventEdit(mouseoperate.SelectedEventView, true);
                 formEdit.ShowDialog();
             }
             else
@@ -751,9 +751,9 @@ namespace Jalveren.BigCalendar.Controls
                         // further move shifts the event only by the new difference.
                         TimeSpan ts = cell.Date.Subtract(mouseoperate.Date);
                         mouseoperate.SelectedEventView.ObjOccurrence.Period.StartTime = 
-                            (iCalDateTime)(mouseoperate.SelectedEventView.ObjOccurrence.Period.StartTime + ts);
+                            mouseoperate.SelectedEventView.ObjOccurrence.Period.StartTime + ts;
                         mouseoperate.SelectedEventView.ObjOccurrence.Period.EndTime = 
-                            (iCalDateTime)(mouseoperate.SelectedEventView.ObjOccurrence.Period.EndTime + ts);
+                            mouseoperate.SelectedEventView.ObjOccurrence.Period.EndTime + ts;
 
                         mouseoperate.SelectedEventView.EventData.Start.Value = mouseoperate.SelectedEventView.ObjOccurrence.Period.StartTime.Value;
                         mouseoperate.SelectedEventView.EventData.End.Value = mouseoperate.SelectedEventView.ObjOccurrence.Period.EndTime.Value;

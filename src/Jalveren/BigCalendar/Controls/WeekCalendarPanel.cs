@@ -195,7 +195,7 @@ namespace Jalveren.BigCalendar.Controls
 				// Y scales linearly over the bitmap height. At the minimum height of 48 * 30 =
 				// 1440 px, one pixel is one minute, so Y = 600 gives 10:00.
 				int minutesPast = pt.Y * 1440 / OffBmp.Height;
-				dateTime = dateTime.AddMinutes((double)minutesPast);
+				dateTime = dateTime.AddMinutes(minutesPast);
 			}
 			return dateTime;
 		}
@@ -811,7 +811,7 @@ namespace Jalveren.BigCalendar.Controls
 		{
 			if (!isFocusOn)
 				return;
-			Event e = (Event)eventData.Copy();
+			Event e = eventData.Copy();
 			// The pasted copy gets a new UID so it does not share identity with the source event.
 			e.UID = Guid.NewGuid().ToString();
 			PutEventAtPoint(e, this.pressPoint);
