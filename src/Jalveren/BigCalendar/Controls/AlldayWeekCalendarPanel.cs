@@ -862,7 +862,7 @@ namespace Jalveren.BigCalendar.Controls
                 ev.Rects.Clear();
                 DateTime startDate;
                 DateTime endDate;
-                RectExtend mutlyDayRect;
+                RectExtend multiDayRect;
                
                 startDate = ev.ObjOccurrence.Period.StartTime.UTC.ToLocalTime();
                 // An event that began before the range is clipped so its bar starts at the first
@@ -870,7 +870,7 @@ namespace Jalveren.BigCalendar.Controls
                 if (startDate < InternalCalendarView.FirstDate)//In order to show the event picture at the left of the first cell
                     startDate = InternalCalendarView.FirstDate;
                 endDate = ev.ObjOccurrence.Period.EndTime.UTC.ToLocalTime();
-                mutlyDayRect = new RectExtend();
+                multiDayRect = new RectExtend();
 
                 CellView sCell, eCell;
 
@@ -897,7 +897,7 @@ namespace Jalveren.BigCalendar.Controls
                     eCell = InternalCalendarView.CellList[InternalCalendarView.CellList.Count - 1];
                 
 
-                    mutlyDayRect.Rect = new Rectangle()
+                    multiDayRect.Rect = new Rectangle()
                 {
                     X = sCell.r.Left,
                     Y = 0,
@@ -905,7 +905,7 @@ namespace Jalveren.BigCalendar.Controls
                     Height = 20
                 };
 
-                ev.Rects.Add(mutlyDayRect);
+                ev.Rects.Add(multiDayRect);
             }
         }
 
