@@ -194,17 +194,17 @@ namespace Jalveren.BigCalendar.Controls
                 {
                     if (!ev.IsMulityDay)
                     {
-                        DateTime startDate = ev.EndDate;
+                        DateTime endDate = ev.EndDate;
                         // A single all-day event stores the same start and end date here. The
                         // exclusive end becomes the next day, so it covers exactly one cell.
                         if (ev.EventData.IsAllDay && ev.StartDate == ev.EndDate)
                         {
-                            startDate = ev.EndDate.AddDays(1);
+                            endDate = ev.EndDate.AddDays(1);
                         }
 
                         RectExtend re = ev.EventData.IsAllDay ?
-                            CalcMonthEventRect(ev.StartDate, startDate, title) :
-                            CalcMonthEventRect(ev.StartDate, startDate.AddDays(1), title);
+                            CalcMonthEventRect(ev.StartDate, endDate, title) :
+                            CalcMonthEventRect(ev.StartDate, endDate.AddDays(1), title);
                         // CalcMonthEventRect returns an empty rectangle with Y = 0 when the start
                         // cell lies past the grid, and this check drops it. Real rectangles always
                         // start at least SubTitleHeight below a cell top.
