@@ -104,7 +104,6 @@ namespace Jalveren.BigCalendar.Controls
                     }
                 }
 
-                int k = 0;
                 foreach (CalendarEvent view in tempEventList)
                 {
                     RectExtend rect = view.Rects[0];
@@ -119,7 +118,6 @@ namespace Jalveren.BigCalendar.Controls
                     }
                     rect.Rect = dayRect;
                     view.Rects[0] = rect;
-                    k++;
                 }
                 tempEventList.Clear();
             }
