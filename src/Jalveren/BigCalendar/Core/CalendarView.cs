@@ -209,14 +209,13 @@
             private void listViewResize(int width, int height)
             {
                 int pos = 0;
-                int Flag = width;
                 // Column widths as percentages of width; they sum to 100 and the extra columns get
                 // 0. Integer division can leave a few pixels unused at the right.
                 int[] listViewWidth = new int[] {25,15, 45, 15,0,0,0  };
                 foreach (CellView cell in CellList)
                 {
                     cell.r.Y = 0; cell.r.Height = height;
-                    cell.r.Width = listViewWidth[pos] * Flag / 100;
+                    cell.r.Width = listViewWidth[pos] * width / 100;
                     if (pos > 0)
                     {
                         // Each column starts where the previous one ends.
@@ -400,7 +399,7 @@
 
                     // Rectangle is a struct, so the changed copy must be stored back into the
                     // list.
-                    Rectangle r = (Rectangle)WeekRectListOfMonth[i];
+                    Rectangle r = WeekRectListOfMonth[i];
                     r.X += x; r.Y += y;
                     WeekRectListOfMonth[i] = r;
                  }
@@ -541,7 +540,7 @@
                     else
                     {
                         CellView cell2 = new CellView();
-                        cell2.r = new Rectangle(new Point(CellList[CellList.Count - 1].r.Location.X + CellList[CellList.Count - 1].r.Width, CellList[CellList.Count - 1].r.Location.Y), new Size(0, 20)); ;
+                        cell2.r = new Rectangle(new Point(CellList[CellList.Count - 1].r.Location.X + CellList[CellList.Count - 1].r.Width, CellList[CellList.Count - 1].r.Location.Y), new Size(0, 20));
                         return cell2;
                     }
 
