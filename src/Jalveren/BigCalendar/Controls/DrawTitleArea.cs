@@ -69,8 +69,8 @@ namespace Jalveren.BigCalendar.Controls
                 g.DrawString(
                     this.CalName[i],
                     DrawFont, Brushes.Black,
-                    (float)(this.rectDrawTitle[i].X + 10),
-                    (float)(this.rectDrawTitle[i].Y));
+                    this.rectDrawTitle[i].X + 10,
+                    this.rectDrawTitle[i].Y);
             }
         }
 
@@ -92,8 +92,8 @@ namespace Jalveren.BigCalendar.Controls
                 g.DrawString(
                     this.CalName[i],
                     DrawFont, Brushes.Black,
-                    (float)(this.rectDrawTitle[i].X + rect.X + 10),
-                    (float)(this.rectDrawTitle[i].Y + rect.Y));
+                    this.rectDrawTitle[i].X + rect.X + 10,
+                    this.rectDrawTitle[i].Y + rect.Y);
             }
         }
 
