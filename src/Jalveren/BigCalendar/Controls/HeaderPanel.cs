@@ -547,29 +547,29 @@ namespace Jalveren.BigCalendar.Controls
 			// here.
 			if(view==ViewType.List && e.Button==MouseButtons.Left )
 			{
-				DatePicker japick=null;
+				DatePicker picker=null;
 				// The whole date box opens the picker, not just the icon; the picker opens just
 				// below the icon.
 				if(fromDateRect.Contains(pt))
 				{
-					japick=new DatePicker();
-					japick.Location=this.PointToScreen(new Point(fromDateIconRect.X,fromDateIconRect.Y+fromDateIconRect.Height));
-					japick.DateSelectedEvent += new DatePicker.SelectedEventHandler(FromPicker_DateSelectedEvent);
+					picker=new DatePicker();
+					picker.Location=this.PointToScreen(new Point(fromDateIconRect.X,fromDateIconRect.Y+fromDateIconRect.Height));
+					picker.DateSelectedEvent += new DatePicker.SelectedEventHandler(FromPicker_DateSelectedEvent);
 				}
 				else if(toDateRect.Contains(pt))
 				{
-					japick=new DatePicker();
-					japick.Location=this.PointToScreen(new Point(toDateIconRect.X,toDateIconRect.Y+toDateIconRect.Height));
-					japick.DateSelectedEvent += new DatePicker.SelectedEventHandler(ToPicker_DateSelectedEvent);
+					picker=new DatePicker();
+					picker.Location=this.PointToScreen(new Point(toDateIconRect.X,toDateIconRect.Y+toDateIconRect.Height));
+					picker.DateSelectedEvent += new DatePicker.SelectedEventHandler(ToPicker_DateSelectedEvent);
 				}
 				else if(btnOkRect.Contains(pt) && ConfirmEvent != null)
 				{
 					ConfirmEvent(this,e);
 				}
 				
-				if(japick!=null)
+				if(picker!=null)
 				{
-					japick.Show();
+					picker.Show();
 				}
 			}
 			
