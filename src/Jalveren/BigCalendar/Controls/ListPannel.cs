@@ -396,14 +396,14 @@ namespace Jalveren.BigCalendar.Controls
             try
             {
                 // An empty name means the file could not be written, so no mail is opened.
-                string empFile = this.EventAsAttach(attachEvent);
-                if (empFile == "")
+                string attachmentFile = this.EventAsAttach(attachEvent);
+                if (attachmentFile == "")
                 {
                     return;
                 }
 
                 MAPI mapiMail = new MAPI();
-                mapiMail.AddAttachment(empFile);
+                mapiMail.AddAttachment(attachmentFile);
                 mapiMail.AddRecipientTo("email@host.example");
 
                 string description = "";
