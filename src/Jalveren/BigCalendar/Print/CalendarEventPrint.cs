@@ -11,16 +11,16 @@ namespace Jalveren.BigCalendar.Print
     {
         public bool IsAllDay=false;
 
-        private bool isMulity;
+        private bool isMulti;
 
-        public bool IsMulity
+        public bool IsMulti
         {
-            get { return isMulity; }
+            get { return isMulti; }
             // Clearing the multi-day flag always resets IsMulFirst to true, so single-day entries
             // count as first.
             set { 
-                isMulity = value;
-                if (!isMulity)
+                isMulti = value;
+                if (!isMulti)
                 {
                     IsMulFirst = true;
                 }
@@ -76,17 +76,17 @@ namespace Jalveren.BigCalendar.Print
                     if (eventStart.Date!=eventEnd.Date)
                     {
 
-                        int caseRang=0;
+                        int caseRange=0;
                         int caseStart=0;
 
                         if (eventStart.Date < start && eventEnd.Date > end)
                         {
-                            caseRang = currentMonthDay;
+                            caseRange = currentMonthDay;
                             caseStart = 1;
                         }
                         else if (eventStart.Date < start && eventEnd.Date >= start && eventEnd.Date <= end)
                         {
-                            caseRang = eventEnd.Day;
+                            caseRange = eventEnd.Day;
                             caseStart = 1;
                         }
                         else if (eventStart.Date >= start && eventStart.Date < end && eventEnd.Date > end)
@@ -94,13 +94,13 @@ namespace Jalveren.BigCalendar.Print
                             // The event starts inside the month and runs past it. For example, in
                             // a 30-day month an event starting on the 28th gives 30 - 28 + 1 = 3
                             // entries, for the 28th to the 30th.
-                            caseRang = currentMonthDay - eventStart.Day + 1;
+                            caseRange = currentMonthDay - eventStart.Day + 1;
                             caseStart = eventStart.Day;
                         }
                         else if (eventStart.Date >= start && eventEnd.Date <= end)
                         {
                             // For example, the 5th to the 7th gives 7 - 5 + 1 = 3 entries.
-                            caseRang = eventEnd.Day - eventStart.Day +1;
+                            caseRange = eventEnd.Day - eventStart.Day +1;
                             caseStart = eventStart.Day;
                         }
                         else
@@ -112,23 +112,23 @@ namespace Jalveren.BigCalendar.Print
 
                         // Only the first entry of a clipped run is flagged, even when the event
                         // began in an earlier month.
-                        bool frist = true;
-                        for (int i = 0; i < caseRang; i++)
+                        bool first = true;
+                        for (int i = 0; i < caseRange; i++)
                         {
-                            // IsMulity must come before IsMulFirst in this initializer, because
+                            // IsMulti must come before IsMulFirst in this initializer, because
                             // its setter can overwrite IsMulFirst.
                             CalendarEventPrint cep = new CalendarEventPrint()
                             {
-                                IsMulity = true,
+                                IsMulti = true,
                                 IsAllDay = e.IsAllDay,
-                                IsMulFirst = frist,
+                                IsMulFirst = first,
                                 EventColor=BaseCalendar.GetColorFromOccourence(occ),
                                 EventTime = e.DTStart.UTC.ToLocalTime(),
                                 Summary = e.Summary,
                                 StartDay = caseStart + i,
                                 EndDay = caseStart + i
                             };
-                            frist = false;
+                            first = false;
 
                             list.Add(cep);
                         }
@@ -137,7 +137,7 @@ namespace Jalveren.BigCalendar.Print
                     {
                         CalendarEventPrint cep = new CalendarEventPrint()
                         {
-                            IsMulity = false,
+                            IsMulti = false,
                             IsAllDay = e.IsAllDay,
                             EventColor = BaseCalendar.GetColorFromOccourence(occ),
                             EventTime = e.DTStart.UTC.ToLocalTime(),

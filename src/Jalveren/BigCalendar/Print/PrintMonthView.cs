@@ -200,7 +200,7 @@ namespace Jalveren.BigCalendar.Print
             this.DrawMonthViewPageNumber(g, count, rectCalendarView);
 
             // Draw month table
-            DrewMonthViewTable(g, rectCalendarView, addWidth, addHeight, verticaldividedCopys);
+            DrawMonthViewTable(g, rectCalendarView, addWidth, addHeight, verticaldividedCopys);
 
             //Draw month wTitle
             DrawMonthViewWeekTitle(g, rectWeekTitle, addWidth, addHeight);
@@ -340,7 +340,7 @@ namespace Jalveren.BigCalendar.Print
 
             this.DrawMonthViewPageNumber(g, count, rectCalendarView);
             // Draw month table
-            DrewMonthViewTable(g, rectCalendarView, addWidth, addHeight, verticaldividedCopys);
+            DrawMonthViewTable(g, rectCalendarView, addWidth, addHeight, verticaldividedCopys);
 
             //Draw month wTitle
             DrawMonthViewWeekTitle(g, rectWeekTitle, addWidth, addHeight);
@@ -380,7 +380,7 @@ namespace Jalveren.BigCalendar.Print
         /// <summary>
         /// Draws the grid frame, six inner column lines and one fewer row line than there are rows.
         /// </summary>
-        public void DrewMonthViewTable(Graphics g, Rectangle rect, float addWidth, float addHeight,
+        public void DrawMonthViewTable(Graphics g, Rectangle rect, float addWidth, float addHeight,
             int verticaldividedCopys)
         {
 
@@ -552,13 +552,13 @@ namespace Jalveren.BigCalendar.Print
 
             // Keys are day numbers as strings, as set in GetMonthViewCalendarInfo. Keys beginning
             // "week" would get no number but would still be searched for events.
-            foreach (KeyValuePair<string, Rectangle> kvMonthViewCalenda in calendarDictionary)
+            foreach (KeyValuePair<string, Rectangle> kvMonthViewCalendar in calendarDictionary)
             {
 
                 // day of the month.
-                if (!kvMonthViewCalenda.Key.StartsWith("week"))
+                if (!kvMonthViewCalendar.Key.StartsWith("week"))
                 {
-                    g.DrawString(kvMonthViewCalenda.Key, monthQdDataFont, grayBrush, kvMonthViewCalenda.Value, roundLimit);
+                    g.DrawString(kvMonthViewCalendar.Key, monthQdDataFont, grayBrush, kvMonthViewCalendar.Value, roundLimit);
                 }
 
 
@@ -567,9 +567,9 @@ namespace Jalveren.BigCalendar.Print
                 float cellX, cellY;
                 // Day rectangles sit addWidth - 15 right of their column's left edge. Undoing that
                 // gives back the cell's left edge plus 15 units.
-                Rectangle RectCell = kvMonthViewCalenda.Value;
+                Rectangle RectCell = kvMonthViewCalendar.Value;
                 cellX = RectCell.X - addWidth + 15;
-                cellY = kvMonthViewCalenda.Value.Y;
+                cellY = kvMonthViewCalendar.Value.Y;
                 int countPerCalendarCell = 0;
                 int heightDaysAdd = 0;
                 int showNum = 0;
@@ -589,7 +589,7 @@ namespace Jalveren.BigCalendar.Print
                 foreach (CalendarEventPrint calendarEventPrint in getCalViPrint)
                 {
 
-                    if (kvMonthViewCalenda.Key == calendarEventPrint.StartDay.ToString())
+                    if (kvMonthViewCalendar.Key == calendarEventPrint.StartDay.ToString())
                     {
                         countPerCalendarCell++;
 
@@ -601,19 +601,19 @@ namespace Jalveren.BigCalendar.Print
 
                             colorBrush = new SolidBrush(calendarEventPrint.EventColor);
                         }
-                        string calendarEvenString;
+                        string calendarEventString;
 
                         // An all-day entry shows only its summary. Later days of a multi-day entry
                         // show "..." in place of a time.
                         if (calendarEventPrint.IsAllDay)
                         {
-                            calendarEvenString = string.Empty;
+                            calendarEventString = string.Empty;
                         }
-                        else if (calendarEventPrint.IsMulity && !calendarEventPrint.IsMulFirst)
+                        else if (calendarEventPrint.IsMulti && !calendarEventPrint.IsMulFirst)
                         {
 
                             // mulit-day event after days ...
-                            calendarEvenString = "...";
+                            calendarEventString = "...";
 
                         }
                         else
@@ -621,21 +621,21 @@ namespace Jalveren.BigCalendar.Print
 
                             // regular   
 
-                            calendarEvenString = calendarEventPrint.EventTime.ToShortTimeString();
+                            calendarEventString = calendarEventPrint.EventTime.ToShortTimeString();
 
                         }
 
 
-                        calendarEvenString += " ";
+                        calendarEventString += " ";
 
-                        calendarEvenString += calendarEventPrint.Summary;
+                        calendarEventString += calendarEventPrint.Summary;
 
                         //-----------------------------------------------
                         // measure text's size.
-                        SizeF size = g.MeasureString(calendarEvenString, monthQdDataFont);
+                        SizeF size = g.MeasureString(calendarEventString, monthQdDataFont);
                         int width = (int)size.Width;
                         // hight
-                        int height = (int)g.MeasureString(calendarEvenString, monthQdDataFont).Height;
+                        int height = (int)g.MeasureString(calendarEventString, monthQdDataFont).Height;
 
                         //---------------------------------------------
                         // small cells use a smaller font
@@ -697,7 +697,7 @@ namespace Jalveren.BigCalendar.Print
                                 g.FillPie(colorBrush, eventRect.X, eventRect.Y, 10, allDayRect.Height, 0, 360);
                                 g.FillPie(colorBrush, eventRect.X + allDayRect.Width, eventRect.Y, 10, allDayRect.Height, 0, 360);
 
-                                g.DrawString(calendarEvenString, monthQdDataFont, Brushes.White, allDayRect, centerFormat);
+                                g.DrawString(calendarEventString, monthQdDataFont, Brushes.White, allDayRect, centerFormat);
                             }
                             else
                             {
@@ -709,7 +709,7 @@ namespace Jalveren.BigCalendar.Print
                                 g.FillRectangle(colorBrush, eventRect.X, eventRect.Y + monthQdDataFont.Height / 3, 8, monthQdDataFont.Height / 3);
                                 eventRect.X += 8;
 
-                                g.DrawString(calendarEvenString, monthQdDataFont, Brushes.Black, (RectangleF)eventRect, rightFormat);
+                                g.DrawString(calendarEventString, monthQdDataFont, Brushes.Black, (RectangleF)eventRect, rightFormat);
                             }
 
 
@@ -746,17 +746,17 @@ namespace Jalveren.BigCalendar.Print
         public Dictionary<string, Rectangle> GetMonthViewCalendarInfo(DateTime firstDay, Rectangle rect, float addWidth, float addHeight)
         {
 
-            int fisrtMean;
+            int firstWeekday;
             if (sundayIsTheFirstDayOfWeek)
             {
                 // get week of current day  0[sunday] - 6
-                fisrtMean = (Convert.ToInt32(firstDay.DayOfWeek));
+                firstWeekday = (Convert.ToInt32(firstDay.DayOfWeek));
 
             }
             else
             {
                 // monday first: 0[monday] - 6
-                fisrtMean = ((Convert.ToInt32(firstDay.DayOfWeek) + 6) % 7);
+                firstWeekday = ((Convert.ToInt32(firstDay.DayOfWeek) + 6) % 7);
             }
             int t = 0;
 
@@ -776,7 +776,7 @@ namespace Jalveren.BigCalendar.Print
                 for (int j = 0; j < 7; j++)
                 {
                     // current one cell first of the month
-                    if (fisrtMean == j && t == 0)
+                    if (firstWeekday == j && t == 0)
                         t = 1;
 
                     // add Id week rectangle in Here!
@@ -832,14 +832,14 @@ namespace Jalveren.BigCalendar.Print
 
             int totalDays = Convert.ToInt32(dec31Date.DayOfYear);
 
-            int fisrtMean = (Convert.ToInt32(jan1Date.DayOfWeek));
+            int firstWeekday = (Convert.ToInt32(jan1Date.DayOfWeek));
 
-            if (fisrtMean <= 0)
+            if (firstWeekday <= 0)
             {
-                fisrtMean = 6;
+                firstWeekday = 6;
             }
 
-            int firstWeekLength = 7 - fisrtMean;
+            int firstWeekLength = 7 - firstWeekday;
 
             // If Jan 1 falls Thursday to Saturday, the count starts at 0, otherwise at 1. For
             // example, Jan 1 on Wednesday gives a 4-day first week, so Jan 10 is week 1 + (10 - 4)
@@ -1029,12 +1029,12 @@ namespace Jalveren.BigCalendar.Print
 
 
             Font dateCalendarTitleFont = new Font("Tahoma", 6);
-            int topPoi, buttomPoi;
+            int topPoi, bottomPoi;
             topPoi = rectCalendarTitle.Y;
-            buttomPoi = rectCalendarTitle.Y + rectCalendarTitle.Height;
+            bottomPoi = rectCalendarTitle.Y + rectCalendarTitle.Height;
             float pW = rectCalendarTitle.Width;
             float pH = dateCalendarTitleFont.Height;
-            float pHButtom = rectCalendarTitle.Height;
+            float pHBottom = rectCalendarTitle.Height;
             float heiH = dateCalendarTitleFont.Height;
             int pCount = 0, pAddRow = 0;
             float heightRec = 0;
@@ -1086,7 +1086,7 @@ namespace Jalveren.BigCalendar.Print
                         heightRec = heightRec + pH;
 
                         // current hor <= calendar page( with wooCat's height) 
-                        if (heightRec > pHButtom && pAddRow < 2)
+                        if (heightRec > pHBottom && pAddRow < 2)
                         {
                             p.X = (int)(p.X + pW);
                             addPw = addPw + pW;
@@ -1098,7 +1098,7 @@ namespace Jalveren.BigCalendar.Print
                         // draw color<=2row
 
                         // calc last line heights,but only 2 row only. rows=2 . pAddRow = 2
-                        if (heightRec <= pHButtom && pAddRow < 2)
+                        if (heightRec <= pHBottom && pAddRow < 2)
                         {
                             pCount = pCount - 1;
                             g.DrawRectangle(Pens.Transparent, p);
@@ -1108,7 +1108,7 @@ namespace Jalveren.BigCalendar.Print
                         }
 
                         // third column, leave room for the remaining count
-                        if (heightRec < pHButtom - pH && pAddRow == 2)
+                        if (heightRec < pHBottom - pH && pAddRow == 2)
                         {
                             pCount = pCount - 1;
                             g.DrawRectangle(Pens.Transparent, p);
@@ -1119,12 +1119,12 @@ namespace Jalveren.BigCalendar.Print
                         }
 
                         // third column full
-                        if (pAddRow == 2 && heightRec > pHButtom - pH)
+                        if (pAddRow == 2 && heightRec > pHBottom - pH)
                         {
                             // Zeroing the bottom limit makes every later test fail, so no further
                             // names are drawn.
                             heightRec = 0;
-                            pHButtom = 0;
+                            pHBottom = 0;
                         }
 
                     }
@@ -1353,11 +1353,11 @@ namespace Jalveren.BigCalendar.Print
             float calendarX = rect.X;
             float currentCal = rect.Y + addHeight;
 
-            Rectangle smallSellValue = new Rectangle();
-            smallSellValue.X = (int)calendarX;
-            smallSellValue.Y = (int)currentCal;
-            smallSellValue.Width = (int)addWidth;
-            smallSellValue.Height = (int)addHeight;
+            Rectangle smallCellValue = new Rectangle();
+            smallCellValue.X = (int)calendarX;
+            smallCellValue.Y = (int)currentCal;
+            smallCellValue.Width = (int)addWidth;
+            smallCellValue.Height = (int)addHeight;
 
             for (int i = 0; i < 7; i++)
             {
@@ -1371,20 +1371,20 @@ namespace Jalveren.BigCalendar.Print
                     {
                         if (!smallCalendarDictionary.ContainsKey(t.ToString()))
                         {
-                            smallCalendarDictionary.Add(t.ToString(), smallSellValue);
+                            smallCalendarDictionary.Add(t.ToString(), smallCellValue);
                         }
 
                         t++;
                     }
 
-                    smallSellValue.X += (int)addWidth;
+                    smallCellValue.X += (int)addWidth;
                 }
                 // Uses the field year with firstDay's month, so for December of the previous year
                 // or January of the next, the day count is that month in the page's year.
                 if (t > GetDaysOfMonth(firstDay.Month, year))
                 { break; }
-                smallSellValue.Y += (int)addHeight;
-                smallSellValue.X = (int)calendarX;
+                smallCellValue.Y += (int)addHeight;
+                smallCellValue.X = (int)calendarX;
 
             }
             //--------------------
@@ -1405,15 +1405,15 @@ namespace Jalveren.BigCalendar.Print
         public void DrawRoundRectFrame(Graphics g, PointF pointCurrent, float addWidth, float addHeight, float widthCurrent, int monthTemp)
         {
 
-            Brush roudBrush;
+            Brush roundBrush;
             // Only the page's own month gets the dark band.
             if (monthTemp == this.month)
             {
-                roudBrush = Brushes.DimGray;
+                roundBrush = Brushes.DimGray;
             }
             else
             {
-                roudBrush = Brushes.LightGray;
+                roundBrush = Brushes.LightGray;
             }
 
 
@@ -1435,11 +1435,11 @@ namespace Jalveren.BigCalendar.Print
             pointCurrent2.Y = pointCurrent1.Y;
 
 
-            g.FillRectangle(roudBrush, pointCurrent1.X, pointCurrent1.Y, roundLength, roundEven);
+            g.FillRectangle(roundBrush, pointCurrent1.X, pointCurrent1.Y, roundLength, roundEven);
 
 
-            g.FillPie(roudBrush, pointCurrent.X + roundWidth / 3, pointCurrent1.Y, roundWidth, roundEven, 90, 180);
-            g.FillPie(roudBrush, pointCurrent2.X, pointCurrent2.Y, roundWidth, roundEven, 270, 180);
+            g.FillPie(roundBrush, pointCurrent.X + roundWidth / 3, pointCurrent1.Y, roundWidth, roundEven, 90, 180);
+            g.FillPie(roundBrush, pointCurrent2.X, pointCurrent2.Y, roundWidth, roundEven, 270, 180);
 
 
 
