@@ -500,8 +500,8 @@ namespace Jalveren.BigCalendar.Print
 
                 // Each label is centred in a box one column wide at the font's height, moving
                 // right by the truncated column width.
-                g.DrawString(weekDay[i], weekTfont, Brushes.Black, (RectangleF)(new Rectangle(rect.X,
-                rect.Y, (int)addWidth, weekTfont.Height)), centerFormat);
+                g.DrawString(weekDay[i], weekTfont, Brushes.Black, new Rectangle(rect.X,
+                rect.Y, (int)addWidth, weekTfont.Height), centerFormat);
                 rect.X = rect.X + (int)addWidth;
 
 
@@ -709,7 +709,7 @@ namespace Jalveren.BigCalendar.Print
                                 g.FillRectangle(colorBrush, eventRect.X, eventRect.Y + monthQdDataFont.Height / 3, 8, monthQdDataFont.Height / 3);
                                 eventRect.X += 8;
 
-                                g.DrawString(calendarEventString, monthQdDataFont, Brushes.Black, (RectangleF)eventRect, rightFormat);
+                                g.DrawString(calendarEventString, monthQdDataFont, Brushes.Black, eventRect, rightFormat);
                             }
 
 
@@ -1010,10 +1010,7 @@ namespace Jalveren.BigCalendar.Print
         /// </summary>
         private string SubOfString(string s, int start)
         {
-            string s1 = s;
-            string s2 = null;
-            s2 = s1.Substring(start);
-            return s2;
+            return s.Substring(start);
         }
 
         /// <summary>
@@ -1104,7 +1101,7 @@ namespace Jalveren.BigCalendar.Print
                             g.DrawRectangle(Pens.Transparent, p);
                             g.FillRectangle(brush, p.X, p.Y + dateCalendarTitleFont.Height / 3, 8, dateCalendarTitleFont.Height / 3);
                             p.X += 8;
-                            g.DrawString(calInfo.Name, dateCalendarTitleFont, Brushes.Black, (RectangleF)p);
+                            g.DrawString(calInfo.Name, dateCalendarTitleFont, Brushes.Black, p);
                         }
 
                         // third column, leave room for the remaining count
@@ -1114,7 +1111,7 @@ namespace Jalveren.BigCalendar.Print
                             g.DrawRectangle(Pens.Transparent, p);
                             g.FillRectangle(brush, p.X, p.Y + dateCalendarTitleFont.Height / 3, 8, dateCalendarTitleFont.Height / 3);
                             p.X += 8;
-                            g.DrawString(calInfo.Name, dateCalendarTitleFont, Brushes.Black, (RectangleF)p);
+                            g.DrawString(calInfo.Name, dateCalendarTitleFont, Brushes.Black, p);
 
                         }
 
