@@ -61,8 +61,7 @@ namespace Jalveren.BigCalendar.Controls
         }
         public bool ShouldShowScrollbar()
         {
-            // 20 is the fixed row height used throughout this class.
-            int totalHeight = ListOccurrence.Count * 20;
+            int totalHeight = ListOccurrence.Count * OccurrenceDetailView.RowHeight;
             return totalHeight > this.Height;
         }
         #endregion
@@ -74,7 +73,7 @@ namespace Jalveren.BigCalendar.Controls
             Core.ThemeRender.LoadRenderList("AgendaList");
             Rectangle clientRect = new Rectangle(0, 0, this.Width, this.Height);
 
-            int totalHeight = this.ListOccurrence.Count * 20;
+            int totalHeight = this.ListOccurrence.Count * OccurrenceDetailView.RowHeight;
             // The bitmap is at least the client height, and taller when the rows need it, so
             // AutoScrollMinSize can make the surplus scrollable.
             if (clientRect.Height < totalHeight)
@@ -215,7 +214,7 @@ namespace Jalveren.BigCalendar.Controls
             OccurrenceDetailView view;
             foreach (CalendarEvent evnt in ListOccurrence)
             {
-                point = new Point(0, (yNext++) * 20);
+                point = new Point(0, (yNext++) * OccurrenceDetailView.RowHeight);
                 view = new OccurrenceDetailView(evnt, point, this.Width, InternalCalendarView.CellList);
                 ListOccurrenceView.Add(view);
             }
@@ -239,9 +238,9 @@ namespace Jalveren.BigCalendar.Controls
             // Empty rows with a null event are appended until the visible height is filled, so the
             // stripes cover the whole panel. These rows stay in the list.
             int i = ListOccurrenceView.Count;
-            while (i * 20 < this.Height)
+            while (i * OccurrenceDetailView.RowHeight < this.Height)
             {
-                Point point = new Point(0, (i++) * 20);
+                Point point = new Point(0, (i++) * OccurrenceDetailView.RowHeight);
                 OccurrenceDetailView view = new OccurrenceDetailView(null, point, this.Width, InternalCalendarView.CellList);
                 ListOccurrenceView.Add(view);
             }
