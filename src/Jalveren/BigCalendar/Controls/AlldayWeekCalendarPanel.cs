@@ -621,7 +621,7 @@ namespace Jalveren.BigCalendar.Controls
 
             // The left 60 pixels hold the "all day" label, and the right edge holds the space
             // beside the scrollbar. Neither area accepts a drop.
-            if (pt.X < 60 || pt.X > (Width - SystemInformation.VerticalScrollBarWidth))
+            if (pt.X < WeekCalendarPanel.TimeWidth || pt.X > (Width - SystemInformation.VerticalScrollBarWidth))
             {
                 drgevent.Effect = DragDropEffects.None;
                 return;

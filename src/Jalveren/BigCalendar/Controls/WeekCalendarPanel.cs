@@ -175,9 +175,9 @@ namespace Jalveren.BigCalendar.Controls
 		/// </summary>
 		protected DateTime PtToDatetime(Point pt)
 		{
-			if (pt.X < 60)
+			if (pt.X < TimeWidth)
 			{
-				pt.X = 61;
+				pt.X = TimeWidth + 1;
 			}
 			bool detected = false;
 			DateTime dateTime = new DateTime();
