@@ -583,10 +583,9 @@ namespace Jalveren.BigCalendar.Print
 
                 // 重排日程表事件列表
                 listEvent.Sort();
-                List<CalendarEventPrint> getCalViPrint = new List<CalendarEventPrint>();
-                getCalViPrint = CalendarEventPrint.GetPrintEvent(listEvent, year, month, this.GetDaysOfMonth(month, year));
+                List<CalendarEventPrint> printEvents = CalendarEventPrint.GetPrintEvent(listEvent, year, month, this.GetDaysOfMonth(month, year));
 
-                foreach (CalendarEventPrint calendarEventPrint in getCalViPrint)
+                foreach (CalendarEventPrint calendarEventPrint in printEvents)
                 {
 
                     if (kvMonthViewCalendar.Key == calendarEventPrint.StartDay.ToString())
