@@ -528,11 +528,9 @@ namespace Jalveren.BigCalendar.Controls
                 return;
             }
 
-            int ph = Parent.Height;
-
             // The height follows the parent, but GetBounds keeps it at least the minimum grid
             // height.
-            Rectangle r = GetBounds(Width, ph);
+            Rectangle r = GetBounds(Width, Parent.Height);
             if (r.Width != Width)
             {
                 Width = r.Width;
