@@ -344,9 +344,9 @@ namespace Jalveren.BigCalendar.Controls
 			InternalCalendarView.BuildWeekDayName(InternalCalendarView.SelectedDate);
 			// The first 60 pixels are kept for the year label and the scroll bar width is taken
 			// off, so day cells line up with the week grid below.
-			InternalCalendarView.ResizeHeader(this.Width - 60 - SystemInformation.VerticalScrollBarWidth, this.Height);
+			InternalCalendarView.ResizeHeader(this.Width - WeekCalendarPanel.TimeWidth - SystemInformation.VerticalScrollBarWidth, this.Height);
 
-			Rectangle rect = new Rectangle(0, 0, 60, 15);
+			Rectangle rect = new Rectangle(0, 0, WeekCalendarPanel.TimeWidth, 15);
 
             int  i = 0;
 
@@ -356,7 +356,7 @@ namespace Jalveren.BigCalendar.Controls
 			{
                 // Header rects are laid out from x = 0, so each is shifted past the 60-pixel year
                 // column.
-                h.Rect.Offset(60, 0);
+                h.Rect.Offset(WeekCalendarPanel.TimeWidth, 0);
 
                 DateTime dt = InternalCalendarView.FirstDate.AddDays(i);
 
@@ -398,7 +398,7 @@ namespace Jalveren.BigCalendar.Controls
 				rect = h.Rect;
 			}
 
-			rect.Width = 60;
+			rect.Width = WeekCalendarPanel.TimeWidth;
 			rect.X = 0;
 
 			ThemeRender.GetRender("CellFont").Render(InternalCalendarView.FirstDate.Year.ToString(), rect, gd);
@@ -448,11 +448,11 @@ namespace Jalveren.BigCalendar.Controls
 				int wi = 0;
 				// The same layout as DrawWeekHeader must be rebuilt here, or the hit test would
 				// use rects that differ from what is drawn.
-				InternalCalendarView.ResizeHeader(this.Width - 60 - SystemInformation.VerticalScrollBarWidth, this.Height);
+				InternalCalendarView.ResizeHeader(this.Width - WeekCalendarPanel.TimeWidth - SystemInformation.VerticalScrollBarWidth, this.Height);
 				Point pt = this.PointToClient(Cursor.Position);
 				foreach (HeaderView h in InternalCalendarView.Header)
 				{
-					h.Rect.Offset(60, 0);
+					h.Rect.Offset(WeekCalendarPanel.TimeWidth, 0);
 					// Strict comparisons exclude the cell edges, so a point on a border matches no
 					// day.
 					if (pt.X > h.Rect.X && pt.X < (h.Rect.X + h.Rect.Width) && pt.Y > h.Rect.Y && pt.Y < (h.Rect.Y + h.Rect.Height))
@@ -497,11 +497,11 @@ namespace Jalveren.BigCalendar.Controls
 			{
 				ThemeRender.LoadRenderList("WeekCalendar");
 				int wi = 0;
-				InternalCalendarView.ResizeHeader(this.Width - 60 - SystemInformation.VerticalScrollBarWidth, this.Height);
+				InternalCalendarView.ResizeHeader(this.Width - WeekCalendarPanel.TimeWidth - SystemInformation.VerticalScrollBarWidth, this.Height);
 				Point pt = e.Location;
 				foreach (HeaderView h in InternalCalendarView.Header)
 				{
-					h.Rect.Offset(60, 0);
+					h.Rect.Offset(WeekCalendarPanel.TimeWidth, 0);
 					if (pt.X > h.Rect.X && pt.X < (h.Rect.X + h.Rect.Width) && pt.Y > h.Rect.Y && pt.Y < (h.Rect.Y + h.Rect.Height))
 					{
 						// Still over the day whose tip is showing, so the tip is left as it is.
