@@ -108,12 +108,12 @@ namespace Jalveren.BigCalendar.Controls
                 inRect.Height = 15;
                 gd.DrawString(ev.ObjOccurrence.Period.StartTime.ToString("hh:mm"), inRect, textColor, sf);
                 bounds.Y = bounds.Y + inRect.Height;
-                gd.DrawString(((string)(ev.EventData.Summary)), bounds, textColor, sf);
+                gd.DrawString(ev.EventData.Summary, bounds, textColor, sf);
             }
             else
             {
                 gd.DrawRoundRect(bounds, 5, ev.Color, ev.IsSelected, ev.IsSelected, ev.IsSelected);
-                gd.DrawString(((string)(ev.EventData.Summary)), bounds, textColor, sf);
+                gd.DrawString(ev.EventData.Summary, bounds, textColor, sf);
             }
             ev.TextRect = gd.CalcEventTextRect(ev.Summary, bounds);
             gd.Dispose();
@@ -394,7 +394,7 @@ namespace Jalveren.BigCalendar.Controls
                     tempCreatedEvent.ObjOccurrence = tempCreatedEvent.EventData.GetOccurrences(tempCreatedEvent.EventData.Start)[0];
                     SaveTimeZone(tempCreatedEvent);
                     isChanged = true;
-                    mouseoperate.SelectedEventView = (CalendarEvent)(tempCreatedEvent);
+                    mouseoperate.SelectedEventView = tempCreatedEvent;
                     if (mouseoperate.SelectedEventView != null)
                     {
                         mouseoperate.Operate = OperationOfMouse.none;
@@ -485,7 +485,7 @@ namespace Jalveren.BigCalendar.Controls
                         tempCreatedEvent.ObjCalendarInfo = CalendarManager.SelectedCalendar;
                         tempCreatedEvent.ObjOccurrence = tempCreatedEvent.EventData.GetOccurrences(tempCreatedEvent.EventData.Start)[0];
                         CalendarManager.SelectedCalendar.CalObject.SaveToIcs();
-                        mouseoperate.SelectedEventView = (CalendarEvent)(tempCreatedEvent);
+                        mouseoperate.SelectedEventView = tempCreatedEvent;
                         if (mouseoperate.SelectedEventView != null)
                         {
                             mouseoperate.Operate = OperationOfMouse.none;
@@ -621,7 +621,7 @@ namespace Jalveren.BigCalendar.Controls
 
             // The left 60 pixels hold the "all day" label, and the right edge holds the space
             // beside the scrollbar. Neither area accepts a drop.
-            if (pt.X < 60 || pt.X > (Width - SystemInformation.VerticalScrollBarWidth))
+            if (pt.X < WeekCalendarPanel.TimeWidth || pt.X > (Width - SystemInformation.VerticalScrollBarWidth))
             {
                 drgevent.Effect = DragDropEffects.None;
                 return;
@@ -862,7 +862,7 @@ namespace Jalveren.BigCalendar.Controls
                 ev.Rects.Clear();
                 DateTime startDate;
                 DateTime endDate;
-                RectExtend mutlyDayRect;
+                RectExtend multiDayRect;
                
                 startDate = ev.ObjOccurrence.Period.StartTime.UTC.ToLocalTime();
                 // An event that began before the range is clipped so its bar starts at the first
@@ -870,7 +870,7 @@ namespace Jalveren.BigCalendar.Controls
                 if (startDate < InternalCalendarView.FirstDate)//In order to show the event picture at the left of the first cell
                     startDate = InternalCalendarView.FirstDate;
                 endDate = ev.ObjOccurrence.Period.EndTime.UTC.ToLocalTime();
-                mutlyDayRect = new RectExtend();
+                multiDayRect = new RectExtend();
 
                 CellView sCell, eCell;
 
@@ -897,7 +897,7 @@ namespace Jalveren.BigCalendar.Controls
                     eCell = InternalCalendarView.CellList[InternalCalendarView.CellList.Count - 1];
                 
 
-                    mutlyDayRect.Rect = new Rectangle()
+                    multiDayRect.Rect = new Rectangle()
                 {
                     X = sCell.r.Left,
                     Y = 0,
@@ -905,7 +905,7 @@ namespace Jalveren.BigCalendar.Controls
                     Height = 20
                 };
 
-                ev.Rects.Add(mutlyDayRect);
+                ev.Rects.Add(multiDayRect);
             }
         }
 

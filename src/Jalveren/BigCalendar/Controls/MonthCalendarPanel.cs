@@ -194,17 +194,17 @@ namespace Jalveren.BigCalendar.Controls
                 {
                     if (!ev.IsMultiDay)
                     {
-                        DateTime startDate = ev.EndDate;
+                        DateTime endDate = ev.EndDate;
                         // A single all-day event stores the same start and end date here. The
                         // exclusive end becomes the next day, so it covers exactly one cell.
                         if (ev.EventData.IsAllDay && ev.StartDate == ev.EndDate)
                         {
-                            startDate = ev.EndDate.AddDays(1);
+                            endDate = ev.EndDate.AddDays(1);
                         }
 
                         RectExtend re = ev.EventData.IsAllDay ?
-                            CalcMonthEventRect(ev.StartDate, startDate, title) :
-                            CalcMonthEventRect(ev.StartDate, startDate.AddDays(1), title);
+                            CalcMonthEventRect(ev.StartDate, endDate, title) :
+                            CalcMonthEventRect(ev.StartDate, endDate.AddDays(1), title);
                         // CalcMonthEventRect returns an empty rectangle with Y = 0 when the start
                         // cell lies past the grid, and this check drops it. Real rectangles always
                         // start at least SubTitleHeight below a cell top.
@@ -452,7 +452,7 @@ namespace Jalveren.BigCalendar.Controls
             {
                 if (i + startCellIndex < InternalCalendarView.CellList.Count)
                 {
-                    CellView cell = (CellView)InternalCalendarView.CellList[i + startCellIndex];
+                    CellView cell = InternalCalendarView.CellList[i + startCellIndex];
                     if (height > cell.r.Bottom)
                     {
                         cell.EventHeight = (cell.r.Height + 1);
@@ -528,11 +528,9 @@ namespace Jalveren.BigCalendar.Controls
                 return;
             }
 
-            int ph = Parent.Height;
-
             // The height follows the parent, but GetBounds keeps it at least the minimum grid
             // height.
-            Rectangle r = GetBounds(Width, ph);
+            Rectangle r = GetBounds(Width, Parent.Height);
             if (r.Width != Width)
             {
                 Width = r.Width;
@@ -567,7 +565,7 @@ namespace Jalveren.BigCalendar.Controls
             // and duration.
             DateTime currentDate = mouseoperate.Date.Date;
 
-            Event evClone = (Event)eventData.Copy();
+            Event evClone = eventData.Copy();
             // A new UID keeps the copy distinct from the event it was copied from.
             evClone.UID = Guid.NewGuid().ToString();
             evClone.Start.Value = currentDate.Date + eventData.DTStart.TimeOfDay;
@@ -583,7 +581,7 @@ namespace Jalveren.BigCalendar.Controls
             if (mouseoperate.SelectedEventView != null)
             {
                 FormEventEdit formEdit =
-                    new FormEventEdit((CalendarEvent)mouseoperate.SelectedEventView, true);
+                    new FormEventEdit(mouseoperate.SelectedEventView, true);
                 formEdit.ShowDialog();
             }
             else
@@ -751,9 +749,9 @@ namespace Jalveren.BigCalendar.Controls
                         // further move shifts the event only by the new difference.
                         TimeSpan ts = cell.Date.Subtract(mouseoperate.Date);
                         mouseoperate.SelectedEventView.ObjOccurrence.Period.StartTime = 
-                            (iCalDateTime)(mouseoperate.SelectedEventView.ObjOccurrence.Period.StartTime + ts);
+                            mouseoperate.SelectedEventView.ObjOccurrence.Period.StartTime + ts;
                         mouseoperate.SelectedEventView.ObjOccurrence.Period.EndTime = 
-                            (iCalDateTime)(mouseoperate.SelectedEventView.ObjOccurrence.Period.EndTime + ts);
+                            mouseoperate.SelectedEventView.ObjOccurrence.Period.EndTime + ts;
 
                         mouseoperate.SelectedEventView.EventData.Start.Value = mouseoperate.SelectedEventView.ObjOccurrence.Period.StartTime.Value;
                         mouseoperate.SelectedEventView.EventData.End.Value = mouseoperate.SelectedEventView.ObjOccurrence.Period.EndTime.Value;
