@@ -84,7 +84,7 @@ namespace BelroFen
         protected override void Form_Load(object sender, EventArgs e)
         {
             // The first layout and draw run before base.Form_Load.
-            DispalyUpdate(null);
+            DisplayUpdate(null);
             base.Form_Load(sender, e);
            
             this.timerAlarm.Enabled = true;
@@ -196,7 +196,7 @@ namespace BelroFen
                             {
                                 hasDrawnRect = true;
                                 selectedEvent = evt;
-                                this.DispalyUpdate(evt);
+                                this.DisplayUpdate(evt);
                                 this.SetToolTip();
                             }
                         }
@@ -207,14 +207,14 @@ namespace BelroFen
                         {
                             this.selectedEvent = null;
                             this.hasDrawnRect = false;
-                            this.DispalyUpdate(null);
+                            this.DisplayUpdate(null);
                             this.toolTip.RemoveAll();
                         }
                         else
                         {
                             this.selectedEvent = null;
                             this.hasDrawnRect = false;
-                            this.DispalyUpdate(null);
+                            this.DisplayUpdate(null);
                             this.toolTip.RemoveAll();
                         }
                     }
@@ -242,7 +242,7 @@ namespace BelroFen
                 timerMouseLeave.Enabled = false;
                 this.selectedEvent = null;
                 this.hasDrawnRect = false;
-                this.DispalyUpdate(null);
+                this.DisplayUpdate(null);
             }
             else
             {
@@ -252,10 +252,10 @@ namespace BelroFen
 
         protected override void NeedRefresh()
         {
-            // DispalyUpdate runs before HandlePosition, so the new size is already in place when
+            // DisplayUpdate runs before HandlePosition, so the new size is already in place when
             // the window is positioned.
             change = NeedAdjust();
-            this.DispalyUpdate(null);
+            this.DisplayUpdate(null);
             HandlePosition();
         }
 
@@ -263,7 +263,7 @@ namespace BelroFen
 
         #region "Other Fuctions"
 
-        private void DispalyUpdate(EventRect selected)
+        private void DisplayUpdate(EventRect selected)
         {
             // Height is computed first because the stretched background is built at that height.
             // The window then takes the larger of the two, so the whole bitmap fits.

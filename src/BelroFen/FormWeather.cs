@@ -198,7 +198,7 @@ namespace BelroFen
         protected override void OnMouseEnter(EventArgs e)
         {
             base.OnMouseEnter(e);
-            DispalyUpdate();
+            DisplayUpdate();
         }
 
         protected override void timerMouseLeave_Tick(object sender, EventArgs e)
@@ -227,7 +227,7 @@ namespace BelroFen
                 isMouseIn = false;
                 timerMouseLeave.Stop();
                 timerMouseLeave.Enabled = false;
-                DispalyUpdate();
+                DisplayUpdate();
             }
             else
             {
@@ -269,14 +269,14 @@ namespace BelroFen
             }
             else
             {
-                DispalyUpdate();
+                DisplayUpdate();
             }
         }
 
         /// <summary>
-        /// DispalyUpdate
+        /// DisplayUpdate
         /// </summary>
-        private void DispalyUpdate()
+        private void DisplayUpdate()
         {
             // Recorded for the day-rollover check in NeedRefresh.
             curretnNow = DateTime.Now;
@@ -522,7 +522,7 @@ namespace BelroFen
                 return;
             }
 
-            DispalyUpdate();
+            DisplayUpdate();
         }
         #endregion
 
@@ -540,7 +540,7 @@ namespace BelroFen
         private void timerError_Tick(object sender, EventArgs e)
         {
             // Repaint once, then stop: this timer acts one-shot at 30000 ms.
-            DispalyUpdate();
+            DisplayUpdate();
             timerError.Stop();
             timerError.Enabled = false;
         }

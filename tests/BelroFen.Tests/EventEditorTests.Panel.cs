@@ -53,7 +53,7 @@ namespace BelroFen.Tests
                 Application.DoEvents();
             }
             FormParent.ShouldRefresh(RefreshType.All);
-            Call(panel, "DispalyUpdate", new object[] { null });
+            Call(panel, "DisplayUpdate", new object[] { null });
             return panel;
         }
 

@@ -591,7 +591,7 @@ namespace BelroFen.GUI
 
             // Drawn once with no clicked cell, so the layered window has its skin size before the
             // base load runs.
-            DispalyUpdate(-1);
+            DisplayUpdate(-1);
 
             UpdateCalendarAccount();
 
@@ -728,13 +728,13 @@ namespace BelroFen.GUI
                     // Clicks on leading blank cells (num < dayOfWeek) fall through to the else
                     // branch. mouseSelectDay is true during this redraw, so the clicked day
                     // becomes the remembered day.
-                    DispalyUpdate(num);
+                    DisplayUpdate(num);
                 }
                 else if (wchDaySlcted > 0)
                 {
                     // Clicking outside the grid removes the highlight only when a day is currently
                     // selected.
-                    DispalyUpdate(-1);
+                    DisplayUpdate(-1);
                 }
 
                 mouseSelectDay = false;
@@ -811,7 +811,7 @@ namespace BelroFen.GUI
         protected override void OnMouseEnter(EventArgs e)
         {
             base.OnMouseEnter(e);
-            DispalyUpdate(-1);
+            DisplayUpdate(-1);
         }
 
         protected override void timerMouseLeave_Tick(object sender, EventArgs e)
@@ -837,7 +837,7 @@ namespace BelroFen.GUI
                 isMouseIn = false;
                 timerMouseLeave.Stop();
                 timerMouseLeave.Enabled = false;
-                DispalyUpdate(-1);
+                DisplayUpdate(-1);
             }
             else
             {
@@ -848,7 +848,7 @@ namespace BelroFen.GUI
         protected override void NeedRefresh()
         {
             change = NeedAdjust();
-            DispalyUpdate(-1);
+            DisplayUpdate(-1);
             HandlePosition();
         }
 
@@ -1270,7 +1270,7 @@ namespace BelroFen.GUI
         /// Display the UI contain the icon of calendar and TasksList
         /// </summary>
         /// <param name="num">index of the selected day cell, or -1</param>
-        private void DispalyUpdate(int num)
+        private void DisplayUpdate(int num)
         {
 
             // Must run before drawing and before any hit test. It sets dayOfWeek, dayLines,
