@@ -71,7 +71,7 @@ namespace BelroFen
         /// <summary>
         /// Date of the last draw, checked by NeedRefresh to catch a day rollover.
         /// </summary>
-        DateTime curretnNow = DateTime.Now;
+        DateTime lastDrawTime = DateTime.Now;
         #endregion
 
 
@@ -245,7 +245,7 @@ namespace BelroFen
             }
             // Fetch again when the station changed or the day rolled over since the last draw.
             // Otherwise only repaint from the data already held.
-            if (station != BelroFen.GUI.FormParent.objSetting.ObjWeather.station || curretnNow.Date != DateTime.Now.Date)
+            if (station != BelroFen.GUI.FormParent.objSetting.ObjWeather.station || lastDrawTime.Date != DateTime.Now.Date)
             {
                 try
                 {
@@ -279,7 +279,7 @@ namespace BelroFen
         private void DisplayUpdate()
         {
             // Recorded for the day-rollover check in NeedRefresh.
-            curretnNow = DateTime.Now;
+            lastDrawTime = DateTime.Now;
             // The height must be known before the background is stretched, and Heightcalculation
             // also creates the fonts that the drawing methods below read.
             Height = Heightcalculation();
@@ -430,7 +430,7 @@ namespace BelroFen
                 //draw temperature
                 int width = objSkin.ObjWetherForm.ObjBackground.TextMaxWidth > objSkin.ObjWetherForm.ObjBackground.Width ? objSkin.ObjWetherForm.ObjBackground.Width : objSkin.ObjWetherForm.ObjBackground.TextMaxWidth;
                 // Column width per forecast day, e.g. 250/5 = 50.
-                int lenth = width / (predictDays - 1);
+                int columnWidth = width / (predictDays - 1);
                 int locationSizeHeight = (TextRenderer.MeasureText("22", locationFont)).Height;
                 int todayTemperSizeHeight = (TextRenderer.MeasureText("22", temperatureFont)).Height;
                 // Format is high°/low° in the unit chosen in settings, e.g. "25°/17°".
@@ -441,11 +441,11 @@ namespace BelroFen
                 msgLocation.Y = tpY - locationSizeHeight - todayTemperSizeHeight - vSpace;
                 // The city name is right-aligned 3 px inside the same edge, one line below the
                 // temperature.
-                Point locartionNameLocation = new Point((objSkin.ObjWetherForm.ObjBackground.Width + width) / 2 - TextRenderer.MeasureText(cityName, locationFont).Width - 3, msgLocation.Y + (TextRenderer.MeasureText(msg, todayTemperFont)).Height);
+                Point locationNameLocation = new Point((objSkin.ObjWetherForm.ObjBackground.Width + width) / 2 - TextRenderer.MeasureText(cityName, locationFont).Width - 3, msgLocation.Y + (TextRenderer.MeasureText(msg, todayTemperFont)).Height);
                 graphics.DrawString(msg, todayTemperFont, new SolidBrush(objSkin.ObjWetherForm.TodayTemperature.ToRGBColor()), msgLocation);
-                graphics.DrawString(cityName, locationFont, new SolidBrush(objSkin.ObjWetherForm.CityName.ToRGBColor()), locartionNameLocation);
+                graphics.DrawString(cityName, locationFont, new SolidBrush(objSkin.ObjWetherForm.CityName.ToRGBColor()), locationNameLocation);
 
-                int imgSizeWidth = lenth;
+                int imgSizeWidth = columnWidth;
                 img.Dispose();
 
                 // Entries are indexed by DayOfWeek, so each resource list needs seven
@@ -566,7 +566,7 @@ namespace BelroFen
                     if (objSetting.StoreLocation(objFormLocationSelection.SelectedLocation.City, objFormLocationSelection.SelectedLocation.Station, objFormLocationSelection.SelectedLocation.Contry, citytype))
                     {
                         // Other forms are told to refresh only when the location was saved.
-                        GUI.FormParent.ShouldRefresh(GUI.RefreshType.Weahter);
+                        GUI.FormParent.ShouldRefresh(GUI.RefreshType.Weather);
                     }
                 }
             }

@@ -285,7 +285,7 @@ namespace BelroFen.Tests
                 Assert.Same(held, analyzer.ObjWeathers);
 
                 // The last drawing was yesterday's.
-                typeof(FormWeather).GetField("curretnNow", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, DateTime.Now.AddDays(-1));
+                typeof(FormWeather).GetField("lastDrawTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(panel, DateTime.Now.AddDays(-1));
                 FormParent.ShouldRefresh(RefreshType.Weahter);
                 WaitForFrame(panel);
                 Assert.NotSame(held, analyzer.ObjWeathers);
