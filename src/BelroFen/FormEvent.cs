@@ -29,10 +29,10 @@ namespace BelroFen
         private int pointX;
         private bool hasDrawnRect;
         /// <summary>
-        /// curntEDicShown is rebuilt by Heightcalculation and read by DrawEvents and HasInRect. Its
+        /// shownEventsByDay is rebuilt by Heightcalculation and read by DrawEvents and HasInRect. Its
         /// keys are the date labels shown.
         /// </summary>
-        private Dictionary<string, List<EventRect>> curntEDicShown;
+        private Dictionary<string, List<EventRect>> shownEventsByDay;
         /// <summary>
         /// selectedEvent is the hovered or right-clicked event. The open, copy, forward and delete
         /// handlers act on it.
@@ -70,12 +70,12 @@ namespace BelroFen
         {
             InitializeComponent();
             this.selectedEvent = null;
-            this.curntEDicShown = new Dictionary<string, List<EventRect>>();
+            this.shownEventsByDay = new Dictionary<string, List<EventRect>>();
             // This must follow InitializeComponent, which sets Name to "FormEvent", the key this
             // form is registered under.
             forms.Add(this.Name, this);
             this.notifiers = new Notifiers();
-            this.Owner = (Form)owner;
+            this.Owner = owner;
         }
         #endregion
 
@@ -261,7 +261,7 @@ namespace BelroFen
 
         #endregion
 
-        #region "Other Fuctions"
+        #region "Other Functions"
 
         private void DisplayUpdate(EventRect selected)
         {
@@ -281,9 +281,9 @@ namespace BelroFen
 
         private int Heightcalculation()
         {
-            Dictionary<string, List<EventRect>> tmpEDic = new Dictionary<string, List<EventRect>>();
+            Dictionary<string, List<EventRect>> eventsByDay = new Dictionary<string, List<EventRect>>();
 
-            int height = 0, num1 = 0;
+            int height = 0, eventCount = 0;
             int eTitleH = 0, eDateH = 0;
 
             #region 画标题及标题空缺
@@ -295,7 +295,7 @@ namespace BelroFen
                 pointX = objSkin.ObjEventForm.ObjBackground.Width > objSkin.ObjEventForm.ObjBackground.TextMaxWidth
                     ? (objSkin.ObjEventForm.ObjBackground.Width - objSkin.ObjEventForm.ObjBackground.TextMaxWidth) / 2
                     : 1;
-                num1 = eventList.Count;
+                eventCount = eventList.Count;
 
                 // Skin font sizes are divided by 1.2, so a skin size of 12 draws at 10. DrawEvents
                 // and DrawDefaultString use these fonts, so this method must run first.
@@ -315,16 +315,16 @@ namespace BelroFen
                 // The list starts below the header: eTitleH 14 and a header offset Y of 5 give 14
                 // * 3 / 2 + 5 = 26.
                 height += eTitleH * 3 / 2 + objSkin.ObjEventForm.ObjHeader.Offset.Y;
-                if (curntEDicShown == null)
+                if (shownEventsByDay == null)
                 {
-                    SysLog.AddLog("curntEDicShown is null");
+                    SysLog.AddLog("shownEventsByDay is null");
                 }
-                this.curntEDicShown.Clear();
-                if (tmpEDic == null)
+                this.shownEventsByDay.Clear();
+                if (eventsByDay == null)
                 {
-                    SysLog.AddLog("tmpEDic is null");
+                    SysLog.AddLog("eventsByDay is null");
                 }
-                tmpEDic.Clear();
+                eventsByDay.Clear();
 
             }
             catch (Exception oerr)
@@ -335,7 +335,7 @@ namespace BelroFen
             #endregion
 
             #region "创建Event- Date字典"
-            for (int i = 0; i < num1; i++)
+            for (int i = 0; i < eventCount; i++)
             {
                 if (eventList[i].ObjOccurrence == null)
                 {
@@ -407,21 +407,21 @@ namespace BelroFen
                         // range gets an entry even with no events; empty days are shown only when
                         // ShowDate is on. When eventList is empty this loop never runs, and no
                         // date rows exist at all.
-                        if (!tmpEDic.ContainsKey(date))
+                        if (!eventsByDay.ContainsKey(date))
                         {
                             List<EventRect> lst = new List<EventRect>();
-                            tmpEDic.Add(date, lst);
+                            eventsByDay.Add(date, lst);
                         }
                         if (evt.IsAllDay && (start > today.Date || end <= today.Date)) continue;
                         else if (!evt.IsAllDay && (start.Date > today.Date || end.Date < today.Date)) continue;
 
-                        if (tmpEDic[date] == null)
+                        if (eventsByDay[date] == null)
                         {
-                            SysLog.AddLog("tmpEDic[i] is null : " + date);
+                            SysLog.AddLog("eventsByDay[i] is null : " + date);
                         }
                         else
                         {
-                            tmpEDic[date].Add(new EventRect(eventList[i]));
+                            eventsByDay[date].Add(new EventRect(eventList[i]));
                         }
                     }
                 }
@@ -440,12 +440,12 @@ namespace BelroFen
             // day adds eDateH for its header, each event its measured height + 1, and each day
             // closes with eDateH / 2. DrawEvents must advance in exactly the same steps or
             // highlights and clicks land on the wrong rows.
-            foreach (KeyValuePair<string, List<EventRect>> pair in tmpEDic)
+            foreach (KeyValuePair<string, List<EventRect>> pair in eventsByDay)
             {
                 List<EventRect> events = new List<EventRect>();
                 if (pair.Value.Count > 0)
                 {
-                    curntEDicShown.Add(pair.Key, events);
+                    shownEventsByDay.Add(pair.Key, events);
                     height += eDateH;
 
                     foreach (EventRect item in pair.Value)
@@ -478,7 +478,7 @@ namespace BelroFen
                         // The extra pixel leaves a gap between rows. HasInRect uses strict
                         // comparisons, so the pointer is over no event while it is in that gap.
                         height += ((int)rect.Height) + 1;
-                        curntEDicShown[pair.Key].Add(
+                        shownEventsByDay[pair.Key].Add(
                             new EventRect(rect, item.objEvent)
                             );
                     }
@@ -486,7 +486,7 @@ namespace BelroFen
                 }
                 else if (objSetting.ObjAppointment.ShowDate)
                 {
-                    curntEDicShown.Add(pair.Key, events);
+                    shownEventsByDay.Add(pair.Key, events);
                     height += eDateH;
                     height += eDateH / 2;
                 }
@@ -563,18 +563,18 @@ namespace BelroFen
             addIcon = new Rectangle(objSkin.ObjEventForm.ObjAddBtn.Offset, new Size(16, 16));
             if (isMouseIn)
             {
-                Image image4 = null;
+                Image addImage = null;
                 try
                 {
-                    image4 = ImageProcessing.LoadImage(objSetting.AppSkinPath + @"\" + objSkin.ObjEventForm.ObjAddBtn.Img);
-                    graphics.DrawImage(image4, addIcon);
-                    image4.Dispose();
+                    addImage = ImageProcessing.LoadImage(objSetting.AppSkinPath + @"\" + objSkin.ObjEventForm.ObjAddBtn.Img);
+                    graphics.DrawImage(addImage, addIcon);
+                    addImage.Dispose();
                 }
                 catch { }
                 DrawMenuButton(graphics, objSkin.ObjEventForm);
             }
 
-            foreach (KeyValuePair<string, List<EventRect>> pair in curntEDicShown)
+            foreach (KeyValuePair<string, List<EventRect>> pair in shownEventsByDay)
             {
                 if (pair.Value.Count > 0)
                 {
@@ -829,7 +829,7 @@ namespace BelroFen
         }
         private bool HasInRect(Point point, ref EventRect cldEvent)
         {
-            foreach (KeyValuePair<string, List<EventRect>> pair in this.curntEDicShown)
+            foreach (KeyValuePair<string, List<EventRect>> pair in this.shownEventsByDay)
             {
                 foreach (EventRect item in pair.Value)
                 {

@@ -83,7 +83,7 @@ namespace BelroFen.Tests
         /// <summary>The centre of the panel row that shows the event with this summary.</summary>
         private static Point RowOf(FormEvent form, string summary)
         {
-            foreach (System.Collections.DictionaryEntry day in (System.Collections.IDictionary)Get<object>(form, "curntEDicShown"))
+            foreach (System.Collections.DictionaryEntry day in (System.Collections.IDictionary)Get<object>(form, "shownEventsByDay"))
             {
                 foreach (object row in (System.Collections.IEnumerable)day.Value)
                 {
