@@ -50,7 +50,7 @@ namespace BelroFen.GUI
         private Rectangle rectPre;
         private Rectangle rectNxt;
         private Icon defaultIcon;
-        private Icon errOccuredIcon;
+        private Icon errorIcon;
         /// <summary>
         /// Tray animation frames shown while syncing; timerUpdate_Tick uses four of them.
         /// </summary>
@@ -67,7 +67,7 @@ namespace BelroFen.GUI
         /// <summary>
         /// Day number of the highlighted cell, or -1 after a redraw with no highlight.
         /// </summary>
-        private int wchDaySlcted = 0;
+        private int highlightedDay = 0;
 
         /// <summary>
         /// The day whose tooltip text is set, 0 for none.
@@ -552,7 +552,7 @@ namespace BelroFen.GUI
             {
                 // The icons carry the current day number. If drawing fails, an error box is shown
                 // and construction continues with the icon fields unchanged.
-                errOccuredIcon = ImageProcessing.DrawIcon(objSetting.ErrIconFile, CurrentDate.Day);
+                errorIcon = ImageProcessing.DrawIcon(objSetting.ErrIconFile, CurrentDate.Day);
                 defaultIcon = ImageProcessing.DrawIcon(objSetting.AppIconFile, CurrentDate.Day);
                 notifyIconCalendar.Icon = defaultIcon;
                 icons = ImageProcessing.DrawIcons(objSetting.AppIconFile, CurrentDate.Day);
@@ -654,8 +654,8 @@ namespace BelroFen.GUI
                     List<CalendarInfo> calList = objCalManager.GetAllCalendars();
 
 
-                    // wchDaySlcted was set by the MouseDown redraw that precedes the double-click.
-                    if (wchDaySlcted > 0)
+                    // highlightedDay was set by the MouseDown redraw that precedes the double-click.
+                    if (highlightedDay > 0)
                     {
                         if (calList.Count <= 0)
                         {
@@ -686,8 +686,7 @@ namespace BelroFen.GUI
 
                 if (rectNxt.Contains(e.Location))
                 {
-                    DateTime myDate = CurrentDate;
-                    CurrentDate = myDate.AddMonths(1);
+                    CurrentDate = CurrentDate.AddMonths(1);
                     ShouldRefresh(RefreshType.Calendar);
                 }
 
@@ -730,7 +729,7 @@ namespace BelroFen.GUI
                     // becomes the remembered day.
                     DisplayUpdate(num);
                 }
-                else if (wchDaySlcted > 0)
+                else if (highlightedDay > 0)
                 {
                     // Clicking outside the grid removes the highlight only when a day is currently
                     // selected.
@@ -1107,8 +1106,7 @@ namespace BelroFen.GUI
 
                 if (isMainForm == true)
                 {
-                    IDataObject ido = new DataObject();
-                    ido = Clipboard.GetDataObject();
+                    IDataObject ido = Clipboard.GetDataObject();
                     if (ido.GetDataPresent(DataFormats.Text))
                     {
                         string clipStr = (string)ido.GetData(DataFormats.Text);
@@ -1255,7 +1253,7 @@ namespace BelroFen.GUI
                 }
                 else if (objCalManager.SyncFailed)
                 {
-                    notifyIconCalendar.Icon = errOccuredIcon;
+                    notifyIconCalendar.Icon = errorIcon;
                 }
                 else
                     notifyIconCalendar.Icon = defaultIcon;
@@ -1467,13 +1465,13 @@ namespace BelroFen.GUI
                     if (firstWeek > lastWeek)
                     {
                         if (
-                            ((int)lastDayOfMonth.DayOfWeek == (int)DayOfWeek.Sunday) &&
-                            ((int)firstDayOfMonth.DayOfWeek != (int)DayOfWeek.Sunday) && objSetting.ObjGeneralSetting.IsStartFromSunday)
+                            (lastDayOfMonth.DayOfWeek == DayOfWeek.Sunday) &&
+                            (firstDayOfMonth.DayOfWeek != DayOfWeek.Sunday) && objSetting.ObjGeneralSetting.IsStartFromSunday)
                         {
                             lastWeek++;//for the 28-03 of 2011 & the first of 2012 and so on
                         }
 
-                        if ((int)firstDayOfMonth.DayOfWeek == (int)DayOfWeek.Sunday && objSetting.ObjGeneralSetting.IsStartFromSunday)
+                        if (firstDayOfMonth.DayOfWeek == DayOfWeek.Sunday && objSetting.ObjGeneralSetting.IsStartFromSunday)
                         {
                             graphics.DrawString((1).ToString(), font, new SolidBrush(color2), point);
                             point.Y += (int)daySize.Height;
@@ -1501,12 +1499,12 @@ namespace BelroFen.GUI
                         // and a Sunday last day adds one more label at the end.
                         if (objSetting.ObjGeneralSetting.IsStartFromSunday)
                         {
-                            if ((int)firstDayOfMonth.DayOfWeek == (int)DayOfWeek.Sunday)
+                            if (firstDayOfMonth.DayOfWeek == DayOfWeek.Sunday)
                             {
                                 firstWeek++;
                             }
 
-                            if ((int)lastDayOfMonth.DayOfWeek == (int)DayOfWeek.Sunday)
+                            if (lastDayOfMonth.DayOfWeek == DayOfWeek.Sunday)
                             {
                                 lastWeek++;
                             }
@@ -1585,34 +1583,34 @@ namespace BelroFen.GUI
                 dateEvent.Clear();
 
                 // Reset before the loop. If neither the click nor the remembered day matches a
-                // cell, wchDaySlcted stays -1 and daySelected stays today. Callers that test
-                // wchDaySlcted > 0 then treat the grid as having no selection.
-                wchDaySlcted = -1;
+                // cell, highlightedDay stays -1 and daySelected stays today. Callers that test
+                // highlightedDay > 0 then treat the grid as having no selection.
+                highlightedDay = -1;
                 daySelected = DateTime.Now.Date;
 
                 //draw the date of current month
-                int num3 = DateTime.DaysInMonth(CurrentDate.Year, CurrentDate.Month);
+                int dayCount = DateTime.DaysInMonth(CurrentDate.Year, CurrentDate.Month);
 
                 if (objSetting.ObjGeneralSetting.ShowThreeMonths)
                 {
                     DateTime nextMonth = CurrentDate;
                     nextMonth = nextMonth.AddMonths(1);
-                    num3 += DateTime.DaysInMonth(nextMonth.Year, nextMonth.Month);
+                    dayCount += DateTime.DaysInMonth(nextMonth.Year, nextMonth.Month);
                     nextMonth = nextMonth.AddMonths(1);
-                    num3 += DateTime.DaysInMonth(nextMonth.Year, nextMonth.Month);
+                    dayCount += DateTime.DaysInMonth(nextMonth.Year, nextMonth.Month);
                 }
 
                 // Index of the last drawn cell. A num below 0 or above it means no cell was
                 // clicked, for example -1 from a plain redraw or a click on an empty trailing
                 // cell. In that case the remembered FormParent.selectedDay is highlighted instead.
-                int daysTotal = (int)(num3 + dayOfWeek - 1);
+                int daysTotal = (int)(dayCount + dayOfWeek - 1);
 
 
                 // Cells are numbered from the top-left of the grid, leading blanks included, so
                 // cell idx shows day idx - dayOfWeek + 1. With three months shown, the numbering
                 // runs on past the month end: day 32 of a 31-day month is the 1st of the next
                 // month, and dtDay is built with AddDays so the date rolls over correctly.
-                for (int idx = 0; idx < (num3 + (int)dayOfWeek); idx++)
+                for (int idx = 0; idx < (dayCount + (int)dayOfWeek); idx++)
                 {
                     if (((idx + 1) - dayOfWeek) > 0)
                     {
@@ -1678,7 +1676,7 @@ namespace BelroFen.GUI
 
                         if (idx == num)
                         {
-                            wchDaySlcted = nDay;
+                            highlightedDay = nDay;
                             daySelected = dtDay;
                             graphics.DrawImage(BelroFen.Properties.Resources.focus, rect);
                         }
@@ -1688,22 +1686,22 @@ namespace BelroFen.GUI
                             {
                                 if (FormParent.selectedDay == nDay)
                                 {
-                                    wchDaySlcted = nDay;
+                                    highlightedDay = nDay;
                                     daySelected = dtDay;
                                     graphics.DrawImage(BelroFen.Properties.Resources.focus, rect);
                                 }
                             }
 
-                            if ((num < 0 || num > daysTotal) && nDay == num3)    //select the last day when the remembered day is beyond it
+                            if ((num < 0 || num > daysTotal) && nDay == dayCount)    //select the last day when the remembered day is beyond it
                             {
                                 // Example: day 31 is remembered and the view moves to a 30-day
-                                // month in single-month mode. Then num3 = 30, so the 30th is
+                                // month in single-month mode. Then dayCount = 30, so the 30th is
                                 // highlighted and stored as the new remembered day.
-                                if (FormParent.selectedDay > num3)
+                                if (FormParent.selectedDay > dayCount)
                                 {
-                                    wchDaySlcted = nDay;
+                                    highlightedDay = nDay;
                                     daySelected = dtDay;
-                                    FormParent.selectedDay = num3;
+                                    FormParent.selectedDay = dayCount;
                                     graphics.DrawImage(BelroFen.Properties.Resources.focus, rect);
                                 }
                             }
@@ -1771,9 +1769,9 @@ namespace BelroFen.GUI
 
                 // Only mouse-driven redraws (mouseSelectDay true) write the selection back, so
                 // timer, hover and navigation redraws never overwrite the remembered day.
-                if (mouseSelectDay && wchDaySlcted > 0)
+                if (mouseSelectDay && highlightedDay > 0)
                 {
-                    FormParent.selectedDay = wchDaySlcted;//remember the day
+                    FormParent.selectedDay = highlightedDay;//remember the day
                 }
             }
             catch
@@ -1849,12 +1847,12 @@ namespace BelroFen.GUI
                 CurrentDate = appRunDate;
 
                 // The tray icons show the day number, so they are redrawn for the new date.
-                errOccuredIcon = ImageProcessing.DrawIcon(objSetting.ErrIconFile, CurrentDate.Day);
+                errorIcon = ImageProcessing.DrawIcon(objSetting.ErrIconFile, CurrentDate.Day);
                 defaultIcon = ImageProcessing.DrawIcon(objSetting.AppIconFile, CurrentDate.Day);
                 icons = ImageProcessing.DrawIcons(objSetting.AppIconFile, CurrentDate.Day);
                 notifyIconCalendar.Icon = defaultIcon;
 
-                ShouldRefresh(RefreshType.Weahter);
+                ShouldRefresh(RefreshType.Weather);
                 // Also resets the remembered day to today before the full refresh.
                 gotoTodayToolStripMenuItem_Click(this, e);
                 ShouldRefresh(RefreshType.All);
@@ -1953,7 +1951,7 @@ namespace BelroFen.GUI
                     weatherToolStripMenuItem.CheckState = CheckState.Checked;
                     objSetting.StoreDisplay("DisplayWeather", true);
                 }
-                ShouldRefresh(RefreshType.Weahter);
+                ShouldRefresh(RefreshType.Weather);
             }
             catch (Exception exp)
             {
@@ -2177,20 +2175,20 @@ namespace BelroFen.GUI
 
         private void neToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
-            int cont = 0;
+            int count = 0;
             List<CalendarInfo> calList = objCalManager.GetAllCalendars();
             // Only calendars whose type is not GoogleTask are counted. With none, a warning is
             // shown instead of the editor.
             foreach (CalendarInfo ci in calList)
             {
                 if (ci.CalendarType != "GoogleTask")
-                    cont += 1;
+                    count += 1;
             }
 
-            if (cont > 0)
+            if (count > 0)
             {
                 // With a selected day the editor opens on that date, otherwise with its default.
-                if (wchDaySlcted > 0)
+                if (highlightedDay > 0)
                 {
                     FormEventEdit aForm = new FormEventEdit(daySelected);
                     aForm.Show();
