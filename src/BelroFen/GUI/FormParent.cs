@@ -74,7 +74,7 @@ namespace BelroFen.GUI
         /// <summary>
         /// Window move coordinate
         /// </summary>
-        protected Point ae = new Point(0, 0);
+        protected Point lastMousePoint = new Point(0, 0);
 
         /// <summary>
         /// Left if attached with other window
@@ -304,7 +304,7 @@ namespace BelroFen.GUI
             }
         }
 
-        #region Protected and Private instance methodes
+        #region Protected and Private instance methods
 
         /// <summary>
         /// Initialize OnHandleCreated delegate
@@ -464,7 +464,7 @@ namespace BelroFen.GUI
                 oriPoint.X = this.Left;
                 oriPoint.Y = this.Top;
                 oldPoint = e.Location;
-                ae = e.Location;
+                lastMousePoint = e.Location;
 
                 isMouseDown = true;
             }
@@ -477,11 +477,11 @@ namespace BelroFen.GUI
         /// <param name="e">Event argument</param>
         protected virtual void Form_MouseMove(object sender, MouseEventArgs e)
         {
-            // ae holds the last cursor point seen, so repeated MouseMove messages at one spot are
-            // ignored.
-            if (isMouseDown && (e.Location != ae))
+            // lastMousePoint holds the last cursor point seen, so repeated MouseMove messages at one
+            // spot are ignored.
+            if (isMouseDown && (e.Location != lastMousePoint))
             {
-                ae = e.Location;
+                lastMousePoint = e.Location;
                 isMouseMove = true;
 
                 // isAdjusting blocks re-entry while Location is set, since setting it raises
@@ -532,7 +532,7 @@ namespace BelroFen.GUI
 
             try
             {
-                Win32.Point formPosOnScreen = new Win32.Point((int)self.Left, (int)self.Top);
+                Win32.Point formPosOnScreen = new Win32.Point(self.Left, self.Top);
                 Win32.Size formSize = new Win32.Size(width, height);
                 Win32.BLENDFUNCTION blendFunc = new Win32.BLENDFUNCTION();
                 Win32.Point zero = new Win32.Point(0, 0);
@@ -664,7 +664,7 @@ namespace BelroFen.GUI
         }
         #endregion
 
-        #region Helper methode
+        #region Helper methods
 
         /// <summary>
         /// Draw menu button
@@ -675,8 +675,8 @@ namespace BelroFen.GUI
         {
             // Rectangles are reset on every call to 16x16 at the skin offsets, so click tests have
             // a target even when the buttons are not drawn. Once drawn, they take the image size.
-            menuIconRect = new Rectangle((Point)formsetting.ObjMenuBtn.Offset, new Size(16, 16));
-            closeIconRect = new Rectangle((Point)formsetting.ObjCloseBtn.Offset, new Size(16, 16));
+            menuIconRect = new Rectangle(formsetting.ObjMenuBtn.Offset, new Size(16, 16));
+            closeIconRect = new Rectangle(formsetting.ObjCloseBtn.Offset, new Size(16, 16));
 
             if (isMouseIn)
             {
@@ -916,7 +916,7 @@ namespace BelroFen.GUI
 
         #endregion
 
-        #region private instance methodes
+        #region private instance methods
         /// <summary>
         /// Initialize form's control style
         /// </summary>
