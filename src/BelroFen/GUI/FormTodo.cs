@@ -429,7 +429,7 @@ namespace BelroFen.GUI
         /// </summary>
         private void AddGoogleTaskData(CalendarInfo info, TaskTreeNodeCalendar nodeCal)
         {
-            bool isSort = true;
+            bool canDrag = true;
 
             Color todoColor = ImageProcessing.TransformStringToColor(objSkin.ObjTodoForm.ObjEventList.Font.Color);
 
@@ -448,11 +448,11 @@ namespace BelroFen.GUI
             Image googletaskImage = ImageProcessing.LoadImage(objSetting.AppCalendarIcons + "googletask.png");
             nodeCal.Image = googletaskImage;
 
-            List<Todo> googleHasNoParents; 
+            List<Todo> childTodos; 
             List<Todo> lstTodo;
             List<CalendarTodo> lstTodos;
 
-            googleHasNoParents = new List<Todo>();
+            childTodos = new List<Todo>();
 
             //get todos
             lstTodo = info.CalObject.GetTodos();
@@ -471,7 +471,7 @@ namespace BelroFen.GUI
                 || todoSort.SortStyles[2].SotType != SortType.None)
             {
                 todoSort.Sort(ref lstTodos);
-                isSort = false;
+                canDrag = false;
             }
 
             Color taskColor;
@@ -512,11 +512,11 @@ namespace BelroFen.GUI
 
                         nodeTodo.ForeColor = taskColor;
                         nodeTodo.BackColor = Color.White;
-                        nodeTodo.EnableDrag = isSort;
+                        nodeTodo.EnableDrag = canDrag;
                     }
                     else
                     {
-                        googleHasNoParents.Add(cTodo.ObjTodo);
+                        childTodos.Add(cTodo.ObjTodo);
                     }
                 }
             }// end of foreach (CalendarTodo todo in lstTodos)
@@ -526,54 +526,54 @@ namespace BelroFen.GUI
             // Second pass for GoogleTask items that have a parent. Each round attaches one item
             // whose parent node already exists, removes it from the list and starts the scan
             // again. This lets grandchildren attach after their parents in any input order.
-            while (googleHasNoParents.Count > 0)
+            while (childTodos.Count > 0)
             {
-                bool f = false;
-                foreach (Todo noParents in googleHasNoParents)
+                bool attached = false;
+                foreach (Todo childTodo in childTodos)
                 {
                     // GTASK-PARENTID is always present and non-blank here, because only such items
-                    // were put in googleHasNoParents.
-                    taskNode = SearchParentNode(nodeCal, noParents.Properties["GTASK-PARENTID"].Value);
+                    // were put in childTodos.
+                    taskNode = SearchParentNode(nodeCal, childTodo.Properties["GTASK-PARENTID"].Value);
                     if (taskNode != null)
                     {
                         string summary;
-                        summary = noParents.Summary;
+                        summary = childTodo.Summary;
 
                         taskColor = todoColor;
-                        if (noParents.Due != null)
+                        if (childTodo.Due != null)
                         {
-                            DateTime dt = noParents.Due.UTC;
+                            DateTime dt = childTodo.Due.UTC;
                             dtLocal = dt.ToLocalTime();
-                            if (dtLocal.Date < DateTime.Now.Date && noParents.Status != TodoStatus.Completed && noParents.Status != TodoStatus.Cancelled)
+                            if (dtLocal.Date < DateTime.Now.Date && childTodo.Status != TodoStatus.Completed && childTodo.Status != TodoStatus.Cancelled)
                             {
                                 taskColor = Color.Red;
                             }
                         }
 
-                        nodeTodo = new TaskTreeNodeTodo(treeView, taskNode, noParents);
+                        nodeTodo = new TaskTreeNodeTodo(treeView, taskNode, childTodo);
 
                         nodeTodo.NormalFont = taskFont;
                         nodeTodo.ComletedFont = taskFontBold;
 
                         nodeTodo.ForeColor = taskColor;
                         nodeTodo.BackColor = Color.White;
-                        nodeTodo.EnableDrag = isSort;
+                        nodeTodo.EnableDrag = canDrag;
 
-                        // The break is required: removing from googleHasNoParents while its
+                        // The break is required: removing from childTodos while its
                         // foreach is still running would throw InvalidOperationException.
-                        googleHasNoParents.Remove(noParents);
-                        f = true;
+                        childTodos.Remove(childTodo);
+                        attached = true;
                         break;
                     }
                 }
 
                 // A round that attaches nothing ends the build. Items whose parent is missing, or
                 // whose parent was skipped as a hidden completed task, are never shown.
-                if (f==false)
+                if (attached==false)
                 {
                     return;
                 }
-            }// end of while(googleHasNoParents.Count>0)
+            }// end of while(childTodos.Count>0)
         }
 
         /// <summary>
@@ -582,7 +582,7 @@ namespace BelroFen.GUI
         /// </summary>
         private void AddOtherData(CalendarInfo info, TaskTreeNodeCalendar nodeCal)
         {
-            bool isSort = true;
+            bool canDrag = true;
 
             Color todoColor = ImageProcessing.TransformStringToColor(objSkin.ObjTodoForm.ObjEventList.Font.Color);
 
@@ -626,7 +626,7 @@ namespace BelroFen.GUI
                 || todoSort.SortStyles[2].SotType != SortType.None)
             {
                 this.todoSort.Sort(ref lstTodo);
-                isSort = false;
+                canDrag = false;
             }
 
             TaskTreeNodeTodo nodeTodo;
@@ -642,7 +642,7 @@ namespace BelroFen.GUI
 
                     nodeTodo.ForeColor = todoColor;
                     nodeTodo.BackColor = Color.White;
-                    nodeTodo.EnableDrag = isSort;
+                    nodeTodo.EnableDrag = canDrag;
                     nodeTodo.CanHaveChildren = false;
                 }
             }// end of foreach (CalendarTodo todo in lstTodo)
@@ -728,7 +728,7 @@ namespace BelroFen.GUI
             // The add button hit area is recomputed on every draw at 16x16 from the skin offset.
             // Click handling uses it whether or not the icon is currently drawn, and it is empty
             // until the first DisplayUpdate.
-            addIconRect = new Rectangle((Point)objSkin.ObjTodoForm.ObjAddBtn.Offset, new Size(16, 16));
+            addIconRect = new Rectangle(objSkin.ObjTodoForm.ObjAddBtn.Offset, new Size(16, 16));
 
             if (objSkin.ObjTodoForm.ObjHeader.Bitmap.Trim().Length > 0)
             {
@@ -736,7 +736,7 @@ namespace BelroFen.GUI
                 try
                 {
                     headerImage = ImageProcessing.LoadImage(objSkin.ObjTodoForm.ObjHeader.Bitmap.Trim());
-                    graphics.DrawImage(headerImage, (Point)objSkin.ObjTodoForm.ObjHeader.Offset);
+                    graphics.DrawImage(headerImage, objSkin.ObjTodoForm.ObjHeader.Offset);
                 }
                 catch
                 {
@@ -752,7 +752,7 @@ namespace BelroFen.GUI
             else
             {
                 //draw title text
-                graphics.DrawString(objSkin.ObjTodoForm.ObjHeader.Text, titleFont, new SolidBrush(titleTextColor), (Point)objSkin.ObjTodoForm.ObjHeader.Offset);
+                graphics.DrawString(objSkin.ObjTodoForm.ObjHeader.Text, titleFont, new SolidBrush(titleTextColor), objSkin.ObjTodoForm.ObjHeader.Offset);
             }
 
 
@@ -956,13 +956,13 @@ namespace BelroFen.GUI
                         {
                             Todo dummyTodo = (Todo)objTodo;
 
-                            //aquire topModo.ID index
+                            // index of the reference item (todoTmp)
                             if (dummyTodo.UID.Value == todoTmp.UID.Value)
                             {
                                 index = todoChildren.IndexOf(dummyTodo);
                             }
 
-                            //aqioure objTodo.ID index
+                            // index of the dragged item
                             if (dummyTodo.UID.Value == todo.UID.Value)
                             {
                                 position = todoChildren.IndexOf(dummyTodo);
@@ -1001,13 +1001,13 @@ namespace BelroFen.GUI
                     {
                         Todo dummyTodo = (Todo)objTodo;
 
-                        //aquire topModo.ID index
+                        // index of the reference item (todoTmp)
                         if (dummyTodo.UID.Value == todoTmp.UID.Value)
                         {
                             index = todoChildren.IndexOf(dummyTodo);
                         }
 
-                        //aqioure objTodo.ID index
+                        // index of the dragged item
                         if (dummyTodo.UID.Value == todo.UID.Value)
                         {
                             position = todoChildren.IndexOf(dummyTodo);
@@ -1072,7 +1072,7 @@ namespace BelroFen.GUI
         /// The completion time and Last_Modified follow the UTC or local form the stored value
         /// already has.
         /// </summary>
-        private void TreeView_CheckBoxEvent(TaskTreeNode node, List<TaskTreeNode> childen)
+        private void TreeView_CheckBoxEvent(TaskTreeNode node, List<TaskTreeNode> children)
         {
             CalendarInfo info = (CalendarInfo)node.Root.Attached;
             Todo todo = (Todo)node.Attached;
