@@ -94,7 +94,7 @@ namespace BelroFen.GUI
         /// <summary>
         /// Adjust window coordinate
         /// </summary>
-        private Point oldPoint = new Point(0, 0);
+        private Point grabPoint = new Point(0, 0);
 
         /// <summary>
         /// Original window coordinate
@@ -458,12 +458,12 @@ namespace BelroFen.GUI
         {
             // Drags start only with the left button and only when the Movable setting is on.
             // oriPoint keeps the form's position for PositionManagement to fall back to, and
-            // oldPoint is the grab point in client coordinates.
+            // grabPoint is where the form was grabbed, in client coordinates.
             if ((MouseButtons.Left == e.Button) && objSetting.ObjAppearenceSetting.Movable)
             {
                 oriPoint.X = this.Left;
                 oriPoint.Y = this.Top;
-                oldPoint = e.Location;
+                grabPoint = e.Location;
                 lastMousePoint = e.Location;
 
                 isMouseDown = true;
@@ -492,7 +492,7 @@ namespace BelroFen.GUI
                     // Client coordinates move with the form, so the offset from the grab point is
                     // the distance to shift: grabbed at (20,5) and now at (35,8), the form moves
                     // by (15,3).
-                    Location = new Point(this.Left + e.X - oldPoint.X, this.Top + e.Y - oldPoint.Y);
+                    Location = new Point(this.Left + e.X - grabPoint.X, this.Top + e.Y - grabPoint.Y);
                     isAdjusting = false;
                 }
             }
