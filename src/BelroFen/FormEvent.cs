@@ -1098,7 +1098,7 @@ namespace BelroFen
             DateTime date, start;
             Event evt;
             string soundPath;
-            bool flagbool;
+            bool isSoundReminder;
             date = DateTime.Now;
             // 得到现在的时间
             date = new DateTime(date.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, 0);
@@ -1125,10 +1125,10 @@ namespace BelroFen
                                 // A sound plays only when IsSoundReminder is "true" and SoundPath
                                 // exists. A value Boolean.Parse rejects throws, and the catch
                                 // skips this event's reminder.
-                                flagbool = Boolean.Parse(evt.Properties["IsSoundReminder"].Value);
+                                isSoundReminder = Boolean.Parse(evt.Properties["IsSoundReminder"].Value);
                                 if (evt.Properties.ContainsKey("SoundPath"))
                                 {
-                                    if (flagbool)
+                                    if (isSoundReminder)
                                     {
                                         soundPath = evt.Properties["SoundPath"].Value;
                                     }
