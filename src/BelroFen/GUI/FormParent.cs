@@ -1108,7 +1108,7 @@ namespace BelroFen.GUI
             {
                 if (objSetting.OStype.Contains(" 7 ") || objSetting.OStype.Contains(" 8 "))
                 {
-                    IntPtr hwndWorkerw1 = Win32.FindWindowEx(
+                    IntPtr hwndWorkerW = Win32.FindWindowEx(
                         IntPtr.Zero,
                         IntPtr.Zero,
                         "WorkerW",
@@ -1116,10 +1116,10 @@ namespace BelroFen.GUI
                     IntPtr defview = IntPtr.Zero;
                     // Stops at the first WorkerW with a DefView child, or when FindWindowEx runs
                     // out of WorkerW windows and returns zero.
-                    while ((defview == IntPtr.Zero) && (hwndWorkerw1 != IntPtr.Zero))
+                    while ((defview == IntPtr.Zero) && (hwndWorkerW != IntPtr.Zero))
                     {
-                        defview = Win32.FindWindowEx(hwndWorkerw1, IntPtr.Zero, "SHELLDLL_DefView", null);
-                        hwndWorkerw1 = Win32.FindWindowEx(IntPtr.Zero, hwndWorkerw1, "WorkerW", null);
+                        defview = Win32.FindWindowEx(hwndWorkerW, IntPtr.Zero, "SHELLDLL_DefView", null);
+                        hwndWorkerW = Win32.FindWindowEx(IntPtr.Zero, hwndWorkerW, "WorkerW", null);
                     }
 
                     if (defview == IntPtr.Zero)
@@ -1179,7 +1179,7 @@ namespace BelroFen.GUI
         /// </summary>
         private void PositionManagement(Point pos)
         {
-            bool bOk = false;
+            bool isOnScreen = false;
 
             for (int j = 0; j < Screen.AllScreens.Length; j++)
             {
@@ -1193,7 +1193,7 @@ namespace BelroFen.GUI
                     (pos.Y >= scr.Bounds.Y) &&
                     (pos.Y < (scr.Bounds.Height + scr.Bounds.Y)))
                 {
-                    bOk = true;
+                    isOnScreen = true;
                     Location = pos;
 
                     IniFile formPos = new IniFile(objSetting.AppFormPosFilename);
@@ -1203,7 +1203,7 @@ namespace BelroFen.GUI
                 }
             }
 
-            if (!bOk)
+            if (!isOnScreen)
             {
                 Location = oriPoint;
             }
