@@ -284,16 +284,16 @@ namespace BelroFen
             // also creates the fonts that the drawing methods below read.
             Height = Heightcalculation();
 
-            Bitmap btm = BelroFen.Kernel.ImageProcessing.ImageZoom(objSetting.AppSkinPath +objSkin.ObjWetherForm.ObjBackground.Bitmap,
+            Bitmap bitmap = BelroFen.Kernel.ImageProcessing.ImageZoom(objSetting.AppSkinPath +objSkin.ObjWetherForm.ObjBackground.Bitmap,
                 objSkin.ObjWetherForm.ObjBackground.Width, Height,
                 objSkin.ObjWetherForm.ObjBackground.MarginLeft,
                 objSkin.ObjWetherForm.ObjBackground.MarginTop,
                 objSkin.ObjWetherForm.ObjBackground.MarginRight,
                 objSkin.ObjWetherForm.ObjBackground.MarginBottom);
             // Keep the taller value if the stretched background came back taller than requested.
-            Height = (btm.Height > Height) ? btm.Height : Height;
+            Height = (bitmap.Height > Height) ? bitmap.Height : Height;
             Width = objSkin.ObjWetherForm.ObjBackground.Width; 
-            Graphics graphics = Graphics.FromImage(btm);
+            Graphics graphics = Graphics.FromImage(bitmap);
             graphics.TextRenderingHint = TextRenderingHint.AntiAlias;
 
             // A null or empty forecast set draws the "?" placeholder and message instead.
@@ -309,10 +309,10 @@ namespace BelroFen
             DrawMenuButton(graphics, objSkin.ObjWetherForm);
 
             // The display flag is passed on, so a hidden widget still goes through SetLayerForm.
-            SetLayerForm(btm, Width, Height, this,
+            SetLayerForm(bitmap, Width, Height, this,
                         objSetting.ObjGeneralSetting.DisplayWeather);
 
-            btm.Dispose();
+            bitmap.Dispose();
             graphics.Dispose();
 
             this.InitPosition();
@@ -329,18 +329,18 @@ namespace BelroFen
         /// <returns></returns>
         private int Heightcalculation()
         {
-            int hei = 0;
+            int height = 0;
             Image today = null;
             try
             {
                 today = BelroFen.Kernel.ImageProcessing.LoadImage(objSetting.AppDataPath + "img\\defaulticon\\" + "CloudyLightPartly.png");
                 // Two thirds of the reference icon height, e.g. 96 px gives 64. If loading fails,
                 // a fixed 85 is used instead.
-                hei += today.Height * 2 / 3;
+                height += today.Height * 2 / 3;
             }
             catch
             {
-                hei += 85;
+                height += 85;
             }
             // Text area width is TextMaxWidth capped at the background width. pointX centres it,
             // e.g. width 300 and text 250 give pointX 25.
@@ -354,19 +354,19 @@ namespace BelroFen
             {
                 // Forecast row height is the icon scaled to one column's width. With TextMaxWidth
                 // 250 and a 96x96 icon: 96*250 = 24000, /5 = 4800, /96 = 50.
-                hei += today.Height * objSkin.ObjWetherForm.ObjBackground.TextMaxWidth / (predictDays-1) / today.Width;
+                height += today.Height * objSkin.ObjWetherForm.ObjBackground.TextMaxWidth / (predictDays-1) / today.Width;
             }
             else
             {
                 // Without the icon, assume a square one column wide, e.g. 250/5 = 50.
-                hei += objSkin.ObjWetherForm.ObjBackground.TextMaxWidth / (predictDays-1);
+                height += objSkin.ObjWetherForm.ObjBackground.TextMaxWidth / (predictDays-1);
             }
             // "22" is a sample string used to measure one line of weekday text.
-            hei += TextRenderer.MeasureText("22", weekdayFont).Height;
-            hei += 30;
-            hei += objSkin.ObjWetherForm.VerticalSpace * 2;
-            hei += objSkin.ObjWetherForm.ObjBackground.BottomPadding;
-            return hei;
+            height += TextRenderer.MeasureText("22", weekdayFont).Height;
+            height += 30;
+            height += objSkin.ObjWetherForm.VerticalSpace * 2;
+            height += objSkin.ObjWetherForm.ObjBackground.BottomPadding;
+            return height;
         }
 
         private void DrawErrReport(Graphics graphics)
