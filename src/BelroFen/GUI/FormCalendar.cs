@@ -771,24 +771,24 @@ namespace BelroFen.GUI
                         string txt = "";
                         foreach (DDay.iCal.Components.Occurrence occur in dateEvent[day])
                         {
-                            DDay.iCal.Components.Event ee = (DDay.iCal.Components.Event)occur.Component;
+                            DDay.iCal.Components.Event evt = (DDay.iCal.Components.Event)occur.Component;
                             DDay.iCal.DataTypes.Period period = occur.Period;
 
                             // All-day events show the summary only. Events spanning more than one
                             // local date are marked Multiday, and the rest are prefixed with their
                             // local start time. Every occurrence in dateEvent is cast to Event.
-                            if (ee.IsAllDay)
+                            if (evt.IsAllDay)
                             {
-                                txt += ee.Summary + "\n";
+                                txt += evt.Summary + "\n";
                             }
                             else if (period.EndTime.UTC.ToLocalTime().Date > period.StartTime.UTC.ToLocalTime().Date)
                             {
-                                txt += "Multiday - " + ee.Summary + "\n";
+                                txt += "Multiday - " + evt.Summary + "\n";
                             }
                             else
                             {
 
-                                txt += period.StartTime.UTC.ToLocalTime().ToShortTimeString() + " - " + ee.Summary + "\n";
+                                txt += period.StartTime.UTC.ToLocalTime().ToShortTimeString() + " - " + evt.Summary + "\n";
                             }
                         }
                         txt = txt.TrimEnd(new char[] { '\n' });
@@ -1782,16 +1782,16 @@ namespace BelroFen.GUI
         private List<DDay.iCal.Components.Occurrence> FindEventByDate(DateTime dateTime)
         {
             List<DDay.iCal.Components.Occurrence> ret = new List<DDay.iCal.Components.Occurrence>();
-            foreach (CalendarEvent ee in eventList)
+            foreach (CalendarEvent calendarEvent in eventList)
             {
                 // The end is moved back one second so an event ending exactly at midnight does not
                 // also mark the next day. An all-day event from the 10th 00:00 to the 11th 00:00
                 // matches only the 10th. The method never returns null; an empty list means no
                 // events.
-                if (ee.ObjOccurrence.Period.StartTime.UTC.ToLocalTime().Date <= dateTime.Date &&
-                    ee.ObjOccurrence.Period.EndTime.UTC.ToLocalTime().AddSeconds(-1).Date >= dateTime.Date)
+                if (calendarEvent.ObjOccurrence.Period.StartTime.UTC.ToLocalTime().Date <= dateTime.Date &&
+                    calendarEvent.ObjOccurrence.Period.EndTime.UTC.ToLocalTime().AddSeconds(-1).Date >= dateTime.Date)
                 {
-                    ret.Add(ee.ObjOccurrence);
+                    ret.Add(calendarEvent.ObjOccurrence);
                 }
             }
 
