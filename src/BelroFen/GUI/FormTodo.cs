@@ -671,13 +671,13 @@ namespace BelroFen.GUI
             taskFontBold = new Font(objSkin.ObjTodoForm.ObjEventList.Font.FontName,
                 objSkin.ObjTodoForm.ObjEventList.Font.Size / (float)1.2,FontStyle.Bold);
 
-            int textSizeT;
-            textSizeT = TextRenderer.MeasureText("22", titleFont).Height; 
+            int titleHeight;
+            titleHeight = TextRenderer.MeasureText("22", titleFont).Height; 
 
             // The header band is one and a half times the measured text height plus the header
             // offset and 3 pixels. Integer division applies: text height 15 with offset 5 gives 22
             // + 5 + 3 = 30.
-            height += (textSizeT*3)/2 + objSkin.ObjTodoForm.ObjHeader.Offset.Y + 3;
+            height += (titleHeight*3)/2 + objSkin.ObjTodoForm.ObjHeader.Offset.Y + 3;
 
             treeView.Location = new Point(textStartX, height);
             treeView.Width = objSkin.ObjTodoForm.ObjBackground.TextMaxWidth;
@@ -954,18 +954,18 @@ namespace BelroFen.GUI
                     {
                         if (objTodo.Name == "VTODO")
                         {
-                            Todo dummyTodo = (Todo)objTodo;
+                            Todo childTodo = (Todo)objTodo;
 
                             // index of the reference item (todoTmp)
-                            if (dummyTodo.UID.Value == todoTmp.UID.Value)
+                            if (childTodo.UID.Value == todoTmp.UID.Value)
                             {
-                                index = todoChildren.IndexOf(dummyTodo);
+                                index = todoChildren.IndexOf(childTodo);
                             }
 
                             // index of the dragged item
-                            if (dummyTodo.UID.Value == todo.UID.Value)
+                            if (childTodo.UID.Value == todo.UID.Value)
                             {
-                                position = todoChildren.IndexOf(dummyTodo);
+                                position = todoChildren.IndexOf(childTodo);
                             }
 
                         }
@@ -999,18 +999,18 @@ namespace BelroFen.GUI
                 {
                     if (objTodo.Name == "VTODO")
                     {
-                        Todo dummyTodo = (Todo)objTodo;
+                        Todo childTodo = (Todo)objTodo;
 
                         // index of the reference item (todoTmp)
-                        if (dummyTodo.UID.Value == todoTmp.UID.Value)
+                        if (childTodo.UID.Value == todoTmp.UID.Value)
                         {
-                            index = todoChildren.IndexOf(dummyTodo);
+                            index = todoChildren.IndexOf(childTodo);
                         }
 
                         // index of the dragged item
-                        if (dummyTodo.UID.Value == todo.UID.Value)
+                        if (childTodo.UID.Value == todo.UID.Value)
                         {
-                            position = todoChildren.IndexOf(dummyTodo);
+                            position = todoChildren.IndexOf(childTodo);
                         }
 
                     }
