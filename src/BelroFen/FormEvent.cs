@@ -1160,11 +1160,11 @@ namespace BelroFen
 
         #region " Send event "
 
-        private void GetStringWithTime(string enter, ref Event evt)
+        private void GetStringWithTime(string text, ref Event evt)
         {
             DateTime time;
             string str;
-            if (HandleString(enter, out time, out str))
+            if (HandleString(text, out time, out str))
             {
                 // A time found in the text gives a 30-minute event. Otherwise the event is all day
                 // and keeps the whole text as its summary.
@@ -1179,7 +1179,7 @@ namespace BelroFen
             evt.Summary.Value = str;
         }
 
-        private bool HandleString(string enter, out DateTime resTime, out string resString)
+        private bool HandleString(string text, out DateTime resTime, out string resString)
         {
             char[] delimiters = new char[] { ' ', '.', ',', ';', '。', '，', '；', '、', '-', '_' };
             System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"^(([0-9])|([0-1][0-9])|(2[0-3])):([0-5][0-9])$",
@@ -1191,7 +1191,7 @@ namespace BelroFen
             // Colon is not a delimiter, so "9:30" stays one word. Space is a delimiter, so the AM
             // and PM forms match only when written without a space, as in "9:30PM". "24:00"
             // matches none of the patterns.
-            foreach (string word in enter.Split(delimiters))
+            foreach (string word in text.Split(delimiters))
             {
                 if (regex.IsMatch(word) || regexAM.IsMatch(word) || regexPM.IsMatch(word))
                 {
@@ -1199,13 +1199,13 @@ namespace BelroFen
                     // Replace removes every copy of the word from the summary.
                     if (DateTime.TryParse(word.ToUpper(), out resTime))
                     {
-                        resString = enter.Replace(word, "").Trim();
+                        resString = text.Replace(word, "").Trim();
                         return true;
                     }
                 }
             }
             resTime = new DateTime();
-            resString = enter;
+            resString = text;
             return false;
         }
         #endregion
