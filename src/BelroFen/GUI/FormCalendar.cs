@@ -872,7 +872,7 @@ namespace BelroFen.GUI
                 {
                     // Every clipboard change is checked for a webcal link. The message is then
                     // forwarded so the next viewer in the chain is still notified.
-                    dealWithClipboardData();
+                    DealWithClipboardData();
                     Win32.SendMessage(nextClipboardViewer, m.Msg, m.WParam, m.LParam);
                 }
                 else if (m.Msg == 0x030D)// WM_CHANGECBCHAIN
@@ -1099,7 +1099,7 @@ namespace BelroFen.GUI
             }
         }
 
-        private void dealWithClipboardData()
+        private void DealWithClipboardData()
         {
             try
             {
