@@ -1400,7 +1400,7 @@ namespace BelroFen.GUI
         {
             try
             {
-                bool IsWeekBar = objSkin.ObjCalendarForm.ObjWeekNumber.Visible;
+                bool isWeekBar = objSkin.ObjCalendarForm.ObjWeekNumber.Visible;
                 Point point;
                 Color color;
                 Color color2;
@@ -1437,7 +1437,7 @@ namespace BelroFen.GUI
                 graphics.DrawString(CurrentDate.ToString("yyyy", CultureInfo.CurrentCulture), font,
                     new SolidBrush(color), objSkin.ObjCalendarForm.ObjYear.Offset);
 
-                if (IsWeekBar)
+                if (isWeekBar)
                 {
                     DateTime firstDayOfMonth = new DateTime(CurrentDate.Year, CurrentDate.Month, 1);
                     DateTime lastDayOfMonth = new DateTime(CurrentDate.Year, CurrentDate.Month, DateTime.DaysInMonth(CurrentDate.Year, CurrentDate.Month));
@@ -1542,7 +1542,7 @@ namespace BelroFen.GUI
                     {
                         graphics.DrawString(strArray[idx], font, new SolidBrush(color),
                         new Point(
-                            point.X + ((int)daySize.Width) * ((idx + 6) % 7 + (IsWeekBar ? 1 : 0)) + xoff,
+                            point.X + ((int)daySize.Width) * ((idx + 6) % 7 + (isWeekBar ? 1 : 0)) + xoff,
                             point.Y - font.Height - 3));
                     }
                     else
@@ -1550,7 +1550,7 @@ namespace BelroFen.GUI
                         graphics.DrawString(strArray[idx], font,
                             new SolidBrush(ImageProcessing.TransformStringToColor(objSkin.ObjCalendarForm.ObjWeekDay.Font.Color)),
                             new Point(
-                            point.X + ((int)daySize.Width) * (idx + (IsWeekBar ? 1 : 0)) + xoff,
+                            point.X + ((int)daySize.Width) * (idx + (isWeekBar ? 1 : 0)) + xoff,
                             point.Y - font.Height - 3));
                     }
                 }
@@ -1630,7 +1630,7 @@ namespace BelroFen.GUI
                         // Column idx % 7 moves right by one cell when the week-number column is
                         // shown. This matches the offset added to rectFont, so hit testing and
                         // drawing agree.
-                        rect.X = point.X + ((int)daySize.Width) * (idx % 7 + (IsWeekBar ? (1) : 0));
+                        rect.X = point.X + ((int)daySize.Width) * (idx % 7 + (isWeekBar ? (1) : 0));
                         rect.Y = point.Y + vspace * (idx / 7) - 1;
                         if (Languages.CurrentLanguage == "Chinese")
                         {
