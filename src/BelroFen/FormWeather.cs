@@ -71,7 +71,7 @@ namespace BelroFen
         /// <summary>
         /// Date of the last draw, checked by NeedRefresh to catch a day rollover.
         /// </summary>
-        DateTime curretnNow = DateTime.Now;
+        DateTime lastDrawTime = DateTime.Now;
         #endregion
 
 
@@ -198,7 +198,7 @@ namespace BelroFen
         protected override void OnMouseEnter(EventArgs e)
         {
             base.OnMouseEnter(e);
-            DispalyUpdate();
+            DisplayUpdate();
         }
 
         protected override void timerMouseLeave_Tick(object sender, EventArgs e)
@@ -227,7 +227,7 @@ namespace BelroFen
                 isMouseIn = false;
                 timerMouseLeave.Stop();
                 timerMouseLeave.Enabled = false;
-                DispalyUpdate();
+                DisplayUpdate();
             }
             else
             {
@@ -245,7 +245,7 @@ namespace BelroFen
             }
             // Fetch again when the station changed or the day rolled over since the last draw.
             // Otherwise only repaint from the data already held.
-            if (station != BelroFen.GUI.FormParent.objSetting.ObjWeather.station || curretnNow.Date != DateTime.Now.Date)
+            if (station != BelroFen.GUI.FormParent.objSetting.ObjWeather.station || lastDrawTime.Date != DateTime.Now.Date)
             {
                 try
                 {
@@ -269,31 +269,31 @@ namespace BelroFen
             }
             else
             {
-                DispalyUpdate();
+                DisplayUpdate();
             }
         }
 
         /// <summary>
-        /// DispalyUpdate
+        /// DisplayUpdate
         /// </summary>
-        private void DispalyUpdate()
+        private void DisplayUpdate()
         {
             // Recorded for the day-rollover check in NeedRefresh.
-            curretnNow = DateTime.Now;
+            lastDrawTime = DateTime.Now;
             // The height must be known before the background is stretched, and Heightcalculation
             // also creates the fonts that the drawing methods below read.
             Height = Heightcalculation();
 
-            Bitmap btm = BelroFen.Kernel.ImageProcessing.ImageZoom(objSetting.AppSkinPath +objSkin.ObjWetherForm.ObjBackground.Bitmap,
+            Bitmap bitmap = BelroFen.Kernel.ImageProcessing.ImageZoom(objSetting.AppSkinPath +objSkin.ObjWetherForm.ObjBackground.Bitmap,
                 objSkin.ObjWetherForm.ObjBackground.Width, Height,
                 objSkin.ObjWetherForm.ObjBackground.MarginLeft,
                 objSkin.ObjWetherForm.ObjBackground.MarginTop,
                 objSkin.ObjWetherForm.ObjBackground.MarginRight,
                 objSkin.ObjWetherForm.ObjBackground.MarginBottom);
             // Keep the taller value if the stretched background came back taller than requested.
-            Height = (btm.Height > Height) ? btm.Height : Height;
+            Height = (bitmap.Height > Height) ? bitmap.Height : Height;
             Width = objSkin.ObjWetherForm.ObjBackground.Width; 
-            Graphics graphics = Graphics.FromImage(btm);
+            Graphics graphics = Graphics.FromImage(bitmap);
             graphics.TextRenderingHint = TextRenderingHint.AntiAlias;
 
             // A null or empty forecast set draws the "?" placeholder and message instead.
@@ -309,10 +309,10 @@ namespace BelroFen
             DrawMenuButton(graphics, objSkin.ObjWetherForm);
 
             // The display flag is passed on, so a hidden widget still goes through SetLayerForm.
-            SetLayerForm(btm, Width, Height, this,
+            SetLayerForm(bitmap, Width, Height, this,
                         objSetting.ObjGeneralSetting.DisplayWeather);
 
-            btm.Dispose();
+            bitmap.Dispose();
             graphics.Dispose();
 
             this.InitPosition();
@@ -329,18 +329,18 @@ namespace BelroFen
         /// <returns></returns>
         private int Heightcalculation()
         {
-            int hei = 0;
+            int height = 0;
             Image today = null;
             try
             {
                 today = BelroFen.Kernel.ImageProcessing.LoadImage(objSetting.AppDataPath + "img\\defaulticon\\" + "CloudyLightPartly.png");
                 // Two thirds of the reference icon height, e.g. 96 px gives 64. If loading fails,
                 // a fixed 85 is used instead.
-                hei += today.Height * 2 / 3;
+                height += today.Height * 2 / 3;
             }
             catch
             {
-                hei += 85;
+                height += 85;
             }
             // Text area width is TextMaxWidth capped at the background width. pointX centres it,
             // e.g. width 300 and text 250 give pointX 25.
@@ -354,19 +354,19 @@ namespace BelroFen
             {
                 // Forecast row height is the icon scaled to one column's width. With TextMaxWidth
                 // 250 and a 96x96 icon: 96*250 = 24000, /5 = 4800, /96 = 50.
-                hei += today.Height * objSkin.ObjWetherForm.ObjBackground.TextMaxWidth / (predictDays-1) / today.Width;
+                height += today.Height * objSkin.ObjWetherForm.ObjBackground.TextMaxWidth / (predictDays-1) / today.Width;
             }
             else
             {
                 // Without the icon, assume a square one column wide, e.g. 250/5 = 50.
-                hei += objSkin.ObjWetherForm.ObjBackground.TextMaxWidth / (predictDays-1);
+                height += objSkin.ObjWetherForm.ObjBackground.TextMaxWidth / (predictDays-1);
             }
             // "22" is a sample string used to measure one line of weekday text.
-            hei += TextRenderer.MeasureText("22", weekdayFont).Height;
-            hei += 30;
-            hei += objSkin.ObjWetherForm.VerticalSpace * 2;
-            hei += objSkin.ObjWetherForm.ObjBackground.BottomPadding;
-            return hei;
+            height += TextRenderer.MeasureText("22", weekdayFont).Height;
+            height += 30;
+            height += objSkin.ObjWetherForm.VerticalSpace * 2;
+            height += objSkin.ObjWetherForm.ObjBackground.BottomPadding;
+            return height;
         }
 
         private void DrawErrReport(Graphics graphics)
@@ -430,7 +430,7 @@ namespace BelroFen
                 //draw temperature
                 int width = objSkin.ObjWetherForm.ObjBackground.TextMaxWidth > objSkin.ObjWetherForm.ObjBackground.Width ? objSkin.ObjWetherForm.ObjBackground.Width : objSkin.ObjWetherForm.ObjBackground.TextMaxWidth;
                 // Column width per forecast day, e.g. 250/5 = 50.
-                int lenth = width / (predictDays - 1);
+                int columnWidth = width / (predictDays - 1);
                 int locationSizeHeight = (TextRenderer.MeasureText("22", locationFont)).Height;
                 int todayTemperSizeHeight = (TextRenderer.MeasureText("22", temperatureFont)).Height;
                 // Format is high°/low° in the unit chosen in settings, e.g. "25°/17°".
@@ -441,11 +441,11 @@ namespace BelroFen
                 msgLocation.Y = tpY - locationSizeHeight - todayTemperSizeHeight - vSpace;
                 // The city name is right-aligned 3 px inside the same edge, one line below the
                 // temperature.
-                Point locartionNameLocation = new Point((objSkin.ObjWetherForm.ObjBackground.Width + width) / 2 - TextRenderer.MeasureText(cityName, locationFont).Width - 3, msgLocation.Y + (TextRenderer.MeasureText(msg, todayTemperFont)).Height);
+                Point locationNameLocation = new Point((objSkin.ObjWetherForm.ObjBackground.Width + width) / 2 - TextRenderer.MeasureText(cityName, locationFont).Width - 3, msgLocation.Y + (TextRenderer.MeasureText(msg, todayTemperFont)).Height);
                 graphics.DrawString(msg, todayTemperFont, new SolidBrush(objSkin.ObjWetherForm.TodayTemperature.ToRGBColor()), msgLocation);
-                graphics.DrawString(cityName, locationFont, new SolidBrush(objSkin.ObjWetherForm.CityName.ToRGBColor()), locartionNameLocation);
+                graphics.DrawString(cityName, locationFont, new SolidBrush(objSkin.ObjWetherForm.CityName.ToRGBColor()), locationNameLocation);
 
-                int imgSizeWidth = lenth;
+                int imgSizeWidth = columnWidth;
                 img.Dispose();
 
                 // Entries are indexed by DayOfWeek, so each resource list needs seven
@@ -522,7 +522,7 @@ namespace BelroFen
                 return;
             }
 
-            DispalyUpdate();
+            DisplayUpdate();
         }
         #endregion
 
@@ -540,7 +540,7 @@ namespace BelroFen
         private void timerError_Tick(object sender, EventArgs e)
         {
             // Repaint once, then stop: this timer acts one-shot at 30000 ms.
-            DispalyUpdate();
+            DisplayUpdate();
             timerError.Stop();
             timerError.Enabled = false;
         }

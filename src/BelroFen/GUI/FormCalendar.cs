@@ -50,7 +50,7 @@ namespace BelroFen.GUI
         private Rectangle rectPre;
         private Rectangle rectNxt;
         private Icon defaultIcon;
-        private Icon errOccuredIcon;
+        private Icon errorIcon;
         /// <summary>
         /// Tray animation frames shown while syncing; timerUpdate_Tick uses four of them.
         /// </summary>
@@ -67,7 +67,7 @@ namespace BelroFen.GUI
         /// <summary>
         /// Day number of the highlighted cell, or -1 after a redraw with no highlight.
         /// </summary>
-        private int wchDaySlcted = 0;
+        private int highlightedDay = 0;
 
         /// <summary>
         /// The day whose tooltip text is set, 0 for none.
@@ -552,7 +552,7 @@ namespace BelroFen.GUI
             {
                 // The icons carry the current day number. If drawing fails, an error box is shown
                 // and construction continues with the icon fields unchanged.
-                errOccuredIcon = ImageProcessing.DrawIcon(objSetting.ErrIconFile, CurrentDate.Day);
+                errorIcon = ImageProcessing.DrawIcon(objSetting.ErrIconFile, CurrentDate.Day);
                 defaultIcon = ImageProcessing.DrawIcon(objSetting.AppIconFile, CurrentDate.Day);
                 notifyIconCalendar.Icon = defaultIcon;
                 icons = ImageProcessing.DrawIcons(objSetting.AppIconFile, CurrentDate.Day);
@@ -591,7 +591,7 @@ namespace BelroFen.GUI
 
             // Drawn once with no clicked cell, so the layered window has its skin size before the
             // base load runs.
-            DispalyUpdate(-1);
+            DisplayUpdate(-1);
 
             UpdateCalendarAccount();
 
@@ -654,8 +654,8 @@ namespace BelroFen.GUI
                     List<CalendarInfo> calList = objCalManager.GetAllCalendars();
 
 
-                    // wchDaySlcted was set by the MouseDown redraw that precedes the double-click.
-                    if (wchDaySlcted > 0)
+                    // highlightedDay was set by the MouseDown redraw that precedes the double-click.
+                    if (highlightedDay > 0)
                     {
                         if (calList.Count <= 0)
                         {
@@ -686,8 +686,7 @@ namespace BelroFen.GUI
 
                 if (rectNxt.Contains(e.Location))
                 {
-                    DateTime myDate = CurrentDate;
-                    CurrentDate = myDate.AddMonths(1);
+                    CurrentDate = CurrentDate.AddMonths(1);
                     ShouldRefresh(RefreshType.Calendar);
                 }
 
@@ -728,13 +727,13 @@ namespace BelroFen.GUI
                     // Clicks on leading blank cells (num < dayOfWeek) fall through to the else
                     // branch. mouseSelectDay is true during this redraw, so the clicked day
                     // becomes the remembered day.
-                    DispalyUpdate(num);
+                    DisplayUpdate(num);
                 }
-                else if (wchDaySlcted > 0)
+                else if (highlightedDay > 0)
                 {
                     // Clicking outside the grid removes the highlight only when a day is currently
                     // selected.
-                    DispalyUpdate(-1);
+                    DisplayUpdate(-1);
                 }
 
                 mouseSelectDay = false;
@@ -772,24 +771,24 @@ namespace BelroFen.GUI
                         string txt = "";
                         foreach (DDay.iCal.Components.Occurrence occur in dateEvent[day])
                         {
-                            DDay.iCal.Components.Event ee = (DDay.iCal.Components.Event)occur.Component;
+                            DDay.iCal.Components.Event evt = (DDay.iCal.Components.Event)occur.Component;
                             DDay.iCal.DataTypes.Period period = occur.Period;
 
                             // All-day events show the summary only. Events spanning more than one
                             // local date are marked Multiday, and the rest are prefixed with their
                             // local start time. Every occurrence in dateEvent is cast to Event.
-                            if (ee.IsAllDay)
+                            if (evt.IsAllDay)
                             {
-                                txt += ee.Summary + "\n";
+                                txt += evt.Summary + "\n";
                             }
                             else if (period.EndTime.UTC.ToLocalTime().Date > period.StartTime.UTC.ToLocalTime().Date)
                             {
-                                txt += "Multiday - " + ee.Summary + "\n";
+                                txt += "Multiday - " + evt.Summary + "\n";
                             }
                             else
                             {
 
-                                txt += period.StartTime.UTC.ToLocalTime().ToShortTimeString() + " - " + ee.Summary + "\n";
+                                txt += period.StartTime.UTC.ToLocalTime().ToShortTimeString() + " - " + evt.Summary + "\n";
                             }
                         }
                         txt = txt.TrimEnd(new char[] { '\n' });
@@ -811,7 +810,7 @@ namespace BelroFen.GUI
         protected override void OnMouseEnter(EventArgs e)
         {
             base.OnMouseEnter(e);
-            DispalyUpdate(-1);
+            DisplayUpdate(-1);
         }
 
         protected override void timerMouseLeave_Tick(object sender, EventArgs e)
@@ -837,7 +836,7 @@ namespace BelroFen.GUI
                 isMouseIn = false;
                 timerMouseLeave.Stop();
                 timerMouseLeave.Enabled = false;
-                DispalyUpdate(-1);
+                DisplayUpdate(-1);
             }
             else
             {
@@ -848,7 +847,7 @@ namespace BelroFen.GUI
         protected override void NeedRefresh()
         {
             change = NeedAdjust();
-            DispalyUpdate(-1);
+            DisplayUpdate(-1);
             HandlePosition();
         }
 
@@ -873,7 +872,7 @@ namespace BelroFen.GUI
                 {
                     // Every clipboard change is checked for a webcal link. The message is then
                     // forwarded so the next viewer in the chain is still notified.
-                    dealWithClipboardData();
+                    DealWithClipboardData();
                     Win32.SendMessage(nextClipboardViewer, m.Msg, m.WParam, m.LParam);
                 }
                 else if (m.Msg == 0x030D)// WM_CHANGECBCHAIN
@@ -1100,15 +1099,14 @@ namespace BelroFen.GUI
             }
         }
 
-        private void dealWithClipboardData()
+        private void DealWithClipboardData()
         {
             try
             {
 
                 if (isMainForm == true)
                 {
-                    IDataObject ido = new DataObject();
-                    ido = Clipboard.GetDataObject();
+                    IDataObject ido = Clipboard.GetDataObject();
                     if (ido.GetDataPresent(DataFormats.Text))
                     {
                         string clipStr = (string)ido.GetData(DataFormats.Text);
@@ -1255,7 +1253,7 @@ namespace BelroFen.GUI
                 }
                 else if (objCalManager.SyncFailed)
                 {
-                    notifyIconCalendar.Icon = errOccuredIcon;
+                    notifyIconCalendar.Icon = errorIcon;
                 }
                 else
                     notifyIconCalendar.Icon = defaultIcon;
@@ -1270,7 +1268,7 @@ namespace BelroFen.GUI
         /// Display the UI contain the icon of calendar and TasksList
         /// </summary>
         /// <param name="num">index of the selected day cell, or -1</param>
-        private void DispalyUpdate(int num)
+        private void DisplayUpdate(int num)
         {
 
             // Must run before drawing and before any hit test. It sets dayOfWeek, dayLines,
@@ -1402,7 +1400,7 @@ namespace BelroFen.GUI
         {
             try
             {
-                bool IsWeekBar = objSkin.ObjCalendarForm.ObjWeekNumber.Visible;
+                bool isWeekBar = objSkin.ObjCalendarForm.ObjWeekNumber.Visible;
                 Point point;
                 Color color;
                 Color color2;
@@ -1439,7 +1437,7 @@ namespace BelroFen.GUI
                 graphics.DrawString(CurrentDate.ToString("yyyy", CultureInfo.CurrentCulture), font,
                     new SolidBrush(color), objSkin.ObjCalendarForm.ObjYear.Offset);
 
-                if (IsWeekBar)
+                if (isWeekBar)
                 {
                     DateTime firstDayOfMonth = new DateTime(CurrentDate.Year, CurrentDate.Month, 1);
                     DateTime lastDayOfMonth = new DateTime(CurrentDate.Year, CurrentDate.Month, DateTime.DaysInMonth(CurrentDate.Year, CurrentDate.Month));
@@ -1467,13 +1465,13 @@ namespace BelroFen.GUI
                     if (firstWeek > lastWeek)
                     {
                         if (
-                            ((int)lastDayOfMonth.DayOfWeek == (int)DayOfWeek.Sunday) &&
-                            ((int)firstDayOfMonth.DayOfWeek != (int)DayOfWeek.Sunday) && objSetting.ObjGeneralSetting.IsStartFromSunday)
+                            (lastDayOfMonth.DayOfWeek == DayOfWeek.Sunday) &&
+                            (firstDayOfMonth.DayOfWeek != DayOfWeek.Sunday) && objSetting.ObjGeneralSetting.IsStartFromSunday)
                         {
                             lastWeek++;//for the 28-03 of 2011 & the first of 2012 and so on
                         }
 
-                        if ((int)firstDayOfMonth.DayOfWeek == (int)DayOfWeek.Sunday && objSetting.ObjGeneralSetting.IsStartFromSunday)
+                        if (firstDayOfMonth.DayOfWeek == DayOfWeek.Sunday && objSetting.ObjGeneralSetting.IsStartFromSunday)
                         {
                             graphics.DrawString((1).ToString(), font, new SolidBrush(color2), point);
                             point.Y += (int)daySize.Height;
@@ -1501,12 +1499,12 @@ namespace BelroFen.GUI
                         // and a Sunday last day adds one more label at the end.
                         if (objSetting.ObjGeneralSetting.IsStartFromSunday)
                         {
-                            if ((int)firstDayOfMonth.DayOfWeek == (int)DayOfWeek.Sunday)
+                            if (firstDayOfMonth.DayOfWeek == DayOfWeek.Sunday)
                             {
                                 firstWeek++;
                             }
 
-                            if ((int)lastDayOfMonth.DayOfWeek == (int)DayOfWeek.Sunday)
+                            if (lastDayOfMonth.DayOfWeek == DayOfWeek.Sunday)
                             {
                                 lastWeek++;
                             }
@@ -1544,7 +1542,7 @@ namespace BelroFen.GUI
                     {
                         graphics.DrawString(strArray[idx], font, new SolidBrush(color),
                         new Point(
-                            point.X + ((int)daySize.Width) * ((idx + 6) % 7 + (IsWeekBar ? 1 : 0)) + xoff,
+                            point.X + ((int)daySize.Width) * ((idx + 6) % 7 + (isWeekBar ? 1 : 0)) + xoff,
                             point.Y - font.Height - 3));
                     }
                     else
@@ -1552,7 +1550,7 @@ namespace BelroFen.GUI
                         graphics.DrawString(strArray[idx], font,
                             new SolidBrush(ImageProcessing.TransformStringToColor(objSkin.ObjCalendarForm.ObjWeekDay.Font.Color)),
                             new Point(
-                            point.X + ((int)daySize.Width) * (idx + (IsWeekBar ? 1 : 0)) + xoff,
+                            point.X + ((int)daySize.Width) * (idx + (isWeekBar ? 1 : 0)) + xoff,
                             point.Y - font.Height - 3));
                     }
                 }
@@ -1585,34 +1583,34 @@ namespace BelroFen.GUI
                 dateEvent.Clear();
 
                 // Reset before the loop. If neither the click nor the remembered day matches a
-                // cell, wchDaySlcted stays -1 and daySelected stays today. Callers that test
-                // wchDaySlcted > 0 then treat the grid as having no selection.
-                wchDaySlcted = -1;
+                // cell, highlightedDay stays -1 and daySelected stays today. Callers that test
+                // highlightedDay > 0 then treat the grid as having no selection.
+                highlightedDay = -1;
                 daySelected = DateTime.Now.Date;
 
                 //draw the date of current month
-                int num3 = DateTime.DaysInMonth(CurrentDate.Year, CurrentDate.Month);
+                int dayCount = DateTime.DaysInMonth(CurrentDate.Year, CurrentDate.Month);
 
                 if (objSetting.ObjGeneralSetting.ShowThreeMonths)
                 {
                     DateTime nextMonth = CurrentDate;
                     nextMonth = nextMonth.AddMonths(1);
-                    num3 += DateTime.DaysInMonth(nextMonth.Year, nextMonth.Month);
+                    dayCount += DateTime.DaysInMonth(nextMonth.Year, nextMonth.Month);
                     nextMonth = nextMonth.AddMonths(1);
-                    num3 += DateTime.DaysInMonth(nextMonth.Year, nextMonth.Month);
+                    dayCount += DateTime.DaysInMonth(nextMonth.Year, nextMonth.Month);
                 }
 
                 // Index of the last drawn cell. A num below 0 or above it means no cell was
                 // clicked, for example -1 from a plain redraw or a click on an empty trailing
                 // cell. In that case the remembered FormParent.selectedDay is highlighted instead.
-                int daysTotal = (int)(num3 + dayOfWeek - 1);
+                int daysTotal = (int)(dayCount + dayOfWeek - 1);
 
 
                 // Cells are numbered from the top-left of the grid, leading blanks included, so
                 // cell idx shows day idx - dayOfWeek + 1. With three months shown, the numbering
                 // runs on past the month end: day 32 of a 31-day month is the 1st of the next
                 // month, and dtDay is built with AddDays so the date rolls over correctly.
-                for (int idx = 0; idx < (num3 + (int)dayOfWeek); idx++)
+                for (int idx = 0; idx < (dayCount + (int)dayOfWeek); idx++)
                 {
                     if (((idx + 1) - dayOfWeek) > 0)
                     {
@@ -1632,7 +1630,7 @@ namespace BelroFen.GUI
                         // Column idx % 7 moves right by one cell when the week-number column is
                         // shown. This matches the offset added to rectFont, so hit testing and
                         // drawing agree.
-                        rect.X = point.X + ((int)daySize.Width) * (idx % 7 + (IsWeekBar ? (1) : 0));
+                        rect.X = point.X + ((int)daySize.Width) * (idx % 7 + (isWeekBar ? (1) : 0));
                         rect.Y = point.Y + vspace * (idx / 7) - 1;
                         if (Languages.CurrentLanguage == "Chinese")
                         {
@@ -1678,7 +1676,7 @@ namespace BelroFen.GUI
 
                         if (idx == num)
                         {
-                            wchDaySlcted = nDay;
+                            highlightedDay = nDay;
                             daySelected = dtDay;
                             graphics.DrawImage(BelroFen.Properties.Resources.focus, rect);
                         }
@@ -1688,22 +1686,22 @@ namespace BelroFen.GUI
                             {
                                 if (FormParent.selectedDay == nDay)
                                 {
-                                    wchDaySlcted = nDay;
+                                    highlightedDay = nDay;
                                     daySelected = dtDay;
                                     graphics.DrawImage(BelroFen.Properties.Resources.focus, rect);
                                 }
                             }
 
-                            if ((num < 0 || num > daysTotal) && nDay == num3)    //select the last day when the remembered day is beyond it
+                            if ((num < 0 || num > daysTotal) && nDay == dayCount)    //select the last day when the remembered day is beyond it
                             {
                                 // Example: day 31 is remembered and the view moves to a 30-day
-                                // month in single-month mode. Then num3 = 30, so the 30th is
+                                // month in single-month mode. Then dayCount = 30, so the 30th is
                                 // highlighted and stored as the new remembered day.
-                                if (FormParent.selectedDay > num3)
+                                if (FormParent.selectedDay > dayCount)
                                 {
-                                    wchDaySlcted = nDay;
+                                    highlightedDay = nDay;
                                     daySelected = dtDay;
-                                    FormParent.selectedDay = num3;
+                                    FormParent.selectedDay = dayCount;
                                     graphics.DrawImage(BelroFen.Properties.Resources.focus, rect);
                                 }
                             }
@@ -1771,9 +1769,9 @@ namespace BelroFen.GUI
 
                 // Only mouse-driven redraws (mouseSelectDay true) write the selection back, so
                 // timer, hover and navigation redraws never overwrite the remembered day.
-                if (mouseSelectDay && wchDaySlcted > 0)
+                if (mouseSelectDay && highlightedDay > 0)
                 {
-                    FormParent.selectedDay = wchDaySlcted;//remember the day
+                    FormParent.selectedDay = highlightedDay;//remember the day
                 }
             }
             catch
@@ -1784,16 +1782,16 @@ namespace BelroFen.GUI
         private List<DDay.iCal.Components.Occurrence> FindEventByDate(DateTime dateTime)
         {
             List<DDay.iCal.Components.Occurrence> ret = new List<DDay.iCal.Components.Occurrence>();
-            foreach (CalendarEvent ee in eventList)
+            foreach (CalendarEvent calendarEvent in eventList)
             {
                 // The end is moved back one second so an event ending exactly at midnight does not
                 // also mark the next day. An all-day event from the 10th 00:00 to the 11th 00:00
                 // matches only the 10th. The method never returns null; an empty list means no
                 // events.
-                if (ee.ObjOccurrence.Period.StartTime.UTC.ToLocalTime().Date <= dateTime.Date &&
-                    ee.ObjOccurrence.Period.EndTime.UTC.ToLocalTime().AddSeconds(-1).Date >= dateTime.Date)
+                if (calendarEvent.ObjOccurrence.Period.StartTime.UTC.ToLocalTime().Date <= dateTime.Date &&
+                    calendarEvent.ObjOccurrence.Period.EndTime.UTC.ToLocalTime().AddSeconds(-1).Date >= dateTime.Date)
                 {
-                    ret.Add(ee.ObjOccurrence);
+                    ret.Add(calendarEvent.ObjOccurrence);
                 }
             }
 
@@ -1849,7 +1847,7 @@ namespace BelroFen.GUI
                 CurrentDate = appRunDate;
 
                 // The tray icons show the day number, so they are redrawn for the new date.
-                errOccuredIcon = ImageProcessing.DrawIcon(objSetting.ErrIconFile, CurrentDate.Day);
+                errorIcon = ImageProcessing.DrawIcon(objSetting.ErrIconFile, CurrentDate.Day);
                 defaultIcon = ImageProcessing.DrawIcon(objSetting.AppIconFile, CurrentDate.Day);
                 icons = ImageProcessing.DrawIcons(objSetting.AppIconFile, CurrentDate.Day);
                 notifyIconCalendar.Icon = defaultIcon;
@@ -2177,20 +2175,20 @@ namespace BelroFen.GUI
 
         private void neToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
-            int cont = 0;
+            int count = 0;
             List<CalendarInfo> calList = objCalManager.GetAllCalendars();
             // Only calendars whose type is not GoogleTask are counted. With none, a warning is
             // shown instead of the editor.
             foreach (CalendarInfo ci in calList)
             {
                 if (ci.CalendarType != "GoogleTask")
-                    cont += 1;
+                    count += 1;
             }
 
-            if (cont > 0)
+            if (count > 0)
             {
                 // With a selected day the editor opens on that date, otherwise with its default.
-                if (wchDaySlcted > 0)
+                if (highlightedDay > 0)
                 {
                     FormEventEdit aForm = new FormEventEdit(daySelected);
                     aForm.Show();

@@ -74,7 +74,7 @@ namespace BelroFen.GUI
         /// <summary>
         /// Window move coordinate
         /// </summary>
-        protected Point ae = new Point(0, 0);
+        protected Point lastMousePoint = new Point(0, 0);
 
         /// <summary>
         /// Left if attached with other window
@@ -94,7 +94,7 @@ namespace BelroFen.GUI
         /// <summary>
         /// Adjust window coordinate
         /// </summary>
-        private Point oldPoint = new Point(0, 0);
+        private Point grabPoint = new Point(0, 0);
 
         /// <summary>
         /// Original window coordinate
@@ -304,7 +304,7 @@ namespace BelroFen.GUI
             }
         }
 
-        #region Protected and Private instance methodes
+        #region Protected and Private instance methods
 
         /// <summary>
         /// Initialize OnHandleCreated delegate
@@ -458,13 +458,13 @@ namespace BelroFen.GUI
         {
             // Drags start only with the left button and only when the Movable setting is on.
             // oriPoint keeps the form's position for PositionManagement to fall back to, and
-            // oldPoint is the grab point in client coordinates.
+            // grabPoint is where the form was grabbed, in client coordinates.
             if ((MouseButtons.Left == e.Button) && objSetting.ObjAppearanceSetting.Movable)
             {
                 oriPoint.X = this.Left;
                 oriPoint.Y = this.Top;
-                oldPoint = e.Location;
-                ae = e.Location;
+                grabPoint = e.Location;
+                lastMousePoint = e.Location;
 
                 isMouseDown = true;
             }
@@ -477,11 +477,11 @@ namespace BelroFen.GUI
         /// <param name="e">Event argument</param>
         protected virtual void Form_MouseMove(object sender, MouseEventArgs e)
         {
-            // ae holds the last cursor point seen, so repeated MouseMove messages at one spot are
-            // ignored.
-            if (isMouseDown && (e.Location != ae))
+            // lastMousePoint holds the last cursor point seen, so repeated MouseMove messages at one
+            // spot are ignored.
+            if (isMouseDown && (e.Location != lastMousePoint))
             {
-                ae = e.Location;
+                lastMousePoint = e.Location;
                 isMouseMove = true;
 
                 // isAdjusting blocks re-entry while Location is set, since setting it raises
@@ -492,7 +492,7 @@ namespace BelroFen.GUI
                     // Client coordinates move with the form, so the offset from the grab point is
                     // the distance to shift: grabbed at (20,5) and now at (35,8), the form moves
                     // by (15,3).
-                    Location = new Point(this.Left + e.X - oldPoint.X, this.Top + e.Y - oldPoint.Y);
+                    Location = new Point(this.Left + e.X - grabPoint.X, this.Top + e.Y - grabPoint.Y);
                     isAdjusting = false;
                 }
             }
@@ -532,7 +532,7 @@ namespace BelroFen.GUI
 
             try
             {
-                Win32.Point formPosOnScreen = new Win32.Point((int)self.Left, (int)self.Top);
+                Win32.Point formPosOnScreen = new Win32.Point(self.Left, self.Top);
                 Win32.Size formSize = new Win32.Size(width, height);
                 Win32.BLENDFUNCTION blendFunc = new Win32.BLENDFUNCTION();
                 Win32.Point zero = new Win32.Point(0, 0);
@@ -664,7 +664,7 @@ namespace BelroFen.GUI
         }
         #endregion
 
-        #region Helper methode
+        #region Helper methods
 
         /// <summary>
         /// Draw menu button
@@ -675,8 +675,8 @@ namespace BelroFen.GUI
         {
             // Rectangles are reset on every call to 16x16 at the skin offsets, so click tests have
             // a target even when the buttons are not drawn. Once drawn, they take the image size.
-            menuIconRect = new Rectangle((Point)formsetting.ObjMenuBtn.Offset, new Size(16, 16));
-            closeIconRect = new Rectangle((Point)formsetting.ObjCloseBtn.Offset, new Size(16, 16));
+            menuIconRect = new Rectangle(formsetting.ObjMenuBtn.Offset, new Size(16, 16));
+            closeIconRect = new Rectangle(formsetting.ObjCloseBtn.Offset, new Size(16, 16));
 
             if (isMouseIn)
             {
@@ -916,7 +916,7 @@ namespace BelroFen.GUI
 
         #endregion
 
-        #region private instance methodes
+        #region private instance methods
         /// <summary>
         /// Initialize form's control style
         /// </summary>
@@ -1108,7 +1108,7 @@ namespace BelroFen.GUI
             {
                 if (objSetting.OStype.Contains(" 7 ") || objSetting.OStype.Contains(" 8 "))
                 {
-                    IntPtr hwndWorkerw1 = Win32.FindWindowEx(
+                    IntPtr hwndWorkerW = Win32.FindWindowEx(
                         IntPtr.Zero,
                         IntPtr.Zero,
                         "WorkerW",
@@ -1116,10 +1116,10 @@ namespace BelroFen.GUI
                     IntPtr defview = IntPtr.Zero;
                     // Stops at the first WorkerW with a DefView child, or when FindWindowEx runs
                     // out of WorkerW windows and returns zero.
-                    while ((defview == IntPtr.Zero) && (hwndWorkerw1 != IntPtr.Zero))
+                    while ((defview == IntPtr.Zero) && (hwndWorkerW != IntPtr.Zero))
                     {
-                        defview = Win32.FindWindowEx(hwndWorkerw1, IntPtr.Zero, "SHELLDLL_DefView", null);
-                        hwndWorkerw1 = Win32.FindWindowEx(IntPtr.Zero, hwndWorkerw1, "WorkerW", null);
+                        defview = Win32.FindWindowEx(hwndWorkerW, IntPtr.Zero, "SHELLDLL_DefView", null);
+                        hwndWorkerW = Win32.FindWindowEx(IntPtr.Zero, hwndWorkerW, "WorkerW", null);
                     }
 
                     if (defview == IntPtr.Zero)
@@ -1179,7 +1179,7 @@ namespace BelroFen.GUI
         /// </summary>
         private void PositionManagement(Point pos)
         {
-            bool bOk = false;
+            bool isOnScreen = false;
 
             for (int j = 0; j < Screen.AllScreens.Length; j++)
             {
@@ -1193,7 +1193,7 @@ namespace BelroFen.GUI
                     (pos.Y >= scr.Bounds.Y) &&
                     (pos.Y < (scr.Bounds.Height + scr.Bounds.Y)))
                 {
-                    bOk = true;
+                    isOnScreen = true;
                     Location = pos;
 
                     IniFile formPos = new IniFile(objSetting.AppFormPosFilename);
@@ -1203,7 +1203,7 @@ namespace BelroFen.GUI
                 }
             }
 
-            if (!bOk)
+            if (!isOnScreen)
             {
                 Location = oriPoint;
             }
