@@ -251,7 +251,7 @@ namespace BelroFen.Tests
         {
             string result = Run(NewFolder(), Exit);
 
-            Assert.Equal("True|Application closing!", result);
+            Assert.Equal("True|tray icon disposed True|Application closing!", result);
         }
 
         #endregion
@@ -632,10 +632,13 @@ namespace BelroFen.Tests
         {
             Program(form =>
             {
+                // A tray icon left to its finalizer hides its window where no message loop runs.
+                bool trayDisposed = false;
+                Get<NotifyIcon>(form, "notifyIconCalendar").Disposed += (s, e) => trayDisposed = true;
                 Click(form, "exitToolStripMenuItem");
                 Pump(() => form.IsDisposed, 2000);
                 string log = File.ReadAllLines(Setting.Instance().AppDataPath + "applog.txt").Last();
-                return form.IsDisposed + "|" + log.Substring(log.IndexOf("Application"));
+                return form.IsDisposed + "|tray icon disposed " + trayDisposed + "|" + log.Substring(log.IndexOf("Application"));
             });
         }
 

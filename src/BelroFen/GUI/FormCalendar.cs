@@ -144,10 +144,12 @@ namespace BelroFen.GUI
         //Form overrides dispose to clean up the component list.
         protected override void Dispose(bool disposing)
         {
-            // components owns the timers, tray icon, tooltip, image list and context menu, so
-            // disposing it also removes the tray icon.
+            // components owns the timers, tray icon, tooltip, image list and context menu. The tray
+            // icon is disposed by itself too: Mono's NotifyIcon does not join the container, and its
+            // finalizer would hide its window where no message loop runs (a second Dispose does nothing).
             if (disposing && components != null)
             {
+                notifyIconCalendar.Dispose();
                 components.Dispose();
             }
             base.Dispose(disposing);
