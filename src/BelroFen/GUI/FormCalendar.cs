@@ -144,9 +144,9 @@ namespace BelroFen.GUI
         //Form overrides dispose to clean up the component list.
         protected override void Dispose(bool disposing)
         {
-            // components owns the timers, tray icon, tooltip, image list and context menu. The tray
-            // icon is disposed by itself too: Mono's NotifyIcon does not join the container, and its
-            // finalizer would hide its window where no message loop runs (a second Dispose does nothing).
+            // components owns the timers, tooltip, image list and context menu, and on Windows the
+            // tray icon. Mono's NotifyIcon does not join the container, and its finalizer would hide
+            // its window where no message loop runs, so it is disposed here (twice does nothing).
             if (disposing && components != null)
             {
                 notifyIconCalendar.Dispose();
