@@ -569,9 +569,6 @@ namespace BelroFen.GUI
             if (objSetting.ObjGeneralSetting.CheckUpdate)
                 StartCheckUpdate();
 
-            // CalendarSyncEvent hands every notification to the UI thread with BeginInvoke.
-            objCalManager.CalendarSyncEvent += new EventHandler(CalendarSyncEvent);
-
             objCalManager.GetAlarmEvents(eventAlarmList);
             objCalManager.GetAlarmTodos(todoAlarmList);
 
@@ -585,6 +582,10 @@ namespace BelroFen.GUI
             // previous first viewer, which WndProc forwards clipboard messages to. Reading Handle
             // here forces the window handle to exist.
             nextClipboardViewer = (IntPtr)Win32.SetClipboardViewer((int)this.Handle);
+
+            // CalendarSyncEvent hands every notification to the UI thread with BeginInvoke, which
+            // needs the window handle: the subscription comes after the handle exists.
+            objCalManager.CalendarSyncEvent += new EventHandler(CalendarSyncEvent);
         }
 
         protected override void Form_Load(object sender, EventArgs e)
